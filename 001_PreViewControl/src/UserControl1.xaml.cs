@@ -1,0 +1,18 @@
+using System.Windows.Controls;
+
+namespace PreViewControl
+{
+    /// <summary>
+    /// MatrixCanvas.xaml 的交互逻辑
+    /// </summary>
+    public partial class UserControl1 : UserControl
+    {
+        /// <summary>
+        /// Empty user control with no logic of its own.
+        /// </summary>
+        public UserControl1()
+        {
+            InitializeComponent();
+        }
+    }
+}

@@ -1,0 +1,93 @@
+using LanleVel.MVVM.Framework;
+
+namespace SoltaRix.Models.Visualizer
+{
+    /// <summary>
+    /// The four corners of the crop frame, stored separately. Nothing here keeps them forming a
+    /// rectangle, so any code that moves one corner must also update the corners beside it.
+    /// </summary>
+    public class VisualizerCroppingModel : ObservableObject
+    {
+        public VisualizerCroppingModel()
+        { }
+
+        private bool isShow;
+
+        public bool IsShow
+        {
+            get { return isShow; }
+            set { isShow = value; RaisePropertyChanged("IsShow"); }
+        }
+
+        /// <summary>
+        /// The default frame is a 200 by 200 square from (400,400) to (600,600).
+        /// </summary>
+        private double leftTopPointX = 400;
+
+        public double LeftTopPointX
+        {
+            get { return leftTopPointX; }
+            set { leftTopPointX = value; RaisePropertyChanged("LeftTopPointX"); }
+        }
+
+        private double leftTopPointY = 400;
+
+        public double LeftTopPointY
+        {
+            get { return leftTopPointY; }
+            set { leftTopPointY = value; RaisePropertyChanged("LeftTopPointY"); }
+        }
+
+
+        private double leftBottomPointX = 400;
+
+        public double LeftBottomPointX
+        {
+            get { return leftBottomPointX; }
+            set { leftBottomPointX = value; RaisePropertyChanged("LeftBottomPointX"); }
+        }
+
+        private double leftBottomPointY = 600;
+
+        public double LeftBottomPointY
+        {
+            get { return leftBottomPointY; }
+            set { leftBottomPointY = value; RaisePropertyChanged("LeftBottomPointY"); }
+        }
+
+
+
+        private double rightTopPointX = 600;
+
+        public double RightTopPointX
+        {
+            get { return rightTopPointX; }
+            set { rightTopPointX = value; RaisePropertyChanged("RightTopPointX"); }
+        }
+
+        private double rightTopPointY = 400;
+
+        public double RightTopPointY
+        {
+            get { return rightTopPointY; }
+            set { rightTopPointY = value; RaisePropertyChanged("RightTopPointY"); }
+        }
+
+
+        private double rightBottomPointX = 600;
+
+        public double RightBottomPointX
+        {
+            get { return rightBottomPointX; }
+            set { rightBottomPointX = value; RaisePropertyChanged("RightBottomPointX"); }
+        }
+
+        private double rightBottomPointY = 600;
+
+        public double RightBottomPointY
+        {
+            get { return rightBottomPointY; }
+            set { rightBottomPointY = value; RaisePropertyChanged("RightBottomPointY"); }
+        }
+    }
+}

@@ -1,0 +1,19 @@
+using System.Windows;
+using System.Windows.Controls;
+using SoltaRix.Core;
+using LanleVel.MVVM;
+namespace SoltaRix.OCR.Views
+{
+    /// <summary>
+    /// OCRMainView.xaml 的交互逻辑
+    /// </summary>
+    public partial class OCRMainView : Window
+    {
+        public OCRMainView()
+        {
+            // Builds an empty grid from XAML, so the window shows nothing until content is added
+            // elsewhere.
+            this.InitializeComponent();
+        }
+    }
+}

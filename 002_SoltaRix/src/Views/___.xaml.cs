@@ -1,0 +1,36 @@
+using SoltaRix.ViewModels.Services.Visualizer;
+using LanleVel.Log;
+using LanleVel.MVVM.Interface;
+using System.Windows;
+using System.Windows.Controls;
+
+namespace SoltaRix.Views
+{
+    /// <summary>
+    /// VisualMainView.xaml 的交互逻辑
+    /// </summary>
+    public partial class VisualMainView : UserControl
+    {
+        /// <summary>
+        /// Only loads the XAML; all behaviour comes from bindings declared there.
+        /// </summary>
+        public VisualMainView()
+        {
+            InitializeComponent();
+        }
+    }
+   
+    /// <summary>
+    /// WhiteBorderPanel.xaml 的交互逻辑
+    /// </summary>
+    public partial class WhiteBorderPanel : UserControl
+    {
+        /// <summary>
+        /// Only loads the XAML; any drawing behaviour is declared in the markup.
+        /// </summary>
+        public WhiteBorderPanel()
+        {
+            InitializeComponent();
+        }
+    }
+}
