@@ -1,4 +1,3 @@
-using LanleVel.Controls.Draw.Renderer.Core;
 using System;
 using System.Windows.Media;
 using Renderer.Core;

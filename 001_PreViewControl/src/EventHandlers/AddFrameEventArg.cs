@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using LanleVel.MVVM;
 
 using PreViewControl.SDL2_CS;
 

@@ -37,14 +37,14 @@ namespace SoltaRix.Helpers.Record
                     int uu = u1 + (k / 2);
                     int t = y1 * 3;
 
-                    // The second plane (uu) drives this channel and the first plane (jj) is used
-                    // below, with the same coefficients as yuvTorgb.
+                    // The second plane (uu) is V and drives red; the first plane (jj) is U and
+                    // drives blue below, with the same coefficients as yuvTorgb.
                     int j2 = (int)((double)(src[y1] & 255) + 1.4075 * ((double)(src[uu] & 255) - 128.0));
-                    rgb[t + B] = j2 < 0 ? 0 : (j2 > 255 ? 255 : j2);
+                    rgb[t + R] = j2 < 0 ? 0 : (j2 > 255 ? 255 : j2);
                     j2 = (int)((double)(src[y1] & 255) - 0.3455 * ((double)(src[jj] & 255) - 128.0) - 0.7169 * ((double)(src[uu] & 255) - 128.0));
                     rgb[t + G] = j2 < 0 ? 0 : (j2 > 255 ? 255 : j2);
                     j2 = (int)((double)(src[y1] & 255) + 1.779 * ((double)(src[jj] & 255) - 128));
-                    rgb[t + R] = j2 < 0 ? 0 : (j2 > 255 ? 255 : j2);
+                    rgb[t + B] = j2 < 0 ? 0 : (j2 > 255 ? 255 : j2);
                 }
             }
             return rgb;
@@ -221,9 +221,8 @@ namespace SoltaRix.Helpers.Record
                 for (int k = 0; k < width; k++)
                 {
                     int y1 = yp + k;
-                    // k/2 points at the start of a pair only when it is even. Odd k/2 lands
-                    // between pairs.
-                    int jj = j1 + k / 2;
+                    // Pixels k and k+1 share the chroma pair that starts at the even byte k & ~1.
+                    int jj = j1 + (k & ~1);
                     int uu = jj + 1;
                     int t = y1 * 3;
 
@@ -252,7 +251,7 @@ namespace SoltaRix.Helpers.Record
                 for (int k = 0; k < width; k++)
                 {
                     int y1 = yp + k;
-                    int jj = j1 + k / 2;
+                    int jj = j1 + (k & ~1);
                     int uu = jj + 1;
                     int t = y1 * 3;
 
@@ -282,7 +281,7 @@ namespace SoltaRix.Helpers.Record
                 for (int k = 0; k < width; k++)
                 {
                     int y1 = yp + k;
-                    int jj = j1 + k / 2;
+                    int jj = j1 + (k & ~1);
                     int uu = jj + 1;
                     int t = y1 * 3;
 
@@ -311,7 +310,7 @@ namespace SoltaRix.Helpers.Record
                 for (int k = 0; k < width; k++)
                 {
                     int y1 = yp + k;
-                    int jj = j1 + k / 2;
+                    int jj = j1 + (k & ~1);
                     int uu = jj + 1;
                     int t = y1 * 3;
 
