@@ -1,4 +1,5 @@
 using SoltaRix.Enums.VP;
+using SoltaRix.ViewModels.VideoManager;
 using PreViewControl;
 using SDL2;
 using System;

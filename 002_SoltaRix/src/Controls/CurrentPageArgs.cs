@@ -1,0 +1,8 @@
+using System;
+
+namespace SoltaRix.Controls
+{
+    public class CurrentPageArgs : EventArgs
+    {
+    }
+}

@@ -1,0 +1,6 @@
+namespace SoltaRix.Controls
+{
+    public class GifImage
+    {
+    }
+}

@@ -1,0 +1,6 @@
+namespace SoltaRix
+{
+    public class DeviceModel
+    {
+    }
+}

@@ -1,0 +1,8 @@
+namespace SoltaRix.Enums
+{
+    public enum BarCodeFormatEnum
+    {
+        D1Barcode,
+        D2Barcode
+    }
+}

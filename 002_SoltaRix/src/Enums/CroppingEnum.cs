@@ -1,0 +1,18 @@
+namespace SoltaRix.Enums
+{
+    public enum CroppingEnum
+    {
+        Automatic,
+        AutomaticDesktop,
+        AutomaticDesktop64,
+        AutomaticMultiDesktop,
+        BookCover,
+        CurveFitting,
+        Custom,
+        Multi,
+        None,
+        Portrait,
+        SelfDefined,
+        StraightFitting
+    }
+}

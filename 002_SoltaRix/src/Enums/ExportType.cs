@@ -1,0 +1,11 @@
+namespace SoltaRix.Enums
+{
+    public enum ExportType
+    {
+        Combine,
+        EvenOnly,
+        NotCombine,
+        NotCombineFlipRight,
+        OddOnly
+    }
+}

@@ -1,0 +1,7 @@
+namespace SoltaRix.Enums.FolderView
+{
+    public enum OperationType
+    {
+
+    }
+}

@@ -1,0 +1,12 @@
+namespace SoltaRix.Enums
+{
+    public enum NameFormatEnum
+    {
+        BarCode,
+        DateNumberDetail,
+        DateTime,
+        IDCardName,
+        IDCardSN,
+        Number
+    }
+}

@@ -1,0 +1,8 @@
+namespace SoltaRix.Enums.NavigationBar
+{
+    public enum ResolutionTypeEnum
+    {
+        Normal,
+        VisualizerType
+    }
+}

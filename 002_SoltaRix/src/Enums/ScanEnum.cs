@@ -1,0 +1,12 @@
+namespace SoltaRix.Enums
+{
+    public enum ScanEnum
+    {
+        DoubleHorzontal,
+        DoubleVertical,
+        Multiple,
+        ScanIdCard,
+        Single,
+        TTS
+    }
+}

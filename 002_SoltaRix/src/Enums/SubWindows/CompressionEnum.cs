@@ -1,0 +1,10 @@
+namespace SoltaRix.Enums.SubWindows
+{
+    public enum CompressionEnum
+    {
+        Disable_IHQC,
+        High,
+        Low,
+        Standard
+    }
+}

@@ -1,0 +1,10 @@
+namespace SoltaRix.Enums
+{
+    public enum TimingEnum
+    {
+        Auto,
+        Manual,
+        TimingFive,
+        TimingSeven
+    }
+}

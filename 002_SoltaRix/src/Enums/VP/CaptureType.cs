@@ -1,0 +1,14 @@
+namespace SoltaRix.Enums.VP
+{
+    public enum CaptureType
+    {
+        CropScreen,
+        DesktopDetect,
+        ImageCapture,
+        MagicWriting,
+        ManualDetect,
+        Normal,
+        Record,
+        StopMotion
+    }
+}

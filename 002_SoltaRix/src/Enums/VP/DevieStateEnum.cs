@@ -1,0 +1,10 @@
+namespace SoltaRix.Enums.VP
+{
+    public enum DevieStateEnum
+    {
+        AP,
+        RecordFrm,
+        STA,
+        USB
+    }
+}

@@ -1,0 +1,11 @@
+namespace SoltaRix.Enums.VideoManager
+{
+    public enum VideoManagerStatus
+    {
+        ChangingResolution,
+        DeviceBusy,
+        NoDevice,
+        Normal,
+        OnlySubDevice
+    }
+}

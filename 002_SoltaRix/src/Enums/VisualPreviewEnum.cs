@@ -1,0 +1,13 @@
+namespace SoltaRix.Enums
+{
+    public enum VisualPreviewEnum
+    {
+        LeftRightSplit,
+        Normal,
+        SameFourSplit,
+        SameThreeSplit,
+        TopBottomSplit,
+        UnSameFourSplit,
+        UnSameThreeSplit
+    }
+}

@@ -1,0 +1,8 @@
+using System;
+
+namespace SoltaRix.EventHandlers.BookEdit
+{
+    public class TTSSelectedTextChangedArg : EventArgs
+    {
+    }
+}

@@ -1,0 +1,8 @@
+using System;
+
+namespace SoltaRix.EventHandlers.BookEdit
+{
+    public class TTSSpeakerComplatedEventArg : EventArgs
+    {
+    }
+}

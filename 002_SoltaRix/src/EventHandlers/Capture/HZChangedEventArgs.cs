@@ -1,0 +1,8 @@
+using System;
+
+namespace SoltaRix.EventHandlers.Capture
+{
+    public class HZChangedEventArgs : EventArgs
+    {
+    }
+}

@@ -1,0 +1,8 @@
+using System;
+
+namespace SoltaRix.EventHandlers.FolderPanel
+{
+    public class SMShotCountChangedEventArg : EventArgs
+    {
+    }
+}

@@ -1,0 +1,8 @@
+using System;
+
+namespace SoltaRix.EventHandlers
+{
+    public class FullScreenUCVitibilityArg : EventArgs
+    {
+    }
+}

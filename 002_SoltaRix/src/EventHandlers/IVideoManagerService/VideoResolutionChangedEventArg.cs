@@ -1,0 +1,8 @@
+using System;
+
+namespace SoltaRix.EventHandlers.IVideoManagerService
+{
+    public class VideoResolutionChangedEventArg : EventArgs
+    {
+    }
+}

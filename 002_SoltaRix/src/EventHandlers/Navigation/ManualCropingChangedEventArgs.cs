@@ -1,0 +1,8 @@
+using System;
+
+namespace SoltaRix.EventHandlers.Navigation
+{
+    public class ManualCropingChangedEventArgs : EventArgs
+    {
+    }
+}

@@ -1,0 +1,8 @@
+using System;
+
+namespace SoltaRix.EventHandlers.NavigationBar
+{
+    public class HotKeyItemsEnabledChangedEventArgs : EventArgs
+    {
+    }
+}

@@ -1,0 +1,8 @@
+using System;
+
+namespace SoltaRix.EventHandlers.ShareImage
+{
+    public class ShareImageEndEventArg : EventArgs
+    {
+    }
+}

@@ -1,0 +1,8 @@
+using System;
+
+namespace SoltaRix.EventHandlers.StatusBar
+{
+    public class StatusBarScaleChangedEventArgs : EventArgs
+    {
+    }
+}

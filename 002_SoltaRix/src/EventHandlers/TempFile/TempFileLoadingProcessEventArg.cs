@@ -1,0 +1,8 @@
+using System;
+
+namespace SoltaRix.EventHandlers.TempFile
+{
+    public class TempFileLoadingProcessEventArg : EventArgs
+    {
+    }
+}

@@ -1,0 +1,8 @@
+using System;
+
+namespace SoltaRix.EventHandlers.ToolBar
+{
+    public class VideoMagnifierScaleEventArg : EventArgs
+    {
+    }
+}

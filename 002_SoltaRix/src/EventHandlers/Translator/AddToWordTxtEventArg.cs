@@ -1,0 +1,8 @@
+using System;
+
+namespace SoltaRix.EventHandlers.Translator
+{
+    public class AddToWordTxtEventArg : EventArgs
+    {
+    }
+}

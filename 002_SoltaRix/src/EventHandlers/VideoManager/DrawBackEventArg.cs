@@ -1,0 +1,8 @@
+using System;
+
+namespace SoltaRix.EventHandlers.VideoManager
+{
+    public class DrawBackEventArg : EventArgs
+    {
+    }
+}

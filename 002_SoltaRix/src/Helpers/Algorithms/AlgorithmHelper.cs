@@ -1,0 +1,6 @@
+namespace SoltaRix.Helpers.Algorithms
+{
+    public static class AlgorithmHelper
+    {
+    }
+}

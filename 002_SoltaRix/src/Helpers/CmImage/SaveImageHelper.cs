@@ -1,0 +1,6 @@
+namespace SoltaRix.Helpers.CmImage
+{
+    public static class SaveImageHelper
+    {
+    }
+}

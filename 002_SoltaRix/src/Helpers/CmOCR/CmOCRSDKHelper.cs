@@ -1,0 +1,6 @@
+namespace SoltaRix.Helpers.CmOCR
+{
+    public static class CmOCRSDKHelper
+    {
+    }
+}

@@ -1,0 +1,6 @@
+namespace SoltaRix.Helpers
+{
+    public static class FileIsLockedHelper
+    {
+    }
+}

@@ -1,0 +1,6 @@
+namespace SoltaRix.Helpers.ImageManager
+{
+    public static class ImageProcessHelper
+    {
+    }
+}

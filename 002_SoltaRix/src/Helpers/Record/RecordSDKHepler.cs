@@ -1,0 +1,6 @@
+namespace SoltaRix.Helpers.Record
+{
+    public static class RecordSDKHepler
+    {
+    }
+}

@@ -1,0 +1,6 @@
+namespace SoltaRix.Helpers.StrHelper
+{
+    public static class BookBottonHelper
+    {
+    }
+}

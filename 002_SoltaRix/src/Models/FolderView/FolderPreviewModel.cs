@@ -1,0 +1,6 @@
+namespace SoltaRix.Models.FolderView
+{
+    public class FolderPreviewModel
+    {
+    }
+}

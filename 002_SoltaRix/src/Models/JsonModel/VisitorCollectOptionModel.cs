@@ -1,0 +1,6 @@
+namespace SoltaRix.Models.JsonModel
+{
+    public class VisitorCollectOptionModel
+    {
+    }
+}

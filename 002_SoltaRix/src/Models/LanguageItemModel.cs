@@ -1,0 +1,6 @@
+namespace SoltaRix.Models
+{
+    public class LanguageItemModel
+    {
+    }
+}

@@ -1,0 +1,6 @@
+namespace SoltaRix.Models.Navigation
+{
+    public class RegionOptionModel
+    {
+    }
+}

@@ -1,0 +1,6 @@
+namespace SoltaRix.Models.NavigationBar
+{
+    public class NavigationValuesModel
+    {
+    }
+}

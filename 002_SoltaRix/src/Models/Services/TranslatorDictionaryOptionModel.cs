@@ -1,0 +1,6 @@
+namespace SoltaRix.Models.Services
+{
+    public class TranslatorDictionaryOptionModel
+    {
+    }
+}

@@ -1,0 +1,6 @@
+namespace SoltaRix.Models.SubWindows
+{
+    public class means
+    {
+    }
+}

@@ -1,0 +1,6 @@
+namespace SoltaRix.Models.TempFile
+{
+    public class VisitorRecogModel
+    {
+    }
+}

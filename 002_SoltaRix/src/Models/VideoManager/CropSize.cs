@@ -1,0 +1,6 @@
+namespace SoltaRix.Models.VideoManager
+{
+    public class CropSize
+    {
+    }
+}

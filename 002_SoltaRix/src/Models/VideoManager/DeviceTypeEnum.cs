@@ -1,0 +1,11 @@
+namespace SoltaRix.Models.VideoManager
+{
+    public enum DeviceTypeEnum
+    {
+        HDMI,
+        Main,
+        NORMAL,
+        Share,
+        Sub
+    }
+}

@@ -1,0 +1,6 @@
+namespace SoltaRix.Models.Visualizer
+{
+    public class AerialModel
+    {
+    }
+}

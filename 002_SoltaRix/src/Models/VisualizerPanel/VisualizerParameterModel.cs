@@ -1,0 +1,6 @@
+namespace SoltaRix.Models.VisualizerPanel
+{
+    public class VisualizerParameterModel
+    {
+    }
+}

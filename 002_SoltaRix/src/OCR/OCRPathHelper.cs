@@ -1,0 +1,6 @@
+namespace SoltaRix.OCR
+{
+    public static class OCRPathHelper
+    {
+    }
+}

@@ -1,0 +1,8 @@
+using System;
+
+namespace SoltaRix.OCR.ViewModels.SubViewModels
+{
+    public class OCRManualCroppingEventArg : EventArgs
+    {
+    }
+}

@@ -1,0 +1,6 @@
+namespace SoltaRix.OCR.ViewModels.SubViewModels
+{
+    public class OCRWatermarkParameterModel
+    {
+    }
+}

@@ -1,0 +1,4 @@
+namespace SoltaRix.Services
+{
+    public delegate void AutoCaptureTimingFun();
+}

@@ -1,0 +1,6 @@
+namespace SoltaRix.Services.Exists
+{
+    public interface ISend
+    {
+    }
+}

@@ -1,0 +1,6 @@
+namespace SoltaRix.Services.HeaderBar
+{
+    public interface ILanguageFilter
+    {
+    }
+}

@@ -1,0 +1,6 @@
+namespace SoltaRix.Services
+{
+    public interface IOptionIsEnabled
+    {
+    }
+}

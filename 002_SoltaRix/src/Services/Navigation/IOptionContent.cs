@@ -1,0 +1,6 @@
+namespace SoltaRix.Services.Navigation
+{
+    public interface IOptionContent
+    {
+    }
+}

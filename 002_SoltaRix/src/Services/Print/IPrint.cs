@@ -1,0 +1,6 @@
+namespace SoltaRix.Services.Print
+{
+    public interface IPrint
+    {
+    }
+}

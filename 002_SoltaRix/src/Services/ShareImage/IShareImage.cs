@@ -1,0 +1,6 @@
+namespace SoltaRix.Services.ShareImage
+{
+    public interface IShareImage
+    {
+    }
+}

@@ -1,0 +1,6 @@
+namespace SoltaRix.Services.SubCamera
+{
+    public interface ISubCameraCapture
+    {
+    }
+}

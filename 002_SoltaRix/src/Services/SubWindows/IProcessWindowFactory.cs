@@ -1,0 +1,6 @@
+namespace SoltaRix.Services.SubWindows
+{
+    public interface IProcessWindowFactory
+    {
+    }
+}

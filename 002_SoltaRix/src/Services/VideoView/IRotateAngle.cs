@@ -1,0 +1,6 @@
+namespace SoltaRix.Services.VideoView
+{
+    public interface IRotateAngle
+    {
+    }
+}

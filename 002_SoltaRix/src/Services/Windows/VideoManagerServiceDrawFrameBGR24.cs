@@ -1,0 +1,6 @@
+namespace SoltaRix.Services.Windows
+{
+    public class VideoManagerServiceDrawFrameBGR24
+    {
+    }
+}

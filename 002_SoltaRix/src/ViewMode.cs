@@ -1,0 +1,9 @@
+namespace SoltaRix
+{
+    public enum ViewMode
+    {
+        Fit,
+        Manual,
+        Original
+    }
+}

@@ -1,0 +1,6 @@
+namespace SoltaRix.ViewModels
+{
+    public class AerialUc
+    {
+    }
+}

@@ -1,0 +1,6 @@
+namespace SoltaRix.ViewModels.CompareWindows
+{
+    public class CompareWindowViewModel
+    {
+    }
+}

@@ -1,0 +1,6 @@
+namespace SoltaRix.ViewModels.FolderViewModelEx
+{
+    public class OCRFolderViewModel
+    {
+    }
+}

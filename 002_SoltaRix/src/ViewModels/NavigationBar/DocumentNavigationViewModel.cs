@@ -1,0 +1,6 @@
+namespace SoltaRix.ViewModels.NavigationBar
+{
+    public class DocumentNavigationViewModel
+    {
+    }
+}

@@ -1,0 +1,6 @@
+namespace SoltaRix.ViewModels.Services
+{
+    public class PhotocopyNavigationViewModelServices
+    {
+    }
+}

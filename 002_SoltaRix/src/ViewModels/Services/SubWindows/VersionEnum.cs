@@ -1,0 +1,8 @@
+namespace SoltaRix.ViewModels.Services.SubWindows
+{
+    public enum VersionEnum
+    {
+        GALVALIX,
+        IRIS
+    }
+}

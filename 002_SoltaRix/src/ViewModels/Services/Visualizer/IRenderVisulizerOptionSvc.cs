@@ -1,0 +1,6 @@
+namespace SoltaRix.ViewModels.Services.Visualizer
+{
+    public interface IRenderVisulizerOptionSvc
+    {
+    }
+}

@@ -1,0 +1,6 @@
+namespace SoltaRix.ViewModels.SubWindows
+{
+    public class SubDeviceWaringViewModel
+    {
+    }
+}

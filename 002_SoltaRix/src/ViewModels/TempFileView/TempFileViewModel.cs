@@ -1,0 +1,6 @@
+namespace SoltaRix.ViewModels.TempFileView
+{
+    public class TempFileViewModel
+    {
+    }
+}

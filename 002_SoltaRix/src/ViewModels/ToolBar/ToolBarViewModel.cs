@@ -1,0 +1,6 @@
+namespace SoltaRix.ViewModels.ToolBar
+{
+    public class ToolBarViewModel
+    {
+    }
+}

@@ -1,0 +1,6 @@
+namespace SoltaRix.ViewModels.VideoManager
+{
+    public class VideoManagerViewModel
+    {
+    }
+}

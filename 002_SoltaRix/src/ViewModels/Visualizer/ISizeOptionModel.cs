@@ -1,0 +1,6 @@
+namespace SoltaRix.ViewModels.Visualizer
+{
+    public interface ISizeOptionModel
+    {
+    }
+}

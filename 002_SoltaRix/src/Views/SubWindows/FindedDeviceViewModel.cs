@@ -1,0 +1,6 @@
+namespace SoltaRix.Views.SubWindows
+{
+    public class FindedDeviceViewModel
+    {
+    }
+}
