@@ -1,9 +1,12 @@
 namespace SoltaRix
 {
+    /// <summary>
+    /// How an image is fitted into its view.
+    /// </summary>
     public enum ViewMode
     {
         Fit,
-        Manual,
-        Original
+        Original,
+        Manual
     }
 }

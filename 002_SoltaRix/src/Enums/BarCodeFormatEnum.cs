@@ -1,5 +1,8 @@
 namespace SoltaRix.Enums
 {
+    /// <summary>
+    /// Barcode dimension.
+    /// </summary>
     public enum BarCodeFormatEnum
     {
         D1Barcode,

@@ -1,9 +1,12 @@
 namespace SoltaRix.Enums
 {
+    /// <summary>
+    /// How barcodes are read.
+    /// </summary>
     public enum BarcodeScanEnum
     {
-        MultiBarcode,
         SingleBarcode,
+        MultiBarcode,
         URLAccess
     }
 }

@@ -1,8 +1,11 @@
 namespace SoltaRix.Enums
 {
+    /// <summary>
+    /// Book capture of normal spreads or of covers.
+    /// </summary>
     public enum BookCaptureModeEnum
     {
-        Cover,
-        Normal
+        Normal,
+        Cover
     }
 }

@@ -1,9 +1,12 @@
 namespace SoltaRix.Enums
 {
+    /// <summary>
+    /// Result of loading the camera SDK.
+    /// </summary>
     public enum CaptureInitResultEnum
     {
-        FAILURE,
         SUCCESS,
+        FAILURE,
         TIMEOUT
     }
 }

@@ -1,15 +1,18 @@
 namespace SoltaRix.Enums
 {
+    /// <summary>
+    /// Crop types sent to the camera SDK (camSetImageAutoCrop).
+    /// </summary>
     public enum CmImageCropEnum
     {
-        AIDOCUMENTS,
-        AUTO_DEDICATED_MULITI,
-        AUTO_DEDICATED_PART,
-        AUTO_DEDICATED_PART_64,
+        CROP_OFF = 0,
         AUTO_PART,
-        BOOK_COVE,
-        CROP_OFF,
+        SPECI_FIC,
         MANUAL_MULITI,
-        SPECI_FIC
+        BOOK_COVE,
+        AUTO_DEDICATED_PART,
+        AUTO_DEDICATED_MULITI,
+        AUTO_DEDICATED_PART_64,
+        AIDOCUMENTS
     }
 }

@@ -1,7 +1,9 @@
 namespace SoltaRix.Enums
 {
+    /// <summary>
+    /// Kind of the visualizer curtain. The code names no member yet.
+    /// </summary>
     public enum CurTainType
     {
-
     }
 }

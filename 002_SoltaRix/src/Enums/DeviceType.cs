@@ -1,7 +1,16 @@
+using SoltaRix.Models.VideoManager;
+
 namespace SoltaRix.Enums
 {
-    public enum DeviceType
+    /// <summary>
+    /// Device types as the format switch names them. The values are DeviceTypeEnum members, so
+    /// they compare with DeviceModel.DeviceType.
+    /// </summary>
+    public static class DeviceType
     {
-        AUDIO
+        /// <summary>
+        /// A device with audio, which is always reopened on a format change.
+        /// </summary>
+        public const DeviceTypeEnum AUDIO = DeviceTypeEnum.AUDIO;
     }
 }

@@ -1,24 +1,30 @@
 namespace SoltaRix.Enums
 {
+    /// <summary>
+    /// Drawing tools.
+    /// </summary>
     public enum DrawTypeEnum
     {
-        Arrow,
-        DisppearPen,
-        Ellipse,
-        Eraser,
-        FigTrans,
-        HighLighterPen,
-        InputText,
+        None,
         Move,
-        Pencil,
-        Rectangle,
         Select,
-        SolidEllipse,
-        SolidRect,
-        SolidTriangle,
+        Pencil,
+        HighLighterPen,
+        DisppearPen,
+        Eraser,
+        InputText,
         StraightLine,
-        Triangle,
+        VirtualLine,
+        Arrow,
         TwoDirectionArrow,
-        VirtualLine
+        Rectangle,
+        SolidRect,
+        Ellipse,
+        SolidEllipse,
+        Triangle,
+        SolidTriangle,
+        FigTrans,
+        CallBack,
+        Clear
     }
 }

@@ -1,11 +1,14 @@
 namespace SoltaRix.Enums
 {
+    /// <summary>
+    /// How book spreads are exported.
+    /// </summary>
     public enum ExportType
     {
         Combine,
-        EvenOnly,
         NotCombine,
         NotCombineFlipRight,
-        OddOnly
+        OddOnly,
+        EvenOnly
     }
 }

@@ -1,9 +1,12 @@
 namespace SoltaRix.Enums
 {
+    /// <summary>
+    /// What the new-word export writes.
+    /// </summary>
     public enum ExportWordEnum
     {
         OnlyWord,
-        WordAndAllContent,
-        WordAndSimpleContent
+        WordAndSimpleContent,
+        WordAndAllContent
     }
 }

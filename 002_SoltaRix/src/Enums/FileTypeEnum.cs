@@ -1,13 +1,16 @@
 namespace SoltaRix.Enums
 {
+    /// <summary>
+    /// Kinds of files.
+    /// </summary>
     public enum FileTypeEnum
     {
-        Excel,
-        PDF,
-        Picture,
-        Text,
         Unknown,
+        Picture,
         Video,
-        Word
+        PDF,
+        Word,
+        Excel,
+        Text
     }
 }

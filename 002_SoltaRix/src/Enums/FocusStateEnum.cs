@@ -1,8 +1,11 @@
 namespace SoltaRix.Enums
 {
+    /// <summary>
+    /// Focus state of the device.
+    /// </summary>
     public enum FocusStateEnum
     {
-        FocusFinished,
-        Focusing
+        Focusing,
+        FocusFinished
     }
 }

@@ -1,16 +1,19 @@
 namespace SoltaRix.Enums
 {
+    /// <summary>
+    /// Kinds of cards and codes the ID card capture recognises.
+    /// </summary>
     public enum IDCardTypeEnum
     {
-        ANOTHER,
-        CARD,
-        D1Barcode,
-        D2Barcode,
-        DLC,
-        IDCARD,
         None,
+        IDCARD,
+        CARD,
         PCN,
+        DLC,
+        VLC,
         VAT,
-        VLC
+        ANOTHER,
+        D1Barcode,
+        D2Barcode
     }
 }

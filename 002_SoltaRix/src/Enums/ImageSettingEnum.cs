@@ -1,8 +1,11 @@
 namespace SoltaRix.Enums
 {
+    /// <summary>
+    /// Colour mode of the image.
+    /// </summary>
     public enum ImageSettingEnum
     {
-        BlackAndWhiteDocument,
-        FullColor
+        FullColor,
+        BlackAndWhiteDocument
     }
 }

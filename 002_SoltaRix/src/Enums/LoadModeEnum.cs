@@ -1,8 +1,11 @@
 namespace SoltaRix.Enums
 {
+    /// <summary>
+    /// How file attributes are loaded.
+    /// </summary>
     public enum LoadModeEnum
     {
-        IgnoreZeroSize,
-        Normal
+        Normal,
+        IgnoreZeroSize
     }
 }

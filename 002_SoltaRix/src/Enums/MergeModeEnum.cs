@@ -1,8 +1,11 @@
 namespace SoltaRix.Enums
 {
+    /// <summary>
+    /// How two images are merged.
+    /// </summary>
     public enum MergeModeEnum
     {
-        BookAdjust,
-        DoubleHorizontal
+        DoubleHorizontal,
+        BookAdjust
     }
 }

@@ -1,12 +1,15 @@
 namespace SoltaRix.Enums
 {
+    /// <summary>
+    /// How output files are named.
+    /// </summary>
     public enum NameFormatEnum
     {
-        BarCode,
-        DateNumberDetail,
         DateTime,
+        Number,
+        DateNumberDetail,
+        BarCode,
         IDCardName,
-        IDCardSN,
-        Number
+        IDCardSN
     }
 }

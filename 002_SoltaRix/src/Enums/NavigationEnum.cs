@@ -1,22 +1,26 @@
 namespace SoltaRix.Enums
 {
+    /// <summary>
+    /// The navigations (functions) of the main window.
+    /// </summary>
     public enum NavigationEnum
     {
-        ADVERT,
-        Barcode,
-        Book,
         Document,
-        Email,
-        HotKey,
+        Photo,
+        Book,
+        Barcode,
         IDCard,
         IDDocument,
-        OCR,
-        Photo,
-        Photocopy,
         STR,
+        Visitor,
+        Email,
+        Photocopy,
+        OCR,
         Translator,
         Video,
-        Visitor,
-        Visualizer
+        Visualizer,
+        HotKey,
+        ADVERT,
+        Healper
     }
 }

@@ -1,9 +1,12 @@
 namespace SoltaRix.Enums
 {
+    /// <summary>
+    /// Groups the navigations are shown in.
+    /// </summary>
     public enum NavigationGroupType
     {
-        BookScan,
+        OfficeModel,
         EducationModel,
-        OfficeModel
+        BookScan
     }
 }

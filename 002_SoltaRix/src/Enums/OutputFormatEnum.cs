@@ -1,26 +1,29 @@
 namespace SoltaRix.Enums
 {
+    /// <summary>
+    /// Output formats; several names double as file extensions.
+    /// </summary>
     public enum OutputFormatEnum
     {
-        BMP,
-        Epub,
-        Epub_Text,
-        Excel,
-        Excel_JPG,
         JPG,
-        Line,
-        Line1,
-        MP3,
-        MP4,
-        Mp3,
+        PNG,
+        BMP,
+        TIF,
         PDF,
         PDF_Searchable,
         PDF_Text,
-        PNG,
-        TIF,
+        Word,
+        Excel,
+        Excel_JPG,
         Text,
         Text_JPG,
+        Epub,
+        Epub_Text,
+        MP4,
+        MP3,
+        Mp3,
         Wav,
-        Word
+        Line,
+        Line1
     }
 }

@@ -1,9 +1,12 @@
 namespace SoltaRix.Enums
 {
+    /// <summary>
+    /// Pen kinds.
+    /// </summary>
     public enum PenStateEnum
     {
-        DisaperingInk,
+        SmoothPen,
         HighLightPen,
-        SmoothPen
+        DisaperingInk
     }
 }

@@ -1,5 +1,8 @@
 namespace SoltaRix.Enums
 {
+    /// <summary>
+    /// How frames are rendered.
+    /// </summary>
     public enum SRenderMode
     {
         SDL2

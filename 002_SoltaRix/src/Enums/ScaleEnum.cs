@@ -1,5 +1,8 @@
 namespace SoltaRix.Enums
 {
+    /// <summary>
+    /// Scale options of the status bar; None is the display-only entry.
+    /// </summary>
     public enum ScaleEnum
     {
         None

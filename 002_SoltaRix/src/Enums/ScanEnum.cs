@@ -1,12 +1,15 @@
 namespace SoltaRix.Enums
 {
+    /// <summary>
+    /// Scan modes.
+    /// </summary>
     public enum ScanEnum
     {
+        Single,
+        Multiple,
         DoubleHorzontal,
         DoubleVertical,
-        Multiple,
         ScanIdCard,
-        Single,
         TTS
     }
 }

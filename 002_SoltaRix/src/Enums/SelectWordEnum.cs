@@ -1,7 +1,9 @@
 namespace SoltaRix.Enums
 {
+    /// <summary>
+    /// Word selection types of the translator. The code names no member yet.
+    /// </summary>
     public enum SelectWordEnum
     {
-
     }
 }

@@ -1,8 +1,11 @@
 namespace SoltaRix.Enums
 {
+    /// <summary>
+    /// Normal or full-screen display.
+    /// </summary>
     public enum SoltarixDisplayType
     {
-        FullScreen,
-        Normal
+        Normal,
+        FullScreen
     }
 }

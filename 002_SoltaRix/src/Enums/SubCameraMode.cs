@@ -1,5 +1,8 @@
 namespace SoltaRix.Enums
 {
+    /// <summary>
+    /// Sub camera use of a navigation.
+    /// </summary>
     public enum SubCameraMode
     {
         HaveSubCameraPhoto

@@ -1,9 +1,12 @@
 namespace SoltaRix.Enums
 {
+    /// <summary>
+    /// Three magnifier scales.
+    /// </summary>
     public enum ThreeStatusScaleEnum
     {
-        Max,
+        Mini,
         Mid,
-        Mini
+        Max
     }
 }

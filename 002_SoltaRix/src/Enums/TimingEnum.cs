@@ -1,10 +1,13 @@
 namespace SoltaRix.Enums
 {
+    /// <summary>
+    /// Timing modes of capture.
+    /// </summary>
     public enum TimingEnum
     {
-        Auto,
-        Manual,
-        TimingFive,
-        TimingSeven
+        Manual = 0,
+        Auto = 1,
+        TimingFive = 2,
+        TimingSeven = 3
     }
 }

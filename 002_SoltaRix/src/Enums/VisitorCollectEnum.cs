@@ -1,7 +1,11 @@
 namespace SoltaRix.Enums
 {
+    /// <summary>
+    /// Visitor capture modes; the values match TimingEnum, which they are cast to.
+    /// </summary>
     public enum VisitorCollectEnum
     {
-        Manual
+        Manual = 0,
+        Auto = 1
     }
 }

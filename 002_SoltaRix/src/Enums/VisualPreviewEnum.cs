@@ -1,13 +1,16 @@
 namespace SoltaRix.Enums
 {
+    /// <summary>
+    /// Preview layouts of the visualizer.
+    /// </summary>
     public enum VisualPreviewEnum
     {
-        LeftRightSplit,
         Normal,
-        SameFourSplit,
-        SameThreeSplit,
+        LeftRightSplit,
         TopBottomSplit,
-        UnSameFourSplit,
-        UnSameThreeSplit
+        SameThreeSplit,
+        UnSameThreeSplit,
+        SameFourSplit,
+        UnSameFourSplit
     }
 }

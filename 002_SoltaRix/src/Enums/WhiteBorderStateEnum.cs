@@ -1,9 +1,12 @@
 namespace SoltaRix.Enums
 {
+    /// <summary>
+    /// States of the whiteboard panel.
+    /// </summary>
     public enum WhiteBorderStateEnum
     {
-        Annotation,
         Mouse,
+        Annotation,
         WhiteBorder
     }
 }

@@ -1,9 +1,15 @@
 namespace SoltaRix.Enums
 {
+    /// <summary>
+    /// Wireless mode the camera SDK reports (camGetWlanMode).
+    /// </summary>
     public enum WlanTypeEnum
     {
-        AP,
-        STA,
-        Unknow
+        /// <summary>
+        /// Not wireless (USB).
+        /// </summary>
+        Unknow = 0,
+        AP = 1,
+        STA = 2
     }
 }

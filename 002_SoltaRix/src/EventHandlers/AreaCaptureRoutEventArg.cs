@@ -1,8 +1,15 @@
-using System;
+using System.Windows;
 
 namespace SoltaRix.EventHandlers
 {
-    public class AreaCaptureRoutEventArg : EventArgs
+    /// <summary>
+    /// Routed event data of an area capture: the selected rectangle.
+    /// </summary>
+    public class AreaCaptureRoutEventArg : RoutedEventArgs
     {
+        /// <summary>
+        /// The selected area.
+        /// </summary>
+        public Int32Rect Rect { get; set; }
     }
 }

@@ -2,6 +2,9 @@ using System;
 
 namespace SoltaRix.EventHandlers
 {
+    /// <summary>
+    /// Saves the pointed-text translation areas.
+    /// </summary>
     public class SaveFigTransRectsEventArg : EventArgs
     {
     }

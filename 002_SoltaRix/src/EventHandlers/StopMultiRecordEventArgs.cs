@@ -2,6 +2,9 @@ using System;
 
 namespace SoltaRix.EventHandlers
 {
+    /// <summary>
+    /// Stops all recordings.
+    /// </summary>
     public class StopMultiRecordEventArgs : EventArgs
     {
     }

@@ -2,7 +2,11 @@ using System;
 
 namespace SoltaRix.EventHandlers
 {
+    /// <summary>
+    /// The main window was maximised or restored.
+    /// </summary>
     public class WindowIsFullScreenEventArg : EventArgs
     {
+        public bool IsFullScreen { get; set; }
     }
 }

@@ -1,4 +1,11 @@
+using System;
+using System.Runtime.InteropServices;
+
 namespace SoltaRix.Helpers
 {
-    public delegate void BackDeviceDiscovered();
+    /// <summary>
+    /// Device discovery callback of camDiscoverByType: called once for each device found, and with index -1 when discovery is over.
+    /// </summary>
+    [UnmanagedFunctionPointer(CallingConvention.Cdecl)]
+    public delegate void BackDeviceDiscovered(int deviceIndex, IntPtr deviceName);
 }

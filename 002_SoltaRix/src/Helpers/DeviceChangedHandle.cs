@@ -1,4 +1,11 @@
+using System;
+using System.Runtime.InteropServices;
+
 namespace SoltaRix.Helpers
 {
-    public delegate void DeviceChangedHandle();
+    /// <summary>
+    /// Device change callback of camRegOutCallBackDeviceChange: the kind of change and the name of the device that was plugged in or removed.
+    /// </summary>
+    [UnmanagedFunctionPointer(CallingConvention.Cdecl)]
+    public delegate void DeviceChangedHandle(int changeType, IntPtr deviceName);
 }

@@ -1,4 +1,11 @@
+using System;
+using System.Runtime.InteropServices;
+
 namespace SoltaRix.Helpers
 {
-    public delegate void FrameReceivedHandle();
+    /// <summary>
+    /// Preview frame callback of the camera SDK (camRegOutCallBackGetPreviewImage / camRegCallBackPreviewImage): frame data, width, height and byte size.
+    /// </summary>
+    [UnmanagedFunctionPointer(CallingConvention.Cdecl)]
+    public delegate Boolean FrameReceivedHandle(IntPtr src, int width, int height, int size);
 }

@@ -1,6 +1,22 @@
+using SoltaRix.Enums;
+
 namespace SoltaRix.Models
 {
-    public class BarcodeFormatOptionModel
+    /// <summary>
+    /// A barcode kind option (one- or two-dimensional).
+    /// </summary>
+    public class BarcodeFormatOptionModel : BaseOptionModel
     {
+        private BarCodeFormatEnum barCodeFormat;
+
+        public BarCodeFormatEnum BarCodeFormat
+        {
+            get { return barCodeFormat; }
+            set
+            {
+                barCodeFormat = value;
+                RaisePropertyChanged("BarCodeFormat");
+            }
+        }
     }
 }

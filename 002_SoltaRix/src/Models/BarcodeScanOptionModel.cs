@@ -1,6 +1,22 @@
+using SoltaRix.Enums;
+
 namespace SoltaRix.Models
 {
-    public class BarcodeScanOptionModel
+    /// <summary>
+    /// A barcode scan mode option.
+    /// </summary>
+    public class BarcodeScanOptionModel : BaseOptionModel
     {
+        private BarcodeScanEnum scanMode;
+
+        public BarcodeScanEnum ScanMode
+        {
+            get { return scanMode; }
+            set
+            {
+                scanMode = value;
+                RaisePropertyChanged("ScanMode");
+            }
+        }
     }
 }

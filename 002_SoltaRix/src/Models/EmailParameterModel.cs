@@ -1,6 +1,22 @@
+using SoltaRix.Models.Navigation;
+
 namespace SoltaRix.Models
 {
-    public class EmailParameterModel
+    /// <summary>
+    /// The options of the mail navigation: the navigation options and the recipient.
+    /// </summary>
+    public class EmailParameterModel : NavigationParameterModel
     {
+        private EmailOptionModel email;
+
+        public EmailOptionModel Email
+        {
+            get { return email; }
+            set
+            {
+                email = value;
+                RaisePropertyChanged("Email");
+            }
+        }
     }
 }

@@ -1,6 +1,22 @@
+using SoltaRix.Enums;
+
 namespace SoltaRix.Models
 {
-    public class NavigationGroupModel
+    /// <summary>
+    /// A group of navigations (office, education, book scan).
+    /// </summary>
+    public class NavigationGroupModel : BaseOptionModel
     {
+        private NavigationGroupType groupType;
+
+        public NavigationGroupType GroupType
+        {
+            get { return groupType; }
+            set
+            {
+                groupType = value;
+                RaisePropertyChanged("GroupType");
+            }
+        }
     }
 }

@@ -1,6 +1,13 @@
 namespace SoltaRix.Models
 {
-    public class OpenChineseModel
+    /// <summary>
+    /// Value of the IsOpenIdCardByChinese setting; any other value means off.
+    /// </summary>
+    public enum OpenChineseModel
     {
+        /// <summary>
+        /// The Chinese ID-card option is on.
+        /// </summary>
+        Open = 1
     }
 }

@@ -1,5 +1,4 @@
 using SoltaRix.EventHandlers.BookEdit;
-using SoltaRix.Models.BookEditWindow;
 using LanleVel.MVVM.Framework;
 using LanleVel.Log;
 using Microsoft.Win32;

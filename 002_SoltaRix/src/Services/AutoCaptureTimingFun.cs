@@ -1,4 +1,7 @@
 namespace SoltaRix.Services
 {
-    public delegate void AutoCaptureTimingFun();
+    /// <summary>
+    /// Timing capture tick handed to the video manager: the current tick and the total ticks of one run.
+    /// </summary>
+    public delegate void AutoCaptureTimingFun(int curValue, int totalValue);
 }

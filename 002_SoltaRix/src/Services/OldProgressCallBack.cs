@@ -1,4 +1,11 @@
+using System;
+using System.Runtime.InteropServices;
+
 namespace SoltaRix.Services
 {
-    public delegate void OldProgressCallBack();
+    /// <summary>
+    /// OCR export progress callback of the older interface: position, page and state.
+    /// </summary>
+    [UnmanagedFunctionPointer(CallingConvention.Cdecl)]
+    public delegate Boolean OldProgressCallBack(int pos, int page, int state);
 }

@@ -1,6 +1,115 @@
+using SoltaRix.Enums;
+using SoltaRix.Helpers;
+using SoltaRix.Models;
+using SoltaRix.Models.Services;
+using SoltaRix.Models.TempFile;
+using SoltaRix.ViewModels.NavigationBar;
+using SoltaRix.ViewModels.Services.NavigationBar;
+using LanleVel.Log;
+using LanleVel.MVVM.Framework;
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Threading.Tasks;
+
 namespace SoltaRix.ViewModels
 {
-    public class AdvertViewModel
+    /// <summary>
+    /// The advert page of the navigation bar: it shows the advert page the advert service names
+    /// (AdvertWin's browser). It takes no pictures.
+    /// </summary>
+    public class AdvertViewModel : BaseNavigationViewModel
     {
+        #region attribute
+
+        private string advertUrl;
+        /// <summary>
+        /// The page the browser shows.
+        /// </summary>
+        public string AdvertUrl
+        {
+            get { return advertUrl; }
+            set
+            {
+                advertUrl = value;
+                RaisePropertyChanged("AdvertUrl");
+            }
+        }
+
+        #endregion
+
+        #region method
+
+        protected override void InitializedAttribute()
+        {
+            Navigation = NavigationEnum.ADVERT;
+            InitModel();
+            IsCanWriteLastSetting = false;
+            LoadAdvert();
+        }
+
+        protected override void InitializedCommand()
+        {
+            // The advert follows the language: the service is asked again for its page.
+            LanguageHelper.LanguageChanged += (s, e) => LoadAdvert();
+        }
+
+        protected override void RegisterLanguageHandle()
+        {
+            // The title is the advert service's text, which does not depend on the language.
+            if (!string.IsNullOrEmpty(AdvertViewModelService.AdvertViewTitle))
+                Title = AdvertViewModelService.AdvertViewTitle;
+        }
+
+        /// <summary>
+        /// Asks the advert service (off the UI thread) for the adverts; the first one with a page
+        /// (the title advert, position 1, has none to show) becomes the shown page.
+        /// </summary>
+        private void LoadAdvert()
+        {
+            Task.Factory.StartNew(() => AdvertViewModelService.GetAdverts(1)).ContinueWith(task =>
+            {
+                if (task.IsFaulted)
+                {
+                    LogHelper.LogError(task.Exception);
+                    return;
+                }
+                List<AdvertContent> adverts = task.Result;
+                AdvertContent advert = adverts.FirstOrDefault(o => o.pos != 1 && !string.IsNullOrEmpty(o.url)) ?? adverts.FirstOrDefault(o => !string.IsNullOrEmpty(o.url));
+                if (advert == null)
+                    return;
+                ApplicationHelper.BeginInvoke(() =>
+                {
+                    AdvertUrl = advert.url;
+                });
+            });
+        }
+
+        /// <summary>
+        /// The advert page takes no pictures.
+        /// </summary>
+        public override bool BeforeCapture(ServiceModel service, List<BasePageModel> pageModels)
+        {
+            LogHelper.LogInfo("the advert page takes no pictures");
+            return false;
+        }
+
+        /// <summary>
+        /// Never reached: BeforeCapture refuses every capture.
+        /// </summary>
+        public override bool CaptureM(ServiceModel serviceModel, List<BasePageModel> pageModels)
+        {
+            return false;
+        }
+
+        /// <summary>
+        /// Never reached: BeforeCapture refuses every capture.
+        /// </summary>
+        public override void AfterCapture(ServiceModel serviceModel, List<BasePageModel> pageModels)
+        {
+            LogHelper.LogInfo("the advert page took no picture");
+        }
+
+        #endregion
     }
 }

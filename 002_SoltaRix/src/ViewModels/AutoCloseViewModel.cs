@@ -1,6 +1,113 @@
+using SoltaRix.Enums.SubWindows;
+using LanleVel.MVVM.Framework;
+using System.Windows;
+using System.Windows.Input;
+
 namespace SoltaRix.ViewModels
 {
-    public class AutoCloseViewModel
+    /// <summary>
+    /// The message window that closes by itself (AutoClosedDialog): what it shows is set by
+    /// AutoCloseDialogFactory; the "don't show again" box is read after it closes.
+    /// </summary>
+    public class AutoCloseViewModel : BaseViewModel
     {
+        #region attribute
+
+        /// <summary>
+        /// Closes the window before its time (the parameter is the window).
+        /// </summary>
+        public ICommand CloseCommand { get; set; }
+
+        private AutoCloseEnum autoCloseType;
+        /// <summary>
+        /// Which parts the window shows.
+        /// </summary>
+        public AutoCloseEnum AutoCloseType
+        {
+            get { return autoCloseType; }
+            set
+            {
+                autoCloseType = value;
+                RaisePropertyChanged("AutoCloseType");
+            }
+        }
+
+        private string warnType;
+        /// <summary>
+        /// Kind of the message.
+        /// </summary>
+        public string WarnType
+        {
+            get { return warnType; }
+            set
+            {
+                warnType = value;
+                RaisePropertyChanged("WarnType");
+            }
+        }
+
+        private string warnTitle;
+        /// <summary>
+        /// Title of the message.
+        /// </summary>
+        public string WarnTitle
+        {
+            get { return warnTitle; }
+            set
+            {
+                warnTitle = value;
+                RaisePropertyChanged("WarnTitle");
+            }
+        }
+
+        private string warnInfo;
+        /// <summary>
+        /// Text of the message.
+        /// </summary>
+        public string WarnInfo
+        {
+            get { return warnInfo; }
+            set
+            {
+                warnInfo = value;
+                RaisePropertyChanged("WarnInfo");
+            }
+        }
+
+        private bool isDotShowAgain;
+        /// <summary>
+        /// The "don't show again" box is checked.
+        /// </summary>
+        public bool IsDotShowAgain
+        {
+            get { return isDotShowAgain; }
+            set
+            {
+                isDotShowAgain = value;
+                RaisePropertyChanged("IsDotShowAgain");
+            }
+        }
+
+        #endregion
+
+        #region method
+
+        protected override void InitializedAttribute()
+        {
+            AutoCloseType = AutoCloseEnum.OnlyInfo;
+            IsDotShowAgain = false;
+        }
+
+        protected override void InitializedCommand()
+        {
+            CloseCommand = new DelegateCommand<object>(obj => (obj as Window)?.Close());
+        }
+
+        protected override void RegisterLanguageHandle()
+        {
+            Title = LanguageHelper.CurrentPackage["CLEARWARINGKEY"];
+        }
+
+        #endregion
     }
 }

@@ -1,6 +1,237 @@
+using SoltaRix.Enums;
+using System;
+using System.Collections.Generic;
+using System.Windows;
+using System.Windows.Controls;
+using System.Windows.Ink;
+using System.Windows.Media;
+using System.Windows.Media.Imaging;
+using System.Windows.Threading;
+
 namespace SoltaRix.ViewModels
 {
-    public class CustomInkCanvas
+    /// <summary>
+    /// A page of the drawing board: the pens draw ink, the eraser erases it, select and move pick
+    /// strokes and dropped pictures. The tool and its colour and width come from the visualizer
+    /// through the bound properties.
+    /// </summary>
+    public class CustomInkCanvas : InkCanvas
     {
+        #region dependency property
+
+        public static readonly DependencyProperty DrawTypeProperty = DependencyProperty.Register(
+            "DrawType", typeof(DrawTypeEnum), typeof(CustomInkCanvas), new PropertyMetadata(DrawTypeEnum.None, OnDrawParameterChanged));
+
+        public static readonly DependencyProperty DrawColorProperty = DependencyProperty.Register(
+            "DrawColor", typeof(SolidColorBrush), typeof(CustomInkCanvas), new PropertyMetadata(Brushes.Red, OnDrawParameterChanged));
+
+        public static readonly DependencyProperty DrawWidthProperty = DependencyProperty.Register(
+            "DrawWidth", typeof(double), typeof(CustomInkCanvas), new PropertyMetadata(3d, OnDrawParameterChanged));
+
+        public static readonly DependencyProperty EraserWidthProperty = DependencyProperty.Register(
+            "EraserWidth", typeof(double), typeof(CustomInkCanvas), new PropertyMetadata(20d, OnDrawParameterChanged));
+
+        public static readonly DependencyProperty CurFontFamilyProperty = DependencyProperty.Register(
+            "CurFontFamily", typeof(FontFamily), typeof(CustomInkCanvas), new PropertyMetadata(null));
+
+        public static readonly DependencyProperty IsFontBoldProperty = DependencyProperty.Register(
+            "IsFontBold", typeof(bool), typeof(CustomInkCanvas), new PropertyMetadata(false));
+
+        public static readonly DependencyProperty IsFontItalicsProperty = DependencyProperty.Register(
+            "IsFontItalics", typeof(bool), typeof(CustomInkCanvas), new PropertyMetadata(false));
+
+        public static readonly DependencyProperty IsFontUnderLineProperty = DependencyProperty.Register(
+            "IsFontUnderLine", typeof(bool), typeof(CustomInkCanvas), new PropertyMetadata(false));
+
+        public static readonly DependencyProperty DrawCountProperty = DependencyProperty.Register(
+            "DrawCount", typeof(int), typeof(CustomInkCanvas), new PropertyMetadata(0));
+
+        /// <summary>
+        /// Seconds a stroke of the disappearing pen stays on the page.
+        /// </summary>
+        public static readonly DependencyProperty DisappearTimeProperty = DependencyProperty.Register(
+            "DisappearTime", typeof(int), typeof(CustomInkCanvas), new PropertyMetadata(3));
+
+        #endregion
+
+        #region property
+
+        /// <summary>
+        /// The drawing tool.
+        /// </summary>
+        public DrawTypeEnum DrawType
+        {
+            get { return (DrawTypeEnum)GetValue(DrawTypeProperty); }
+            set { SetValue(DrawTypeProperty, value); }
+        }
+
+        public SolidColorBrush DrawColor
+        {
+            get { return (SolidColorBrush)GetValue(DrawColorProperty); }
+            set { SetValue(DrawColorProperty, value); }
+        }
+
+        public double DrawWidth
+        {
+            get { return (double)GetValue(DrawWidthProperty); }
+            set { SetValue(DrawWidthProperty, value); }
+        }
+
+        public double EraserWidth
+        {
+            get { return (double)GetValue(EraserWidthProperty); }
+            set { SetValue(EraserWidthProperty, value); }
+        }
+
+        public FontFamily CurFontFamily
+        {
+            get { return (FontFamily)GetValue(CurFontFamilyProperty); }
+            set { SetValue(CurFontFamilyProperty, value); }
+        }
+
+        public bool IsFontBold
+        {
+            get { return (bool)GetValue(IsFontBoldProperty); }
+            set { SetValue(IsFontBoldProperty, value); }
+        }
+
+        public bool IsFontItalics
+        {
+            get { return (bool)GetValue(IsFontItalicsProperty); }
+            set { SetValue(IsFontItalicsProperty, value); }
+        }
+
+        public bool IsFontUnderLine
+        {
+            get { return (bool)GetValue(IsFontUnderLineProperty); }
+            set { SetValue(IsFontUnderLineProperty, value); }
+        }
+
+        public int DrawCount
+        {
+            get { return (int)GetValue(DrawCountProperty); }
+            set { SetValue(DrawCountProperty, value); }
+        }
+
+        public int DisappearTime
+        {
+            get { return (int)GetValue(DisappearTimeProperty); }
+            set { SetValue(DisappearTimeProperty, value); }
+        }
+
+        #endregion
+
+        #region method
+
+        public CustomInkCanvas()
+        {
+            Background = Brushes.Transparent;
+            StrokeCollected += CustomInkCanvas_StrokeCollected;
+        }
+
+        private static void OnDrawParameterChanged(DependencyObject d, DependencyPropertyChangedEventArgs e)
+        {
+            CustomInkCanvas canvas = (CustomInkCanvas)d;
+            canvas.SetDrawTypeParameter(canvas.DrawType);
+        }
+
+        /// <summary>
+        /// Sets the page up for the tool: pens draw with the bound colour and width (the
+        /// highlighter translucent), the eraser erases by point, select and move pick things;
+        /// any other tool leaves the page untouched.
+        /// </summary>
+        public void SetDrawTypeParameter(DrawTypeEnum drawType)
+        {
+            SolidColorBrush brush = (SolidColorBrush)GetValue(DrawColorProperty);
+            double width = (double)GetValue(DrawWidthProperty);
+            switch (drawType)
+            {
+                case DrawTypeEnum.Pencil:
+                case DrawTypeEnum.DisppearPen:
+                case DrawTypeEnum.HighLighterPen:
+                    DefaultDrawingAttributes = new DrawingAttributes()
+                    {
+                        Color = brush == null ? Colors.Red : brush.Color,
+                        Width = width,
+                        Height = width,
+                        FitToCurve = true,
+                        IsHighlighter = drawType == DrawTypeEnum.HighLighterPen
+                    };
+                    EditingMode = InkCanvasEditingMode.Ink;
+                    break;
+                case DrawTypeEnum.Eraser:
+                    double eraserWidth = (double)GetValue(EraserWidthProperty);
+                    EraserShape = new RectangleStylusShape(eraserWidth, eraserWidth);
+                    EditingMode = InkCanvasEditingMode.EraseByPoint;
+                    break;
+                case DrawTypeEnum.Select:
+                case DrawTypeEnum.Move:
+                    EditingMode = InkCanvasEditingMode.Select;
+                    break;
+                default:
+                    EditingMode = InkCanvasEditingMode.None;
+                    break;
+            }
+        }
+
+        /// <summary>
+        /// Takes the selection away, so its lasso is no longer shown.
+        /// </summary>
+        public void HideLasso()
+        {
+            if (GetSelectedStrokes().Count > 0 || GetSelectedElements().Count > 0)
+            {
+                Select(new StrokeCollection());
+            }
+        }
+
+        /// <summary>
+        /// Puts a picture on the page at position: image shows it at width x height (the
+        /// picture itself is sourceWidth x sourceHeight), turned by angle degrees.
+        /// </summary>
+        public void AddImage(ImageGrid image, BitmapImage source, double width, double height, double sourceWidth, double sourceHeight, Point position, double angle)
+        {
+            image.Width = width;
+            image.Height = height;
+            image.Children.Add(new Image()
+            {
+                Source = source,
+                Stretch = width == sourceWidth && height == sourceHeight ? Stretch.None : Stretch.Uniform
+            });
+            image.RenderTransformOrigin = new Point(0.5, 0.5);
+            image.RenderTransform = new RotateTransform(angle);
+            SetLeft(image, position.X);
+            SetTop(image, position.Y);
+            Children.Add(image);
+        }
+
+        /// <summary>
+        /// Selects the element, as if the user had picked it with the select tool.
+        /// </summary>
+        public void SetSelectElement(UIElement element)
+        {
+            EditingMode = InkCanvasEditingMode.Select;
+            Select(new List<UIElement>() { element });
+        }
+
+        /// <summary>
+        /// A stroke of the disappearing pen is taken off the page after DisappearTime seconds.
+        /// </summary>
+        private void CustomInkCanvas_StrokeCollected(object sender, InkCanvasStrokeCollectedEventArgs e)
+        {
+            if (DrawType != DrawTypeEnum.DisppearPen)
+                return;
+            Stroke stroke = e.Stroke;
+            DispatcherTimer timer = new DispatcherTimer() { Interval = TimeSpan.FromSeconds((int)GetValue(DisappearTimeProperty)) };
+            timer.Tick += (s, args) =>
+            {
+                timer.Stop();
+                if (Strokes.Contains(stroke))
+                    Strokes.Remove(stroke);
+            };
+            timer.Start();
+        }
+
+        #endregion
     }
 }

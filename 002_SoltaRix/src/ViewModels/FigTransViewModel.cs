@@ -7,7 +7,6 @@ using System.Windows;
 using System.Windows.Input;
 using System.Windows.Navigation;
 using System.Windows.Threading;
-using SoltaRix.EventHandlers.ShowView;
 using LanleVel.MVVM.Framework;
 using SoltaRix.Models;
 using SoltaRix.Helpers;
@@ -17,7 +16,6 @@ using SoltaRix.Enums;
 using LanleVel.Log;
 using SoltaRix.ViewModels.Services.NavigationBar;
 using SoltaRix.Services.VisualizerNavigation;
-using SoltaRix.Services.VisualizerServices.Helpers;
 using SoltaRix.Models.SubWindows;
 using Newtonsoft.Json;
 

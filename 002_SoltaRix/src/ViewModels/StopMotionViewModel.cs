@@ -1,6 +1,258 @@
+using LanleVel.Log;
+using LanleVel.MVVM.Framework;
+using SoltaRix.EventHandlers.Folder;
+using SoltaRix.Helpers;
+using SoltaRix.Helpers.Record;
+using SoltaRix.Models.FolderView;
+using SoltaRix.ViewModels.Visualizer;
+using System;
+using System.IO;
+using System.Linq;
+using System.Windows;
+using System.Windows.Input;
+using System.Windows.Media;
+
 namespace SoltaRix.ViewModels
 {
-    public class StopMotionViewModel
+    /// <summary>
+    /// Stop motion in the visualizer: the frames taken go to FileDirectory and into the frame
+    /// list, the last one is shown under the camera, and the frames are exported as a video.
+    /// </summary>
+    public class StopMotionViewModel : BaseViewModel
     {
+        #region Fields
+
+        /// <summary>
+        /// The folder the frames are saved in until they are exported.
+        /// </summary>
+        public static readonly string FileDirectory = Path.Combine(Path.GetTempPath(), "SoltaRix", "StopMotion");
+
+        private Visibility visible = Visibility.Collapsed;
+        private double imageWidth;
+        private double imageHeight;
+        private Stretch backImageStretch = Stretch.Uniform;
+        private string backImagePath;
+        private int shotCount;
+        private string shotCountText;
+        private int frameRate = 10;
+        private HorFileListViewModel fileListViewModel = new HorFileListViewModel();
+
+        #endregion Fields
+
+        #region Properties
+
+        /// <summary>
+        /// Whether stop motion is shown.
+        /// </summary>
+        public Visibility Visible
+        {
+            get { return visible; }
+            set
+            {
+                visible = value;
+                RaisePropertyChanged("Visible");
+            }
+        }
+
+        /// <summary>
+        /// Width of the frame area.
+        /// </summary>
+        public double ImageWidth
+        {
+            get { return imageWidth; }
+            set
+            {
+                imageWidth = value;
+                RaisePropertyChanged("ImageWidth");
+            }
+        }
+
+        /// <summary>
+        /// Height of the frame area.
+        /// </summary>
+        public double ImageHeight
+        {
+            get { return imageHeight; }
+            set
+            {
+                imageHeight = value;
+                RaisePropertyChanged("ImageHeight");
+            }
+        }
+
+        /// <summary>
+        /// How the last frame fills the area.
+        /// </summary>
+        public Stretch BackImageStretch
+        {
+            get { return backImageStretch; }
+            set
+            {
+                backImageStretch = value;
+                RaisePropertyChanged("BackImageStretch");
+            }
+        }
+
+        /// <summary>
+        /// The last frame, shown faintly under the camera to line up the next one.
+        /// </summary>
+        public string BackImagePath
+        {
+            get { return backImagePath; }
+            set
+            {
+                backImagePath = value;
+                RaisePropertyChanged("BackImagePath");
+            }
+        }
+
+        /// <summary>
+        /// Frames taken so far.
+        /// </summary>
+        public int ShotCount
+        {
+            get { return shotCount; }
+            set
+            {
+                shotCount = value;
+                RaisePropertyChanged("ShotCount");
+            }
+        }
+
+        /// <summary>
+        /// Text of the frame count.
+        /// </summary>
+        public string ShotCountText
+        {
+            get { return shotCountText; }
+            set
+            {
+                shotCountText = value;
+                RaisePropertyChanged("ShotCountText");
+            }
+        }
+
+        /// <summary>
+        /// Frames a second of the exported video.
+        /// </summary>
+        public int FrameRate
+        {
+            get { return frameRate; }
+            set
+            {
+                frameRate = value;
+                RaisePropertyChanged("FrameRate");
+            }
+        }
+
+        /// <summary>
+        /// The frames taken.
+        /// </summary>
+        public HorFileListViewModel FileListViewModel
+        {
+            get { return fileListViewModel; }
+            set
+            {
+                fileListViewModel = value;
+                RaisePropertyChanged("FileListViewModel");
+            }
+        }
+
+        public ICommand ExportCommand { get; set; }
+
+        public ICommand ClearCommand { get; set; }
+
+        #endregion Properties
+
+        #region Methods
+
+        protected override void InitializedAttribute()
+        {
+        }
+
+        protected override void InitializedCommand()
+        {
+            ExportCommand = new DelegateCommand<EventCommandParameter>(Export);
+            ClearCommand = new DelegateCommand<EventCommandParameter>(p => ClearStopMotionTempFiles());
+            EventAggregator<FolderAddItemEventArg>.Instance.Event += FolderAddItem;
+        }
+
+        protected override void RegisterLanguageHandle()
+        {
+            UpdateShotCountText();
+        }
+
+        /// <summary>
+        /// A frame saved in the stop-motion folder joins the list and becomes the guide picture.
+        /// </summary>
+        private void FolderAddItem(object sender, FolderAddItemEventArg e)
+        {
+            if (string.IsNullOrEmpty(e.ItemPath)
+                || !string.Equals(Path.GetDirectoryName(e.ItemPath), FileDirectory.TrimEnd('\\', '/'), StringComparison.OrdinalIgnoreCase))
+                return;
+            ApplicationHelper.Invoke(() =>
+            {
+                FileListViewModel.FileCollection.Add(new FolderPreviewModel
+                {
+                    FolderPreviewItemKey = e.ItemKey,
+                    Path = e.ItemPath,
+                    Name = Path.GetFileName(e.ItemPath),
+                    IsImage = true,
+                    FileNumber = FileListViewModel.FileCollection.Count + 1
+                });
+                FileListViewModel.Visible = Visibility.Visible;
+                BackImagePath = e.ItemPath;
+                ShotCount = FileListViewModel.FileCollection.Count;
+                UpdateShotCountText();
+            });
+        }
+
+        private void UpdateShotCountText()
+        {
+            ShotCountText = ShotCount.ToString();
+        }
+
+        /// <summary>
+        /// Empties the frame list and deletes the frames of the last session.
+        /// </summary>
+        public void ClearStopMotionTempFiles()
+        {
+            FileListViewModel.FileCollection.Clear();
+            BackImagePath = null;
+            ShotCount = 0;
+            UpdateShotCountText();
+            try
+            {
+                if (Directory.Exists(FileDirectory))
+                {
+                    foreach (string file in Directory.GetFiles(FileDirectory))
+                        File.Delete(file);
+                }
+            }
+            catch (Exception ex)
+            {
+                LogHelper.LogError(ex);
+            }
+        }
+
+        /// <summary>
+        /// Makes a video of the frames, in list order, in the visualizer page's folder.
+        /// </summary>
+        private void Export(EventCommandParameter parameter)
+        {
+            var frames = FileListViewModel.FileCollection.Select(o => o.Path).Where(File.Exists).ToList();
+            if (frames.Count == 0)
+                return;
+            string folder = ViewModelLocator.GetInstance().VisualizerNavigationViewModel.FolderParameter.CurrentFolderPath;
+            if (string.IsNullOrEmpty(folder))
+                folder = Environment.GetFolderPath(Environment.SpecialFolder.MyVideos);
+            Directory.CreateDirectory(folder);
+            string exportPath = Path.Combine(folder, "StopMotion_" + DateTime.Now.ToString("yyyyMMddHHmmss") + ".mp4");
+            LogHelper.LogInfo("Stop motion export " + frames.Count + " frames to " + exportPath);
+            VRecordHelper.Instance.StartStopMotionExport(frames, FrameRate, 25, exportPath, () =>
+                LogHelper.LogInfo("Stop motion export finished:" + exportPath));
+        }
+
+        #endregion Methods
     }
 }

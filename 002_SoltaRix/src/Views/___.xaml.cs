@@ -1,6 +1,5 @@
 using SoltaRix.ViewModels.Services.Visualizer;
 using LanleVel.Log;
-using LanleVel.MVVM.Interface;
 using System.Windows;
 using System.Windows.Controls;
 

@@ -1,8 +1,12 @@
 namespace SoltaRix.Enums.NavigationBar
 {
+    /// <summary>
+    /// Which resolution list a navigation uses.
+    /// </summary>
     public enum ResolutionTypeEnum
     {
         Normal,
-        VisualizerType
+        VisualizerType,
+        VideoCapture
     }
 }

@@ -1,5 +1,8 @@
 namespace SoltaRix.Enums.SubWindows
 {
+    /// <summary>
+    /// Kind of an auto-closing message window.
+    /// </summary>
     public enum AutoCloseEnum
     {
         OnlyInfo,

@@ -1,14 +1,19 @@
 namespace SoltaRix.Enums.VP
 {
+    /// <summary>
+    /// Capture modes of the visualizer.
+    /// </summary>
     public enum CaptureType
     {
-        CropScreen,
-        DesktopDetect,
-        ImageCapture,
-        MagicWriting,
-        ManualDetect,
         Normal,
+        ImageCapture,
+        CropScreen,
+        AeraCapture,
+        DesktopDetect,
+        ManualDetect,
+        MagicWriting,
         Record,
-        StopMotion
+        StopMotion,
+        TwoFingerZoom
     }
 }

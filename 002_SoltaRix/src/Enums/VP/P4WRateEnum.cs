@@ -1,12 +1,15 @@
 namespace SoltaRix.Enums.VP
 {
+    /// <summary>
+    /// Rotation and mirroring; the values are the camera SDK rotate codes.
+    /// </summary>
     public enum P4WRateEnum
     {
-        Flip,
-        HundredEighty,
-        Mirror,
-        Ninety,
-        TwoHundredSeventy,
-        Zero
+        Zero = 0,
+        Ninety = 1,
+        HundredEighty = 2,
+        TwoHundredSeventy = 3,
+        Flip = 4,
+        Mirror = 5
     }
 }

@@ -1,9 +1,12 @@
 namespace SoltaRix.Enums.VP
 {
+    /// <summary>
+    /// Modes of the visualizer panel.
+    /// </summary>
     public enum VPNavigationEnum
     {
-        SplitScreen,
         Visualizer,
-        Whiteboard
+        Whiteboard,
+        SplitScreen
     }
 }

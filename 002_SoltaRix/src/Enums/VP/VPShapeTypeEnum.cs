@@ -1,16 +1,19 @@
 namespace SoltaRix.Enums.VP
 {
+    /// <summary>
+    /// Shapes of the visualizer drawing tools.
+    /// </summary>
     public enum VPShapeTypeEnum
     {
-        Arrow,
-        Ellipse,
-        Rect,
-        SolidEllipse,
-        SolidRect,
-        SolidTriangle,
         StraightLine,
-        Triangle,
+        VirtualLine,
+        Arrow,
         TwoDirectionArrow,
-        VirtualLine
+        Rect,
+        SolidRect,
+        Ellipse,
+        SolidEllipse,
+        Triangle,
+        SolidTriangle
     }
 }

@@ -1,11 +1,14 @@
 namespace SoltaRix.Enums.VideoManager
 {
+    /// <summary>
+    /// State of the video manager.
+    /// </summary>
     public enum VideoManagerStatus
     {
-        ChangingResolution,
-        DeviceBusy,
-        NoDevice,
         Normal,
-        OnlySubDevice
+        NoDevice,
+        OnlySubDevice,
+        DeviceBusy,
+        ChangingResolution
     }
 }

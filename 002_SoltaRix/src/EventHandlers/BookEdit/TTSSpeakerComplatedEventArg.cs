@@ -2,6 +2,9 @@ using System;
 
 namespace SoltaRix.EventHandlers.BookEdit
 {
+    /// <summary>
+    /// Speaking finished.
+    /// </summary>
     public class TTSSpeakerComplatedEventArg : EventArgs
     {
     }

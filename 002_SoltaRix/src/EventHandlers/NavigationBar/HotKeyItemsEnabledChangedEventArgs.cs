@@ -2,6 +2,9 @@ using System;
 
 namespace SoltaRix.EventHandlers.NavigationBar
 {
+    /// <summary>
+    /// The enabled hot-key items changed.
+    /// </summary>
     public class HotKeyItemsEnabledChangedEventArgs : EventArgs
     {
     }

@@ -1,8 +1,13 @@
+using SoltaRix.Enums;
 using System;
 
 namespace SoltaRix.EventHandlers.NavigationBar
 {
+    /// <summary>
+    /// The image setting (colour mode) changed.
+    /// </summary>
     public class ImageSettingChangedEventArg : EventArgs
     {
+        public ImageSettingEnum ImageSetting { get; set; }
     }
 }

@@ -2,6 +2,9 @@ using System;
 
 namespace SoltaRix.EventHandlers.NavigationBar
 {
+    /// <summary>
+    /// The width of the navigation options changed.
+    /// </summary>
     public class NavigationOptionWidthChangedEventArg : EventArgs
     {
     }

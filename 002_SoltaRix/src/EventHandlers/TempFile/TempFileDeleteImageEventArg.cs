@@ -1,8 +1,13 @@
 using System;
+using System.Collections.Generic;
 
 namespace SoltaRix.EventHandlers.TempFile
 {
+    /// <summary>
+    /// Captured images were deleted before processing.
+    /// </summary>
     public class TempFileDeleteImageEventArg : EventArgs
     {
+        public List<string> DeletePath { get; set; }
     }
 }

@@ -2,6 +2,9 @@ using System;
 
 namespace SoltaRix.EventHandlers.TempFile
 {
+    /// <summary>
+    /// A scan capture was requested.
+    /// </summary>
     public class TempFileScanCaptureEventArg : EventArgs
     {
     }

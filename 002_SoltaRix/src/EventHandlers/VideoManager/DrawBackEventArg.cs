@@ -2,6 +2,9 @@ using System;
 
 namespace SoltaRix.EventHandlers.VideoManager
 {
+    /// <summary>
+    /// One drawing step was undone.
+    /// </summary>
     public class DrawBackEventArg : EventArgs
     {
     }

@@ -2,7 +2,11 @@ using System;
 
 namespace SoltaRix.EventHandlers.VisualizerPanel
 {
+    /// <summary>
+    /// The aerial view was opened or closed.
+    /// </summary>
     public class ArialStatusChangedEventArg : EventArgs
     {
+        public bool IsOpen { get; set; }
     }
 }

@@ -2,6 +2,9 @@ using System;
 
 namespace SoltaRix.EventHandlers.VisualizerPanel
 {
+    /// <summary>
+    /// The whiteboard colour changed.
+    /// </summary>
     public class WhiteBorderColorChangedEventArg : EventArgs
     {
     }

@@ -12,7 +12,6 @@ using System.Windows.Threading;
 using SoltaRix.ViewModels.Services;
 using SoltaRix.ViewModels.VideoManager;
 using System.Windows.Input;
-using SoltaRix.CustomException;
 
 namespace SoltaRix.Helpers.Export
 {

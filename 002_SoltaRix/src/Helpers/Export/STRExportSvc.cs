@@ -169,7 +169,7 @@ namespace SoltaRix.Helpers.Export
 
                 LogHelper.LogInfo("clrTest_path_1 begin");
 
-                SoltaRix.Helpers.STRSDKHelper.clrTest_path_1(imagePath, type, layoutName, result_json);
+                STRSDKHelper.clrTest_path_1(imagePath, type, layoutName, result_json);
 
                 LogHelper.LogInfo(result_json.ToString());
 
@@ -475,7 +475,7 @@ namespace SoltaRix.Helpers.Export
         /// <param name="ticketGategory"></param>
         /// <param name="isImage"></param>
         /// <returns></returns>
-        public string CreateRecogFileName(int i, ServiceModel serviceModel, Dictionary<string, string> collection, TicketTypeEnum ticketType, TicketGategoryEnum ticketGategory, bool isImage)
+        public string CreateRecogFileName(int i, ServiceModel serviceModel, Dictionary<string, string> collection, TicketTypeEnum ticketType, TicketGategoryEnum ticketGategory, bool isImage = false)
         {
             string fPath = "";
             // The extension depends on the output format and on whether an image or a list file is

@@ -1,6 +1,22 @@
+using SoltaRix.Enums;
+
 namespace SoltaRix.Models.Navigation
 {
-    public class ImageSettingOptionModel
+    /// <summary>
+    /// An image effect option.
+    /// </summary>
+    public class ImageSettingOptionModel : BaseOptionModel
     {
+        private ImageSettingEnum imageSettingMode;
+
+        public ImageSettingEnum ImageSettingMode
+        {
+            get { return imageSettingMode; }
+            set
+            {
+                imageSettingMode = value;
+                RaisePropertyChanged("ImageSettingMode");
+            }
+        }
     }
 }

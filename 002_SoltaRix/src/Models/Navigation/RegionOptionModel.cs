@@ -1,6 +1,22 @@
+using SoltaRix.Enums;
+
 namespace SoltaRix.Models.Navigation
 {
-    public class RegionOptionModel
+    /// <summary>
+    /// A region option of ID-card recognition.
+    /// </summary>
+    public class RegionOptionModel : BaseOptionModel
     {
+        private RegionEnum regionMode;
+
+        public RegionEnum RegionMode
+        {
+            get { return regionMode; }
+            set
+            {
+                regionMode = value;
+                RaisePropertyChanged("RegionMode");
+            }
+        }
     }
 }

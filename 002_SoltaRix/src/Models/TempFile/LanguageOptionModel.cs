@@ -1,6 +1,22 @@
+using SoltaRix.Models;
+
 namespace SoltaRix.Models.TempFile
 {
-    public class LanguageOptionModel
+    /// <summary>
+    /// A recognition language option: its key and, as DisplayName, the language name the OCR takes.
+    /// </summary>
+    public class LanguageOptionModel : BaseOptionModel
     {
+        private string languageKey;
+
+        public string LanguageKey
+        {
+            get { return languageKey; }
+            set
+            {
+                languageKey = value;
+                RaisePropertyChanged("LanguageKey");
+            }
+        }
     }
 }

@@ -1,6 +1,9 @@
 namespace SoltaRix.Models.TempFile
 {
-    public class MergePageModel
+    /// <summary>
+    /// A page of a merge scan (such as the two sides of an ID card).
+    /// </summary>
+    public class MergePageModel : BasePageModel
     {
     }
 }

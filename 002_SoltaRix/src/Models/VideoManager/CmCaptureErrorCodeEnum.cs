@@ -1,10 +1,19 @@
 namespace SoltaRix.Models.VideoManager
 {
+    /// <summary>
+    /// Return codes of the camera SDK.
+    /// </summary>
     public enum CmCaptureErrorCodeEnum
     {
-        ERROR_DESTROY,
-        ERR_NONE,
+        /// <summary>
+        /// Success.
+        /// </summary>
+        ERR_NONE = 0,
+        /// <summary>
+        /// camGetSnapState returns 0 while the capture button is pressed.
+        /// </summary>
+        ERR_TOUCH_BUTTON_PRESSED = 0,
         ERR_STARTVIDEOFAILD,
-        ERR_TOUCH_BUTTON_PRESSED
+        ERROR_DESTROY
     }
 }

@@ -1,6 +1,5 @@
 using System.Windows;
 using System.Windows.Controls;
-using SoltaRix.Core;
 using LanleVel.MVVM;
 namespace SoltaRix.OCR.Views
 {

@@ -1,6 +1,5 @@
 using System.Windows;
 using System.Windows.Controls;
-using SoltaRix.Core;
 namespace SoltaRix.OCR.Views
 {
     /// <summary>

@@ -6,7 +6,6 @@ using System.Threading;
 using SoltaRix.Helpers.CmImage;
 using SoltaRix.Models;
 using SoltaRix.ViewModels.VideoManager;
-using CMsdkLib.Instance.Processor;
 using SoltaRix.Helpers.Algorithms;
 using SoltaRix.ViewModels.Services.Visualizer;
 using LanleVel.MVVM.Framework;

@@ -6,8 +6,6 @@ using System.Linq;
 using System.Runtime.InteropServices;
 using System.Threading.Tasks;
 using System.Windows.Controls;
-using SoltaRixInterface.Models;
-using SoltaRixInterface.Models.VideoManager;
 using SoltaRix.Helpers;
 using LanleVel.Controls.Transforms;
 using System.Text;
@@ -15,7 +13,6 @@ using SoltaRix.Models.VideoManager;
 using SoltaRix.Enums;
 using System.Threading;
 using LanleVel.Log;
-using static SoltaRix.Helpers.CmImage;
 
 
 namespace SoltaRix.Services.Windows

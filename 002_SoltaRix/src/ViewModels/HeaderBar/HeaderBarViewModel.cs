@@ -1,5 +1,4 @@
 using SoltaRix.EventHandlers;
-using SoltaRix.EventHandlers.HeaderBar;
 using SoltaRix.EventHandlers.SubWindows;
 using SoltaRix.EventHandlers.VideoManager;
 using SoltaRix.Helpers;
@@ -15,7 +14,6 @@ using System.Linq;
 using System.Threading.Tasks;
 using System.Collections.ObjectModel;
 using System.Windows.Media;
-using SoltaRix.Moodels;
 using System.Diagnostics;
 using SoltaRix.ViewModels.VideoManager;
 using SoltaRix.Models;

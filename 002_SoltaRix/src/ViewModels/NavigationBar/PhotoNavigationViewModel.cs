@@ -1,11 +1,8 @@
 using SoltaRix.Enums;
-using SoltaRix.Models.Event;
-using SoltaRix.Models.Image;
 using SoltaRix.Models.Navigation;
 using SoltaRix.Models.NavigationBar;
 using SoltaRix.Models.Services;
 using SoltaRix.Models.TempFile;
-using SoltaRix.Resources.MultipleLanguages;
 using SoltaRix.Services;
 using SoltaRix.Services.Navigation;
 using LanleVel.MVVM.Framework;
@@ -17,17 +14,9 @@ using System.Windows;
 using System.Windows.Input;
 using SoltaRix.ViewModels.Services.NavigationBar;
 using System.Windows.Media.Imaging;
-using WinShell;
 using SoltaRix.Enums.NavigationBar;
 using SoltaRix.ViewModels.VideoManager;
-using SoltaRix.ViewModels.Explorer;
-using SoltaRix.Services.VideoManager;
-using SoltaRix.Services.VideoManager.Provider;
-using SoltaRix.Process;
 using SoltaRix.Helpers;
-using SoltaRix.Services.VideoManager.Model;
-using SoltaRix.Constant;
-using SoltaRix.Enums.Group;
 using SoltaRix.EventHandlers.VideoManager;
 
 namespace SoltaRix.ViewModels.NavigationBar

@@ -23,7 +23,6 @@ using SoltaRix.Views.SubWindows;
 using HttpService;
 using LanleVel.Log;
 using LanleVel.MVVM.Framework;
-using LanleVel.MVVM.ViewModel;
 using Newtonsoft.Json;
 using System;
 using System.Collections.Generic;

@@ -1,20 +1,17 @@
 namespace SoltaRix.ViewModels.NavigationBar
 {
-    using SoltaRix.Consts;
     using SoltaRix.Enums;
     using SoltaRix.Enums.NavigationBar;
     using SoltaRix.EventHandlers;
     using SoltaRix.EventHandlers.Folder;
     using SoltaRix.EventHandlers.Navigation;
     using SoltaRix.EventHandlers.NavigationBar;
-    using SoltaRix.Extensions.Resolution;
     using SoltaRix.Helpers;
     using SoltaRix.Helpers.CmImage;
     using SoltaRix.Models.Navigation;
     using SoltaRix.Models.NavigationBar;
     using SoltaRix.Models.Services;
     using SoltaRix.Models.SubWindows;
-    using SoltaRix.Resources.Theme.Event;
     using SoltaRix.Services.Navigation;
     using SoltaRix.Services.VisualizerNavigation;
     using SoltaRix.ViewModels.Services;

@@ -1,6 +1,5 @@
 using SoltaRix.Enums;
 using SoltaRix.Enums.NavigationBar;
-using SoltaRix.Enums.SoftStatus;
 using SoltaRix.EventHandlers.Navigation;
 using SoltaRix.EventHandlers.NavigationBar;
 using SoltaRix.EventHandlers.TempFile;
@@ -10,8 +9,6 @@ using SoltaRix.Helpers.CmImage;
 using SoltaRix.Helpers.CmOCR;
 using SoltaRix.Helpers.Export;
 using SoltaRix.Helpers.ImageManager;
-using SoltaRix.Helpers.ItemCache;
-using SoltaRix.Helpers.Scanner;
 using SoltaRix.Models;
 using SoltaRix.Models.NavigationBar;
 using SoltaRix.Models.Services;
@@ -20,7 +17,6 @@ using SoltaRix.Models.VideoManager;
 using SoltaRix.Services.Navigation;
 using SoltaRix.Services.SubWindows;
 using SoltaRix.Services.Windows.Navigation;
-using SoltaRix.ViewModels.Navigation.ToolBar;
 using SoltaRix.ViewModels.Services;
 using SoltaRix.ViewModels.Services.Navigation;
 using SoltaRix.ViewModels.SubWindows;
@@ -29,7 +25,6 @@ using SoltaRix.ViewModels.VideoManager;
 using SoltaRix.Views.SubWindows;
 using SoltaRix.Views.SubWindows.CustomMessage;
 using HttpService;
-using HttpService.Models;
 using LanleVel.MVVM.Framework;
 using LanleVel.Log;
 using Newtonsoft.Json;
@@ -47,8 +42,6 @@ using System.Windows;
 using System.Windows.Input;
 using SoltaRix.Models.JsonModel;
 using SoltaRix.Models.Navigation;
-using SoltaRix.Helpers.Transforms;
-using SoltaRix.Helpers.ControlConvert;
 namespace SoltaRix.ViewModels.NavigationBar
 {
     public class VisitorViewModel : BaseNavigationViewModel

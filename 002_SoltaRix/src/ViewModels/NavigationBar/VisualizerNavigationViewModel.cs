@@ -5,9 +5,6 @@ using System.Linq;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Input;
-using SoltaRix.Consts;
-using SoltaRix.Controls.CustomControls;
-using SoltaRix.Controls.UserControls;
 using SoltaRix.Enums;
 using SoltaRix.Enums.NavigationBar;
 using SoltaRix.Enums.SubWindows;
@@ -21,16 +18,10 @@ using SoltaRix.Models.Navigation;
 using SoltaRix.Models.NavigationBar;
 using SoltaRix.Models.Services;
 using SoltaRix.Services;
-using SoltaRix.Services.Models;
 using SoltaRix.Services.Navigation;
-using SoltaRix.Services.ResolutionControl;
-using SoltaRix.Services.Tracking;
 using SoltaRix.Services.VisualizerNavigation;
-using SoltaRix.Services.VP;
 using SoltaRix.ViewModels.Services.NavigationBar;
 using SoltaRix.ViewModels.SubWindows.CustomMessage;
-using SoltaRix.ViewModels.Tracking;
-using SoltaRix.Views.Services;
 using SoltaRix.Views.SubWindows.CustomMessage;
 using LanleVel.MVVM.Framework;
 using System.IO;
@@ -44,8 +35,6 @@ using SoltaRix.Models.VisualizerPanel;
 using SoltaRix.ViewModels.SubWindows;
 using SoltaRix.Models.TempFile;
 using SoltaRix.ViewModels.Visualizer;
-using SoltaRix.Models.WritingTablet;
-using SoltaRix.ViewModels.WritingTablet;
 namespace SoltaRix.ViewModels.NavigationBar
 {
     /// <summary>

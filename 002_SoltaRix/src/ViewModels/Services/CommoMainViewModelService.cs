@@ -9,30 +9,20 @@ using System.Windows;
 using System.IO;
 using System.Windows.Controls;
 using SoltaRix.Helpers;
-using SoltaRix.Model;
 using SoltaRix.ViewModels.SubWindows;
 using SoltaRix.Models;
-using SoltaRix.Common;
 using System.Diagnostics;
-using LanleVel.MVVM.Base;
-using SoltaRix.Consts;
-using SoltaRix.DataAccess;
 using SoltaRix.ViewModels.NavigationBar;
 using SoltaRix.ViewModels.Visualizer;
 using SoltaRix.ViewModels.VideoManager;
 using System.Windows.Forms;
 using System.Data;
 using LanleVel.Log;
-using SoltaRix.Model.Licenses;
-using SoltaRix.Core.Subject;
-using SoltaRix.ViewModels.Capture;
-using SoltaRix.Common.Entity;
 using System.Speech.Synthesis;
 using System.Diagnostics.Eventing.Reader;
 using System.Windows.Interop;
 using Microsoft.VisualBasic.ApplicationServices;
 using System.Windows.Threading;
-using SoltaRix.Model.VideoManager;
 
 namespace SoltaRix.ViewModels.Services
 {

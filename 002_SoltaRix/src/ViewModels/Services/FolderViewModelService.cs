@@ -1,4 +1,3 @@
-using SoltaRix.Converters;
 using SoltaRix.Enums;
 using SoltaRix.Enums.FolderView;
 using SoltaRix.Enums.VP;
@@ -18,7 +17,6 @@ using SoltaRix.Services.ShareImage;
 using SoltaRix.Services.SubWindows;
 using SoltaRix.ViewModels.CompareWindows;
 using SoltaRix.ViewModels.NavigationBar;
-using SoltaRix.ViewModels.Services.CompareWindows;
 using SoltaRix.ViewModels.SubWindows;
 using SoltaRix.ViewModels.SubWindows.CustomMessage;
 using SoltaRix.ViewModels.Visualizer;

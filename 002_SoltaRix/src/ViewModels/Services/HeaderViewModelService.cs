@@ -1,4 +1,3 @@
-using SoltaRix.Controls.CustomControls;
 using SoltaRix.Enums;
 using SoltaRix.EventHandlers;
 using SoltaRix.EventHandlers.VideoManager;
@@ -26,11 +25,9 @@ using SoltaRix.ViewModels;
 using SoltaRix.ViewModels.NavigationBar;
 using SoltaRix.EventHandlers.NavigationBar;
 using Ionic.Zip;
-using SoltaRix.Moodels;
 using System.Windows.Controls;
 using SoltaRix.ViewModels.Visualizer;
 using SoltaRix.Helpers.Record;
-using SoltaRix.Utils;
 using SoltaRix.ViewModels.Services.NavigationBar;
 
 namespace SoltaRix.ViewModels.Services

@@ -10,7 +10,6 @@ using SoltaRix.Helpers;
 using SoltaRix.ViewModels;
 using SoltaRix.Services.SubWindows;
 using SoltaRix.Services.Navigation;
-using SoltaRix.Events.SubWindowEvents;
 using SoltaRix.Views.SubWindows;
 using System.Windows.Media.Imaging;
 

@@ -1,4 +1,3 @@
-using SoltaRix.Modules.About;
 using SoltaRix.ViewModels;
 using SoltaRix.Views.SubWindows;
 using LanleVel.MVVM.Framework;

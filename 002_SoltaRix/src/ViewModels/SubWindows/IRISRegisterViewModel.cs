@@ -1,4 +1,3 @@
-using SoltaRix.Consts;
 using SoltaRix.EventHandlers.SubWindows;
 using SoltaRix.Helpers;
 using SoltaRix.Models.SubWindows;

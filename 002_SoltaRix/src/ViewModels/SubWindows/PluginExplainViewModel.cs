@@ -1,13 +1,11 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using SoltaRix.Utils.LightLog;
 using LanleVel.MVVM.Framework;
 using System.Windows.Input;
 using SoltaRix.Views.SubWindows;
 using SoltaRix.Views.SubWindows.CustomMessage;
 using SoltaRix.ViewModels.SubWindows.CustomMessage;
-using LanleVel.LanguageResource;
 using System.Windows;
 using SoltaRix.ViewModels.NavigationBar;
 using SoltaRix.ViewModels.VideoManager;
@@ -16,10 +14,6 @@ using SoltaRix.Helpers;
 using SoltaRix.Services;
 using System.Windows.Controls;
 using System.Collections.ObjectModel;
-using SoltaRix.ViewModels.GlobalSearch;
-using Soltarix.Models.Setting;
-using SoltaRix.Models.Setting;
-using SoltaRix.Enums.Setting;
 using System.Net.NetworkInformation;
 namespace SoltaRix.ViewModels.SubWindows
 {

@@ -1,6 +1,4 @@
-using SoltaRix.Consts;
 using SoltaRix.EventHandlers.SubWindows;
-using SoltaRix.EventHandlers.UserSetting;
 using SoltaRix.Helpers;
 using SoltaRix.Services;
 using SoltaRix.ViewModels.Services.SubWindows;

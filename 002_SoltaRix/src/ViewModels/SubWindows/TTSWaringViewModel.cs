@@ -1,6 +1,5 @@
 using SoltaRix.Helpers;
 using SoltaRix.Services;
-using LanleVel.LanguageResource;
 using LanleVel.MVVM.Framework;
 using System.Collections.Generic;
 using System.Windows.Input;

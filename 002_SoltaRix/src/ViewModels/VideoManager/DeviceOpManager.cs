@@ -10,14 +10,11 @@ using SoltaRix.EventHandlers.VideoManager;
 using SoltaRix.EventHandlers.VisualizerPanel;
 using SoltaRix.Helpers;
 using SoltaRix.Helpers.Algorithms;
-using SoltaRix.Helpers.Utility;
 using SoltaRix.Models;
 using SoltaRix.Models.VideoManager;
 using SoltaRix.Services.Windows;
-using SoltaRix.ViewModels.SettingsManager;
 using LanleVel.MVVM.Framework;
 using LanleVel.Log;
-using LanleVel.WPF.Services.Dialogs;
 
 namespace SoltaRix.ViewModels.VideoManager
 {

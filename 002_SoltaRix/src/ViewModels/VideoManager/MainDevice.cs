@@ -1,7 +1,6 @@
 using LanleVel.MVVM.Framework;
 using SoltaRix.Models.VideoManager;
 using SoltaRix.EventHandlers.VideoManager;
-using SoltaRix.Helpers.Utility;
 using SoltaRix.EventHandlers.IVideoManagerService;
 using SoltaRix.Services.Windows;
 using SoltaRix.Enums;
@@ -13,9 +12,6 @@ using System.Windows;
 using SoltaRix.Helpers;
 using LanleVel.Log;
 using SoltaRix.EventHandlers.VisualizerPanel;
-using SoltaRix.ViewModels.SettingsManager;
-using SoltaRix.SPLocator;
-using LanleVel.WPF.Services.Dialogs;
 
 namespace SoltaRix.ViewModels.VideoManager
 {

@@ -5,7 +5,6 @@ using LanleVel.MVVM.Framework;
 using SoltaRix.Models.VideoManager;
 using System.Threading.Tasks;
 using SoltaRix.Services.Windows;
-using SoltaRix.GlobalDefinition;
 using SoltaRix.Helpers;
 using System.Windows;
 using LanleVel.Log;
@@ -17,14 +16,8 @@ using System.Windows.Interop;
 using SoltaRix.Enums.VideoManager;
 using SoltaRix.Enums.VP;
 using CoreSDK = SoltaRix.Helpers.CamSDKHelper;
-using SoltaRix.Globalization.WPFLocalizeExtension.Engine;
 using SoltaRix.Enums;
-using SoltaRix.ViewModels.SettingsManager;
-using SoltaRix.Helpers.Utility;
 using SoltaRix.EventHandlers.VideoManager;
-using SoltaRix.SPLocator;
-using SoltaRix.Helpers.Utility.Win32;
-using LanleVel.WPF.Services.Dialogs;
 
 namespace SoltaRix.ViewModels.VideoManager
 {

@@ -23,12 +23,9 @@ namespace SoltaRix.ViewModels.Visualizer
     using SoltaRix.Models.FolderView;
     using SoltaRix.ViewModels.Services;
     using SoltaRix.Views;
-    using SoltaRix.Views.SubWindows.Process.Factory;
 
     using LanleVel.Log;
 
-    using Converters;
-    using SubWindows.Process;
     public class HorFileListViewModel : BaseViewModel
     {
         #region Fields

@@ -1,8 +1,6 @@
 using SoltaRix.Enums;
 using SoltaRix.Enums.VP;
 using SoltaRix.EventHandlers.VisualizerPanel;
-using SoltaRix.EventHandlers.VP;
-using SoltaRix.Models.Common;
 using SoltaRix.Models.VideoManager;
 using SoltaRix.Models.Visualizer;
 using SoltaRix.Views;
@@ -160,7 +158,7 @@ namespace SoltaRix.ViewModels.Visualizer
 
         #region Background layer
 
-        private Brush backBrush = Brushes.Black;
+        private SolidColorBrush backBrush = Brushes.Black;
 
         #endregion
 
@@ -192,7 +190,7 @@ namespace SoltaRix.ViewModels.Visualizer
 
         #region Background
 
-        private Brush canvasGridBackground = Brushes.Transparent;
+        private SolidColorBrush canvasGridBackground = Brushes.Transparent;
 
         #endregion
 

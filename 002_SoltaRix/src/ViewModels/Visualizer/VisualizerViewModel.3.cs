@@ -4,7 +4,6 @@ namespace SoltaRix.ViewModels.Visualizer
     using SoltaRix.Views;
     using SoltaRix.Enums;
     using SoltaRix.Enums.SubWindows;
-    using SoltaRix.Enums.VisualizerNavigation;
     using SoltaRix.EventHandlers;
     using SoltaRix.EventHandlers.VisualizerPanel;
     using SoltaRix.Helpers;
@@ -12,11 +11,9 @@ namespace SoltaRix.ViewModels.Visualizer
     using SoltaRix.Models.VideoManager;
     using SoltaRix.Models.Visualizer;
     using SoltaRix.Services.SubWindows;
-    using SoltaRix.ViewModels.Services.Backboard;
     using SoltaRix.ViewModels.Services.Visualizer;
     using SoltaRix.ViewModels.VideoManager;
     using LanleVel.Log;
-    using LanleVel.MVVM.Behavior;
     using LanleVel.MVVM.Framework;
     using SoltaRix.Services.VisualizerNavigation;
     using System;
@@ -29,7 +26,6 @@ namespace SoltaRix.ViewModels.Visualizer
     using System.Windows.Input;
     using System.Windows.Media;
     using System.Windows.Media.Imaging;
-    using TouchType = Enums.VP.TouchType;
     using VP = Enums.VP;
     using SoltaRix.EventHandlers.VideoManager;
 

@@ -1,5 +1,4 @@
 using LanleVel.MVVM.Framework;
-using LanleVel.MVVM.Framework.Interface;
 using System;
 using System.Linq;
 using System.Windows.Input;
@@ -14,13 +13,9 @@ using SoltaRix.Services.VisualizerNavigation;
 using SoltaRix.Helpers;
 using LanleVel.Log;
 using SoltaRix.Views;
-using SoltaRix.ViewModels.Plugins;
 using System.Windows.Threading;
-using SoltaRix.Helpers.HSDLHelpers;
 using SoltaRix.Models;
-using SoltaRix.Models.Plugins;
 using System.Threading.Tasks;
-using SoltaRix.EventHandlers.Resolution;
 using SoltaRix.Models.NavigationBar;
 using SoltaRix.EventHandlers.NavigationBar;
 

@@ -1,9 +1,7 @@
 using SoltaRix.Enums;
 using SoltaRix.Enums.VP;
 using SoltaRix.EventHandlers.VisualizerPanel;
-using SoltaRix.Events;
 using SoltaRix.Helpers;
-using SoltaRix.Messages.VisualizerTitle;
 using SoltaRix.Models.Visualizer;
 using SoltaRix.ViewModels.Services.Visualizer;
 using SoltaRix.ViewModels.ToolBar;
@@ -262,7 +260,7 @@ namespace SoltaRix.ViewModels.Visualizer
             }
         }
 
-        private VisualizerModel CreateVisualizer(bool isVideo)
+        private VisualizerModel CreateVisualizer(bool isVideo = false)
         {
             var RenderVisulizerOptionSvc = IocContainer.Resolve<IRenderVisulizerOptionSvc>();
             return RenderVisulizerOptionSvc.CreateVisualizer(isVideo);

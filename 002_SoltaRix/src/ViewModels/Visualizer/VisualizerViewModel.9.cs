@@ -19,7 +19,6 @@ using SoltaRix.Helpers;
 using SoltaRix.Models.Navigation;
 using SoltaRix.Models.VideoManager;
 using SoltaRix.Models.Visualizer;
-using SoltaRix.Properties;
 using SoltaRix.Services;
 using SoltaRix.ViewModels.Services.Visualizer;
 using SoltaRix.ViewModels.ToolBar;

@@ -1,13 +1,8 @@
 using SoltaRix.Enums;
-using SoltaRix.Enums.SmartCamera;
 using SoltaRix.Enums.VP;
-using SoltaRix.Enums.VP.Ellispe;
 using SoltaRix.Models;
 using SoltaRix.Models.Visualizer;
-using SoltaRix.Messages;
 using SoltaRix.Services;
-using SoltaRix.UserControls.VP.Magnifier;
-using SoltaRix.Utils;
 using SoltaRix.Models.VideoManager;
 using SoltaRix.Views;
 using LanleVel.MVVM.Framework;
@@ -15,31 +10,7 @@ using System.Collections.ObjectModel;
 using System.Windows;
 using System.Windows.Input;
 using System.Windows.Media;
-using SoltaRix.UserControls.VP.Magnifier.StopMotion;
-using SoltaRix.UserControls.VP.Input.WhiteBoard.Pos;
-using SoltaRix.UserControls.VP.Figure;
-using SoltaRix.UserControls.VP;
-using SoltaRix.Models.BorderCorrect;
-using SoltaRix.UserControls.VP.OperationBoard;
-using SoltaRix.UserControls.VP.ShortCutTools;
-using SoltaRix.UserControls.VP.WhiteBoardManager;
-using SoltaRix.WhiteBoard.Models;
-using SoltaRix.WhiteBoard.Command;
-using SoltaRix.UserControls.CommonWindow;
-using SoltaRix.UserControls.VP.Magnifier.Aerial;
-using SoltaRix.UserControls.VP.TeacherVideo;
-using SoltaRix.Models.Setting.Socket;
-using SoltaRix.Models.Setting;
 using SoltaRix.Helpers;
-using SoltaRix.WhiteScreen;
-using SoltaRix.Services.WhiteScreen;
-using SoltaRix.Services.WhiteScreen.Model;
-using SoltaRix.Controls.UC;
-using SoltaRix.UserControls.Common;
-using SoltaRix.Operation;
-using SoltaRix.UserControls.VP.SubMenu.SplitScreen;
-using SoltaRix.UserControls.VP.SubMenu.Magnifier;
-using SoltaRix.Assist;
 
 namespace SoltaRix.ViewModels.Visualizer
 {

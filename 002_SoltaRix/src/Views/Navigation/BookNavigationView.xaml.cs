@@ -1,5 +1,4 @@
 using System.Windows.Controls;
-using SoltaRix.ViewModels.ViewModels.NavigationBar;
 using SoltaRix.Controls;
 
 namespace SoltaRix.Views.Navigation

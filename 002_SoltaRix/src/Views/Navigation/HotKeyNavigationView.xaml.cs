@@ -1,4 +1,3 @@
-using SoltaRix.VisualizerTool.ViewModels;
 using System.Windows.Controls;
 
 

@@ -2,7 +2,6 @@ using System.Windows;
 using System.Windows.Controls;
 using SoltaRix.Controls;
 using SoltaRix.ViewModels.Services.NavigationBar;
-using SoltaRix.ViewModels.ViewModels.NavigationBar;
 
 namespace SoltaRix.Views.NavigationBar
 {

@@ -1,4 +1,3 @@
-using QCapture_Pro.PictureCapture;
 using System.Windows;
 using System.Windows.Controls;
 

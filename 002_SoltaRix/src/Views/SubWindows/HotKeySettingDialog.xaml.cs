@@ -1,6 +1,3 @@
-using SoltaRix.Tools;
-using SoltaRix.ViewModels.Services.Tools;
-using SoltaRix.ViewModels.Services.Tools.HotKey;
 using System;
 using System.Windows;
 using System.Windows.Controls;

@@ -1,4 +1,3 @@
-using SoltaRix.ViewModels.Services.Tools;
 using System.Windows;
 using System.Windows.Controls;
 

@@ -2,7 +2,6 @@ using SoltaRix.ViewModels;
 using SoltaRix.ViewModels.Services;
 using SoltaRix.ViewModels.Services.Visualizer;
 using LanleVel.MVVM.Framework;
-using LanleVel.MVVM.Interface;
 using System;
 using System.Windows;
 using System.Windows.Controls;

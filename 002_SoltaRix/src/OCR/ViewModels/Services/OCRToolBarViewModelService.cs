@@ -1,14 +1,10 @@
 using System.Windows;
 using System.Windows.Controls;
 using SoltaRix.OCR.EventHandlers;
-using SoltaRix.OCR.Helpers;
-using SoltaRix.OCR.Models.SubWindow;
 using SoltaRix.OCR.ViewModels.SubViewModels;
 using SoltaRix.OCR.Views;
-using SoltaRix.ShapeVisual;
 using SoltaRix.ViewModels;
 using LanleVel.MVVM.Framework;
-using LanleVel.Controls.Transforms.Models;
 
 namespace SoltaRix.OCR.ViewModels.Services
 {

@@ -1,6 +1,5 @@
 namespace SoltaRix.ViewModels.Services.NavigationBar
 {
-    using SoltaRix.Consts;
     using SoltaRix.Enums;
     using SoltaRix.EventHandlers.NavigationBar;
     using SoltaRix.Helpers;

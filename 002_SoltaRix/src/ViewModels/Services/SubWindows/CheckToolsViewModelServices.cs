@@ -3,7 +3,6 @@ using SoltaRix.Views.SubWindows;
 using SoltaRix.ViewModels.SubWindows;
 using LanleVel.Log;
 using LanleVel.MVVM.Framework;
-using LanleVel.MVVM.Service;
 using System;
 using System.Runtime.InteropServices;
 using System.Text;
@@ -15,7 +14,6 @@ using System.Windows.Controls;
 using Microsoft.Win32;
 using System.IO;
 using System.Diagnostics;
-using WinShell;
 namespace SoltaRix.ViewModels.Services.SubWindows
 {
 	/// <summary>

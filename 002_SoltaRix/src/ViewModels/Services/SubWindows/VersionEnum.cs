@@ -1,8 +1,11 @@
 namespace SoltaRix.ViewModels.Services.SubWindows
 {
+    /// <summary>
+    /// Product versions with their own registration.
+    /// </summary>
     public enum VersionEnum
     {
-        GALVALIX,
-        IRIS
+        IRIS,
+        GALVALIX
     }
 }

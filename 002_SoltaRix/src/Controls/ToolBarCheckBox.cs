@@ -1,0 +1,11 @@
+using System.Windows.Controls;
+
+namespace SoltaRix.Controls
+{
+    /// <summary>
+    /// A tool-bar toggle of the OCR view.
+    /// </summary>
+    public class ToolBarCheckBox : CheckBox
+    {
+    }
+}

@@ -1,6 +1,0 @@
-namespace SoltaRix.Helpers.CmImage
-{
-    public static class SaveImageHelper
-    {
-    }
-}

@@ -1,6 +1,0 @@
-namespace SoltaRix.Helpers
-{
-    public static class EmailHelper
-    {
-    }
-}

@@ -1,6 +1,0 @@
-namespace SoltaRix.Helpers
-{
-    public class UpdateService
-    {
-    }
-}

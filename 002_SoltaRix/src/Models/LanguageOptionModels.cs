@@ -1,6 +1,0 @@
-namespace SoltaRix.Models
-{
-    public class LanguageOptionModels
-    {
-    }
-}

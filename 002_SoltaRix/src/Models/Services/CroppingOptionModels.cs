@@ -1,6 +1,0 @@
-namespace SoltaRix.Models.Services
-{
-    public class CroppingOptionModels
-    {
-    }
-}

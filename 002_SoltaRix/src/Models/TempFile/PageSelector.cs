@@ -1,6 +1,0 @@
-namespace SoltaRix.Models.TempFile
-{
-    public class PageSelector
-    {
-    }
-}

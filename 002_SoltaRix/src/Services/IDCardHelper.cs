@@ -1,6 +1,0 @@
-namespace SoltaRix.Services
-{
-    public interface IDCardHelper
-    {
-    }
-}

@@ -1,0 +1,31 @@
+using System.Windows.Input;
+using SoltaRix.Helpers;
+using SoltaRix.Models.Services;
+using SoltaRix.Models.TempFile;
+
+namespace SoltaRix.Services.Navigation
+{
+    /// <summary>
+    /// Marks a temp list page done once its image was processed and saved.
+    /// </summary>
+    public class UpdateTempUIService : IUpdateTempUIWhenProcessComplete
+    {
+        /// <summary>
+        /// Runs on the UI thread: the page shows the saved image and can be used again.
+        /// </summary>
+        public void UpdateTempUi(BasePageModel pageModel, ServiceModel serviceModel, string dstPath)
+        {
+            if (pageModel == null)
+                return;
+            ApplicationHelper.Invoke(() =>
+            {
+                pageModel.SrcPath = serviceModel?.SrcPath;
+                pageModel.FileInfo.Path = dstPath;
+                pageModel.IsProcessing = false;
+                pageModel.IsProcessComplate = true;
+                pageModel.IsEnabled = true;
+                CommandManager.InvalidateRequerySuggested();
+            });
+        }
+    }
+}

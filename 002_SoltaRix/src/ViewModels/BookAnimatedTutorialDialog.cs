@@ -1,6 +1,0 @@
-namespace SoltaRix.ViewModels
-{
-    public class BookAnimatedTutorialDialog
-    {
-    }
-}

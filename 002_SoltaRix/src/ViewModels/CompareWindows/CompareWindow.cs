@@ -1,6 +1,0 @@
-namespace SoltaRix.ViewModels.CompareWindows
-{
-    public class CompareWindow
-    {
-    }
-}

@@ -1,6 +1,0 @@
-namespace SoltaRix.ViewModels.NavigationBar
-{
-    public class NameFormatOptionModels
-    {
-    }
-}
