@@ -130,7 +130,9 @@ namespace SoltaRix
                 locator.FolderViewModel,
                 locator.ToolBarViewModel,
                 locator.TempFileViewModel,
-                locator.StatusBarViewModel
+                locator.StatusBarViewModel,
+                locator.OCRFolderViewModel,
+                locator.OptionControlViewModel
             };
             LogHelper.LogInfo(listeners.Length + " view models created");
         }

@@ -1,4 +1,5 @@
 using LanleVel.Log;
+using SoltaRix.ViewModels;
 using SoltaRix.ViewModels.NavigationBar;
 using System;
 using System.IO;
@@ -17,12 +18,23 @@ namespace SoltaRix.Helpers
 
         /// <summary>
         /// Warns the user when the drive of the navigation's output folder, or of the temp folder,
-        /// is nearly full.
+        /// is nearly full; captures are refused until a check finds room again.
         /// </summary>
         public static void DiskSpaceProc(BaseNavigationViewModel navigation)
         {
-            string folder = navigation?.FolderParameter?.CurrentFolderPath;
-            foreach (string path in new[] { folder, PathHelper.GetTempFolderPath() })
+            string drive = CheckDiskSpace(MinFreeSpace, navigation?.FolderParameter?.CurrentFolderPath, PathHelper.GetTempFolderPath());
+            if (drive != null)
+                ShowDialogHelper.ShowAutoCloseWindow(string.Empty, LanguageSetHelper.GetLanguage("CLEARWARINGKEY"), LanguageSetHelper.GetLanguage("Key_DiskSpaceLowTip") + " " + drive);
+        }
+
+        /// <summary>
+        /// Sets DiskSpaceWarningViewModel.IsDiskSpaceNotEnough: true when the drive of one of the
+        /// paths has less than minFreeSpace bytes free. Returns that drive's name, or null.
+        /// </summary>
+        public static string CheckDiskSpace(long minFreeSpace, params string[] paths)
+        {
+            string lowDrive = null;
+            foreach (string path in paths)
             {
                 if (string.IsNullOrEmpty(path))
                     continue;
@@ -32,11 +44,11 @@ namespace SoltaRix.Helpers
                     if (string.IsNullOrEmpty(root))
                         continue;
                     DriveInfo drive = new DriveInfo(root);
-                    if (drive.IsReady && drive.AvailableFreeSpace < MinFreeSpace)
+                    if (drive.IsReady && drive.AvailableFreeSpace < minFreeSpace)
                     {
                         LogHelper.LogInfo("Disk space low on " + drive.Name + ": " + drive.AvailableFreeSpace);
-                        ShowDialogHelper.ShowAutoCloseWindow(string.Empty, LanguageSetHelper.GetLanguage("CLEARWARINGKEY"), LanguageSetHelper.GetLanguage("Key_DiskSpaceLowTip") + " " + drive.Name);
-                        return;
+                        lowDrive = drive.Name;
+                        break;
                     }
                 }
                 catch (Exception ex)
@@ -44,6 +56,8 @@ namespace SoltaRix.Helpers
                     LogHelper.LogError(ex);
                 }
             }
+            DiskSpaceWarningViewModel.IsDiskSpaceNotEnough = lowDrive != null;
+            return lowDrive;
         }
     }
 }

@@ -1,16 +1,19 @@
 using System;
+using System.Diagnostics;
 using System.Threading;
-using System.Windows;
-using System.Windows.Interop;
-using SoltaRix.ViewModels;
+using SoltaRix.EventHandlers;
+using SoltaRix.Helpers;
+using SoltaRix.Models;
+using SoltaRix.Services.SubWindows;
 using LanleVel.Log;
 using LanleVel.MVVM.Framework;
 
 namespace SoltaRix.Services
 {
     /// <summary>
-    /// Background update checker: while the program runs, asks the update service again every
-    /// few hours (the check at start is made by MainViewModelService).
+    /// Background update checker: while the program runs, asks the update service every few
+    /// hours and, when it offers a newer version, tells the header bar (AutoUpdateEventArg), which
+    /// then offers the update (the dialog at start is opened by MainViewModelService's check).
     /// </summary>
     public class CheckUpdateSvc
     {
@@ -46,21 +49,31 @@ namespace SoltaRix.Services
         {
             while (true)
             {
-                Thread.Sleep(CheckInterval);
                 try
                 {
-                    IntPtr owner = IntPtr.Zero;
-                    Application.Current.Dispatcher.Invoke(new Action(() =>
+                    UpdateVersionModel offer = UpdateSoftwareService.GetNewVersion();
+                    if (offer != null)
                     {
-                        if (ViewModelLocator.MainViewInstance != null)
-                            owner = new WindowInteropHelper(ViewModelLocator.MainViewInstance).Handle;
-                    }));
-                    IocContainer.Resolve<IUpdateSoftware>().CheckAutoUpdate(owner, true);
+                        EventAggregator<AutoUpdateEventArg>.Instance.Publish(this, new AutoUpdateEventArg
+                        {
+                            updateInfo = new UpdateInfo
+                            {
+                                MainAppName = App.SoftwareModel.Soft_Name,
+                                LanguageKey = LanguageHelper.CurrentLanguage,
+                                CurVersion = UpdateSoftwareService.CurrentVersion.ToString(),
+                                NewVersion = offer.versionName,
+                                CheckUpdateBaseUrl = LastSettingHelper.ReadValue<string>("Key_UpdateCheckUrl"),
+                                ProcessName = Process.GetCurrentProcess().ProcessName
+                            },
+                            UpdateDesc = offer.desc
+                        });
+                    }
                 }
                 catch (Exception ex)
                 {
                     LogHelper.LogError(ex);
                 }
+                Thread.Sleep(CheckInterval);
             }
         }
     }

@@ -11,6 +11,8 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Threading.Tasks;
+using System.Windows.Controls;
+using System.Windows.Input;
 
 namespace SoltaRix.ViewModels
 {
@@ -36,6 +38,14 @@ namespace SoltaRix.ViewModels
             }
         }
 
+        /// <summary>
+        /// The page's browser has loaded (the parameter is AdvertWin's WebBrowser): it shows the
+        /// advert page.
+        /// </summary>
+        public ICommand LoadedCommand { get; set; }
+
+        private WebBrowser browser;
+
         #endregion
 
         #region method
@@ -50,6 +60,11 @@ namespace SoltaRix.ViewModels
 
         protected override void InitializedCommand()
         {
+            LoadedCommand = new DelegateCommand<EventCommandParameter>(p =>
+            {
+                browser = p.Parameter as WebBrowser;
+                ShowAdvert();
+            });
             // The advert follows the language: the service is asked again for its page.
             LanguageHelper.LanguageChanged += (s, e) => LoadAdvert();
         }
@@ -81,8 +96,19 @@ namespace SoltaRix.ViewModels
                 ApplicationHelper.BeginInvoke(() =>
                 {
                     AdvertUrl = advert.url;
+                    ShowAdvert();
                 });
             });
+        }
+
+        /// <summary>
+        /// WebBrowser.Source cannot be bound, so the browser is sent to AdvertUrl here once both
+        /// are there.
+        /// </summary>
+        private void ShowAdvert()
+        {
+            if (browser != null && !string.IsNullOrEmpty(AdvertUrl))
+                browser.Navigate(AdvertUrl);
         }
 
         /// <summary>

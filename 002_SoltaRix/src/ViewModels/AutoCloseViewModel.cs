@@ -1,7 +1,5 @@
 using SoltaRix.Enums.SubWindows;
 using LanleVel.MVVM.Framework;
-using System.Windows;
-using System.Windows.Input;
 
 namespace SoltaRix.ViewModels
 {
@@ -12,11 +10,6 @@ namespace SoltaRix.ViewModels
     public class AutoCloseViewModel : BaseViewModel
     {
         #region attribute
-
-        /// <summary>
-        /// Closes the window before its time (the parameter is the window).
-        /// </summary>
-        public ICommand CloseCommand { get; set; }
 
         private AutoCloseEnum autoCloseType;
         /// <summary>
@@ -74,6 +67,20 @@ namespace SoltaRix.ViewModels
             }
         }
 
+        private string showAgainText;
+        /// <summary>
+        /// Caption of the "don't show again" box.
+        /// </summary>
+        public string ShowAgainText
+        {
+            get { return showAgainText; }
+            set
+            {
+                showAgainText = value;
+                RaisePropertyChanged("ShowAgainText");
+            }
+        }
+
         private bool isDotShowAgain;
         /// <summary>
         /// The "don't show again" box is checked.
@@ -100,12 +107,13 @@ namespace SoltaRix.ViewModels
 
         protected override void InitializedCommand()
         {
-            CloseCommand = new DelegateCommand<object>(obj => (obj as Window)?.Close());
+            // The window closes by itself (its timer); it has no commands.
         }
 
         protected override void RegisterLanguageHandle()
         {
             Title = LanguageHelper.CurrentPackage["CLEARWARINGKEY"];
+            ShowAgainText = LanguageHelper.CurrentPackage["Key_Common_NotShowAgain"];
         }
 
         #endregion

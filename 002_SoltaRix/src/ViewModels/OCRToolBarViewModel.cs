@@ -95,6 +95,20 @@ namespace SoltaRix.ViewModels
             set { manualCroppingText = value; RaisePropertyChanged("ManualCroppingText"); }
         }
 
+        private string watermarkText;
+        public string WatermarkText
+        {
+            get { return watermarkText; }
+            set { watermarkText = value; RaisePropertyChanged("WatermarkText"); }
+        }
+
+        private string fullScreenText;
+        public string FullScreenText
+        {
+            get { return fullScreenText; }
+            set { fullScreenText = value; RaisePropertyChanged("FullScreenText"); }
+        }
+
         #endregion
 
         #region method
@@ -127,6 +141,8 @@ namespace SoltaRix.ViewModels
             ZoomOutText = LanguageHelper.CurrentPackage["ZOOMOUTKEY"];
             FitScreenText = LanguageHelper.CurrentPackage["OPTIMALKEY"];
             ManualCroppingText = LanguageHelper.CurrentPackage["CUTMANUALKEY"];
+            WatermarkText = LanguageHelper.CurrentPackage["Key_WaterMark"];
+            FullScreenText = LanguageHelper.CurrentPackage["Key_FullScreen"];
         }
 
         #endregion

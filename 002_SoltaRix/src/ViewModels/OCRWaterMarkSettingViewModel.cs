@@ -32,6 +32,16 @@ namespace SoltaRix.ViewModels
             }
         }
 
+        private string watermarkText;
+        /// <summary>
+        /// Caption of the watermark's on/off box.
+        /// </summary>
+        public string WatermarkText
+        {
+            get { return watermarkText; }
+            set { watermarkText = value; RaisePropertyChanged("WatermarkText"); }
+        }
+
         private string okText;
         public string OkText
         {
@@ -56,6 +66,7 @@ namespace SoltaRix.ViewModels
         protected override void RegisterLanguageHandle()
         {
             OkText = LanguageHelper.CurrentPackage["Key_WaterMark_Ok"];
+            Title = WatermarkText = LanguageHelper.CurrentPackage["Key_WaterMark"];
         }
 
         #endregion

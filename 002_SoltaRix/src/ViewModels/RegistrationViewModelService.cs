@@ -14,8 +14,8 @@ namespace SoltaRix.ViewModels
 {
     /// <summary>
     /// Command handlers of the registration notice. The notice only points the user to the
-    /// registration: the IRIS edition opens its registration form (which registers with the
-    /// server), the GALVALIX edition its registration page. Nothing here accepts or makes a key.
+    /// registration: the IRIS edition opens its registration form (IRISRegisterWin), the GALVALIX
+    /// edition its registration page. Nothing here accepts or makes a key.
     /// </summary>
     public class RegistrationViewModelService
     {

@@ -1,4 +1,6 @@
 using SoltaRix.EventHandlers.Folder;
+using SoltaRix.EventHandlers;
+using SoltaRix.EventHandlers.NavigationBar;
 using SoltaRix.EventHandlers.VideoManager;
 using SoltaRix.Models;
 using SoltaRix.Models.TempFile;
@@ -461,6 +463,9 @@ namespace SoltaRix.ViewModels
             SetToVideoCommand = new DelegateCommand<object>(SetToVideo);
             EventAggregator<VideoShowChangedArg>.Instance.Event += VideoShowChangedEvent;
             EventAggregator<FolderSelectedChangedEventArg>.Instance.Event += StatusBarViewModelService.FolderSelectedChanged;
+            EventAggregator<CaptureStatusChangedEventArg>.Instance.Event += StatusBarViewModelService.CaptureStatusChanged;
+            EventAggregator<AutoFigTranslatingStateEventArg>.Instance.Event += StatusBarViewModelService.AutoFigTranslatingStateEvent;
+            EventAggregator<NavigationSelectionChangedEventArgs>.Instance.Event += StatusBarViewModelService.NavigationSelectionChanged;
             // The scale is stored before the service is called so the service reads the new value
             // through this view model.
             EventAggregator<VideoViewScaleChangedEventArgs>.Instance.Event += (s, e) =>

@@ -1,8 +1,11 @@
 using System;
-using System.Reflection;
+using System.IO;
+using System.Linq;
 using System.Windows;
 using System.Windows.Interop;
+using Newtonsoft.Json;
 using SoltaRix.Helpers;
+using SoltaRix.Models;
 using SoltaRix.ViewModels;
 using SoltaRix.Views.SubWindows;
 using LanleVel.Log;
@@ -10,9 +13,9 @@ using LanleVel.Log;
 namespace SoltaRix.Services.SubWindows
 {
     /// <summary>
-    /// Asks the update server (last setting "Key_UpdateCheckUrl", empty: no check) for the
-    /// newest version; its reply is that version as text, such as "6.5.6.0". When it is newer
-    /// than this program, the update dialog is shown.
+    /// Asks the update server (last setting "Key_UpdateCheckUrl", empty: no check) which version
+    /// it offers; its reply is an UpdateVersionModel in JSON. When that version is newer than this
+    /// program, the update dialog is shown, and it downloads the package (DownloadPackage).
     /// </summary>
     public class UpdateSoftwareService : IUpdateSoftware
     {
@@ -26,23 +29,12 @@ namespace SoltaRix.Services.SubWindows
             {
                 if (isAuto && App.SoftwareModel.IsOpenUpdate != 1)
                     return;
-                string url = LastSettingHelper.ReadValue<string>("Key_UpdateCheckUrl");
-                if (string.IsNullOrEmpty(url) || !HttpService.UpdateService.Instance.CheckInternetConnection())
+                if (!HttpService.UpdateService.Instance.CheckInternetConnection())
                     return;
-
-                string reply = HttpService.UpdateService.Instance.Get(url);
-                Version newest;
-                if (string.IsNullOrWhiteSpace(reply) || !Version.TryParse(reply.Trim(), out newest))
-                {
-                    LogHelper.LogInfo("update check: no version in the reply");
+                UpdateVersionModel offer = GetNewVersion();
+                if (offer == null)
                     return;
-                }
-                Version current = Assembly.GetEntryAssembly().GetName().Version;
-                LogHelper.LogInfo("update check: current " + current + ", newest " + newest);
-                if (newest <= current)
-                    return;
-
-                Application.Current.Dispatcher.BeginInvoke(new Action(() => ShowUpdateDialog(ownerHandle, newest)));
+                Application.Current.Dispatcher.BeginInvoke(new Action(() => ShowUpdateDialog(ownerHandle, offer)));
             }
             catch (Exception ex)
             {
@@ -50,14 +42,76 @@ namespace SoltaRix.Services.SubWindows
             }
         }
 
-        private static void ShowUpdateDialog(IntPtr ownerHandle, Version newest)
+        /// <summary>
+        /// The version the update server offers when it is newer than this program; null when it
+        /// is not, or when no server is set or none answers.
+        /// </summary>
+        public static UpdateVersionModel GetNewVersion()
+        {
+            string url = LastSettingHelper.ReadValue<string>("Key_UpdateCheckUrl");
+            if (string.IsNullOrEmpty(url))
+                return null;
+            try
+            {
+                UpdateVersionModel offer = JsonConvert.DeserializeObject<UpdateVersionModel>(HttpService.UpdateService.Instance.Get(url));
+                LogHelper.LogInfo("update check: current " + CurrentVersion + ", offered " + (offer == null ? null : offer.versionName));
+                return offer != null && IsNewer(offer.versionName) ? offer : null;
+            }
+            catch (Exception ex)
+            {
+                LogHelper.LogError(ex);
+                return null;
+            }
+        }
+
+        /// <summary>
+        /// This program's version.
+        /// </summary>
+        public static Version CurrentVersion
+        {
+            get { return typeof(UpdateSoftwareService).Assembly.GetName().Version; }
+        }
+
+        /// <summary>
+        /// Whether versionName (such as "6.5.6.0") is a version above this program's.
+        /// </summary>
+        private static bool IsNewer(string versionName)
+        {
+            Version offered;
+            return Version.TryParse(versionName, out offered) && offered > CurrentVersion;
+        }
+
+        /// <summary>
+        /// Downloads the offered package into folder from the first of its addresses (urls, then
+        /// urlLocal) that answers; its path, or null when none does.
+        /// </summary>
+        public static string DownloadPackage(UpdateVersionModel offer, string folder)
+        {
+            Directory.CreateDirectory(folder);
+            foreach (string url in (offer.urls ?? new string[0]).Concat(new[] { offer.urlLocal }).Where(u => !string.IsNullOrEmpty(u)))
+            {
+                string path = Path.Combine(folder, string.IsNullOrEmpty(offer.fileName) ? Path.GetFileName(new Uri(url).LocalPath) : offer.fileName);
+                try
+                {
+                    HttpService.UpdateService.Instance.DownFileByUrl(url, path);
+                    LogHelper.LogInfo("update " + offer.versionName + " downloaded to " + path);
+                    return path;
+                }
+                catch (Exception ex)
+                {
+                    LogHelper.LogError(url + ": " + ex.Message);
+                }
+            }
+            return null;
+        }
+
+        private static void ShowUpdateDialog(IntPtr ownerHandle, UpdateVersionModel offer)
         {
             UpdateDialog updateDialog = new UpdateDialog();
             UpdateViewModel updateViewModel = updateDialog.DataContext as UpdateViewModel;
             if (updateViewModel != null)
             {
-                updateViewModel.AppText = App.SoftwareModel.Soft_Name;
-                updateViewModel.VersionStr = newest.ToString();
+                updateViewModel.VersionStr = offer.versionName;
             }
             if (ownerHandle != IntPtr.Zero)
             {

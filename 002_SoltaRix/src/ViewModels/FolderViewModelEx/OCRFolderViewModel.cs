@@ -35,7 +35,6 @@ namespace SoltaRix.ViewModels.FolderViewModelEx
         public ICommand DeleteCommand { get; set; }
         public ICommand CopyCommand { get; set; }
         public ICommand AttributeCommand { get; set; }
-        public ICommand RenameCompletedCommand { get; set; }
         public ICommand HiddenCommand { get; set; }
 
         #endregion
@@ -190,7 +189,6 @@ namespace SoltaRix.ViewModels.FolderViewModelEx
             DeleteCommand = new DelegateCommand<object>(p => OCRFolderViewModelService.DeleteFile(this), p => FileCollection.Count > 0);
             CopyCommand = new DelegateCommand<EventCommandParameter>(p => OCRFolderViewModelService.CopyFile(FileCollection), OCRFolderViewModelService.CanOperationFile);
             AttributeCommand = new DelegateCommand<EventCommandParameter>(p => OCRFolderViewModelService.Attribute(CurrentFiles.ToList()), OCRFolderViewModelService.CanOperationFile);
-            RenameCompletedCommand = new DelegateCommand<object>(p => { if (p is OCRFolderPreviewModel) OCRFolderViewModelService.RenameCompleted((OCRFolderPreviewModel)p); });
             HiddenCommand = new DelegateCommand<object>(p => OCRFolderViewModelService.Hidden(this));
 
             // The main folder view hands the chosen images over when it opens the OCR window.

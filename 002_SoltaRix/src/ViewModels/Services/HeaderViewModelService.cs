@@ -38,8 +38,20 @@ namespace SoltaRix.ViewModels.Services
     /// </summary>
     public static class HeaderViewModelService
     {
+        /// <summary>
+        /// Shows the second camera's settings (SmallVideoSetWin, whose buttons close the window
+        /// that hosts it) over the main window.
+        /// </summary>
         internal static void SmallVideoSet(EventCommandParameter parameter)
         {
+            Window window = new Window
+            {
+                Content = new SmallVideoSetWin(),
+                DataContext = ViewModelLocator.GetInstance().SmallVideoSetViewModel,
+                SizeToContent = SizeToContent.WidthAndHeight
+            };
+            window.SetBinding(Window.TitleProperty, "Title");
+            IocContainer.Resolve<ISubWindowShowDialog>().ShowDialog(window);
         }
 
         /// <summary>
@@ -472,9 +484,18 @@ namespace SoltaRix.ViewModels.Services
         public static void Close(EventCommandParameter parameter)
         {
             Window win = parameter.Parameter as Window;
-            if (win == null)
+            if (win == null || !AskClose())
                 return;
             CloseWindow(win);
+        }
+
+        /// <summary>
+        /// Asks whether the program is to close (Key_MainWindow_ClosedTips); true on Confirm.
+        /// </summary>
+        internal static bool AskClose()
+        {
+            ShowDialogHelper.ShowWarningDialog(ViewModelLocator.GetInstance().HeaderViewModel.CloseWindowText);
+            return BaseWaringViewModel.ConfirmClick;
         }
 
         public static void EventClose(object sender, SoltaRix.EventHandlers.SubWindows.CloseWindowEventArg arg)

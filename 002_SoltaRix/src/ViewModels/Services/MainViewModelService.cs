@@ -494,7 +494,7 @@ namespace SoltaRix.ViewModels.Services
         /// created. The selection is set last, so the first selection already sees sized parameters
         /// and existing folders.
         /// </summary>
-        private static void InitializedUI(MainViewModel mainVm, bool isSelectFirst)
+        internal static void InitializedUI(MainViewModel mainVm, bool isSelectFirst)
         {
             CalVideoParameter();
             foreach (BaseNavigationViewModel navigation in mainVm.NavigationViewModels)

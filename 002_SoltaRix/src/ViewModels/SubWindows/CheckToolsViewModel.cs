@@ -526,8 +526,7 @@ namespace SoltaRix.ViewModels.SubWindows
             this.CheckToolsDialogImmediateDetection = LanguagePackage["IMMEDIATEDETECTIONKEY"];
             this.CheckToolsDialogHardwareDetection = LanguagePackage["HARDWAREDETECTIONKEY"];
             this.CheckToolsDialogInspectionConnection = LanguagePackage["INSPECTIONCONNECTIONKEY"];
-            // CheckToolsDialogSoftwareVersion is not filled here, so it keeps its value until
-            // something else sets it.
+            this.CheckToolsDialogSoftwareVersion = LanguagePackage["SOFTWAREVERSIONKEY"];
             this.CheckToolsDialogIsNewest = LanguagePackage["ISNEWESTKEY"];
             this.CheckToolsDialogDecoder = LanguagePackage["DECODERKEY"];
             this.CheckToolsDialogNormalWork = LanguagePackage["NORMALWORKKEY"];

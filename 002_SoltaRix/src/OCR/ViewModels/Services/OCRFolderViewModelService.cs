@@ -123,9 +123,9 @@ namespace SoltaRix.OCR.ViewModels.Services
         }
         private static void LoadingFolder(OCRFolderViewModel oCRFolderViewModel)
         {
-            // Files are appended without clearing FileCollection first. A second load adds to the
-            // items that are already there.
+            // The list shows the folder's files only, so a switched folder replaces the old list.
             FileInfo[] files = ExtractDirectoryInfoamtion(oCRFolderViewModel.CurrentPath);
+            oCRFolderViewModel.FileCollection.Clear();
             foreach (var file in files)
             {
                 //add img files

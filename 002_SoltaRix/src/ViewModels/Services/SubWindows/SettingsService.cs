@@ -1,7 +1,5 @@
 using LanleVel.Log;
 using SoltaRix.Helpers;
-using SoltaRix.ViewModels.NavigationBar;
-using System.Linq;
 
 namespace SoltaRix.ViewModels.Services.SubWindows
 {
@@ -27,12 +25,7 @@ namespace SoltaRix.ViewModels.Services.SubWindows
 
             MainViewModel mainVm = ViewModelLocator.GetInstance().CommonMainViewModel.MainViewModel;
             MainViewModelService.CreateViewModel(mainVm, menu);
-            foreach (BaseNavigationViewModel navigation in mainVm.NavigationViewModels)
-            {
-                PathHelper.CreateTemplePath(navigation.Navigation);
-                PathHelper.CreateDictByNavigationPath(navigation.FolderParameter.CurrentFolderPath);
-            }
-            mainVm.SelectedNavigation = mainVm.NavigationViewModels.FirstOrDefault();
+            MainViewModelService.InitializedUI(mainVm, true);
             LogHelper.LogInfo("Navigation menu changed to " + menu);
         }
 

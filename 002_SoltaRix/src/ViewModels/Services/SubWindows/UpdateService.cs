@@ -294,6 +294,27 @@ namespace SoltaRix.ViewModels.Services.SubWindows
         public static void Update(Window view)
         {
             UpdateViewModel dataContext  = view.DataContext as UpdateViewModel;
+            // The offer is asked for again and its package downloaded off the UI thread; the
+            // dialog then shows the version and is ready to install (step 5), or says it failed.
+            System.Threading.Tasks.Task.Factory.StartNew(() =>
+            {
+                UpdateVersionModel offer = SoltaRix.Services.SubWindows.UpdateSoftwareService.GetNewVersion();
+                string package = offer == null ? null : SoltaRix.Services.SubWindows.UpdateSoftwareService.DownloadPackage(offer, tempUpdatePath);
+                ApplicationHelper.Invoke(() =>
+                {
+                    if (package != null)
+                    {
+                        downUpdatePathFile = package;
+                        dataContext.VersionStr = offer.versionName;
+                        dataContext.StepModel = 5;
+                    }
+                    else
+                    {
+                        dataContext.StepModel = 0;
+                        ShowDialogHelper.ShowAutoCloseWindow("", LanguageHelper.CurrentPackage["CLEARWARINGKEY"], LanguageHelper.CurrentPackage[GenericKey.Key_Internet_ToBeDown]);
+                    }
+                });
+            });
         }
 
         #region 拖动逻辑

@@ -1,37 +1,13 @@
-using LanleVel.MVVM.Framework;
 using SoltaRix.Helpers;
+using SoltaRix.Models.TempFile;
 
 namespace SoltaRix.ViewModels.SubWindows.CustomMessage
 {
     /// <summary>
     /// A file of the OCR window's folder list.
     /// </summary>
-    public class OCRFolderPreviewModel : ObservableObject
+    public class OCRFolderPreviewModel : FileModel
     {
-        private string path;
-
-        public string Path
-        {
-            get { return path; }
-            set
-            {
-                path = value;
-                RaisePropertyChanged("Path");
-            }
-        }
-
-        private string name;
-
-        public string Name
-        {
-            get { return name; }
-            set
-            {
-                name = value;
-                RaisePropertyChanged("Name");
-            }
-        }
-
         private string newName;
 
         /// <summary>
