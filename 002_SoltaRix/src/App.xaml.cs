@@ -94,7 +94,7 @@ namespace SoltaRix
 
         /// <summary>
         /// Runs the start in order: configuration, language (which loads the last settings),
-        /// services, the listening view models, the main window, the hot keys, the devices.
+        /// services, the listening view models, SDL, the main window, the hot keys, the devices.
         /// </summary>
         protected override void OnStartup(StartupEventArgs e)
         {
@@ -109,6 +109,9 @@ namespace SoltaRix
             LoadLanguage();
             RegisterServices();
             CreateViewModels();
+            // The camera previews are SDL panes (PreViewControl); SDL is started once, here.
+            if (RenderMode == SRenderMode.SDL2)
+                PreViewControl.SDLRenderSvc.SDL2_Init();
             ShowMainWindow();
             StartHotKeys();
             // The camera SDK loads on a worker thread; it announces the devices once the main

@@ -20,7 +20,6 @@ namespace SoltaRix.Services
         #endregion
 
         #region Device
-        bool DiscoverDevices(int type);
         ObservableCollection<DeviceModel> InitDeviceCollection();
         bool CheckNetDevAuthentication(int deviceIndex, string deviceAccount, string devicePassword);
         bool OpenDevice(DeviceModel curDevice, int curVideoFormat, ResolutionModel curResolution,
@@ -51,18 +50,14 @@ namespace SoltaRix.Services
         #region Record
         bool StartVideoDesk(string path, AudioDeviceModel audioDevice, int rate, int left, int top, int right, int bottom, int width, int height, bool isOpenAudio, Action<int> fun);
         bool StopVideoDesk();
-        bool StartVideo(List<DeviceModel> deviceList, AudioDeviceModel audioDevice, string path, int videoFormat, int lLayoutMode, int rate, int[] offsetXArray,
-            int[] offsetYArray, int[] ImageWidthArray, int[] ImageHeightArray, Action<int> fun, int CompressionRadio = 25);
         bool StopVideo(int key);
         #endregion
 
         #region Device abilities
         bool Focus(DeviceModel curDevice);
-        bool GetTouchButtonState(DeviceModel curDevice);
         int KeyOpenDevice();
         int KeyCloseDevice();
         void KeyRegCallBackKeyRecept(KeyReceptHandler handler);
-        bool GetIs162Device(DeviceModel curDevice);
         bool GetIsBook(DeviceModel curDevice);
         bool SetLamp(DeviceModel device, int level);
         bool IsSuportBrightness(DeviceModel device);
@@ -72,8 +67,6 @@ namespace SoltaRix.Services
         bool IsSupportDeviceRotate(DeviceModel device);
         bool GetIsSupportPTZ(DeviceModel curDevice);
         bool GetIsAutoAiCapture(DeviceModel deviceModel);
-        bool SetFigTransCallBack(DeviceModel deviceModel, callbackFingleTranslate autoFigTransHandle);
-        bool StopAutoFigTrans(DeviceModel deviceModel);
         bool IsCanFigTrans(DeviceModel deviceModel);
         #endregion
     }

@@ -239,10 +239,10 @@ namespace SoltaRix.Services.Windows
 
 
                 deviceCollection.Add(camera);
-                //相机名字处理同名
-                DissimilateSameNmae4Collection(deviceCollection.Count, (index) => { return deviceCollection[index].DeviceName; }
-                                                            , (index, name2) => { deviceCollection[index].DeviceName = name2; });
             }
+            //相机名字处理同名
+            DissimilateSameNmae4Collection(deviceCollection.Count, (index) => { return deviceCollection[index].DeviceName; }
+                                                        , (index, name2) => { deviceCollection[index].DeviceName = name2; });
             return deviceCollection;
         }
 
@@ -365,10 +365,10 @@ namespace SoltaRix.Services.Windows
         {
             if (curDevice != null)
             {
-                // Pause and restore map to PauseTypeEnum. PauseSubDevice below does the same with
-                // a ternary.
+                // As its callers use it, true restores the preview and false pauses it (see
+                // BaseDevice.OnCurrentResolutionChanged and DeviceListOps.PauseAllDevs(isResume)).
                 int index = (int)PauseTypeEnum.PAUSE;
-                if (!bPause)
+                if (bPause)
                 {
                     index = (int)PauseTypeEnum.RESTORE;
                 }
@@ -705,8 +705,7 @@ namespace SoltaRix.Services.Windows
         /// <returns></returns>
         public bool PauseAutoCapture(DeviceModel curDevice, bool style)
         {
-            // The meaning of style is inverted compared to PauseDevice: true here restores and
-            // false pauses.
+            // As in PauseDevice, true restores and false pauses.
             int pauseTypeIndex = style ? (int)PauseTypeEnum.RESTORE : (int)PauseTypeEnum.PAUSE;
             CmCaptureErrorCodeEnum error = (CmCaptureErrorCodeEnum)CamSDKHelper.camPauseAutoCapture(curDevice.Key, pauseTypeIndex);
             if (error == CmCaptureErrorCodeEnum.ERR_NONE)

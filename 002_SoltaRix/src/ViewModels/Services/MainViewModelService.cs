@@ -550,7 +550,7 @@ namespace SoltaRix.ViewModels.Services
                 mainVm.CurProcessNum = arg2.CurProcessNum.ToString();
                 mainVm.AllProcessNum = arg2.AllProcessNum.ToString();
             }
-            mainVm.VideoViewModel.VideoManagerViewModel.MainDeviceScene.PauseDevice(!arg2.IsEnable);
+            mainVm.VideoViewModel.VideoManagerViewModel.MainDeviceScene.PauseDevice(arg2.IsEnable);
         }
 
         public static void VideoKeyButtonChangeEvent(object arg1, SoltaRix.EventHandlers.VideoManager.VideoKeyButtonDeviceChangeEventArgs arg2)

@@ -542,9 +542,8 @@ namespace SoltaRix.ViewModels.VideoManager
 
             isSetting = true;
             var isChanged = false;
-            // The device is given false, then true, around the resolution change. The meaning of
-            // each flag is left to the service. The second call runs whether or not the change
-            // succeeded.
+            // The device is paused (false) around the resolution change and restored (true)
+            // after it, whether or not the change succeeded.
             PauseDevice(false);
             if (_iVideoManagerService.SetCurrentResolution(curResolution))
             {

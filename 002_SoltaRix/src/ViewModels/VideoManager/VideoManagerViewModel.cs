@@ -2,14 +2,18 @@ using LanleVel.Log;
 using LanleVel.MVVM.Framework;
 using SoltaRix.Enums;
 using SoltaRix.Enums.VideoManager;
+using SoltaRix.EventHandlers.NavigationBar;
 using SoltaRix.EventHandlers.VideoManager;
 using SoltaRix.Helpers;
 using SoltaRix.Helpers.Record;
+using SoltaRix.Models.Navigation;
 using SoltaRix.Models.VideoManager;
 using SoltaRix.Services;
 using SoltaRix.ViewModels.Services;
+using SoltaRix.ViewModels.Services.Visualizer;
 using System;
 using System.Collections.ObjectModel;
+using System.ComponentModel;
 using System.Linq;
 using System.Runtime.InteropServices;
 using System.Threading.Tasks;
@@ -41,6 +45,11 @@ namespace SoltaRix.ViewModels.VideoManager
         private DeviceChangedHandle deviceChangedHandle;
         private KeyReceptHandler keyReceptHandler;
         private AutoCaptureHandler autoCaptureHandler;
+
+        /// <summary>
+        /// The tool bar state of the page shown, whose sub camera switch is followed.
+        /// </summary>
+        private ToolBarParameterModel subCameraSwitch;
 
         #endregion Fields
 
@@ -183,9 +192,6 @@ namespace SoltaRix.ViewModels.VideoManager
         protected override void InitializedAttribute()
         {
             MainDeviceScene = new MainDeviceScene(0);
-            // The main window shows the main camera through MainDeviceScene.VideoFrame, so its
-            // frames are also written to that bitmap, whatever the render mode.
-            MainDeviceScene.IsOpenRGBDraw = true;
             SubDevice = new SubDevice();
             InitFrameHandle();
         }
@@ -193,6 +199,7 @@ namespace SoltaRix.ViewModels.VideoManager
         protected override void InitializedCommand()
         {
             EventAggregator<VideoLecenseChangedArg>.Instance.Event += (s, e) => IsLicense = e.IsLencense;
+            EventAggregator<NavigationSelectionChangedEventArgs>.Instance.Event += (s, e) => WatchSubCameraSwitch(e.ToolBarParameter);
         }
 
         protected override void RegisterLanguageHandle()
@@ -250,6 +257,14 @@ namespace SoltaRix.ViewModels.VideoManager
             int height = LastSettingHelper.ReadValue<int>("Key_Software_PreviewHeight");
             bool isOpened = MainDeviceScene.OpenCamera(width, height, 0);
             LogHelper.LogInfo("Open main camera " + MainDeviceScene.CurrentDevice.DeviceName + ":" + isOpened);
+            if (isOpened)
+            {
+                // Its frames go to the SDL pane of its key (BaseDevice.SDL2RenderDraw); the pane
+                // is laid out in the video view once the main window has built its pages.
+                App.StartSing.WaitOne();
+                int key = MainDeviceScene.CurrentDevice.Key;
+                ApplicationHelper.Invoke(() => IocContainer.Resolve<IRenderVisulizerOptionSvc>().OpenPreview(key));
+            }
             return isOpened;
         }
 
@@ -475,6 +490,43 @@ namespace SoltaRix.ViewModels.VideoManager
         }
 
         #endregion Device changes and key button
+
+        #region Sub camera switch
+
+        /// <summary>
+        /// Follows the sub camera switch (ToolBarParameter.IsOpenSubCamera) of the page shown:
+        /// the sub camera is opened when the page has it on.
+        /// </summary>
+        private void WatchSubCameraSwitch(ToolBarParameterModel toolBarParameter)
+        {
+            if (subCameraSwitch != null)
+                subCameraSwitch.PropertyChanged -= SubCameraSwitchChanged;
+            subCameraSwitch = toolBarParameter;
+            if (subCameraSwitch == null)
+                return;
+            subCameraSwitch.PropertyChanged += SubCameraSwitchChanged;
+            if (subCameraSwitch.IsOpenSubCamera)
+                Task.Factory.StartNew(() => SubDevice.OpenCamera(640, 480, 0));
+        }
+
+        /// <summary>
+        /// Turning the switch opens or closes the sub camera.
+        /// </summary>
+        private void SubCameraSwitchChanged(object sender, PropertyChangedEventArgs e)
+        {
+            if (e.PropertyName != "IsOpenSubCamera")
+                return;
+            bool isOpen = subCameraSwitch.IsOpenSubCamera;
+            Task.Factory.StartNew(() =>
+            {
+                if (isOpen)
+                    SubDevice.OpenCamera(640, 480, 0);
+                else
+                    SubDevice.CloseSubCamera(false);
+            });
+        }
+
+        #endregion Sub camera switch
 
         #region Capture
 

@@ -63,9 +63,22 @@ namespace SoltaRix.ViewModels.VideoManager
             videoVm.ToolBarParameter.ManualCroppingVisibility = Visibility.Collapsed;
             videoVm.StartVideoVisibility = Visibility.Visible;
 
-            // The microphones the recorder knows, in its order: the index is what it records from.
-            videoVm.AudioOptionModels = new ObservableCollection<BaseOptionModel>(
-                VRecordHelper.g_vectorAudioMDeviceList.Select(name => new BaseOptionModel() { DisplayName = name }));
+            // The microphones are listed by VideoManagerViewModel.InitAudio after the pages are
+            // built, so the page takes them whenever that list is read again.
+            InitializedAudio(videoVm);
+            videoVm.VideoManager.PropertyChanged += (s, e) =>
+            {
+                if (e.PropertyName == "AudioDeviceCollection")
+                    InitializedAudio(videoVm);
+            };
+        }
+
+        /// <summary>
+        /// The microphones to record from, with the one saved last time chosen.
+        /// </summary>
+        private static void InitializedAudio(VideoNavigationViewModel videoVm)
+        {
+            videoVm.AudioOptionModels = new ObservableCollection<BaseOptionModel>(videoVm.VideoManager.AudioDeviceCollection);
             string savedAudio = LastSettingHelper.ReadValue<string>("Video_Audio");
             videoVm.SelectAudio = videoVm.AudioOptionModels.FirstOrDefault(s => s.DisplayName == savedAudio) ?? videoVm.AudioOptionModels.FirstOrDefault();
         }
@@ -145,10 +158,11 @@ namespace SoltaRix.ViewModels.VideoManager
                 string path = PathHelper.CreateFileFullPath(folder, navigationParameter.Prefix, navigationParameter.NameFormat.NameFormatMode, outputFormat, extension, false);
 
                 List<BaseDevice> devices = new List<BaseDevice>() { videoVm.VideoManager.MainDeviceScene };
-                bool isRecordSubCamera = videoVm.ToolBarParameter.IsOpenSubCamera && videoVm.VideoManager.SubDevice != null && videoVm.VideoManager.SubDevice.CurrentDevice != null;
+                bool isRecordSubCamera = videoVm.ToolBarParameter.IsOpenSubCamera && videoVm.VideoManager.SubDevice.IsDeviceOpened;
                 if (isRecordSubCamera)
                     devices.Add(videoVm.VideoManager.SubDevice);
-                int microphone = videoVm.SelectAudio == null ? -1 : videoVm.AudioOptionModels.IndexOf(videoVm.SelectAudio);
+                AudioDeviceModel audio = videoVm.SelectAudio as AudioDeviceModel;
+                int microphone = audio == null ? -1 : audio.Key;
                 ResolutionModel resolution = videoVm.VideoManager.MainDeviceScene.CurrentResolution;
 
                 if (!VRecordHelper.Instance.StartMultiRecord(devices, path, microphone, resolution.Width, resolution.Height, isRecordSubCamera, RecordQuality))
@@ -253,24 +267,15 @@ namespace SoltaRix.ViewModels.VideoManager
         }
 
         /// <summary>
-        /// A recording that left an almost empty file (the folder had no room) is taken out of
-        /// the folder.
+        /// The folder has no room left for a file: the recording going on is stopped.
         /// </summary>
         public static void FolderTooSmall(object sender, FolderTooSmallEventArg e)
         {
-            if (e == null || string.IsNullOrEmpty(e.Path) || recordingVm != null || e.Path != recordingPath)
+            VideoNavigationViewModel videoVm = recordingVm;
+            if (videoVm == null)
                 return;
-            try
-            {
-                LogHelper.LogInfo("video record failed, file too small: " + e.Path);
-                EventAggregator<FolderDeleteItemEventArg>.Instance.Publish(null, new FolderDeleteItemEventArg(e.ItemKey));
-                File.Delete(e.Path);
-                recordingPath = null;
-            }
-            catch (Exception ex)
-            {
-                LogHelper.LogError(ex);
-            }
+            LogHelper.LogInfo("video record stopped, folder too small: " + e.Path);
+            ApplicationHelper.Invoke(() => StopVideo(videoVm));
         }
 
         #endregion
