@@ -1,9 +1,7 @@
 using LanleVel.Log;
 using LanleVel.MVVM.Framework;
-using SoltaRix.EventHandlers.Folder;
-using SoltaRix.Helpers;
+using SoltaRix.EventHandlers.FolderPanel;
 using SoltaRix.Helpers.Record;
-using SoltaRix.Models.FolderView;
 using SoltaRix.ViewModels.Visualizer;
 using System;
 using System.IO;
@@ -174,42 +172,47 @@ namespace SoltaRix.ViewModels
         {
             ExportCommand = new DelegateCommand<EventCommandParameter>(Export);
             ClearCommand = new DelegateCommand<EventCommandParameter>(p => ClearStopMotionTempFiles());
-            EventAggregator<FolderAddItemEventArg>.Instance.Event += FolderAddItem;
+            EventAggregator<SMShotCountChangedEventArg>.Instance.Event += ShotCountChanged;
+            EventAggregator<SMIndexChangedEventArg>.Instance.Event += (s, e) =>
+            {
+                BackImagePath = e.CurrentImagePath;
+                UpdateShotCountText(e.Index);
+            };
         }
 
         protected override void RegisterLanguageHandle()
         {
-            UpdateShotCountText();
+            UpdateShotCountText(ShotCount);
         }
 
         /// <summary>
-        /// A frame saved in the stop-motion folder joins the list and becomes the guide picture.
+        /// A frame taken (Type 0) joins the frame list and becomes the guide picture; a frame
+        /// list that changed (Type 1) gives the new count.
         /// </summary>
-        private void FolderAddItem(object sender, FolderAddItemEventArg e)
+        private void ShotCountChanged(object sender, SMShotCountChangedEventArg e)
         {
-            if (string.IsNullOrEmpty(e.ItemPath)
-                || !string.Equals(Path.GetDirectoryName(e.ItemPath), FileDirectory.TrimEnd('\\', '/'), StringComparison.OrdinalIgnoreCase))
-                return;
-            ApplicationHelper.Invoke(() =>
+            if (e.Type == 0)
             {
-                FileListViewModel.FileCollection.Add(new FolderPreviewModel
-                {
-                    FolderPreviewItemKey = e.ItemKey,
-                    Path = e.ItemPath,
-                    Name = Path.GetFileName(e.ItemPath),
-                    IsImage = true,
-                    FileNumber = FileListViewModel.FileCollection.Count + 1
-                });
-                FileListViewModel.Visible = Visibility.Visible;
-                BackImagePath = e.ItemPath;
+                FileListViewModel.AddItem(e.ImgPath);
+                BackImagePath = e.ImgPath;
                 ShotCount = FileListViewModel.FileCollection.Count;
-                UpdateShotCountText();
-            });
+                UpdateShotCountText(ShotCount);
+            }
+            else
+            {
+                ShotCount = e.AllCount;
+                if (ShotCount == 0)
+                    BackImagePath = null;
+                UpdateShotCountText(e.CurrentIndex);
+            }
         }
 
-        private void UpdateShotCountText()
+        /// <summary>
+        /// "frame shown / frames taken".
+        /// </summary>
+        private void UpdateShotCountText(int index)
         {
-            ShotCountText = ShotCount.ToString();
+            ShotCountText = index + "/" + ShotCount;
         }
 
         /// <summary>
@@ -220,7 +223,7 @@ namespace SoltaRix.ViewModels
             FileListViewModel.FileCollection.Clear();
             BackImagePath = null;
             ShotCount = 0;
-            UpdateShotCountText();
+            UpdateShotCountText(0);
             try
             {
                 if (Directory.Exists(FileDirectory))
