@@ -232,6 +232,9 @@ namespace SoltaRix.ViewModels.VideoManager
                 OpenMainCamera();
 
                 App.StartSing.WaitOne();
+                // The page shown may have had its sub camera on since the last time.
+                if (subCameraSwitch != null && subCameraSwitch.IsOpenSubCamera)
+                    OpenSubCamera();
                 ApplicationHelper.Invoke(() =>
                 {
                     EventAggregator<VideoLecenseChangedArg>.Instance.Publish(this, new VideoLecenseChangedArg { IsLencense = IsLicense });
@@ -506,7 +509,7 @@ namespace SoltaRix.ViewModels.VideoManager
                 return;
             subCameraSwitch.PropertyChanged += SubCameraSwitchChanged;
             if (subCameraSwitch.IsOpenSubCamera)
-                Task.Factory.StartNew(() => SubDevice.OpenCamera(640, 480, 0));
+                Task.Factory.StartNew(OpenSubCamera);
         }
 
         /// <summary>
@@ -520,10 +523,22 @@ namespace SoltaRix.ViewModels.VideoManager
             Task.Factory.StartNew(() =>
             {
                 if (isOpen)
-                    SubDevice.OpenCamera(640, 480, 0);
+                    OpenSubCamera();
                 else
                     SubDevice.CloseSubCamera(false);
             });
+        }
+
+        /// <summary>
+        /// Opens the current sub camera (the first one when it is not listed) with its
+        /// resolutions, unless it is open.
+        /// </summary>
+        private void OpenSubCamera()
+        {
+            if (SubDevice.IsDeviceOpened || SubDevice.DeviceCollection.Count == 0)
+                return;
+            DeviceModel device = SubDevice.DeviceCollection.Contains(SubDevice.CurrentDevice) ? SubDevice.CurrentDevice : SubDevice.DeviceCollection[0];
+            LogHelper.LogInfo("Open sub camera " + device.DeviceName + ":" + SubDevice.SwitchSubCamera(device));
         }
 
         #endregion Sub camera switch
