@@ -3,45 +3,55 @@ using System;
 using System.Collections.Generic;
 using System.Drawing;
 using System.Drawing.Imaging;
-using System.Globalization;
 using System.IO;
 using System.Linq;
-using System.Text;
+using PdfSharp.Drawing;
+using PdfSharp.Pdf;
 
 namespace SoltaRix.Helpers
 {
     /// <summary>
-    /// Writes picture files into one PDF (a page a picture, stored as JPEG) or one multi-page
-    /// TIFF.
+    /// Writes picture files into one PDF (a page a picture, stored as JPEG, through PDFsharp) or
+    /// one multi-page TIFF (through System.Drawing).
     /// </summary>
     public static class PdfTifCreateHelper
     {
         #region PDF
 
         /// <summary>
-        /// Writes the pictures into a PDF at pdfPath, a page each, sized by the picture's
-        /// resolution (96 dpi when it has none) and stored as JPEG of quality (1-100). Pictures
-        /// that cannot be read are left out; false when none could be written.
+        /// Writes the pictures into a PDF at pdfPath (through PDFsharp), a page each, sized by the
+        /// picture's resolution (96 dpi when it has none) and stored as JPEG of quality (1-100).
+        /// Pictures that cannot be read are left out; false when none could be written.
         /// </summary>
         public static bool PDF_Image_Create(List<string> imagePaths, string pdfPath, int quality)
         {
+            List<XImage> images = new List<XImage>();
             try
             {
-                List<PdfImage> images = new List<PdfImage>();
-                foreach (string path in imagePaths ?? new List<string>())
+                using (PdfDocument document = new PdfDocument())
                 {
-                    PdfImage image = ReadImage(path, quality);
-                    if (image != null)
+                    foreach (string path in imagePaths ?? new List<string>())
+                    {
+                        double pageWidth, pageHeight;
+                        byte[] jpeg = ReadJpeg(path, quality, out pageWidth, out pageHeight);
+                        if (jpeg == null)
+                            continue;
+                        XImage image = XImage.FromStream(new MemoryStream(jpeg));
                         images.Add(image);
-                }
-                if (images.Count == 0)
-                    return false;
-                string dir = Path.GetDirectoryName(pdfPath);
-                if (!string.IsNullOrEmpty(dir))
-                    Directory.CreateDirectory(dir);
-                using (FileStream stream = new FileStream(pdfPath, FileMode.Create, FileAccess.Write))
-                {
-                    WritePdf(stream, images);
+                        PdfPage page = document.AddPage();
+                        page.Width = XUnit.FromPoint(pageWidth);
+                        page.Height = XUnit.FromPoint(pageHeight);
+                        using (XGraphics graphics = XGraphics.FromPdfPage(page))
+                        {
+                            graphics.DrawImage(image, 0, 0, pageWidth, pageHeight);
+                        }
+                    }
+                    if (document.PageCount == 0)
+                        return false;
+                    string dir = Path.GetDirectoryName(pdfPath);
+                    if (!string.IsNullOrEmpty(dir))
+                        Directory.CreateDirectory(dir);
+                    document.Save(pdfPath);
                 }
                 return true;
             }
@@ -50,22 +60,20 @@ namespace SoltaRix.Helpers
                 LogHelper.LogError(ex);
                 return false;
             }
+            finally
+            {
+                foreach (XImage image in images)
+                    image.Dispose();
+            }
         }
 
         /// <summary>
-        /// A picture as a PDF page needs it: JPEG bytes, pixel size, page size in points.
+        /// The picture as JPEG bytes of quality, with its page size in points; null when it cannot
+        /// be read.
         /// </summary>
-        private class PdfImage
+        private static byte[] ReadJpeg(string path, int quality, out double pageWidth, out double pageHeight)
         {
-            public byte[] Jpeg;
-            public int Width;
-            public int Height;
-            public double PageWidth;
-            public double PageHeight;
-        }
-
-        private static PdfImage ReadImage(string path, int quality)
-        {
+            pageWidth = pageHeight = 0;
             if (string.IsNullOrEmpty(path) || !File.Exists(path))
                 return null;
             try
@@ -87,14 +95,9 @@ namespace SoltaRix.Helpers
                         rgb.Save(target, jpeg, parameters);
                         double dpiX = bitmap.HorizontalResolution > 1 ? bitmap.HorizontalResolution : 96;
                         double dpiY = bitmap.VerticalResolution > 1 ? bitmap.VerticalResolution : 96;
-                        return new PdfImage
-                        {
-                            Jpeg = target.ToArray(),
-                            Width = bitmap.Width,
-                            Height = bitmap.Height,
-                            PageWidth = bitmap.Width * 72.0 / dpiX,
-                            PageHeight = bitmap.Height * 72.0 / dpiY
-                        };
+                        pageWidth = bitmap.Width * 72.0 / dpiX;
+                        pageHeight = bitmap.Height * 72.0 / dpiY;
+                        return target.ToArray();
                     }
                 }
             }
@@ -103,52 +106,6 @@ namespace SoltaRix.Helpers
                 LogHelper.LogError("PDF page " + path + ": " + ex.Message);
                 return null;
             }
-        }
-
-        /// <summary>
-        /// Objects: 1 catalog, 2 page tree, then for page i: 3+3i page, 4+3i contents, 5+3i image.
-        /// </summary>
-        private static void WritePdf(Stream stream, List<PdfImage> images)
-        {
-            List<long> offsets = new List<long>();
-            Action<string> write = text =>
-            {
-                byte[] bytes = Encoding.ASCII.GetBytes(text);
-                stream.Write(bytes, 0, bytes.Length);
-            };
-            Action<int> begin = number =>
-            {
-                while (offsets.Count < number)
-                    offsets.Add(0);
-                offsets[number - 1] = stream.Position;
-                write(number + " 0 obj\n");
-            };
-            Func<double, string> number2 = value => value.ToString("0.##", CultureInfo.InvariantCulture);
-
-            write("%PDF-1.4\n");
-            begin(1);
-            write("<< /Type /Catalog /Pages 2 0 R >>\nendobj\n");
-            begin(2);
-            write("<< /Type /Pages /Count " + images.Count + " /Kids [" + string.Join(" ", images.Select((img, i) => (3 + 3 * i) + " 0 R")) + "] >>\nendobj\n");
-            for (int i = 0; i < images.Count; i++)
-            {
-                PdfImage image = images[i];
-                int page = 3 + 3 * i;
-                string content = "q " + number2(image.PageWidth) + " 0 0 " + number2(image.PageHeight) + " 0 0 cm /Im0 Do Q\n";
-                begin(page);
-                write("<< /Type /Page /Parent 2 0 R /MediaBox [0 0 " + number2(image.PageWidth) + " " + number2(image.PageHeight) + "] /Resources << /XObject << /Im0 " + (page + 2) + " 0 R >> >> /Contents " + (page + 1) + " 0 R >>\nendobj\n");
-                begin(page + 1);
-                write("<< /Length " + content.Length + " >>\nstream\n" + content + "endstream\nendobj\n");
-                begin(page + 2);
-                write("<< /Type /XObject /Subtype /Image /Width " + image.Width + " /Height " + image.Height + " /ColorSpace /DeviceRGB /BitsPerComponent 8 /Filter /DCTDecode /Length " + image.Jpeg.Length + " >>\nstream\n");
-                stream.Write(image.Jpeg, 0, image.Jpeg.Length);
-                write("\nendstream\nendobj\n");
-            }
-            long xref = stream.Position;
-            write("xref\n0 " + (offsets.Count + 1) + "\n0000000000 65535 f \n");
-            foreach (long offset in offsets)
-                write(offset.ToString("0000000000", CultureInfo.InvariantCulture) + " 00000 n \n");
-            write("trailer\n<< /Size " + (offsets.Count + 1) + " /Root 1 0 R >>\nstartxref\n" + xref + "\n%%EOF\n");
         }
 
         #endregion PDF

@@ -258,7 +258,7 @@ namespace SoltaRix.ViewModels
 
             FileCollection.Clear();
             CurrentFiles.Clear();
-            foreach (FolderPreviewModel file in files.Where(f => f.IsImage))
+            foreach (FolderPreviewModel file in files.Where(f => FileTypeHelper.CheckImage(f.Path)))
             {
                 FileCollection.Add(new FileModel() { Path = file.Path, Name = file.Name });
             }

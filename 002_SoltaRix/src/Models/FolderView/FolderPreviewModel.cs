@@ -27,11 +27,11 @@ namespace SoltaRix.Models.FolderView
         private string newName;
 
         /// <summary>
-        /// Name typed while renaming.
+        /// Name typed while renaming; the current name until one is typed.
         /// </summary>
         public string NewName
         {
-            get { return newName; }
+            get { return newName ?? Name; }
             set
             {
                 newName = value;

@@ -481,7 +481,9 @@ namespace SoltaRix.ViewModels.NavigationBar
             }
             page.IsProcessing = true;
             pageModels.Add(page);
-            service.DstPathList.Add(PathHelper.CreateDstTempleImageFilePath(service.Navigation, service.ChildPath));
+            // The page's merge pages are kept in the "Merge" folder of its process folder, where
+            // RecoverTempFileService reads them back after a crash.
+            service.DstPathList.Add(PathHelper.CreateDstTempleImageFilePath(service.Navigation, string.IsNullOrEmpty(service.ChildPath) ? "Merge" : service.ChildPath));
             service.DisplayPathList.Add(PathHelper.CreateDisplayTempleImageFilePath(service.Navigation, service.ChildPath));
         }
 

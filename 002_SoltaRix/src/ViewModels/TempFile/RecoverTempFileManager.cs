@@ -223,11 +223,8 @@ namespace SoltaRix.ViewModels.TempFile
                                  {
                                      mergeCurrentFile.BeamChecked = true;
                                      temp.TempFileParameter.MergeCurrentFile = mergeCurrentFile;
-                                     // Index 1 is read whenever Count is at least 1, so a
-                                     // navigation with exactly one merge page throws here, on the
-                                     // UI thread.
                                      temp.TempFileParameter.FirstImagePath = mergePageCollection[0].FileInfo.Path;
-                                     temp.TempFileParameter.LastImagePath = mergePageCollection[1].FileInfo.Path;
+                                     temp.TempFileParameter.LastImagePath = mergePageCollection[mergePageCollection.Count - 1].FileInfo.Path;
                                      temp.TempFileParameter.MergePreviewLeftIsVisibility = false;
                                      temp.TempFileParameter.MergePreviewRightIsVisibility = false;
                                  }
