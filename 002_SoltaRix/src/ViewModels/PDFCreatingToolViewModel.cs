@@ -263,7 +263,11 @@ namespace SoltaRix.ViewModels
                 FileCollection.Add(new FileModel() { Path = file.Path, Name = file.Name });
             }
             PDFCreatingToolViewModelService.Resort(this);
-            CurrentFile = FileCollection.LastOrDefault();
+            // Every picture starts chosen for export, in list order, until the user selects in
+            // the list (GetExportList exports the files chosen).
+            CurrentFile = null;
+            foreach (FileModel file in FileCollection)
+                CurrentFiles.Add(file);
 
             OutputFormat = OutputFormatOptionModels.FirstOrDefault(o => o.OutputFormatMode == outputFormat) ?? OutputFormatOptionModels.FirstOrDefault();
             PDFCreatingToolViewModelService.InitailizedLanguageOption(this);

@@ -4,9 +4,11 @@ using System.IO;
 using System.Linq;
 using System.Text;
 using SoltaRix.Enums;
+using SoltaRix.EventHandlers.TempFile;
 using SoltaRix.Helpers;
 using SoltaRix.Models.TempFile;
 using LanleVel.Log;
+using LanleVel.MVVM.Framework;
 
 namespace SoltaRix.Services.Navigation
 {
@@ -36,12 +38,14 @@ namespace SoltaRix.Services.Navigation
         public List<MultiPageModel> ReadMultiPageListFormDir(string dirIndex)
         {
             List<MultiPageModel> pages = new List<MultiPageModel>();
-            foreach (string path in GetImages(dirIndex))
+            List<string> images = GetImages(dirIndex);
+            foreach (string path in images)
             {
                 MultiPageModel page = MultiPageFactory.CreateMultiPageWithExport();
                 page.FileInfo.Path = path;
                 page.IsEnabled = true;
                 pages.Add(page);
+                ReportProgress(pages.Count, images.Count);
             }
             return pages;
         }
@@ -51,11 +55,13 @@ namespace SoltaRix.Services.Navigation
             List<MergePageModel> pages = new List<MergePageModel>();
             if (string.IsNullOrEmpty(dirIndex))
                 return pages;
-            foreach (string path in GetImages(Path.Combine(dirIndex, MergeFolderName)))
+            List<string> images = GetImages(Path.Combine(dirIndex, MergeFolderName));
+            foreach (string path in images)
             {
                 MergePageModel page = MergePageFactory.CreateMergePage();
                 page.FileInfo.Path = path;
                 pages.Add(page);
+                ReportProgress(pages.Count, images.Count);
             }
             return pages;
         }
@@ -125,6 +131,14 @@ namespace SoltaRix.Services.Navigation
         #endregion
 
         #region Private
+        /// <summary>
+        /// The progress window of RecoverTempFileManager shows "done / total" of the folder read.
+        /// </summary>
+        private static void ReportProgress(int done, int total)
+        {
+            EventAggregator<TempFileLoadingProcessEventArg>.Instance.Publish(null, new TempFileLoadingProcessEventArg { ProcessText = done + " / " + total });
+        }
+
         /// <summary>
         /// Image files directly in the folder, oldest first; none when it does not exist.
         /// </summary>
