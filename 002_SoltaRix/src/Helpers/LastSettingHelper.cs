@@ -32,7 +32,7 @@ namespace SoltaRix.Helpers
 
         private static readonly string defaultFolder = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Config");
 
-        private static readonly string userFolder = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData), "SoltaRix");
+        private static string userFolder = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData), "SoltaRix");
 
         private static Dictionary<string, string> lastSettings;
 
@@ -186,7 +186,7 @@ namespace SoltaRix.Helpers
         /// <summary>
         /// Reads the defaults and lays the user's values over them, once.
         /// </summary>
-        public static void LoadLastSetting()
+        private static void LoadLastSetting()
         {
             if (lastSettings != null)
                 return;

@@ -568,6 +568,20 @@ namespace SoltaRix.ViewModels.NavigationBar
         #region initialize
 
         /// <summary>
+        /// The page's title in the bar (from NameKey, given by MainViewModelService.CreateViewModel)
+        /// follows a language switch; HeaderViewModelService.SwitchLanguage then puts the
+        /// advert's own title back.
+        /// </summary>
+        protected BaseNavigationViewModel()
+        {
+            LanguageHelper.LanguageChanged += (s, e) =>
+            {
+                if (!string.IsNullOrEmpty(NameKey))
+                    Title = LanguageSetHelper.GetLanguage(NameKey);
+            };
+        }
+
+        /// <summary>
         /// Ties the page's shared objects to the page once Navigation is set: the camera manager,
         /// the saved folder ("X_Path"), the toolbar and the temp-file parameters.
         /// </summary>

@@ -1,5 +1,4 @@
 using SoltaRix.Enums;
-using SoltaRix.Helpers;
 using SoltaRix.Models.Services;
 using SoltaRix.Models.TempFile;
 using LanleVel.Log;
@@ -32,9 +31,7 @@ namespace SoltaRix.ViewModels.NavigationBar
 
         protected override void RegisterLanguageHandle()
         {
-            // The title follows the language once the bar has given the entry its name key.
-            if (!string.IsNullOrEmpty(NameKey))
-                Title = LanguageSetHelper.GetLanguage(NameKey);
+            // The entry has no texts but its title, which the base page keeps in the language.
         }
 
         /// <summary>
