@@ -136,7 +136,10 @@ namespace SoltaRix
         }
 
         /// <summary>
-        /// The hot keys of the settings work from anywhere on the desktop.
+        /// The shortcuts of the settings (LastSettingsCustomKeyDic) reach
+        /// CustomHotKeyViewModelService.KeyboardHookHelper_KeyDownEvent from a desktop-wide hook:
+        /// its restore shortcut acts while the main window is minimised, its capture shortcut
+        /// calls MainViewModelService.KeyCapture.
         /// </summary>
         private static void StartHotKeys()
         {

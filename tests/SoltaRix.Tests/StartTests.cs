@@ -3,6 +3,7 @@ using Newtonsoft.Json;
 using SoltaRix.Enums;
 using SoltaRix.Helpers;
 using SoltaRix.Models;
+using SoltaRix.ViewModels.Services;
 using SoltaRix.ViewModels.SubWindows;
 using System;
 using System.Collections.Generic;
@@ -150,6 +151,17 @@ namespace SoltaRix.Tests
             LastSettingHelper.WriteValue("Video_Type_Key", NavigationEnum.Photo);
             Assert.False(NavigationHelper.IsConfigByNavigationEnum(NavigationEnum.Photo));
             Assert.False(NavigationHelper.IsConfigByNavigationEnum(NavigationEnum.Video));
+        }
+
+        [Fact]
+        public void A_shortcut_matches_its_setting_in_any_order_and_with_either_modifier_key()
+        {
+            // KeyboardHookHelper_KeyDownEvent joins the held modifiers and the key, trimmed of
+            // Left/Right, and compares them with CustomHot_KeyBoard.
+            Assert.Equal("Ctrl", CustomHotKeyViewModelService.TrimLeftRight(CustomHotKeyViewModelService.RightCtrlKeyStr));
+            Assert.Equal("Left", CustomHotKeyViewModelService.TrimLeftRight("Left"));
+            Assert.True(CustomHotKeyViewModelService.IsKeyDownEqaulConfig("Alt+Ctrl+C", "Ctrl+Alt+C"));
+            Assert.False(CustomHotKeyViewModelService.IsKeyDownEqaulConfig("Ctrl+C", "Ctrl+Alt+C"));
         }
 
         /// <summary>

@@ -35,8 +35,8 @@ namespace SoltaRix.ViewModels
         private bool isShowModelGroup;
         private ObservableCollection<NavigationGroupModel> groupModels;
         private NavigationGroupModel curGroupModel;
-        private bool isGroupModelsEnabled;
-        private bool isTabEnabled;
+        private bool isGroupModelsEnabled = true;
+        private bool isTabEnabled = true;
         private bool isOnlyHaveHotKeyNavigation;
         private bool isOCRModel;
         private bool isShowDetail = true;
@@ -157,7 +157,7 @@ namespace SoltaRix.ViewModels
         }
 
         /// <summary>
-        /// Whether the model groups can be chosen; set once a device list is there.
+        /// Whether the model groups can be chosen; set again once a device list is there.
         /// </summary>
         public bool IsGroupModelsEnabled
         {
@@ -170,7 +170,7 @@ namespace SoltaRix.ViewModels
         }
 
         /// <summary>
-        /// Whether the pages can be switched; set once a device list is there.
+        /// Whether the pages can be switched; set again once a device list is there.
         /// </summary>
         public bool IsTabEnabled
         {
@@ -422,9 +422,9 @@ namespace SoltaRix.ViewModels
                     DisplayKey = "Key_GroupModel_" + groupType
                 });
             }
-            // The group saved last time is shown again; WriteLastSetting saves its index.
-            int groupIndex = LastSettingHelper.ReadValue<int>("Key_GroupTypeIndex");
-            curGroupModel = groupIndex >= 0 && groupIndex < GroupModels.Count ? GroupModels[groupIndex] : GroupModels.FirstOrDefault();
+            // The first group is shown; MainViewModelService.DeviceInitSucess brings back the
+            // BookScan group saved last time (Key_GroupTypeIndex) when a book device is there.
+            curGroupModel = GroupModels.FirstOrDefault();
             NewWordViewModel = new NewWordViewModel();
         }
 

@@ -14,9 +14,7 @@ namespace SoltaRix.Helpers.StrHelper
         public static bool CheckBookButton()
         {
             var videoManager = ViewModelLocator.GetInstance().VideoManagerViewModel;
-            if (videoManager == null)
-                return false;
-            return (videoManager.MainDeviceScene != null && videoManager.MainDeviceScene.IsHaveBookDevice) || videoManager.IsHasKeyButton;
+            return videoManager.MainDeviceScene.IsHaveBookDevice || videoManager.IsHasKeyButton;
         }
     }
 }
