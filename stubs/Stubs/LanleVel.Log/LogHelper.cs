@@ -9,7 +9,7 @@ namespace LanleVel.Log
     {
         private static readonly object sync = new object();
 
-        public static string LogFolder { get; set; } = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Log");
+        public static string LogFolder { get; } = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Log");
 
         public static void LogInfo(string message)
         {
@@ -36,7 +36,7 @@ namespace LanleVel.Log
                     string file = Path.Combine(LogFolder, DateTime.Now.ToString("yyyy-MM-dd") + ".log");
                     File.AppendAllText(file, string.Format("{0:HH:mm:ss.fff} {1} {2}{3}", DateTime.Now, level, message, Environment.NewLine));
                 }
-                catch (IOException)
+                catch (Exception)
                 {
                     // A log that can't be written must not stop the program.
                 }
