@@ -157,7 +157,7 @@ namespace SoltaRix.Helpers
         /// </summary>
         public static string GetBookTempFilePath(string srcPath, bool isLeft, bool isSrc, bool isDisplay)
         {
-            string name = Path.GetFileNameWithoutExtension(srcPath) + (isLeft ? "_L" : "_R") + ".jpg";
+            string name = Path.GetFileNameWithoutExtension(srcPath) + (isLeft ? "_Left" : "_Right") + ".jpg";
             string dir;
             if (isSrc)
                 dir = Path.GetDirectoryName(srcPath);

@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using SoltaRix.Enums;
 using SoltaRix.Enums.SubWindows;
 using SoltaRix.Helpers;
@@ -64,6 +65,12 @@ namespace SoltaRix.Services.Navigation
                 VisitorParameterModel visitorParameter = navigationParameter as VisitorParameterModel;
                 if (visitorParameter != null)
                     serviceModel.IdentityFormat = visitorParameter.SelectedIDCardType;
+                // The STR identity tickets are read with the SDK's ID card (IDCARD) or passport (PCN)
+                // template, as STRNavigationViewModel lists them.
+                STRParameterModel strParameter = navigationParameter as STRParameterModel;
+                if (strParameter != null && strParameter.TicketType != null)
+                    serviceModel.IdentityFormat = ViewModelLocator.GetInstance().IIDCardRecogniseService.GetIDCardTemplates()
+                        .FirstOrDefault(t => t.IDCardTypeMode == (strParameter.TicketType.TicketType == TicketTypeEnum.Passport ? IDCardTypeEnum.PCN : IDCardTypeEnum.IDCARD));
             }
 
             if (toolBarParameter != null)

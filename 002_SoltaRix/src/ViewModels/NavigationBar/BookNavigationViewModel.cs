@@ -98,11 +98,6 @@ namespace SoltaRix.ViewModels.NavigationBar
         /// </summary>
         public ICommand PlayVideoCommand { get; set; }
 
-        /// <summary>
-        /// 查看完整教程
-        /// </summary>
-        public ICommand EnterCommand { get; set; }
-
         #endregion
 
         #region property
@@ -478,7 +473,6 @@ namespace SoltaRix.ViewModels.NavigationBar
             this.RemoveFingerChangedCommand = new DelegateCommand<EventCommandParameter>(BookNavigtionViewModelService.RemoveFingerChanged);
             this.LoadedCommand = new DelegateCommand<EventCommandParameter>(BookNavigtionViewModelService.Loaded);
             this.PlayVideoCommand = new DelegateCommand<EventCommandParameter>(BookNavigtionViewModelService.PlayVideo);
-            this.EnterCommand = new DelegateCommand<EventCommandParameter>(BookNavigtionViewModelService.EnterCommand);
 
             // Cover mode and the export dialog's choice come as events.
             EventAggregator<BookCaptureModeChangedEventArg>.Instance.Event += BookNavigtionViewModelService.BookCaptureMode;

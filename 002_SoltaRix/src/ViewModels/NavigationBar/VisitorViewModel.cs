@@ -515,7 +515,7 @@ namespace SoltaRix.ViewModels.NavigationBar
                 service.OutputInfo.OutputFormat = OutputFormatEnum.Excel_JPG;
 
                 //获取EXCEL文件的信息，
-                string excelFile = IdCardNavigationViewModelService.GetIdentifyName(service.OutputInfo.OutputFormat, service.IdentityFormat.IDCardTypeMode, 0);
+                string excelFile = GetExcelName();
 
                 // A spreadsheet held open by another program cannot be appended to, so the capture
                 // is refused up front.

@@ -419,7 +419,7 @@ namespace SoltaRix.ViewModels.Services.Navigation
          
             try
             {
-                if (service != null || service.Src != IntPtr.Zero)
+                if (service != null)
                 {
                     AddToWaitProcess(idCardVm, folderPreviews, service);
                 }

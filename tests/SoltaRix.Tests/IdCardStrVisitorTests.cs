@@ -1,0 +1,164 @@
+using HttpService;
+using LanleVel.MVVM.Framework;
+using Newtonsoft.Json;
+using Newtonsoft.Json.Linq;
+using NPOI.HSSF.UserModel;
+using NPOI.SS.UserModel;
+using SoltaRix.Enums;
+using SoltaRix.Models;
+using SoltaRix.Services.Windows.Navigation;
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Net;
+using System.Net.Sockets;
+using System.Text;
+using System.Threading.Tasks;
+using Xunit;
+
+namespace SoltaRix.Tests
+{
+    /// <summary>
+    /// The lists the ID card and visitor pages append to, and the STR recognition upload. The
+    /// pages, the ID card recogniser and the STR SDK need WPF or the camera's native SDK; the STR
+    /// export reads its URL from App.SoftwareModel, and App (a WPF Application) does not load
+    /// under Mono, so the upload is made here as STRExportSvc.GetResBySvc makes it.
+    /// </summary>
+    public class IdCardStrVisitorTests : IDisposable
+    {
+        private readonly string dir = Path.Combine(Path.GetTempPath(), "IdCardStrVisitorTests_" + Guid.NewGuid().ToString("N"));
+
+        public IdCardStrVisitorTests()
+        {
+            Directory.CreateDirectory(dir);
+            LanguageHelper.LoadLanguage("en-us");
+        }
+
+        public void Dispose()
+        {
+            Directory.Delete(dir, true);
+        }
+
+        private static ISheet ReadSheet(string path)
+        {
+            using (FileStream stream = File.OpenRead(path))
+                return new HSSFWorkbook(stream).GetSheet(IDCardRecogniseService.ExcelSheet);
+        }
+
+        /// <summary>
+        /// The fields as IDCardRecogniseService.Recognise returns them: the card's fields, then
+        /// the empty link column.
+        /// </summary>
+        private static Dictionary<string, string> Recognised(string name)
+        {
+            return new Dictionary<string, string>
+            {
+                { "姓名", name },
+                { "身份证号码", "110101199001011234" },
+                { LanguageHelper.CurrentPackage["Key_Excel_Title_Hyperlink"], string.Empty }
+            };
+        }
+
+        [Fact]
+        public void Id_card_fields_go_under_their_names_with_the_picture_linked_last()
+        {
+            // The page creates the list empty, then appends each card.
+            string list = Path.Combine(dir, "IDCARD_3Model.xls");
+            IDCardRecogniseService.CreateExcel(list, new Dictionary<string, string>());
+            var service = new IDCardRecogniseService();
+
+            Assert.True(service.AppendData(list, Path.Combine(dir, "Zhang.jpg"), OutputFormatEnum.Excel_JPG, Recognised("张三"), true));
+            Assert.True(service.AppendData(list, Path.Combine(dir, "Li.jpg"), OutputFormatEnum.Excel_JPG, Recognised("李四"), true));
+
+            ISheet sheet = ReadSheet(list);
+            Assert.Equal(2, sheet.LastRowNum);
+            Assert.Equal(new[] { "姓名", "身份证号码", "Hyperlink" }, new[] { sheet.GetRow(0).GetCell(0).StringCellValue, sheet.GetRow(0).GetCell(1).StringCellValue, sheet.GetRow(0).GetCell(2).StringCellValue });
+            Assert.Equal("张三", sheet.GetRow(1).GetCell(0).StringCellValue);
+            Assert.Equal(Path.Combine(dir, "Zhang.jpg"), sheet.GetRow(1).GetCell(2).Hyperlink.Address);
+            Assert.Equal("李四", sheet.GetRow(2).GetCell(0).StringCellValue);
+            Assert.Equal(Path.Combine(dir, "Li.jpg"), sheet.GetRow(2).GetCell(2).StringCellValue);
+        }
+
+        [Fact]
+        public void Id_card_text_list_writes_a_line_per_filled_field_and_the_picture()
+        {
+            string list = Path.Combine(dir, "IDCARD_3Model.txt");
+            var service = new IDCardRecogniseService();
+
+            Assert.True(service.AppendData(list, Path.Combine(dir, "Zhang.jpg"), OutputFormatEnum.Text_JPG, Recognised("张三"), true));
+
+            string[] lines = File.ReadAllLines(list, Encoding.UTF8);
+            Assert.StartsWith("-----", lines[0]);
+            Assert.Equal(new[] { "姓名:张三", "身份证号码:110101199001011234", "Hyperlink:" + Path.Combine(dir, "Zhang.jpg") }, new[] { lines[1], lines[2], lines[3] });
+        }
+
+        [Fact]
+        public void Visitor_record_row_lands_in_the_columns_the_history_reads()
+        {
+            // The row VisitorViewModel.CreateExcelData builds, appended to the monthly list the
+            // page first creates empty; VisitorOptionViewModel reads (and renames, column 2) the
+            // columns Date, Time, Name, Notes, merged picture.
+            string list = Path.Combine(dir, "Visitors_202401.xls");
+            string merged = Path.Combine(dir, "V_20240105_93015.jpg");
+            IDCardRecogniseService.CreateExcel(list, new Dictionary<string, string>());
+            var row = new Dictionary<string, string> { { "Date", "2024/1/5" }, { "Time", "09:30:15" }, { "Name", "张三" }, { "Notes", "张三  |  110101199001011234" } };
+
+            Assert.True(new IDCardRecogniseService().AppendData(list, merged, OutputFormatEnum.Excel_JPG, row, true));
+
+            ISheet sheet = ReadSheet(list);
+            Assert.Equal("Picture Link", sheet.GetRow(0).GetCell(4).StringCellValue);
+            IRow record = sheet.GetRow(1);
+            Assert.Equal(new[] { "2024/1/5", "09:30:15", "张三", "张三  |  110101199001011234", merged },
+                new[] { record.GetCell(0).StringCellValue, record.GetCell(1).StringCellValue, record.GetCell(2).StringCellValue, record.GetCell(3).StringCellValue, record.GetCell(4).StringCellValue });
+            Assert.Equal(merged, record.GetCell(4).Hyperlink.Address);
+        }
+
+        [Fact]
+        public void Str_upload_posts_the_ticket_to_the_configured_url_and_the_reply_parses()
+        {
+            int port;
+            var probe = new TcpListener(IPAddress.Loopback, 0);
+            probe.Start();
+            port = ((IPEndPoint)probe.LocalEndpoint).Port;
+            probe.Stop();
+            SoftwareModel config = JsonConvert.DeserializeObject<SoftwareModel>(File.ReadAllText(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Config", "SoftwareConfig.json")));
+            config.STRUploadUrl = "http://127.0.0.1:" + port + "/str/";
+
+            string reply = JsonConvert.SerializeObject(new StrProcessImageResp
+            {
+                type = "3",
+                str = "success",
+                result = new JArray(JObject.FromObject(new Dictionary<string, string> { { "车次号", "G1" }, { "票价", "553.0" } }))
+            });
+            string request = null;
+            using (var listener = new HttpListener())
+            {
+                listener.Prefixes.Add(config.STRUploadUrl);
+                listener.Start();
+                Task server = Task.Run(() =>
+                {
+                    HttpListenerContext context = listener.GetContext();
+                    using (var reader = new StreamReader(context.Request.InputStream, Encoding.UTF8))
+                        request = reader.ReadToEnd();
+                    byte[] body = Encoding.UTF8.GetBytes(reply);
+                    context.Response.OutputStream.Write(body, 0, body.Length);
+                    context.Response.Close();
+                });
+
+                string answer = UpdateService.Instance.STRUploadImage(config.STRUploadUrl, Encoding.ASCII.GetBytes("JPEGDATA"), "STR", 3, null);
+                server.Wait(5000);
+
+                // The form carries the fields of StrProcessImageReq.
+                foreach (string field in new[] { "name=\"" + nameof(StrProcessImageReq.model) + "\"\r\n\r\nSTR", "name=\"" + nameof(StrProcessImageReq.type) + "\"\r\n\r\n3", "name=\"" + nameof(StrProcessImageReq.file) + "\"", "JPEGDATA" })
+                    Assert.Contains(field, request);
+
+                // Read as GetResBySvc reads it: the type as a number, each result a field list.
+                StrProcessImageResp resp = JsonConvert.DeserializeObject<StrProcessImageResp>(answer);
+                Assert.Equal("success", resp.str);
+                Assert.Equal(3, int.Parse(resp.type));
+                JArray results = (JArray)JsonConvert.DeserializeObject(resp.result.ToString());
+                Assert.Equal("553.0", JsonConvert.DeserializeObject<Dictionary<string, string>>(results[0].ToString())["票价"]);
+            }
+        }
+    }
+}
