@@ -263,6 +263,11 @@ namespace SoltaRix.Models
         public int IsVisitorShowTextRecog { get; set; }
 
         /// <summary>
+        /// Page the install window's "learn more" link opens; empty opens nothing.
+        /// </summary>
+        public string KnowMoreUrl { get; set; }
+
+        /// <summary>
         /// Language key of the name-format caption.
         /// </summary>
         public string NamedByText { get; set; }

@@ -1,7 +1,9 @@
 using System;
 using System.Threading;
 using System.Windows;
+using LanleVel.MVVM.Framework;
 using SoltaRix.Enums.VideoManager;
+using SoltaRix.EventHandlers.NavigationBar;
 using SoltaRix.Models.Visualizer;
 using SoltaRix.ViewModels;
 using SoltaRix.ViewModels.VideoManager;
@@ -128,6 +130,8 @@ namespace SoltaRix.Services
                 ops.UnInit(videoManager);
                 Application.Current.Dispatcher.Invoke(new Action(() => ops.ReSetPreDevices(videoManager)));
             }
+            // The visualizer builds its panes once the list model has its devices.
+            EventAggregator<YNModelChangedEventArg>.Instance.Publish(null, new YNModelChangedEventArg { ModelEnum = model.ModelEnum });
         }
         #endregion
     }

@@ -1,6 +1,6 @@
 using LanleVel.Log;
 using LanleVel.MVVM.Framework;
-using SoltaRix.EventHandlers.Folder;
+using SoltaRix.EventHandlers.FolderPanel;
 using SoltaRix.Helpers;
 using SoltaRix.Helpers.Record;
 using SoltaRix.Models.FolderView;
@@ -174,7 +174,8 @@ namespace SoltaRix.ViewModels
         {
             ExportCommand = new DelegateCommand<EventCommandParameter>(Export);
             ClearCommand = new DelegateCommand<EventCommandParameter>(p => ClearStopMotionTempFiles());
-            EventAggregator<FolderAddItemEventArg>.Instance.Event += FolderAddItem;
+            EventAggregator<SMShotCountChangedEventArg>.Instance.Event += SMShotCountChanged;
+            EventAggregator<SMIndexChangedEventArg>.Instance.Event += SMIndexChanged;
         }
 
         protected override void RegisterLanguageHandle()
@@ -183,28 +184,34 @@ namespace SoltaRix.ViewModels
         }
 
         /// <summary>
-        /// A frame saved in the stop-motion folder joins the list and becomes the guide picture.
+        /// Type 0: a frame was saved; it joins the frame list and becomes the guide picture.
+        /// Type 1: frames were deleted from the list; AllCount are left.
         /// </summary>
-        private void FolderAddItem(object sender, FolderAddItemEventArg e)
+        private void SMShotCountChanged(object sender, SMShotCountChangedEventArg e)
         {
-            if (string.IsNullOrEmpty(e.ItemPath)
-                || !string.Equals(Path.GetDirectoryName(e.ItemPath), FileDirectory.TrimEnd('\\', '/'), StringComparison.OrdinalIgnoreCase))
-                return;
             ApplicationHelper.Invoke(() =>
             {
-                FileListViewModel.FileCollection.Add(new FolderPreviewModel
+                if (e.Type == 0)
                 {
-                    FolderPreviewItemKey = e.ItemKey,
-                    Path = e.ItemPath,
-                    Name = Path.GetFileName(e.ItemPath),
-                    IsImage = true,
-                    FileNumber = FileListViewModel.FileCollection.Count + 1
-                });
-                FileListViewModel.Visible = Visibility.Visible;
-                BackImagePath = e.ItemPath;
-                ShotCount = FileListViewModel.FileCollection.Count;
+                    FileListViewModel.AddItem(e.ImgPath);
+                    BackImagePath = e.ImgPath;
+                    ShotCount = FileListViewModel.FileCollection.Count;
+                }
+                else
+                {
+                    ShotCount = e.AllCount;
+                    BackImagePath = e.AllCount > 0 && FileListViewModel.CurrentFile != null ? FileListViewModel.CurrentFile.Path : null;
+                }
                 UpdateShotCountText();
             });
+        }
+
+        /// <summary>
+        /// The frame chosen in the list becomes the guide picture.
+        /// </summary>
+        private void SMIndexChanged(object sender, SMIndexChangedEventArg e)
+        {
+            BackImagePath = e.CurrentImagePath;
         }
 
         private void UpdateShotCountText()

@@ -800,6 +800,8 @@ namespace SoltaRix.ViewModels.NavigationBar
                 return;
             }
             ServiceModel serviceModel = IocContainer.Resolve<IServiceModelFactory>().CreateServiceModel(NavigationEnum.Visualizer, VisualizerParameter, ToolBarParameter, string.Empty);
+            // The page's folder, which the stop-motion redirect below replaces.
+            serviceModel.CurrentNavigationFolderPath = FolderParameter.CurrentFolderPath;
          
             // If the settings view-model exists, its live annotation and image-setting choices are
             // used. Otherwise the image setting falls back to the saved value, and any saved value
@@ -1241,6 +1243,8 @@ namespace SoltaRix.ViewModels.NavigationBar
             MACropCaptureCommand = new DelegateCommand<object>(MACropCapture, CanCapture);
             MagicWritingCaptureCommand = new DelegateCommand<object>(MagicWritingCapture, CanCapture);
             CropScreenCommand = new DelegateCommand<object>(CropScreenCapture, CanCapture);
+            DesktopDetectCaptureCommand = new DelegateCommand<object>(DesktopDetectCapture, CanCapture);
+            TuringPicCommand = new DelegateCommand<object>(o => ViewModelLocator.GetInstance().CommonMainViewModel.VisualMainViewModel.VisualizerViewModel.TuringPic());
             CaptureTypeChangedCommand = new DelegateCommand<object>(CaptureTypeChangedClick);
             // StopMontionCommand is created without CanCapture, so it stays enabled regardless of
             // device state.

@@ -2,13 +2,15 @@ using LanleVel.MVVM.Framework;
 using SoltaRix.Enums.VP;
 using SoltaRix.EventHandlers.VisualizerPanel;
 using SoltaRix.ViewModels.Services;
+using SoltaRix.Views.Visualizer;
+using System.Windows;
 using System.Windows.Input;
 
 namespace SoltaRix.ViewModels.ToolBar
 {
     /// <summary>
-    /// The visualizer's title bar: its tabs (camera, split screen, white board) and the window
-    /// buttons.
+    /// The visualizer's title bar: its tabs (camera, split screen, white board), the settings
+    /// window and the window buttons.
     /// </summary>
     public class TitleBarViewModel : BaseViewModel
     {
@@ -101,6 +103,8 @@ namespace SoltaRix.ViewModels.ToolBar
 
         public ICommand MouseLeftButtonUpCommand { get; set; }
 
+        public ICommand SettingCommand { get; set; }
+
         #endregion Properties
 
         #region Methods
@@ -117,10 +121,21 @@ namespace SoltaRix.ViewModels.ToolBar
             MouseLeftButtonDownCommand = new DelegateCommand<EventCommandParameter>(HeaderViewModelService.MouseLeftButtonDown);
             MouseMoveCommand = new DelegateCommand<EventCommandParameter>(HeaderViewModelService.MouseMove);
             MouseLeftButtonUpCommand = new DelegateCommand<EventCommandParameter>(HeaderViewModelService.MouseLeftButtonUp);
+            SettingCommand = new DelegateCommand<EventCommandParameter>(OpenSetting);
         }
 
         protected override void RegisterLanguageHandle()
         {
+        }
+
+        /// <summary>
+        /// Opens the visualizer's settings window over the window of the title bar.
+        /// </summary>
+        private void OpenSetting(EventCommandParameter parameter)
+        {
+            VisualizerSetting setting = new VisualizerSetting();
+            setting.Owner = parameter == null ? null : parameter.Parameter as Window;
+            setting.ShowDialog();
         }
 
         #endregion Methods

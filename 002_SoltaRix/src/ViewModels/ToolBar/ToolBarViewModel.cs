@@ -5,6 +5,7 @@ using SoltaRix.Enums.VP;
 using SoltaRix.EventHandlers.NavigationBar;
 using SoltaRix.EventHandlers.ToolBar;
 using SoltaRix.EventHandlers.VideoManager;
+using SoltaRix.EventHandlers.VisualizerPanel;
 using SoltaRix.Models.Navigation;
 using SoltaRix.ViewModels.VideoManager;
 using System;
@@ -129,6 +130,10 @@ namespace SoltaRix.ViewModels.ToolBar
         public ICommand MaskCommand { get; set; }
         public ICommand SplitStyleCommand { get; set; }
         public ICommand MagnifierScaleCommand { get; set; }
+        public ICommand CurTainCommand { get; set; }
+        public ICommand SplitCommand { get; set; }
+        public ICommand PIPCommand { get; set; }
+        public ICommand MagnifierCommand { get; set; }
 
         #endregion Properties
 
@@ -157,6 +162,15 @@ namespace SoltaRix.ViewModels.ToolBar
             SplitStyleCommand = new DelegateCommand<EventCommandParameter>(p =>
                 EventAggregator<SplitStyleChangedEventArg>.Instance.Publish(this, new SplitStyleChangedEventArg { Style = ToolBarParameter.LSVisualPreviewStyle }));
             MagnifierScaleCommand = new DelegateCommand<string>(MagnifierScale);
+            // The toggles below have already changed their ToolBarParameter flag when they fire.
+            CurTainCommand = new DelegateCommand<EventCommandParameter>(p =>
+                EventAggregator<CurTainStatusChangedEventArg>.Instance.Publish(this, new CurTainStatusChangedEventArg { IsOpen = ToolBarParameter.IsCurTain }));
+            SplitCommand = new DelegateCommand<EventCommandParameter>(p =>
+                EventAggregator<SplitStatusChangedEventArg>.Instance.Publish(this, new SplitStatusChangedEventArg { IsOpen = ToolBarParameter.IsVisualSplitChecked }));
+            PIPCommand = new DelegateCommand<EventCommandParameter>(p =>
+                EventAggregator<PIPChangedEventArg>.Instance.Publish(this, new PIPChangedEventArg { IsOpen = ToolBarParameter.IsOpenPIP }));
+            MagnifierCommand = new DelegateCommand<EventCommandParameter>(p =>
+                EventAggregator<MagnifierEventArg>.Instance.Publish(this, new MagnifierEventArg { IsOpen = ToolBarParameter.IsOpenMagnifier }));
 
             EventAggregator<NavigationSelectionChangedEventArgs>.Instance.Event += NavigationSelectionChanged;
         }

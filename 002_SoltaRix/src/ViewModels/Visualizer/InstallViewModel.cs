@@ -70,7 +70,9 @@ namespace SoltaRix.ViewModels.Visualizer
 
         private void Hyperlink(EventCommandParameter parameter)
         {
-            var uri = "http://www.camera-vendor.example";
+            var uri = App.SoftwareModel.KnowMoreUrl;
+            if (string.IsNullOrEmpty(uri))
+                return;
             if (!uri.StartsWith("http"))
             {
                 uri = "http://" + uri;

@@ -1624,6 +1624,7 @@ namespace SoltaRix.ViewModels.Visualizer
             this.PhtoPrefixTextChangedCommand = new DelegateCommand<EventCommandParameter>(this.PhtoPrefixTextChanged);
             this.NameFormatChangedCommand = new DelegateCommand<EventCommandParameter>(this.NameFormatChanged);
 
+            this.LoadedCommand = new DelegateCommand<object>(this.Loaded);
             this.DefaultCommand = new DelegateCommand<object>(this.Default);
             this.AdvanceSettingCommand = new DelegateCommand<object>(this.AdvanceSetting);
             this.OpenAerialCommand = new DelegateCommand<EventCommandParameter>(this.OpenAerial);

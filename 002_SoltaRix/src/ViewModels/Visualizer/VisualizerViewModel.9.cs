@@ -708,6 +708,7 @@ namespace SoltaRix.ViewModels.Visualizer
                         System.Threading.Thread.Sleep(100);
                         Application.Current.Dispatcher.BeginInvoke(new Action(() =>
                         {
+                            InitializePreview();
                         }));
                     });
                 }

@@ -20,10 +20,13 @@ namespace SoltaRix.ViewModels.Services.Visualizer
     {
         #region IRenderVisulizerOptionSvc
         /// <summary>
-        /// A pane model whose transforms go to the SDL renderer.
+        /// A pane model whose transforms go to the SDL renderer, or, when App.RenderMode is not
+        /// SDL2, one that draws the frames as a WPF image.
         /// </summary>
         public VisualizerModel CreateVisualizer(bool isVideo)
         {
+            if (App.RenderMode != SRenderMode.SDL2)
+                return new ImageRenderVisualModel(Guid.NewGuid().ToString()) { IsVideoModel = isVideo };
             return new SDLRenderVisualModel(Guid.NewGuid().ToString()) { IsVideoModel = isVideo };
         }
 
