@@ -72,6 +72,9 @@ namespace SoltaRix.ViewModels.Visualizer
             EventAggregator<ReSetDevicesEventArg>.Instance.Event += ReSetDevicesEvent;
             //全屏显示
             EventAggregator<VPFullScreenEventArg>.Instance.Event += VPFullScreenEvent;
+            // The full-screen tool panel is shown or hidden (its minimise button hides it).
+            EventAggregator<SoltaRix.EventHandlers.FullScreenUCVitibilityArg>.Instance.Event += (s, e) =>
+                FullSreenUCVisibility = e.IsShow ? Visibility.Visible : Visibility.Collapsed;
             //右侧列表选中变化
             EventAggregator<VPNavigationSelectedChangedArg>.Instance.Event += VPNavigationSelectedChanged;
             //分屏数量变化
