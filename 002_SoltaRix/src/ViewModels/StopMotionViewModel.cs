@@ -1,7 +1,9 @@
 using LanleVel.Log;
 using LanleVel.MVVM.Framework;
 using SoltaRix.EventHandlers.FolderPanel;
+using SoltaRix.Helpers;
 using SoltaRix.Helpers.Record;
+using SoltaRix.Models.FolderView;
 using SoltaRix.ViewModels.Visualizer;
 using System;
 using System.IO;
@@ -172,47 +174,49 @@ namespace SoltaRix.ViewModels
         {
             ExportCommand = new DelegateCommand<EventCommandParameter>(Export);
             ClearCommand = new DelegateCommand<EventCommandParameter>(p => ClearStopMotionTempFiles());
-            EventAggregator<SMShotCountChangedEventArg>.Instance.Event += ShotCountChanged;
-            EventAggregator<SMIndexChangedEventArg>.Instance.Event += (s, e) =>
-            {
-                BackImagePath = e.CurrentImagePath;
-                UpdateShotCountText(e.Index);
-            };
+            EventAggregator<SMShotCountChangedEventArg>.Instance.Event += SMShotCountChanged;
+            EventAggregator<SMIndexChangedEventArg>.Instance.Event += SMIndexChanged;
         }
 
         protected override void RegisterLanguageHandle()
         {
-            UpdateShotCountText(ShotCount);
+            UpdateShotCountText();
         }
 
         /// <summary>
-        /// A frame taken (Type 0) joins the frame list and becomes the guide picture; a frame
-        /// list that changed (Type 1) gives the new count.
+        /// Type 0: a frame was saved; it joins the frame list and becomes the guide picture.
+        /// Type 1: frames were deleted from the list; AllCount are left.
         /// </summary>
-        private void ShotCountChanged(object sender, SMShotCountChangedEventArg e)
+        private void SMShotCountChanged(object sender, SMShotCountChangedEventArg e)
         {
-            if (e.Type == 0)
+            ApplicationHelper.Invoke(() =>
             {
-                FileListViewModel.AddItem(e.ImgPath);
-                BackImagePath = e.ImgPath;
-                ShotCount = FileListViewModel.FileCollection.Count;
-                UpdateShotCountText(ShotCount);
-            }
-            else
-            {
-                ShotCount = e.AllCount;
-                if (ShotCount == 0)
-                    BackImagePath = null;
-                UpdateShotCountText(e.CurrentIndex);
-            }
+                if (e.Type == 0)
+                {
+                    FileListViewModel.AddItem(e.ImgPath);
+                    BackImagePath = e.ImgPath;
+                    ShotCount = FileListViewModel.FileCollection.Count;
+                }
+                else
+                {
+                    ShotCount = e.AllCount;
+                    BackImagePath = e.AllCount > 0 && FileListViewModel.CurrentFile != null ? FileListViewModel.CurrentFile.Path : null;
+                }
+                UpdateShotCountText();
+            });
         }
 
         /// <summary>
-        /// "frame shown / frames taken".
+        /// The frame chosen in the list becomes the guide picture.
         /// </summary>
-        private void UpdateShotCountText(int index)
+        private void SMIndexChanged(object sender, SMIndexChangedEventArg e)
         {
-            ShotCountText = index + "/" + ShotCount;
+            BackImagePath = e.CurrentImagePath;
+        }
+
+        private void UpdateShotCountText()
+        {
+            ShotCountText = ShotCount.ToString();
         }
 
         /// <summary>
@@ -223,7 +227,7 @@ namespace SoltaRix.ViewModels
             FileListViewModel.FileCollection.Clear();
             BackImagePath = null;
             ShotCount = 0;
-            UpdateShotCountText(0);
+            UpdateShotCountText();
             try
             {
                 if (Directory.Exists(FileDirectory))
