@@ -1,9 +1,12 @@
 namespace SoltaRix.Enums
 {
     /// <summary>
-    /// Dictionaries of the translator. The code names no member yet.
+    /// Dictionaries of the translator, as Config\SoftwareConfig.json lists them
+    /// (TranslatorDictionaryList).
     /// </summary>
     public enum TranslatorDictionaryEnum
     {
+        Simple,
+        Detailed
     }
 }

@@ -1,5 +1,6 @@
 using SoltaRix.EventHandlers.Folder;
 using SoltaRix.Helpers;
+using SoltaRix.Services.VisualizerNavigation;
 using LanleVel.Log;
 using LanleVel.MVVM.Framework;
 using System;
@@ -15,8 +16,9 @@ using System.Windows.Media.Imaging;
 namespace SoltaRix.ViewModels
 {
     /// <summary>
-    /// The new-word export dialog: the words of the new-word book, alone or with the first line or
-    /// all of their saved translation, are laid out on pages and written into one PDF (DestPath).
+    /// The new-word export dialog: the words of the new-word book, alone or with their saved
+    /// translation (or the translation and its dictionary), are laid out on pages and written
+    /// into one PDF (DestPath).
     /// </summary>
     public class ExportWordViewModel : BaseViewModel
     {
@@ -144,8 +146,8 @@ namespace SoltaRix.ViewModels
         }
 
         /// <summary>
-        /// The lines of the document: each word, then its translation as chosen (one line, or all),
-        /// then an empty line.
+        /// The lines of the document: each word, then its saved translation reply as chosen (the
+        /// translation alone, or with the dictionary sections), then an empty line.
         /// </summary>
         private List<string> BuildLines()
         {
@@ -153,11 +155,12 @@ namespace SoltaRix.ViewModels
             foreach (KeyValuePair<string, string> word in WordValues)
             {
                 lines.Add(word.Key);
-                string[] content = (word.Value ?? string.Empty).Split(new[] { "\r\n", "\n" }, StringSplitOptions.RemoveEmptyEntries);
+                string content = string.Empty;
                 if (IsWordAndSimpleContent)
-                    lines.AddRange(content.Take(1).Select(l => "    " + l.Trim()));
+                    content = BaiduTranslateSvc.GetSimpleContentByJson(word.Value);
                 else if (IsWordAndAllContent)
-                    lines.AddRange(content.Select(l => "    " + l.Trim()));
+                    content = BaiduTranslateSvc.GetAllContentByJson(word.Value);
+                lines.AddRange(content.Split(new[] { "\r\n", "\n" }, StringSplitOptions.RemoveEmptyEntries).Select(l => "    " + l.Trim()));
                 lines.Add(string.Empty);
             }
             return lines;

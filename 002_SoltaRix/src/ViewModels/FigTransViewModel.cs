@@ -797,8 +797,7 @@ namespace SoltaRix.ViewModels
         }
 
         /// <summary>
-        /// BrowserLoadedCommand and TextChangedCommad are not assigned here, so they stay null
-        /// unless they are set elsewhere.
+        /// TextChangedCommad is not assigned here, so it stays null unless it is set elsewhere.
         /// </summary>
         protected override void InitializedCommand()
         {
@@ -811,6 +810,7 @@ namespace SoltaRix.ViewModels
             CloseCommand = new DelegateCommand<object>(Close);
             ReTranslateCommand = new DelegateCommand<object>(ReTranslate);
             AddToTextCommand = new DelegateCommand<object>(AddToText);
+            BrowserLoadedCommand = new DelegateCommand<EventCommandParameter>(BrowserLoaded);
         }
 
         protected override void RegisterLanguageHandle()

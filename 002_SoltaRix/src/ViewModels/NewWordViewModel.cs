@@ -165,6 +165,7 @@ namespace SoltaRix.ViewModels
             EditXmlNameCommand = new DelegateCommand<object>(EditXmlName);
             SelectWordNameCommand = new DelegateCommand<object>(SelectWordName);
             ExportCommand = new DelegateCommand<object>(Export);
+            DeleteWordCommand = new DelegateCommand<object>(DeleteWord);
             // Words added from the translator arrive through this event and are then saved by
             // AddToNewWord.
             EventAggregator<AddToWordTxtEventArg>.Instance.Event += AddToWordTxtEvent;

@@ -20,7 +20,10 @@ namespace SoltaRix.Services.VisualizerNavigation
     /// </summary>
     public class BaiduTranslateSvc
     {
-        public static string baseUrl = "http://api.fanyi.baidu.com/api/trans/vip/translate?";
+        /// <summary>
+        /// The translation service's address, ending in "?": the Key_TranslateUrl setting.
+        /// </summary>
+        public static string baseUrl = LastSettingHelper.ReadValue<string>("Key_TranslateUrl");
         public static string appId = "YOUR_APP_ID";
         public static string secretKey = "YOUR_SECRET_KEY";
 

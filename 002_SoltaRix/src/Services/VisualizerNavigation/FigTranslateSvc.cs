@@ -182,7 +182,9 @@ namespace SoltaRix.Services.VisualizerNavigation
                             ocrAction?.Invoke(content);
                         }));
                         var resStr = BaiduTranslateSvc.Translate(content, SrcLanguage.NCode, DestLanguage.NCode);
-                        var resModel = JsonConvert.DeserializeObject<TransResp>(resStr);
+                        // No reply (null) leaves the model null: the page shows the failure and
+                        // IsRecoging is cleared below, so the next request can run.
+                        var resModel = resStr == null ? null : JsonConvert.DeserializeObject<TransResp>(resStr);
                         if (resModel != null && resModel.trans_result != null)
                         {
                             // Only the first entry of trans_result is read. If the list is empty,

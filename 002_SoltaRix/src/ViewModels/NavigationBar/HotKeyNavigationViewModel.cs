@@ -70,7 +70,7 @@ namespace SoltaRix.ViewModels.NavigationBar
 
         private string documentExportText;
         private HotKeyModel currentHotKeyModel;
-        public List<HotKeyModel> AllHotKeyModels = new List<HotKeyModel>();
+        public List<HotKeyModel> AllHotKeyModels { get; } = new List<HotKeyModel>();
         public ICommand MouseClickCommand { get; set; }
 
         public ICommand CaptureCommand { get; set; }

@@ -467,6 +467,12 @@ namespace SoltaRix.ViewModels.NavigationBar
 
         private string CurrentWorkFolderPath { get; set; }
 
+        /// <summary>
+        /// The camera's pointed-word callback, kept here so the native side never calls a
+        /// collected delegate.
+        /// </summary>
+        private readonly callbackFingleTranslate figTransCallBack = FigTranslateSvc.Instance.AutoFigTransCallBack;
+
         private bool isLoaded { get; set; }
 
         #endregion Property
@@ -730,6 +736,23 @@ namespace SoltaRix.ViewModels.NavigationBar
             this.FreezeCommand = new DelegateCommand<object>(this.Freeze, this.CanFreeze);
             this.UnFreezeCommand = new DelegateCommand<object>(this.UnFreeze);
             this.PlayAnimateCommand = new DelegateCommand<EventCommandParameter>(this.PlayAnimate);
+            // The words the camera reports as pointed at are shown in a translation window.
+            FigTranslateSvc.Instance.AutoFigTransResultHanle += this.AutoFigTransResult;
+        }
+
+        /// <summary>
+        /// Shows a pointed word the service translated, as the new-word book shows a saved one;
+        /// its reply is kept so the window can add the word to the new-word book.
+        /// </summary>
+        private void AutoFigTransResult(object sender, AutoFigTransResultEventArg e)
+        {
+            FigTransViewModel vm = new FigTransViewModel();
+            FigTransWin transWin = new FigTransWin();
+            transWin.DataContext = vm;
+            transWin.Owner = Application.Current.MainWindow;
+            vm.JsonContent = Newtonsoft.Json.JsonConvert.SerializeObject(e.ResModel);
+            vm.ShowResult(e.Content, e.Res, e.ResModel, this.TranslatorParameterModel.IsPlayAudio);
+            transWin.Show();
         }
 
         /// <summary>
@@ -1045,6 +1068,12 @@ namespace SoltaRix.ViewModels.NavigationBar
             }
 
             ToolBarParameter.ChangA3A4Visibility = Visibility.Collapsed;
+
+            // A camera that reports pointed words hands them to the translation service.
+            if (this.VideoManager != null && this.VideoManager.IsCanFigTrans())
+            {
+                ViewModelLocator.GetInstance().IVideoManagerService.SetFigTransCallBack(this.VideoManager.MainDeviceScene.CurrentDevice, this.figTransCallBack);
+            }
 
             //toolbar
             ToolBarParameter.LightCtrlVisible = Visibility.Collapsed;

@@ -399,6 +399,7 @@ namespace SoltaRix.ViewModels.Services
 
             }
             FigTranslateSvc.Instance.Init();
+            SpeechText.Instance.Init();
         }
         private static void CheckAutoUpate()
         {

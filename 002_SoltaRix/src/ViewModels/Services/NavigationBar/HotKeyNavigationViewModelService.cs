@@ -286,6 +286,9 @@ namespace SoltaRix.ViewModels.Services.NavigationBar
                 HotKeySettingDialog hotKeySettingDialog = new HotKeySettingDialog();
                 ISubWindowShowDialog subWindowShowDialog = IocContainer.Resolve<ISubWindowShowDialog>();
                 subWindowShowDialog.ShowDialog(hotKeySettingDialog);
+                // The presets ticked or unticked in the dialog join or leave the bar, and the
+                // bar's order is saved (HotKeyItemsEnabledChanged).
+                EventAggregator<HotKeyItemsEnabledChangedEventArgs>.Instance.Publish(null, new HotKeyItemsEnabledChangedEventArgs());
                 // Clearing the current model after the settings dialog closes makes CheckCan
                 // false. Capture, Export and Stop stay disabled until a preset is pressed.
                 currentClickModel = null;
