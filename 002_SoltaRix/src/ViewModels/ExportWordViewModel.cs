@@ -89,6 +89,34 @@ namespace SoltaRix.ViewModels
             set { exportText = value; RaisePropertyChanged("ExportText"); }
         }
 
+        private string cancelText;
+        public string CancelText
+        {
+            get { return cancelText; }
+            set { cancelText = value; RaisePropertyChanged("CancelText"); }
+        }
+
+        private string onlyWordText;
+        public string OnlyWordText
+        {
+            get { return onlyWordText; }
+            set { onlyWordText = value; RaisePropertyChanged("OnlyWordText"); }
+        }
+
+        private string wordAndSimpleContentText;
+        public string WordAndSimpleContentText
+        {
+            get { return wordAndSimpleContentText; }
+            set { wordAndSimpleContentText = value; RaisePropertyChanged("WordAndSimpleContentText"); }
+        }
+
+        private string wordAndAllContentText;
+        public string WordAndAllContentText
+        {
+            get { return wordAndAllContentText; }
+            set { wordAndAllContentText = value; RaisePropertyChanged("WordAndAllContentText"); }
+        }
+
         #endregion
 
         #region method
@@ -107,6 +135,10 @@ namespace SoltaRix.ViewModels
         protected override void RegisterLanguageHandle()
         {
             ExportText = LanguageHelper.CurrentPackage["Key_ExportSetting_Export"];
+            CancelText = LanguageHelper.CurrentPackage["Key_Cancel"];
+            OnlyWordText = LanguageHelper.CurrentPackage["Key_ExportWord_OnlyWord"];
+            WordAndSimpleContentText = LanguageHelper.CurrentPackage["Key_ExportWord_WordAndSimpleContent"];
+            WordAndAllContentText = LanguageHelper.CurrentPackage["Key_ExportWord_WordAndAllContent"];
         }
 
         /// <summary>
