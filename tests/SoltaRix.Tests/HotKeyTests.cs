@@ -12,7 +12,9 @@ namespace SoltaRix.Tests
     /// The hot-key rules that run without WPF. HotKeyNavigationViewModelService itself does not
     /// load under Mono (its HotKeyModel holds WPF images), nor does the page, so its bar and
     /// dialog rules are followed by reading, and its presets are checked as the page reads them.
+    /// They run with the start tests, which load other last settings meanwhile.
     /// </summary>
+    [Collection(StartCollection.Name)]
     public class HotKeyTests
     {
         [Fact]

@@ -20,7 +20,9 @@ namespace SoltaRix.Tests
     /// The translator's service, its replies as the pages show and export them, the new-word book
     /// and the speech warning's saved choice. The pages, windows, OCR and speech themselves are WPF,
     /// native or System.Speech, none of which runs under Mono.
+    /// They run with the start tests, which load other last settings meanwhile.
     /// </summary>
+    [Collection(StartCollection.Name)]
     public class TranslatorTests
     {
         public TranslatorTests()
