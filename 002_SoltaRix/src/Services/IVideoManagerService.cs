@@ -67,6 +67,7 @@ namespace SoltaRix.Services
         bool IsSupportDeviceRotate(DeviceModel device);
         bool GetIsSupportPTZ(DeviceModel curDevice);
         bool GetIsAutoAiCapture(DeviceModel deviceModel);
+        bool SetFigTransCallBack(DeviceModel deviceModel, callbackFingleTranslate autoFigTransHandle);
         bool IsCanFigTrans(DeviceModel deviceModel);
         #endregion
     }
