@@ -1,5 +1,6 @@
 using SoltaRix.EventHandlers.Folder;
 using SoltaRix.Helpers;
+using SoltaRix.Services.VisualizerNavigation;
 using LanleVel.Log;
 using LanleVel.MVVM.Framework;
 using System;
@@ -15,8 +16,9 @@ using System.Windows.Media.Imaging;
 namespace SoltaRix.ViewModels
 {
     /// <summary>
-    /// The new-word export dialog: the words of the new-word book, alone or with the first line or
-    /// all of their saved translation, are laid out on pages and written into one PDF (DestPath).
+    /// The new-word export dialog: the words of the new-word book, alone or with their saved
+    /// translation (or the translation and its dictionary), are laid out on pages and written
+    /// into one PDF (DestPath).
     /// </summary>
     public class ExportWordViewModel : BaseViewModel
     {
@@ -87,6 +89,34 @@ namespace SoltaRix.ViewModels
             set { exportText = value; RaisePropertyChanged("ExportText"); }
         }
 
+        private string cancelText;
+        public string CancelText
+        {
+            get { return cancelText; }
+            set { cancelText = value; RaisePropertyChanged("CancelText"); }
+        }
+
+        private string onlyWordText;
+        public string OnlyWordText
+        {
+            get { return onlyWordText; }
+            set { onlyWordText = value; RaisePropertyChanged("OnlyWordText"); }
+        }
+
+        private string wordAndSimpleContentText;
+        public string WordAndSimpleContentText
+        {
+            get { return wordAndSimpleContentText; }
+            set { wordAndSimpleContentText = value; RaisePropertyChanged("WordAndSimpleContentText"); }
+        }
+
+        private string wordAndAllContentText;
+        public string WordAndAllContentText
+        {
+            get { return wordAndAllContentText; }
+            set { wordAndAllContentText = value; RaisePropertyChanged("WordAndAllContentText"); }
+        }
+
         #endregion
 
         #region method
@@ -105,6 +135,10 @@ namespace SoltaRix.ViewModels
         protected override void RegisterLanguageHandle()
         {
             ExportText = LanguageHelper.CurrentPackage["Key_ExportSetting_Export"];
+            CancelText = LanguageHelper.CurrentPackage["Key_Cancel"];
+            OnlyWordText = LanguageHelper.CurrentPackage["Key_ExportWord_OnlyWord"];
+            WordAndSimpleContentText = LanguageHelper.CurrentPackage["Key_ExportWord_WordAndSimpleContent"];
+            WordAndAllContentText = LanguageHelper.CurrentPackage["Key_ExportWord_WordAndAllContent"];
         }
 
         /// <summary>
@@ -144,8 +178,8 @@ namespace SoltaRix.ViewModels
         }
 
         /// <summary>
-        /// The lines of the document: each word, then its translation as chosen (one line, or all),
-        /// then an empty line.
+        /// The lines of the document: each word, then its saved translation reply as chosen (the
+        /// translation alone, or with the dictionary sections), then an empty line.
         /// </summary>
         private List<string> BuildLines()
         {
@@ -153,11 +187,12 @@ namespace SoltaRix.ViewModels
             foreach (KeyValuePair<string, string> word in WordValues)
             {
                 lines.Add(word.Key);
-                string[] content = (word.Value ?? string.Empty).Split(new[] { "\r\n", "\n" }, StringSplitOptions.RemoveEmptyEntries);
+                string content = string.Empty;
                 if (IsWordAndSimpleContent)
-                    lines.AddRange(content.Take(1).Select(l => "    " + l.Trim()));
+                    content = BaiduTranslateSvc.GetSimpleContentByJson(word.Value);
                 else if (IsWordAndAllContent)
-                    lines.AddRange(content.Select(l => "    " + l.Trim()));
+                    content = BaiduTranslateSvc.GetAllContentByJson(word.Value);
+                lines.AddRange(content.Split(new[] { "\r\n", "\n" }, StringSplitOptions.RemoveEmptyEntries).Select(l => "    " + l.Trim()));
                 lines.Add(string.Empty);
             }
             return lines;
