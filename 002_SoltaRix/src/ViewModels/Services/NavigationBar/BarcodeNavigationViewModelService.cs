@@ -173,7 +173,7 @@ namespace SoltaRix.ViewModels.Services.NavigationBar
             // immediately.
             if (_dicFileTypeIcon.Count > 0)
                 return;
-            string imageFolderPath = @"pack://application:,,,/SoltaRix;component/Images/Schemes/";
+            string imageFolderPath = @"pack://application:,,,/ShopResource;component/Images/Schemes/";
 
             Uri barcode = new Uri(imageFolderPath + "barcodescheme.png", UriKind.RelativeOrAbsolute);
             _dicFileTypeIcon.Add(BarCodeFormatEnum.D1Barcode.ToString(), new BitmapImage(barcode));
