@@ -224,7 +224,14 @@ namespace SoltaRix.Helpers.ImageManager
                 PointF center = RotatePoint(new PointF(rect.m_fCenterX, rect.m_fCenterY), angle, size);
                 rect.m_fCenterX = center.X;
                 rect.m_fCenterY = center.Y;
-                rect.m_fAngle += angle;
+                // The same area, cut upright on the turned picture so the page comes out turned
+                // as the preview is: a quarter turn swaps its sides and keeps its slant.
+                if (angle == 90 || angle == 270)
+                {
+                    float width = rect.m_fWidth;
+                    rect.m_fWidth = rect.m_fHeight;
+                    rect.m_fHeight = width;
+                }
                 cropping.ListRect[i] = rect;
             }
             if (HasCorners(cropping))

@@ -14,7 +14,8 @@ namespace SoltaRix.Services.Navigation
         /// <summary>
         /// Called from the camera SDK thread. Each tick publishes the progress in percent; the
         /// last one (curValue reaching totalValue) resets it and runs the page's capture, unless
-        /// the page cannot capture now.
+        /// the timed run was stopped meanwhile, a capture is still under way or the camera has
+        /// no licence.
         /// </summary>
         public void TimingCapture(int curValue, int totalValue, BaseNavigationViewModel navigationVm)
         {
@@ -33,7 +34,8 @@ namespace SoltaRix.Services.Navigation
                 return;
 
             bool canCapture = false;
-            ApplicationHelper.Invoke(() => canCapture = navigationVm.CaptrueButtonIsEnabled());
+            // Not the page's capture button test: that one says no while its timed run is on.
+            ApplicationHelper.Invoke(() => canCapture = navigationVm.IsTiming && !navigationVm.Capturing && navigationVm.VideoManager.IsLicense);
             if (!canCapture)
             {
                 LogHelper.LogInfo(navigationVm.Navigation + " timing tick skipped, capture not enabled");

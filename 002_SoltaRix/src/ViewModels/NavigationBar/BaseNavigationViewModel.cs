@@ -1,5 +1,4 @@
 using SoltaRix.Enums;
-using SoltaRix.EventHandlers.Navigation;
 using SoltaRix.EventHandlers.NavigationBar;
 using SoltaRix.Helpers;
 using SoltaRix.Models;
@@ -720,17 +719,13 @@ namespace SoltaRix.ViewModels.NavigationBar
         }
 
         /// <summary>
-        /// Tells the video view about the chosen cropping (not for hot-key presets, whose
-        /// cropping is applied when they are pressed).
+        /// Hands the page's cropping to the video view when the page is shown or the camera
+        /// changes. The pages with a cropping choice of their own (photo, document, e-mail, ID
+        /// card) override it; the others (barcode, book, visitor, visualizer) set the camera's
+        /// cropping themselves, so here nothing is done.
         /// </summary>
         public virtual void SelectedCroppingChanged()
         {
-            if (IsHotKey || NavigationParameter.Cropping == null)
-                return;
-            EventAggregator<ManualCropingChangedEventArgs>.Instance.Publish(null, new ManualCropingChangedEventArgs()
-            {
-                Cropping = NavigationParameter.Cropping.CroppingMode
-            });
         }
 
         #endregion

@@ -77,6 +77,7 @@ namespace SoltaRix.ViewModels.NavigationBar
             docVm.CroppingOptionModels = ContextMenuHelper.GetContextMenuCollection<CroppingOptionModel, CroppingEnum>(CroppingCollection);
             IocContainer.Resolve<IOptionContent>().GetAutomaticDesktopCroppingByConfig(docVm.CroppingOptionModels);
             docVm.NavigationParameter.Cropping = NavigationHelper.GetCroppingOptionByKey(docVm.CroppingOptionModels, KeyPrefix(docVm) + "Crop");
+            docVm.EdgeRestoreIsEnable = IocContainer.Resolve<IOptionIsEnabled>().EdgeFixingIsEnabledByCropping(docVm.NavigationParameter.Cropping.CroppingMode);
         }
 
         public static void InitializedScan(DocumentNavigationViewModel docVm)
@@ -137,6 +138,8 @@ namespace SoltaRix.ViewModels.NavigationBar
             DocumentNavigationViewModel docVm = obj.Parameter as DocumentNavigationViewModel;
             if (docVm == null || docVm.NavigationParameter.Cropping == null)
                 return;
+            // The cropping decides whether edge fixing can be chosen (not without cropping).
+            docVm.EdgeRestoreIsEnable = IocContainer.Resolve<IOptionIsEnabled>().EdgeFixingIsEnabledByCropping(docVm.NavigationParameter.Cropping.CroppingMode);
             // Hot-key presets publish too: pressing one must set the video view to its cropping.
             EventAggregator<ManualCropingChangedEventArgs>.Instance.Publish(null, new ManualCropingChangedEventArgs()
             {
@@ -473,6 +476,17 @@ namespace SoltaRix.ViewModels.NavigationBar
         private static void CreateMergePage(DocumentNavigationViewModel docVm, ServiceModel service, List<BasePageModel> pageModels)
         {
             ObservableCollection<MergePageModel> mergePages = docVm.TempFileParameter.MergeFileCollection;
+            if (mergePages.Count == 0)
+            {
+                // A pair starts as its two sides, shown as placeholders: the front, then the back.
+                foreach (string side in new[] { ShopConsts.MergePageTypeA, ShopConsts.MergePageTypeB })
+                {
+                    MergePageModel sidePage = MergePageFactory.CreateMergePage();
+                    sidePage.FileInfo.Path = side;
+                    mergePages.Add(sidePage);
+                }
+                docVm.TempFileParameter.MergeCurrentFile = null;
+            }
             MergePageModel page = docVm.TempFileParameter.MergeCurrentFile ?? mergePages.FirstOrDefault(p => IsEmptyMergePage(p));
             if (page == null)
             {

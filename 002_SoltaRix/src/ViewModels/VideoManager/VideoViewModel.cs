@@ -1,5 +1,6 @@
 using LanleVel.MVVM.Framework;
 using SoltaRix.Enums.VideoManager;
+using SoltaRix.EventHandlers.Navigation;
 using SoltaRix.EventHandlers.NavigationBar;
 using SoltaRix.EventHandlers.StatusBar;
 using SoltaRix.EventHandlers.TempFile;
@@ -230,6 +231,8 @@ namespace SoltaRix.ViewModels.VideoManager
             };
             EventAggregator<TempFileProcessValueChangedEventArg>.Instance.Event += (s, e) => ProcessValue = e.ProcessValue;
             EventAggregator<StatusBarScaleChangedEventArgs>.Instance.Event += (s, e) => Scale = e.Scale;
+            // A page's cropping choice goes to the picture and the camera.
+            EventAggregator<ManualCropingChangedEventArgs>.Instance.Event += (s, e) => VideoViewModelService.CroppingChanged(e.Cropping, this);
         }
 
         protected override void RegisterLanguageHandle()

@@ -481,8 +481,6 @@ namespace SoltaRix.ViewModels.Services.NavigationBar
         /// <param name="photoVm"></param>
         public static void AfterCapture(ServiceModel serviceModel, PhotoNavigationViewModel photoVm)
         {
-            var mat = serviceModel.Src;
-
             // BeginInvoke does not wait for the UI thread; the capture button is re-enabled and
             // command states are re-queried while the post-processing below continues on this
             // thread.
@@ -491,6 +489,12 @@ namespace SoltaRix.ViewModels.Services.NavigationBar
                 photoVm.CaptureButtonIsEnable = true;
                 CommandManager.InvalidateRequerySuggested();
             });
+
+            // A failed shot comes without a service model: there is nothing to process.
+            if (serviceModel == null)
+                return;
+
+            var mat = serviceModel.Src;
 
             // FirstOrDefault on a dictionary returns a default pair with a null Key when nothing
             // matches, so the empty-key check means no preview items were registered for this
