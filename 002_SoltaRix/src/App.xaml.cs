@@ -94,7 +94,7 @@ namespace SoltaRix
 
         /// <summary>
         /// Runs the start in order: configuration, language (which loads the last settings),
-        /// services, the listening view models, the main window, the hot keys, the devices.
+        /// services, the listening view models, SDL, the main window, the hot keys, the devices.
         /// </summary>
         protected override void OnStartup(StartupEventArgs e)
         {
@@ -109,6 +109,9 @@ namespace SoltaRix
             LoadLanguage();
             RegisterServices();
             CreateViewModels();
+            // The camera previews are SDL panes (PreViewControl); SDL is started once, here.
+            if (RenderMode == SRenderMode.SDL2)
+                PreViewControl.SDLRenderSvc.SDL2_Init();
             ShowMainWindow();
             StartHotKeys();
             // The camera SDK loads on a worker thread; it announces the devices once the main
@@ -136,7 +139,10 @@ namespace SoltaRix
         }
 
         /// <summary>
-        /// The hot keys of the settings work from anywhere on the desktop.
+        /// The shortcuts of the settings (LastSettingsCustomKeyDic) reach
+        /// CustomHotKeyViewModelService.KeyboardHookHelper_KeyDownEvent from a desktop-wide hook:
+        /// its restore shortcut acts while the main window is minimised, its capture shortcut
+        /// calls MainViewModelService.KeyCapture.
         /// </summary>
         private static void StartHotKeys()
         {
@@ -195,7 +201,6 @@ namespace SoltaRix
             IocContainer.Register<ITimingCapture, TimingCaptureService>();
             IocContainer.Register<IRecoverTempFile, RecoverTempFileService>();
             IocContainer.Register<IOptionContent, OptionContentService>();
-            IocContainer.Register<IOptionIsEnabled, OptionIsEnabledService>();
             IocContainer.Register<IRotateAngle, RotateAngleService>();
             IocContainer.Register<ISubCameraCapture, SubCameraCapture>();
             IocContainer.Register<ISubCamaraEnable, SubCamaraEnableService>();
