@@ -311,9 +311,8 @@ namespace SoltaRix.ViewModels.Services
             // Subscribers get the parameter objects of the new navigation by reference, so changes
             // they make apply straight to that navigation.
             EventAggregator<NavigationSelectionChangedEventArgs>.Instance.Publish(mainVm, arg);
-            // The camera crops as the new page does (CuerrentDeviceChanged does it once a camera opens).
-            if (ViewModelLocator.GetInstance().VideoManagerViewModel.MainDeviceScene.CurrentDevice != null)
-                mainVm.SelectedNavigation.SelectedCroppingChanged();
+            // The camera crops as the new page does (CuerrentDeviceChanged again once a camera opens).
+            mainVm.SelectedNavigation.SelectedCroppingChanged();
             // Auto-capture timing and hot-key AI capture from the previous page are stopped after
             // the change is announced, so they cannot keep capturing into the new mode.
             StopAutoCaptureTiming();

@@ -616,6 +616,9 @@ namespace SoltaRix.ViewModels.VideoManager
         /// </summary>
         public bool SetCroppingStyle(CroppingEnum cropping)
         {
+            // Pages hand their cropping over before a camera is open too.
+            if (MainDeviceScene.CurrentDevice == null)
+                return false;
             return Service.SetCroppingStyle(MainDeviceScene.CurrentDevice.Key, cropping, false);
         }
 
