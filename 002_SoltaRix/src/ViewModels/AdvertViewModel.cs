@@ -55,7 +55,6 @@ namespace SoltaRix.ViewModels
             Navigation = NavigationEnum.ADVERT;
             InitModel();
             IsCanWriteLastSetting = false;
-            LoadAdvert();
         }
 
         protected override void InitializedCommand()
@@ -65,15 +64,13 @@ namespace SoltaRix.ViewModels
                 browser = p.Parameter as WebBrowser;
                 ShowAdvert();
             });
-            // The advert follows the language: the service is asked again for its page.
-            LanguageHelper.LanguageChanged += (s, e) => LoadAdvert();
         }
 
         protected override void RegisterLanguageHandle()
         {
-            // The title is the advert service's text, which does not depend on the language.
-            if (!string.IsNullOrEmpty(AdvertViewModelService.AdvertViewTitle))
-                Title = AdvertViewModelService.AdvertViewTitle;
+            // The advert follows the language: the service is asked again for its page. Its title
+            // is set by MainViewModelService and HeaderViewModelService.
+            LoadAdvert();
         }
 
         /// <summary>

@@ -101,8 +101,6 @@ namespace SoltaRix.ViewModels
 
         protected override void InitializedAttribute()
         {
-            AutoCloseType = AutoCloseEnum.OnlyInfo;
-            IsDotShowAgain = false;
         }
 
         protected override void InitializedCommand()
@@ -112,7 +110,6 @@ namespace SoltaRix.ViewModels
 
         protected override void RegisterLanguageHandle()
         {
-            Title = LanguageHelper.CurrentPackage["CLEARWARINGKEY"];
             ShowAgainText = LanguageHelper.CurrentPackage["Key_Common_NotShowAgain"];
         }
 

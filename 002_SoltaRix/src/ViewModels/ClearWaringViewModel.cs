@@ -72,7 +72,6 @@ namespace SoltaRix.ViewModels
 
         protected override void InitializedAttribute()
         {
-            ConfirmClick = false;
         }
 
         protected override void RegisterLanguageHandle()

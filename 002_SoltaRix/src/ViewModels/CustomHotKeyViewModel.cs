@@ -5,7 +5,6 @@ using SoltaRix.Models;
 using SoltaRix.ViewModels.Services;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
-using System.Linq;
 using System.Windows.Input;
 
 namespace SoltaRix.ViewModels
@@ -110,14 +109,8 @@ namespace SoltaRix.ViewModels
         }
 
         /// <summary>
-        /// Keeps every combination in the saved shortcuts.
+        /// Keeps the combination in the saved shortcuts.
         /// </summary>
-        public void WriteLastSetting()
-        {
-            foreach (CustomHotKeyModel model in CustomHotKeyModels.ToList())
-                Save(model);
-        }
-
         private static void Save(CustomHotKeyModel model)
         {
             Dictionary<string, string> values;

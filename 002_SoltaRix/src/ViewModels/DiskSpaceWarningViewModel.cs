@@ -1,14 +1,10 @@
-using SoltaRix.ViewModels.Services.SubWindows.CustomMessage;
-using LanleVel.MVVM.Framework;
-using System.Windows.Input;
-
 namespace SoltaRix.ViewModels
 {
     /// <summary>
-    /// The window shown when the disk of the save folder is full: exit or retry. The answer and
-    /// the disk state are static, read by the disk check after the window closes.
+    /// The disk state the disk check sets and captures read, and the answer of the disk-full
+    /// window (exit or retry) that DiskSpaceWarningViewModelService keeps.
     /// </summary>
-    public class DiskSpaceWarningViewModel : BaseViewModel
+    public class DiskSpaceWarningViewModel
     {
         #region attribute
 
@@ -26,69 +22,6 @@ namespace SoltaRix.ViewModels
         /// The window was closed with Retry.
         /// </summary>
         public static bool IsRetry { get; set; }
-
-        public ICommand ConfirmCommand { get; set; }
-
-        public ICommand CancelCommand { get; set; }
-
-        public ICommand LoadedCommand { get; set; }
-
-        private string warningTitle;
-        public string WarningTitle
-        {
-            get { return warningTitle; }
-            set
-            {
-                warningTitle = value;
-                RaisePropertyChanged("WarningTitle");
-            }
-        }
-
-        private string confirmText;
-        public string ConfirmText
-        {
-            get { return confirmText; }
-            set
-            {
-                confirmText = value;
-                RaisePropertyChanged("ConfirmText");
-            }
-        }
-
-        private string cancelText;
-        public string CancelText
-        {
-            get { return cancelText; }
-            set
-            {
-                cancelText = value;
-                RaisePropertyChanged("CancelText");
-            }
-        }
-
-        #endregion
-
-        #region method
-
-        protected override void InitializedAttribute()
-        {
-            IsExit = false;
-            IsRetry = false;
-        }
-
-        protected override void InitializedCommand()
-        {
-            ConfirmCommand = new DelegateCommand<EventCommandParameter>(DiskSpaceWarningViewModelService.Confirm);
-            CancelCommand = new DelegateCommand<EventCommandParameter>(DiskSpaceWarningViewModelService.Cancel);
-            LoadedCommand = new DelegateCommand<EventCommandParameter>(DiskSpaceWarningViewModelService.Loaded);
-        }
-
-        protected override void RegisterLanguageHandle()
-        {
-            WarningTitle = LanguageHelper.CurrentPackage["CLEARWARINGKEY"];
-            ConfirmText = LanguageHelper.CurrentPackage["Key_Common_Confirm"];
-            CancelText = LanguageHelper.CurrentPackage["Key_Common_Cancel"];
-        }
 
         #endregion
     }

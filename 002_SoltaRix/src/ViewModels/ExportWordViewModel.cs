@@ -123,7 +123,6 @@ namespace SoltaRix.ViewModels
 
         protected override void InitializedAttribute()
         {
-            IsOnlyWord = true;
         }
 
         protected override void InitializedCommand()

@@ -54,7 +54,7 @@ namespace SoltaRix.ViewModels
 
         private static BitmapImage FindIcon(string resourceKey)
         {
-            return Application.Current == null ? null : Application.Current.TryFindResource(resourceKey) as BitmapImage;
+            return Application.Current.TryFindResource(resourceKey) as BitmapImage;
         }
 
         /// <summary>

@@ -463,8 +463,6 @@ namespace SoltaRix.ViewModels
         /// </summary>
         private void NavigationCountChanged(object sender, NavigationCountChangedArg e)
         {
-            if (e.NavagationEnums == null)
-                return;
             foreach (NavigationEnum navigation in e.NavagationEnums)
             {
                 MainViewModelService.NavigationCountChanged(this, e.Type, navigation);

@@ -1,4 +1,3 @@
-using SoltaRix.OCR.EventHandlers;
 using SoltaRix.OCR.ViewModels.Services;
 using SoltaRix.ViewModels.FolderViewModelEx;
 using LanleVel.MVVM.Framework;
@@ -8,7 +7,7 @@ namespace SoltaRix.ViewModels
 {
     /// <summary>
     /// The OCR window: closing it asks for confirmation while it still holds images
-    /// (OCRMainViewModelService.WinClosing), and a mouse press marks it busy until released.
+    /// (OCRMainViewModelService.WinClosing), and releasing the mouse ends a busy state.
     /// </summary>
     public class OCRMainViewModel : BaseViewModel
     {
@@ -23,11 +22,6 @@ namespace SoltaRix.ViewModels
         /// 窗口正在关闭Command
         /// </summary>
         public ICommand WinClosingCommand { get; set; }
-
-        /// <summary>
-        /// 鼠标左键按下Command
-        /// </summary>
-        public ICommand MouseLeftButtonDownCommand { get; set; }
 
         /// <summary>
         /// 鼠标左键弹起Command
@@ -94,18 +88,13 @@ namespace SoltaRix.ViewModels
 
         protected override void InitializedAttribute()
         {
-            IsMouseDown = false;
         }
 
         protected override void InitializedCommand()
         {
             CloseCommand = new DelegateCommand<EventCommandParameter>(OCRMainViewModelService.Close, OCRMainViewModelService.CanExcuteWindowCommand);
             WinClosingCommand = new DelegateCommand<EventCommandParameter>(OCRMainViewModelService.WinClosing);
-            MouseLeftButtonDownCommand = new DelegateCommand<EventCommandParameter>(p => IsMouseDown = true);
             MouseLeftButtonUpCommand = new DelegateCommand<EventCommandParameter>(OCRMainViewModelService.MouseLeftButtonFunc);
-
-            // Deleting files of the list can leave the window without images.
-            EventAggregator<OCRFolderRefresh>.Instance.Event += (s, e) => RaisePropertyChanged("IsHaveImage");
         }
 
         protected override void RegisterLanguageHandle()

@@ -115,8 +115,6 @@ namespace SoltaRix.ViewModels
 
         protected override void InitializedAttribute()
         {
-            ToolBarParameter.IsManualCropping = false;
-            ToolBarParameter.IsRectRecogChecked = false;
         }
 
         protected override void InitializedCommand()

@@ -55,7 +55,6 @@ namespace SoltaRix.ViewModels
 
         protected override void InitializedAttribute()
         {
-            Watermark.IsEnable = false;
         }
 
         protected override void InitializedCommand()

@@ -287,9 +287,7 @@ namespace SoltaRix.ViewModels
         private void CancelClick(EventCommandParameter parameter)
         {
             CancelIsEnabled = false;
-            Action cancel = Cancel;
-            if (cancel != null)
-                cancel();
+            Cancel?.Invoke();
         }
 
         #endregion Methods

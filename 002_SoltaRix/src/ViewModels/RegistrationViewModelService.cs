@@ -20,13 +20,12 @@ namespace SoltaRix.ViewModels
     public class RegistrationViewModelService
     {
         /// <summary>
-        /// Opens the registration page named by the notice's link (a setting, per edition).
+        /// Opens the registration page named by the notice's link (a setting, per edition); the
+        /// parameter is the link.
         /// </summary>
         public static void HyperlinkClick(EventCommandParameter parameter)
         {
-            RegistrationViewModel registrationVm = GetViewModel(parameter.Parameter);
-            string url = registrationVm != null ? registrationVm.UrlLinkText : parameter.Parameter as string;
-            OpenLink(url);
+            OpenLink(parameter.Parameter as string);
         }
 
         /// <summary>

@@ -33,7 +33,6 @@ namespace SoltaRix.ViewModels
         private Stretch backImageStretch = Stretch.Uniform;
         private string backImagePath;
         private int shotCount;
-        private string shotCountText;
         private int frameRate = 10;
         private HorFileListViewModel fileListViewModel = new HorFileListViewModel();
 
@@ -120,19 +119,6 @@ namespace SoltaRix.ViewModels
         }
 
         /// <summary>
-        /// Text of the frame count.
-        /// </summary>
-        public string ShotCountText
-        {
-            get { return shotCountText; }
-            set
-            {
-                shotCountText = value;
-                RaisePropertyChanged("ShotCountText");
-            }
-        }
-
-        /// <summary>
         /// Frames a second of the exported video.
         /// </summary>
         public int FrameRate
@@ -180,7 +166,6 @@ namespace SoltaRix.ViewModels
 
         protected override void RegisterLanguageHandle()
         {
-            UpdateShotCountText();
         }
 
         /// <summary>
@@ -202,7 +187,6 @@ namespace SoltaRix.ViewModels
                     ShotCount = e.AllCount;
                     BackImagePath = e.AllCount > 0 && FileListViewModel.CurrentFile != null ? FileListViewModel.CurrentFile.Path : null;
                 }
-                UpdateShotCountText();
             });
         }
 
@@ -214,11 +198,6 @@ namespace SoltaRix.ViewModels
             BackImagePath = e.CurrentImagePath;
         }
 
-        private void UpdateShotCountText()
-        {
-            ShotCountText = ShotCount.ToString();
-        }
-
         /// <summary>
         /// Empties the frame list and deletes the frames of the last session.
         /// </summary>
@@ -227,7 +206,6 @@ namespace SoltaRix.ViewModels
             FileListViewModel.FileCollection.Clear();
             BackImagePath = null;
             ShotCount = 0;
-            UpdateShotCountText();
             try
             {
                 if (Directory.Exists(FileDirectory))
@@ -251,8 +229,6 @@ namespace SoltaRix.ViewModels
             if (frames.Count == 0)
                 return;
             string folder = ViewModelLocator.GetInstance().VisualizerNavigationViewModel.FolderParameter.CurrentFolderPath;
-            if (string.IsNullOrEmpty(folder))
-                folder = Environment.GetFolderPath(Environment.SpecialFolder.MyVideos);
             Directory.CreateDirectory(folder);
             string exportPath = Path.Combine(folder, "StopMotion_" + DateTime.Now.ToString("yyyyMMddHHmmss") + ".mp4");
             LogHelper.LogInfo("Stop motion export " + frames.Count + " frames to " + exportPath);

@@ -41,7 +41,7 @@ namespace SoltaRix.ViewModels
         /// </summary>
         public static void ImportFile(string path)
         {
-            if (string.IsNullOrEmpty(path) || !File.Exists(path) || !FileTypeHelper.CheckImage(path))
+            if (!File.Exists(path) || !FileTypeHelper.CheckImage(path))
             {
                 LogHelper.LogInfo("Import skipped, not a picture:" + path);
                 return;

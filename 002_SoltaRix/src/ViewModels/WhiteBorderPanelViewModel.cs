@@ -215,8 +215,6 @@ namespace SoltaRix.ViewModels
             if (CurrentWhiteBorder == null)
                 return;
             string folder = ViewModelLocator.GetInstance().VisualizerNavigationViewModel.FolderParameter.CurrentFolderPath;
-            if (string.IsNullOrEmpty(folder))
-                folder = Environment.GetFolderPath(Environment.SpecialFolder.MyPictures);
             Directory.CreateDirectory(folder);
             string path = Path.Combine(folder, "WhiteBoard_" + DateTime.Now.ToString("yyyyMMddHHmmssfff") + ".png");
             EventAggregator<SaveOneWhiteBorderEventArg>.Instance.Publish(this, new SaveOneWhiteBorderEventArg

@@ -77,8 +77,6 @@ namespace SoltaRix.ViewModels.CompareWindows
 
         protected override void InitializedAttribute()
         {
-            RowCount = 1;
-            ColumnCount = 1;
         }
 
         protected override void InitializedCommand()

@@ -200,19 +200,13 @@ namespace SoltaRix.ViewModels.ToolBar
         }
 
         /// <summary>
-        /// Gives the visualizer's drawing tools their starting values: the move tool, a red pen
-        /// of 3, Arial text and a 20 eraser where nothing is set yet.
+        /// Gives the visualizer's drawing tools their starting values: the move tool and Arial
+        /// text where no font is set yet (colour, width and eraser come from the last settings).
         /// </summary>
         public void InitVisualParam()
         {
-            if (string.IsNullOrEmpty(ToolBarParameter.ThickColor))
-                ToolBarParameter.ThickColor = "#FFFF0000";
-            if (ToolBarParameter.ThicknessValue <= 0)
-                ToolBarParameter.ThicknessValue = 3;
             if (ToolBarParameter.CurFontFamily == null)
                 ToolBarParameter.CurFontFamily = new FontFamily("Arial");
-            if (ToolBarParameter.LastSettingEraserSize <= 0)
-                ToolBarParameter.LastSettingEraserSize = 20;
             ToolBarParameter.IsMoveChecked = true;
             ToolBarParameter.DrawType = DrawTypeEnum.Move;
         }

@@ -30,7 +30,8 @@ namespace SoltaRix.ViewModels.Services.SubWindows
         }
 
         /// <summary>
-        /// Keeps the settings of the dialog: pages, tool tips, compressions and shortcuts.
+        /// Keeps the settings of the dialog: pages, tool tips and compressions (a shortcut is kept
+        /// as soon as it is set).
         /// </summary>
         public static void WriteLastSetting()
         {
@@ -43,7 +44,6 @@ namespace SoltaRix.ViewModels.Services.SubWindows
                 LastSettingHelper.WriteValue("Key_PDFSearchCompression", settings.SelectPDFSearchCompression.CompressionType);
             if (settings.SelectJPGCompression != null)
                 LastSettingHelper.WriteValue("Key_JPGCompression", settings.SelectJPGCompression.CompressionType);
-            settings.CustomHotKeyViewModel.WriteLastSetting();
         }
     }
 }
