@@ -166,7 +166,7 @@ namespace SoltaRix.ViewModels
         public void UpdateDeviceInfo()
         {
             MainDeviceScene scene = ViewModelLocator.GetInstance().VideoManagerViewModel.MainDeviceScene;
-            if (scene == null || scene.CurrentDevice == null)
+            if (scene.CurrentDevice == null)
             {
                 DeviceName = CameraModel = FirmwareVersion = SerialNumber = MaxResolution = string.Empty;
                 return;

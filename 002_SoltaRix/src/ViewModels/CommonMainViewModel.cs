@@ -92,11 +92,7 @@ namespace SoltaRix.ViewModels
         /// </summary>
         private void Closing(EventCommandParameter parameter)
         {
-            var e = parameter.EventArgs as System.ComponentModel.CancelEventArgs;
-            if (e != null)
-            {
-                e.Cancel = true;
-            }
+            ((System.ComponentModel.CancelEventArgs)parameter.EventArgs).Cancel = true;
             CommoMainViewModelService.Close(parameter);
         }
 

@@ -77,10 +77,8 @@ namespace SoltaRix.ViewModels
         /// </summary>
         private void KeyDown(EventCommandParameter parameter)
         {
-            var e = parameter.EventArgs as KeyEventArgs;
-            var model = parameter.Parameter as CustomHotKeyModel;
-            if (e == null || model == null)
-                return;
+            var e = (KeyEventArgs)parameter.EventArgs;
+            var model = (CustomHotKeyModel)parameter.Parameter;
             e.Handled = true;
             Key key = e.Key == Key.System ? e.SystemKey : e.Key;
             if (key == Key.LeftCtrl || key == Key.RightCtrl || key == Key.LeftAlt || key == Key.RightAlt
@@ -101,9 +99,7 @@ namespace SoltaRix.ViewModels
         /// </summary>
         private void Clear(EventCommandParameter parameter)
         {
-            var model = parameter.Parameter as CustomHotKeyModel;
-            if (model == null)
-                return;
+            var model = (CustomHotKeyModel)parameter.Parameter;
             model.CustomKeyBordValueForBinding = string.Empty;
             Save(model);
         }

@@ -1,5 +1,4 @@
 using SoltaRix.OCR.ViewModels.Services;
-using SoltaRix.ViewModels.FolderViewModelEx;
 using LanleVel.MVVM.Framework;
 using System.Windows.Input;
 
@@ -49,8 +48,7 @@ namespace SoltaRix.ViewModels
         {
             get
             {
-                OCRFolderViewModel folderVm = ViewModelLocator.GetInstance().OCRFolderViewModel;
-                return folderVm.FileCollection != null && folderVm.FileCollection.Count > 0;
+                return ViewModelLocator.GetInstance().OCRFolderViewModel.FileCollection.Count > 0;
             }
         }
 

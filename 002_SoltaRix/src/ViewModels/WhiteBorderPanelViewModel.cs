@@ -167,13 +167,12 @@ namespace SoltaRix.ViewModels
         }
 
         /// <summary>
-        /// Removes the page given (the shown one when none); the one before it is shown. The last
-        /// page stays.
+        /// Removes the page clicked; the one before it is shown. The last page stays.
         /// </summary>
         private void RemovePage(EventCommandParameter parameter)
         {
-            MWhiteBorder page = (parameter == null ? null : parameter.Parameter as MWhiteBorder) ?? CurrentWhiteBorder;
-            if (page == null || WhiteBorders.Count <= 1)
+            MWhiteBorder page = (MWhiteBorder)parameter.Parameter;
+            if (WhiteBorders.Count <= 1)
                 return;
             int index = WhiteBorders.IndexOf(page);
             int showIndex = Math.Max(0, index - 1);
@@ -193,9 +192,7 @@ namespace SoltaRix.ViewModels
         /// </summary>
         private void SelectPage(EventCommandParameter parameter)
         {
-            MWhiteBorder page = parameter == null ? null : parameter.Parameter as MWhiteBorder;
-            if (page == null)
-                return;
+            MWhiteBorder page = (MWhiteBorder)parameter.Parameter;
             Select(page);
             EventAggregator<WhitePageChangedEventArg>.Instance.Publish(this, new WhitePageChangedEventArg { Index = page.Index });
         }

@@ -137,8 +137,7 @@ namespace SoltaRix.ViewModels.TempFileView
         /// </summary>
         private void NavigationSelectionChanged(object sender, NavigationSelectionChangedEventArgs e)
         {
-            if (e.TempFileParameter != null)
-                TempFileParameter = e.TempFileParameter;
+            TempFileParameter = e.TempFileParameter;
         }
 
         /// <summary>
@@ -147,7 +146,7 @@ namespace SoltaRix.ViewModels.TempFileView
         private TempFileParameterModel GetTarget(object sender)
         {
             var navigation = sender as BaseNavigationViewModel;
-            return navigation != null && navigation.TempFileParameter != null ? navigation.TempFileParameter : TempFileParameter;
+            return navigation != null ? navigation.TempFileParameter : TempFileParameter;
         }
 
         /// <summary>
@@ -164,8 +163,6 @@ namespace SoltaRix.ViewModels.TempFileView
                     target.MultiCurrentFile = null;
                     return;
                 }
-                if (e.FileModel == null)
-                    return;
                 target.MultiFileCollection.Add(e.FileModel);
                 target.MultiCurrentFile = e.FileModel;
             });
@@ -176,8 +173,6 @@ namespace SoltaRix.ViewModels.TempFileView
         /// </summary>
         private void TempFileBookCollectionChanged(object sender, TempFileBookCollectionChangedEventArg e)
         {
-            if (e.BookPage == null)
-                return;
             TempFileParameterModel target = GetTarget(sender);
             ApplicationHelper.Invoke(() =>
             {
@@ -194,8 +189,6 @@ namespace SoltaRix.ViewModels.TempFileView
         /// </summary>
         private void BookCoverCapture(object sender, TemFileBookCoverCaptureEventArg e)
         {
-            if (e.FileModel == null)
-                return;
             ApplicationHelper.Invoke(() =>
             {
                 if (e.FileModel.PageType == BookPageType.Left)
@@ -250,7 +243,7 @@ namespace SoltaRix.ViewModels.TempFileView
         /// </summary>
         private void DeletePage(EventCommandParameter parameter)
         {
-            object page = parameter == null ? null : parameter.Parameter;
+            object page = parameter.Parameter;
             List<string> paths = new List<string>();
             var multiPage = page as MultiPageModel;
             var bookPage = page as BookPageModel;

@@ -134,7 +134,7 @@ namespace SoltaRix.ViewModels.ToolBar
         private void OpenSetting(EventCommandParameter parameter)
         {
             VisualizerSetting setting = new VisualizerSetting();
-            setting.Owner = parameter == null ? null : parameter.Parameter as Window;
+            setting.Owner = parameter.Parameter as Window;
             setting.ShowDialog();
         }
 

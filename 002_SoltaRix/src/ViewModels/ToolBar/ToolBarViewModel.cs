@@ -184,8 +184,7 @@ namespace SoltaRix.ViewModels.ToolBar
         /// </summary>
         private void NavigationSelectionChanged(object sender, NavigationSelectionChangedEventArgs e)
         {
-            if (e.ToolBarParameter != null)
-                ToolBarParameter = e.ToolBarParameter;
+            ToolBarParameter = e.ToolBarParameter;
         }
 
         /// <summary>

@@ -125,7 +125,7 @@ namespace SoltaRix.ViewModels.VideoManager
         /// </summary>
         public bool IsHaveSubCamera
         {
-            get { return SubDevice != null && SubDevice.DeviceCollection.Count > 0; }
+            get { return SubDevice.DeviceCollection.Count > 0; }
         }
 
         /// <summary>
@@ -505,8 +505,6 @@ namespace SoltaRix.ViewModels.VideoManager
             if (subCameraSwitch != null)
                 subCameraSwitch.PropertyChanged -= SubCameraSwitchChanged;
             subCameraSwitch = toolBarParameter;
-            if (subCameraSwitch == null)
-                return;
             subCameraSwitch.PropertyChanged += SubCameraSwitchChanged;
             if (subCameraSwitch.IsOpenSubCamera)
                 Task.Factory.StartNew(OpenSubCamera);

@@ -244,10 +244,8 @@ namespace SoltaRix.ViewModels.VideoManager
         /// </summary>
         private void NavigationSelectionChanged(object sender, NavigationSelectionChangedEventArgs e)
         {
-            if (e.VideoParameter != null)
-                VideoParameter = e.VideoParameter;
-            if (e.NavigationParameter != null)
-                NavigationParameter = e.NavigationParameter;
+            VideoParameter = e.VideoParameter;
+            NavigationParameter = e.NavigationParameter;
         }
 
         /// <summary>
