@@ -24,20 +24,6 @@ namespace SoltaRix.ViewModels
     {
         #region attribute
 
-        private string advertUrl;
-        /// <summary>
-        /// The page the browser shows.
-        /// </summary>
-        public string AdvertUrl
-        {
-            get { return advertUrl; }
-            set
-            {
-                advertUrl = value;
-                RaisePropertyChanged("AdvertUrl");
-            }
-        }
-
         /// <summary>
         /// The page's browser has loaded (the parameter is AdvertWin's WebBrowser): it shows the
         /// advert page.
@@ -45,6 +31,11 @@ namespace SoltaRix.ViewModels
         public ICommand LoadedCommand { get; set; }
 
         private WebBrowser browser;
+
+        /// <summary>
+        /// The page the browser shows.
+        /// </summary>
+        private string advertUrl;
 
         #endregion
 
@@ -92,20 +83,20 @@ namespace SoltaRix.ViewModels
                     return;
                 ApplicationHelper.BeginInvoke(() =>
                 {
-                    AdvertUrl = advert.url;
+                    advertUrl = advert.url;
                     ShowAdvert();
                 });
             });
         }
 
         /// <summary>
-        /// WebBrowser.Source cannot be bound, so the browser is sent to AdvertUrl here once both
+        /// WebBrowser.Source cannot be bound, so the browser is sent to the advert page here once both
         /// are there.
         /// </summary>
         private void ShowAdvert()
         {
-            if (browser != null && !string.IsNullOrEmpty(AdvertUrl))
-                browser.Navigate(AdvertUrl);
+            if (browser != null && !string.IsNullOrEmpty(advertUrl))
+                browser.Navigate(advertUrl);
         }
 
         /// <summary>
