@@ -1,6 +1,5 @@
 using LanleVel.Log;
 using System;
-using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Media;
 using System.Windows.Media.Animation;
@@ -13,19 +12,11 @@ namespace SoltaRix.Controls
     /// </summary>
     public class GifImage : ContentControl
     {
-        #region dependency property
-
-        public static readonly DependencyProperty SourceProperty = DependencyProperty.Register(
-            "Source", typeof(string), typeof(GifImage), new PropertyMetadata(null, OnSourceChanged));
-
-        public static readonly DependencyProperty StretchProperty = DependencyProperty.Register(
-            "Stretch", typeof(Stretch), typeof(GifImage), new PropertyMetadata(Stretch.Uniform, OnStretchChanged));
-
-        #endregion
-
         #region member
 
         private readonly Image frameImage = new Image();
+
+        private string source;
 
         #endregion
 
@@ -36,8 +27,12 @@ namespace SoltaRix.Controls
         /// </summary>
         public string Source
         {
-            get { return (string)GetValue(SourceProperty); }
-            set { SetValue(SourceProperty, value); }
+            get { return source; }
+            set
+            {
+                source = value;
+                Play();
+            }
         }
 
         /// <summary>
@@ -45,8 +40,8 @@ namespace SoltaRix.Controls
         /// </summary>
         public Stretch Stretch
         {
-            get { return (Stretch)GetValue(StretchProperty); }
-            set { SetValue(StretchProperty, value); }
+            get { return frameImage.Stretch; }
+            set { frameImage.Stretch = value; }
         }
 
         #endregion
@@ -55,24 +50,16 @@ namespace SoltaRix.Controls
 
         public GifImage()
         {
-            frameImage.Stretch = Stretch;
             Content = frameImage;
-        }
-
-        private static void OnStretchChanged(DependencyObject d, DependencyPropertyChangedEventArgs e)
-        {
-            ((GifImage)d).frameImage.Stretch = (Stretch)e.NewValue;
         }
 
         /// <summary>
         /// Decodes the frames of the gif and shows them one after the other with their delays.
         /// </summary>
-        private static void OnSourceChanged(DependencyObject d, DependencyPropertyChangedEventArgs e)
+        private void Play()
         {
-            GifImage gif = (GifImage)d;
-            gif.frameImage.BeginAnimation(Image.SourceProperty, null);
-            gif.frameImage.Source = null;
-            string source = e.NewValue as string;
+            frameImage.BeginAnimation(Image.SourceProperty, null);
+            frameImage.Source = null;
             if (string.IsNullOrEmpty(source))
                 return;
             try
@@ -86,9 +73,9 @@ namespace SoltaRix.Controls
                     time += GetFrameDelay(frame);
                 }
                 animation.Duration = time;
-                gif.frameImage.Source = decoder.Frames[0];
+                frameImage.Source = decoder.Frames[0];
                 if (decoder.Frames.Count > 1)
-                    gif.frameImage.BeginAnimation(Image.SourceProperty, animation);
+                    frameImage.BeginAnimation(Image.SourceProperty, animation);
             }
             catch (Exception ex)
             {

@@ -1,4 +1,3 @@
-using System.Windows;
 using System.Windows.Controls;
 
 namespace SoltaRix.Controls
@@ -9,57 +8,28 @@ namespace SoltaRix.Controls
     /// </summary>
     public class SubCameraContentControl : ContentControl
     {
-        #region dependency property
-
-        public static readonly DependencyProperty TopPointXProperty = DependencyProperty.Register(
-            "TopPointX", typeof(double), typeof(SubCameraContentControl), new PropertyMetadata(0d, OnTopPointChanged));
-
-        public static readonly DependencyProperty TopPointYProperty = DependencyProperty.Register(
-            "TopPointY", typeof(double), typeof(SubCameraContentControl), new PropertyMetadata(0d, OnTopPointChanged));
-
-        public static readonly DependencyProperty RealWidthProperty = DependencyProperty.Register(
-            "RealWidth", typeof(double), typeof(SubCameraContentControl), new PropertyMetadata(0d));
-
-        public static readonly DependencyProperty RealHeightProperty = DependencyProperty.Register(
-            "RealHeight", typeof(double), typeof(SubCameraContentControl), new PropertyMetadata(0d));
-
-        #endregion
-
         #region property
 
         public double TopPointX
         {
-            get { return (double)GetValue(TopPointXProperty); }
-            set { SetValue(TopPointXProperty, value); }
+            get { return Canvas.GetLeft(this); }
+            set { Canvas.SetLeft(this, value); }
         }
 
         public double TopPointY
         {
-            get { return (double)GetValue(TopPointYProperty); }
-            set { SetValue(TopPointYProperty, value); }
+            get { return Canvas.GetTop(this); }
+            set { Canvas.SetTop(this, value); }
         }
 
         public double RealWidth
         {
-            get { return (double)GetValue(RealWidthProperty); }
-            set { SetValue(RealWidthProperty, value); }
+            get { return ActualWidth; }
         }
 
         public double RealHeight
         {
-            get { return (double)GetValue(RealHeightProperty); }
-            set { SetValue(RealHeightProperty, value); }
-        }
-
-        #endregion
-
-        #region method
-
-        private static void OnTopPointChanged(DependencyObject d, DependencyPropertyChangedEventArgs e)
-        {
-            SubCameraContentControl control = (SubCameraContentControl)d;
-            Canvas.SetLeft(control, control.TopPointX);
-            Canvas.SetTop(control, control.TopPointY);
+            get { return ActualHeight; }
         }
 
         #endregion

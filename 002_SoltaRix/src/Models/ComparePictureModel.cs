@@ -3,16 +3,14 @@ using LanleVel.MVVM.Framework;
 namespace SoltaRix.Models
 {
     /// <summary>
-    /// One picture of the compare window: the image file, its cell in the grid and the texts of
-    /// its tool bar.
+    /// One picture of the compare window: the image file, its zoom, where its tool bar sits and
+    /// the texts of the tool bar.
     /// </summary>
     public class ComparePictureModel : ObservableObject
     {
         #region Fields
         private string path;
         private string fileName;
-        private int row;
-        private int column;
         private bool isBarOnTop;
         private string leftRotateText;
         private string rightRotateText;
@@ -42,18 +40,6 @@ namespace SoltaRix.Models
         {
             get { return fileName; }
             set { fileName = value; RaisePropertyChanged("FileName"); }
-        }
-
-        public int Row
-        {
-            get { return row; }
-            set { row = value; RaisePropertyChanged("Row"); }
-        }
-
-        public int Column
-        {
-            get { return column; }
-            set { column = value; RaisePropertyChanged("Column"); }
         }
 
         /// <summary>

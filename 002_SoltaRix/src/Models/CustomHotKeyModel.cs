@@ -4,7 +4,7 @@ namespace SoltaRix.Models
 {
     /// <summary>
     /// One keyboard shortcut of the settings (an entry of LastSettingHelper.LastSettingsCustomKeyDic:
-    /// CustomHot_Key, CustomHot_KeyBoard, CustomHot_KeyIsShow).
+    /// CustomHot_Key, CustomHot_KeyBoard).
     /// </summary>
     public class CustomHotKeyModel : ObservableObject
     {
@@ -12,7 +12,6 @@ namespace SoltaRix.Models
         private string actionKey;
         private string displayName;
         private string customKeyBordValueForBinding;
-        private bool isShow;
 
         /// <summary>
         /// Name of the shortcut in the saved shortcuts.
@@ -63,19 +62,6 @@ namespace SoltaRix.Models
             {
                 customKeyBordValueForBinding = value;
                 RaisePropertyChanged("CustomKeyBordValueForBinding");
-            }
-        }
-
-        /// <summary>
-        /// Whether the shortcut is listed in the settings (CustomHot_KeyIsShow 1).
-        /// </summary>
-        public bool IsShow
-        {
-            get { return isShow; }
-            set
-            {
-                isShow = value;
-                RaisePropertyChanged("IsShow");
             }
         }
     }

@@ -1,7 +1,4 @@
-using LanleVel.Log;
 using SoltaRix.Helpers;
-using System;
-using System.IO;
 
 namespace SoltaRix.OCR
 {
@@ -10,16 +7,12 @@ namespace SoltaRix.OCR
     /// </summary>
     public static class OCRPathHelper
     {
-        private const string OCRFolderName = "OCRWindow";
-
         /// <summary>
-        /// A new path for a picture the OCR window makes (a rotated page), in the OCR temp folder.
+        /// A new path for a picture the OCR window makes (a rotated page), in the temp folder.
         /// </summary>
         public static string GetTempPath()
         {
-            string dir = Path.Combine(PathHelper.GetTempFolderPath(), OCRFolderName);
-            Directory.CreateDirectory(dir);
-            return Path.Combine(dir, Guid.NewGuid().ToString("N") + ".jpg");
+            return PathHelper.GenerateTempFileName(".jpg");
         }
 
         /// <summary>
@@ -27,16 +20,7 @@ namespace SoltaRix.OCR
         /// </summary>
         public static void CreateDictByNavigationPath(string folderPath)
         {
-            if (string.IsNullOrEmpty(folderPath))
-                return;
-            try
-            {
-                Directory.CreateDirectory(folderPath);
-            }
-            catch (Exception ex)
-            {
-                LogHelper.LogError(ex);
-            }
+            PathHelper.CreateDictByNavigationPath(folderPath);
         }
     }
 }

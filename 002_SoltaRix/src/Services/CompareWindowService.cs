@@ -54,8 +54,8 @@ namespace SoltaRix.Services
         }
 
         /// <summary>
-        /// Puts each shown picture in its cell, row by row, with the tool bar at the outer edge:
-        /// above the top row of a two-row grid, below the pictures otherwise.
+        /// Puts the tool bar of each shown picture at the outer edge of the grid (filled row by
+        /// row): above the pictures of the top row of a two-row grid, below them otherwise.
         /// </summary>
         public static void UpdateItemBarPosition(int count, ObservableCollection<ComparePictureModel> pictures)
         {
@@ -64,9 +64,7 @@ namespace SoltaRix.Services
             UpdateRowCount(count, out rowCount, out columnCount);
             for (int i = 0; i < pictures.Count && i < count; i++)
             {
-                pictures[i].Row = i / columnCount;
-                pictures[i].Column = i % columnCount;
-                pictures[i].IsBarOnTop = rowCount > 1 && pictures[i].Row == 0;
+                pictures[i].IsBarOnTop = rowCount > 1 && i < columnCount;
             }
         }
 

@@ -54,8 +54,7 @@ namespace SoltaRix.ViewModels
                 {
                     Name = item.Key,
                     ActionKey = item.Value.TryGetValue("CustomHot_Key", out value) ? value : string.Empty,
-                    CustomKeyBordValueForBinding = item.Value.TryGetValue("CustomHot_KeyBoard", out value) ? value : string.Empty,
-                    IsShow = !item.Value.TryGetValue("CustomHot_KeyIsShow", out value) || value != "0"
+                    CustomKeyBordValueForBinding = item.Value.TryGetValue("CustomHot_KeyBoard", out value) ? value : string.Empty
                 });
             }
         }

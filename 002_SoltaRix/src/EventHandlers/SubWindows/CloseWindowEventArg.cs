@@ -14,8 +14,8 @@ namespace SoltaRix.EventHandlers.SubWindows
         public Window CloseWindow { get; set; }
 
         /// <summary>
-        /// Whether temporary data is cleaned up; true unless set.
+        /// Whether temporary data is cleaned up.
         /// </summary>
-        public bool IsNeedCleaUpTempData { get; set; } = true;
+        public bool IsNeedCleaUpTempData { get; set; }
     }
 }
