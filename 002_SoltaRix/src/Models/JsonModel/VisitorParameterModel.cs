@@ -1,4 +1,3 @@
-using SoltaRix.Models;
 using SoltaRix.Models.Navigation;
 
 namespace SoltaRix.Models.JsonModel

@@ -1,4 +1,3 @@
-using SoltaRix.Models;
 using SoltaRix.Models.VideoManager;
 
 namespace SoltaRix.Models.Navigation

@@ -1,5 +1,3 @@
-using SoltaRix.Models;
-
 namespace SoltaRix.Models.VideoManager
 {
     /// <summary>
