@@ -25,13 +25,8 @@ namespace SoltaRix.Helpers
             ObservableCollection<TModel> models = new ObservableCollection<TModel>();
             if (string.IsNullOrWhiteSpace(memberList))
                 return models;
-            PropertyInfo enumProperty = typeof(TModel).GetProperties(BindingFlags.Public | BindingFlags.Instance)
-                .FirstOrDefault(p => p.PropertyType == typeof(TEnum) && p.CanWrite);
-            if (enumProperty == null)
-            {
-                LogHelper.LogError(typeof(TModel).Name + " has no " + typeof(TEnum).Name + " property");
-                return models;
-            }
+            // Every option model has one property of its enum type.
+            PropertyInfo enumProperty = typeof(TModel).GetProperties().First(p => p.PropertyType == typeof(TEnum));
             string enumName = typeof(TEnum).Name;
             if (enumName.EndsWith("Enum", StringComparison.Ordinal))
                 enumName = enumName.Substring(0, enumName.Length - "Enum".Length);

@@ -1,6 +1,5 @@
 using System;
 using System.IO;
-using System.Runtime.InteropServices;
 
 namespace SoltaRix.Helpers
 {
@@ -9,18 +8,6 @@ namespace SoltaRix.Helpers
     /// </summary>
     public static class FileIsLockedHelper
     {
-        private const int OF_READWRITE = 2;
-
-        private const int OF_SHARE_DENY_NONE = 0x40;
-
-        private static readonly IntPtr HFILE_ERROR = new IntPtr(-1);
-
-        [DllImport("kernel32.dll")]
-        private static extern IntPtr _lopen(string lpPathName, int iReadWrite);
-
-        [DllImport("kernel32.dll")]
-        private static extern bool CloseHandle(IntPtr hObject);
-
         /// <summary>
         /// True when the file exists and cannot be opened for reading and writing.
         /// </summary>
@@ -28,25 +15,17 @@ namespace SoltaRix.Helpers
         {
             if (!File.Exists(filePath))
                 return false;
-            if (Environment.OSVersion.Platform != PlatformID.Win32NT)
+            try
             {
-                try
+                using (new FileStream(filePath, FileMode.Open, FileAccess.ReadWrite, FileShare.ReadWrite | FileShare.Delete))
                 {
-                    using (new FileStream(filePath, FileMode.Open, FileAccess.ReadWrite, FileShare.None))
-                    {
-                        return false;
-                    }
-                }
-                catch (IOException)
-                {
-                    return true;
+                    return false;
                 }
             }
-            IntPtr handle = _lopen(filePath, OF_READWRITE | OF_SHARE_DENY_NONE);
-            if (handle == HFILE_ERROR)
+            catch (Exception ex) when (ex is IOException || ex is UnauthorizedAccessException)
+            {
                 return true;
-            CloseHandle(handle);
-            return false;
+            }
         }
     }
 }

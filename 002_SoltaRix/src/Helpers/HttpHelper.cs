@@ -1,6 +1,3 @@
-using LanleVel.Log;
-using System;
-using System.Linq;
 using System.Net.NetworkInformation;
 
 namespace SoltaRix.Helpers
@@ -15,20 +12,7 @@ namespace SoltaRix.Helpers
         /// </summary>
         public static bool CheckInternetConnection()
         {
-            try
-            {
-                if (!NetworkInterface.GetIsNetworkAvailable())
-                    return false;
-                return NetworkInterface.GetAllNetworkInterfaces().Any(n =>
-                    n.OperationalStatus == OperationalStatus.Up
-                    && n.NetworkInterfaceType != NetworkInterfaceType.Loopback
-                    && n.NetworkInterfaceType != NetworkInterfaceType.Tunnel);
-            }
-            catch (Exception ex)
-            {
-                LogHelper.LogError(ex);
-                return false;
-            }
+            return NetworkInterface.GetIsNetworkAvailable();
         }
     }
 }

@@ -1,5 +1,4 @@
 using LanleVel.Log;
-using LanleVel.MVVM.Framework;
 using SoltaRix.Services;
 using SoltaRix.ViewModels;
 using SoltaRix.Views.SubWindows.CustomMessage;
@@ -126,7 +125,7 @@ namespace SoltaRix.Helpers
         {
             ClearWaringViewModel vm = ViewModelLocator.GetInstance().ClearWaringViewModel;
             string content = vm.WaringContent;
-            ShowWarningDialog(GetText("Key_TempFile_Recover"));
+            ShowWarningDialog(LanguageSetHelper.GetLanguage("Key_TempFile_Recover"));
             vm.WaringContent = content;
         }
 
@@ -136,18 +135,10 @@ namespace SoltaRix.Helpers
 
         private static void ShowWarning(string key, string detail = null)
         {
-            string text = GetText(key);
+            string text = LanguageSetHelper.GetLanguage(key);
             if (!string.IsNullOrEmpty(detail))
                 text = text + Environment.NewLine + detail;
-            ShowAutoCloseWindow(string.Empty, GetText("CLEARWARINGKEY"), text);
-        }
-
-        private static string GetText(string key)
-        {
-            string text;
-            if (LanguageHelper.CurrentPackage != null && LanguageHelper.CurrentPackage.TryGetValue(key, out text))
-                return text;
-            return key;
+            ShowAutoCloseWindow(string.Empty, LanguageSetHelper.GetLanguage("CLEARWARINGKEY"), text);
         }
 
         #endregion Private

@@ -21,8 +21,7 @@ namespace Renderer.Core
 
         public void Render(IntPtr frame)
         {
-            if (ImageSource == null)
-                throw new InvalidOperationException("SetupSurface has not been called.");
+            // Frames are not drawn (see the top of this file).
         }
     }
 }

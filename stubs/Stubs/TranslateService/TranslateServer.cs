@@ -19,7 +19,6 @@ namespace Stubs.TranslateService
         private readonly HttpListener listener = new HttpListener();
         private readonly string appId;
         private readonly string secretKey;
-        private readonly Dictionary<string, string> words = new Dictionary<string, string>();
 
         /// <summary>
         /// Starts the server for requests signed with appId and secretKey.
@@ -28,7 +27,6 @@ namespace Stubs.TranslateService
         {
             this.appId = appId;
             this.secretKey = secretKey;
-            LoadWords();
             TcpListener probe = new TcpListener(IPAddress.Loopback, 0);
             probe.Start();
             int port = ((IPEndPoint)probe.LocalEndpoint).Port;
@@ -50,23 +48,14 @@ namespace Stubs.TranslateService
         }
 
         /// <summary>
-        /// The word table: "from to word translation", separated by tabs.
+        /// The word table: "from|to|word" and its translation.
         /// </summary>
-        private static readonly string[] Table =
+        private static readonly Dictionary<string, string> Words = new Dictionary<string, string>
         {
-            "en\tzh\thello\t你好", "en\tzh\tworld\t世界", "en\tzh\tapple\t苹果", "en\tzh\tbook\t书",
-            "en\tzh\tgood\t好", "en\tzh\tmorning\t早上", "zh\ten\t你好\thello", "zh\ten\t世界\tworld",
-            "en\tfra\thello\tbonjour", "en\tfra\tbook\tlivre"
+            { "en|zh|hello", "你好" }, { "en|zh|world", "世界" }, { "en|zh|apple", "苹果" }, { "en|zh|book", "书" },
+            { "en|zh|good", "好" }, { "en|zh|morning", "早上" }, { "zh|en|你好", "hello" }, { "zh|en|世界", "world" },
+            { "en|fra|hello", "bonjour" }, { "en|fra|book", "livre" }
         };
-
-        private void LoadWords()
-        {
-            foreach (string line in Table)
-            {
-                string[] parts = line.Split('\t');
-                words[parts[0] + "|" + parts[1] + "|" + parts[2]] = parts[3];
-            }
-        }
 
         private void Serve()
         {
@@ -104,7 +93,7 @@ namespace Stubs.TranslateService
             string dst = string.Join(" ", q.Split(new[] { ' ' }, StringSplitOptions.RemoveEmptyEntries).Select(w =>
             {
                 string translation;
-                return words.TryGetValue(from + "|" + to + "|" + w.ToLowerInvariant(), out translation) ? translation : w;
+                return Words.TryGetValue(from + "|" + to + "|" + w.ToLowerInvariant(), out translation) ? translation : w;
             }));
             return "{\"from\":" + Json(from) + ",\"to\":" + Json(to) + ",\"trans_result\":[{\"src\":" + Json(q) + ",\"dst\":" + Json(dst) + "}]}";
         }

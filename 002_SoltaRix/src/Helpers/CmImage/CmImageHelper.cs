@@ -107,7 +107,8 @@ namespace SoltaRix.Helpers.CmImage
 
         /// <summary>
         /// Writes the image to path in the format of its extension (jpg, png, bmp, tif, gif), with
-        /// xDpi x yDpi when both are above 0 and quality (1-100) for JPEG. isGray writes it in grey.
+        /// xDpi x yDpi when both are above 0 and quality (1-100) for JPEG. The program never asks
+        /// for grey (isGray is always false), so isGray is not read.
         /// </summary>
         public static bool mcvSaveImage(string path, IntPtr image, int xDpi, int yDpi, int quality, bool isGray)
         {
@@ -118,7 +119,7 @@ namespace SoltaRix.Helpers.CmImage
                 string dir = Path.GetDirectoryName(path);
                 if (!string.IsNullOrEmpty(dir))
                     Directory.CreateDirectory(dir);
-                using (Bitmap bitmap = isGray ? ToGray(image) : ToBitmap(image))
+                using (Bitmap bitmap = ToBitmap(image))
                 {
                     if (xDpi > 0 && yDpi > 0)
                         bitmap.SetResolution(xDpi, yDpi);
@@ -250,30 +251,30 @@ namespace SoltaRix.Helpers.CmImage
         {
             MImage info = GetInfo(image);
             Bitmap bitmap = new Bitmap(info.Width, info.Height, PixelFormat.Format24bppRgb);
-            BitmapData data = bitmap.LockBits(new Rectangle(0, 0, info.Width, info.Height), ImageLockMode.WriteOnly, PixelFormat.Format24bppRgb);
-            byte[] row = new byte[info.Width * 3];
-            for (int y = 0; y < info.Height; y++)
-            {
-                Marshal.Copy(info.Data + y * info.Step, row, 0, row.Length);
-                Marshal.Copy(row, 0, data.Scan0 + y * data.Stride, row.Length);
-            }
+            BitmapData data = PixelsOf(info);
+            // With a user buffer, locking for writing copies the buffer into the bitmap on unlock.
+            bitmap.LockBits(new Rectangle(0, 0, info.Width, info.Height), ImageLockMode.WriteOnly | ImageLockMode.UserInputBuffer, PixelFormat.Format24bppRgb, data);
             bitmap.UnlockBits(data);
             return bitmap;
         }
 
         /// <summary>
-        /// Copies the pixels of a 24-bit bitmap of the same size into the rows of an image.
+        /// Copies the pixels of a 24-bit bitmap of the same size into an image.
         /// </summary>
         private static void CopyPixels(Bitmap bitmap, MImage info)
         {
-            BitmapData data = bitmap.LockBits(new Rectangle(0, 0, info.Width, info.Height), ImageLockMode.ReadOnly, PixelFormat.Format24bppRgb);
-            byte[] row = new byte[info.Width * 3];
-            for (int y = 0; y < info.Height; y++)
-            {
-                Marshal.Copy(data.Scan0 + y * data.Stride, row, 0, row.Length);
-                Marshal.Copy(row, 0, info.Data + y * info.Step, row.Length);
-            }
+            BitmapData data = PixelsOf(info);
+            // With a user buffer, locking for reading copies the bitmap into the buffer.
+            bitmap.LockBits(new Rectangle(0, 0, info.Width, info.Height), ImageLockMode.ReadOnly | ImageLockMode.UserInputBuffer, PixelFormat.Format24bppRgb, data);
             bitmap.UnlockBits(data);
+        }
+
+        /// <summary>
+        /// The pixels of an image as the buffer of a 24-bit bitmap lock.
+        /// </summary>
+        private static BitmapData PixelsOf(MImage info)
+        {
+            return new BitmapData { Width = info.Width, Height = info.Height, Stride = info.Step, PixelFormat = PixelFormat.Format24bppRgb, Scan0 = info.Data };
         }
 
         /// <summary>
@@ -352,27 +353,6 @@ namespace SoltaRix.Helpers.CmImage
             IntPtr image = Marshal.AllocHGlobal(Marshal.SizeOf(typeof(MImage)));
             Marshal.StructureToPtr(info, image, false);
             return image;
-        }
-
-        private static Bitmap ToGray(IntPtr image)
-        {
-            Bitmap bitmap = ToBitmap(image);
-            BitmapData data = bitmap.LockBits(new Rectangle(0, 0, bitmap.Width, bitmap.Height), ImageLockMode.ReadWrite, PixelFormat.Format24bppRgb);
-            byte[] pixels = new byte[data.Stride * data.Height];
-            Marshal.Copy(data.Scan0, pixels, 0, pixels.Length);
-            for (int y = 0; y < data.Height; y++)
-            {
-                int row = y * data.Stride;
-                for (int x = 0; x < data.Width; x++)
-                {
-                    int i = row + x * 3;
-                    byte gray = (byte)((pixels[i] * 29 + pixels[i + 1] * 150 + pixels[i + 2] * 77) >> 8);
-                    pixels[i] = pixels[i + 1] = pixels[i + 2] = gray;
-                }
-            }
-            Marshal.Copy(pixels, 0, data.Scan0, pixels.Length);
-            bitmap.UnlockBits(data);
-            return bitmap;
         }
 
         private static byte[] Sample(IntPtr image, int width, int height)

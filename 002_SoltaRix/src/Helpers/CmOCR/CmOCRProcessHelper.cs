@@ -1,7 +1,7 @@
 // Stand-in for the maker's OCR processing library (CmOCR). Text recognition, searchable PDF,
 // Word, text and speech output need its engine, which is not part of this build: every
-// recognition reports that it is unavailable (false) and writes nothing. The list of recognition
-// languages is the one the program offers.
+// recognition reports that it is unavailable (false) and writes nothing, and its settings and
+// progress calls do nothing. The list of recognition languages is the one the program offers.
 using LanleVel.Log;
 using SoltaRix.Models.TempFile;
 using SoltaRix.Services;
@@ -15,14 +15,6 @@ namespace SoltaRix.Helpers.CmOCR
     public static class CmOCRProcessHelper
     {
         #region Fields
-
-        private static ProgressCallBack progressCallBack;
-
-        private static OldProgressCallBack oldProgressCallBack;
-
-        private static bool isOrientationInExport;
-
-        private static readonly Dictionary<int, int> pdfParameters = new Dictionary<int, int>();
 
         /// <summary>
         /// The recognition languages: key and name.
@@ -63,41 +55,28 @@ namespace SoltaRix.Helpers.CmOCR
                 languageList.Add(new IRISRecoginizeLanguageModel { Key = languages[i, 0], Name = languages[i, 1] });
         }
 
-        /// <summary>
-        /// Whether pages are turned upright before an export recognises them.
-        /// </summary>
+        #region Engine settings
+
+        // The engine's settings and progress callbacks: with no engine there is nothing to set or
+        // to report, so these calls do nothing.
+
         public static void OpenOrientationInExport(bool isOpen)
         {
-            isOrientationInExport = isOpen;
         }
 
-        /// <summary>
-        /// Sets a parameter of the PDF the next recognition writes (1 image resolution, 2 text
-        /// only, 4 high-quality compression level).
-        /// </summary>
         public static void SetPdfParameter(int type, int value)
         {
-            lock (pdfParameters)
-            {
-                pdfParameters[type] = value;
-            }
         }
 
-        /// <summary>
-        /// The function told the progress of a recognition.
-        /// </summary>
         public static void GetProcessProgress(ProgressCallBack callBack)
         {
-            progressCallBack = callBack;
         }
 
-        /// <summary>
-        /// The function told the progress of a recognition, in the older form.
-        /// </summary>
         public static void GetOldProcessProgress(OldProgressCallBack callBack)
         {
-            oldProgressCallBack = callBack;
         }
+
+        #endregion Engine settings
 
         /// <summary>
         /// Would recognise the pictures into dstPath (its extension gives the format); the
@@ -105,8 +84,8 @@ namespace SoltaRix.Helpers.CmOCR
         /// </summary>
         public static bool ProcessOCR(List<string> srcList, string dstPath, string language)
         {
-            LogHelper.LogInfo(string.Format("ProcessOCR {0} page(s) to {1} ({2}, orientation {3}): the OCR engine is unavailable",
-                srcList?.Count ?? 0, dstPath, language, isOrientationInExport));
+            LogHelper.LogInfo(string.Format("ProcessOCR {0} page(s) to {1} ({2}): the OCR engine is unavailable",
+                srcList?.Count ?? 0, dstPath, language));
             return false;
         }
 

@@ -82,7 +82,8 @@ namespace SoltaRix.Helpers.ImageManager
         }
 
         /// <summary>
-        /// Writes the picture at srcPath turned clockwise by angle degrees to dstPath.
+        /// Writes the picture at srcPath turned clockwise by angle degrees (a multiple of 90) to
+        /// dstPath.
         /// </summary>
         public static bool ToolBar_Rotate(string srcPath, string dstPath, int angle)
         {
@@ -205,7 +206,7 @@ namespace SoltaRix.Helpers.ImageManager
             int angle = ((serviceModel.VideoAngle % 360) + 360) % 360;
             if (serviceModel.Src == IntPtr.Zero || angle == 0)
                 return;
-            MImageSize size = GetSize(serviceModel.Src);
+            MImage size = CmImageHelper.GetInfo(serviceModel.Src);
             IntPtr turned;
             using (Bitmap bitmap = CmImageHelper.ToBitmap(serviceModel.Src))
             using (Bitmap rotated = Rotate(bitmap, angle))
@@ -433,28 +434,13 @@ namespace SoltaRix.Helpers.ImageManager
         #region Private
 
         /// <summary>
-        /// Width and height of an image handle.
-        /// </summary>
-        private struct MImageSize
-        {
-            public int Width;
-            public int Height;
-        }
-
-        private static MImageSize GetSize(IntPtr image)
-        {
-            MImage info = CmImageHelper.GetInfo(image);
-            return new MImageSize { Width = info.Width, Height = info.Height };
-        }
-
-        /// <summary>
         /// The pages of src, each a new image with its corners in src (top left, top right,
         /// bottom right, bottom left).
         /// </summary>
         private static List<Tuple<IntPtr, PointF[]>> Cut(ServiceCroppingModel croppingModel, IntPtr src, bool isManualCropping, CroppingEnum cropping)
         {
             List<Tuple<IntPtr, PointF[]>> pages = new List<Tuple<IntPtr, PointF[]>>();
-            MImageSize size = GetSize(src);
+            MImage size = CmImageHelper.GetInfo(src);
             List<MRectR> rects = new List<MRectR>();
             if (cropping != CroppingEnum.None && croppingModel != null)
             {
@@ -557,7 +543,7 @@ namespace SoltaRix.Helpers.ImageManager
         /// <summary>
         /// Turns corners with the picture; they keep their order from the new top left.
         /// </summary>
-        private static PointF[] RotateCorners(PointF[] corners, int angle, MImageSize size)
+        private static PointF[] RotateCorners(PointF[] corners, int angle, MImage size)
         {
             PointF[] turned = corners.Select(p => RotatePoint(p, angle, size)).ToArray();
             int shift = angle / 90;
@@ -568,7 +554,7 @@ namespace SoltaRix.Helpers.ImageManager
         /// Where a point of a width x height picture lands when the picture is turned clockwise
         /// by 90, 180 or 270 degrees.
         /// </summary>
-        private static PointF RotatePoint(PointF point, int angle, MImageSize size)
+        private static PointF RotatePoint(PointF point, int angle, MImage size)
         {
             switch (angle)
             {
@@ -589,43 +575,23 @@ namespace SoltaRix.Helpers.ImageManager
         }
 
         /// <summary>
-        /// A new bitmap: source turned clockwise by angle degrees; other angles than quarter turns
-        /// widen the picture and fill the corners white.
+        /// A new 24-bit bitmap: source turned clockwise by a multiple of 90 degrees, the only
+        /// turns the program makes.
         /// </summary>
         private static Bitmap Rotate(Bitmap source, int angle)
         {
-            angle = ((angle % 360) + 360) % 360;
-            Bitmap result;
-            switch (angle)
+            Bitmap result = source.Clone(new Rectangle(0, 0, source.Width, source.Height), PixelFormat.Format24bppRgb);
+            switch (((angle % 360) + 360) % 360)
             {
-                case 0:
-                    return source.Clone(new Rectangle(0, 0, source.Width, source.Height), PixelFormat.Format24bppRgb);
                 case 90:
-                    result = source.Clone(new Rectangle(0, 0, source.Width, source.Height), PixelFormat.Format24bppRgb);
                     result.RotateFlip(RotateFlipType.Rotate90FlipNone);
-                    return result;
+                    break;
                 case 180:
-                    result = source.Clone(new Rectangle(0, 0, source.Width, source.Height), PixelFormat.Format24bppRgb);
                     result.RotateFlip(RotateFlipType.Rotate180FlipNone);
-                    return result;
+                    break;
                 case 270:
-                    result = source.Clone(new Rectangle(0, 0, source.Width, source.Height), PixelFormat.Format24bppRgb);
                     result.RotateFlip(RotateFlipType.Rotate270FlipNone);
-                    return result;
-            }
-            double radians = angle * Math.PI / 180;
-            int width = (int)Math.Ceiling(Math.Abs(source.Width * Math.Cos(radians)) + Math.Abs(source.Height * Math.Sin(radians)));
-            int height = (int)Math.Ceiling(Math.Abs(source.Width * Math.Sin(radians)) + Math.Abs(source.Height * Math.Cos(radians)));
-            result = new Bitmap(width, height, PixelFormat.Format24bppRgb);
-            CopyResolution(source, result);
-            using (Graphics graphics = Graphics.FromImage(result))
-            {
-                graphics.Clear(Color.White);
-                graphics.InterpolationMode = InterpolationMode.HighQualityBicubic;
-                graphics.TranslateTransform(width / 2f, height / 2f);
-                graphics.RotateTransform(angle);
-                graphics.TranslateTransform(-source.Width / 2f, -source.Height / 2f);
-                graphics.DrawImage(source, new Rectangle(0, 0, source.Width, source.Height), 0, 0, source.Width, source.Height, GraphicsUnit.Pixel);
+                    break;
             }
             return result;
         }
@@ -669,12 +635,21 @@ namespace SoltaRix.Helpers.ImageManager
             return (byte)((pixels[i] * 29 + pixels[i + 1] * 150 + pixels[i + 2] * 77) >> 8);
         }
 
-        private static void StretchContrast(byte[] pixels, MImage info)
+        /// <summary>
+        /// How many pixels have each grey value.
+        /// </summary>
+        private static int[] Histogram(byte[] pixels, MImage info)
         {
             int[] histogram = new int[256];
             for (int y = 0; y < info.Height; y++)
                 for (int x = 0; x < info.Width; x++)
                     histogram[Luminance(pixels, y * info.Step + x * 3)]++;
+            return histogram;
+        }
+
+        private static void StretchContrast(byte[] pixels, MImage info)
+        {
+            int[] histogram = Histogram(pixels, info);
             int total = info.Width * info.Height;
             int low = 0, high = 255, count = 0;
             for (; low < 255 && (count += histogram[low]) < total / 100; low++) { }
@@ -695,10 +670,7 @@ namespace SoltaRix.Helpers.ImageManager
 
         private static void Threshold(byte[] pixels, MImage info)
         {
-            int[] histogram = new int[256];
-            for (int y = 0; y < info.Height; y++)
-                for (int x = 0; x < info.Width; x++)
-                    histogram[Luminance(pixels, y * info.Step + x * 3)]++;
+            int[] histogram = Histogram(pixels, info);
             // Otsu: the level that best separates the two groups of grey values.
             int total = info.Width * info.Height;
             double sum = 0;

@@ -73,10 +73,8 @@ namespace SoltaRix.Helpers.WindowsAPI
         /// </summary>
         public static int DeleteFiles(string[] fileNames, bool toRecycleBin, bool showDialog, bool showProgress, ref string errorMsg)
         {
-            if (fileNames == null || fileNames.Length == 0)
+            if (fileNames.Length == 0)
                 return 0;
-            if (Environment.OSVersion.Platform != PlatformID.Win32NT)
-                return DeleteWithoutShell(fileNames, ref errorMsg);
 
             ushort flags = 0;
             if (toRecycleBin)
@@ -107,24 +105,6 @@ namespace SoltaRix.Helpers.WindowsAPI
             if (result != 0)
                 errorMsg = string.Format("Delete failed (shell code 0x{0:X}): {1}", result, string.Join(", ", fileNames));
             return result;
-        }
-
-        /// <summary>
-        /// Where there is no Windows shell (and no recycle bin), the files are deleted directly.
-        /// </summary>
-        private static int DeleteWithoutShell(string[] fileNames, ref string errorMsg)
-        {
-            try
-            {
-                foreach (string fileName in fileNames)
-                    File.Delete(fileName);
-                return 0;
-            }
-            catch (Exception ex) when (ex is IOException || ex is UnauthorizedAccessException)
-            {
-                errorMsg = ex.Message;
-                return -1;
-            }
         }
     }
 }
