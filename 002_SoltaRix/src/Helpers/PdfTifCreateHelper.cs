@@ -7,6 +7,7 @@ using System.IO;
 using System.Linq;
 using PdfSharp.Drawing;
 using PdfSharp.Pdf;
+using SoltaRix.Helpers.ImageManager;
 
 namespace SoltaRix.Helpers
 {
@@ -78,21 +79,14 @@ namespace SoltaRix.Helpers
                 return null;
             try
             {
-                using (MemoryStream source = new MemoryStream(File.ReadAllBytes(path)))
-                using (Bitmap bitmap = new Bitmap(source))
-                using (Bitmap rgb = new Bitmap(bitmap.Width, bitmap.Height, PixelFormat.Format24bppRgb))
+                using (Bitmap bitmap = ImageProcessHelper.LoadBitmap(path))
                 {
-                    using (Graphics graphics = Graphics.FromImage(rgb))
-                    {
-                        graphics.Clear(Color.White);
-                        graphics.DrawImage(bitmap, new Rectangle(0, 0, bitmap.Width, bitmap.Height), 0, 0, bitmap.Width, bitmap.Height, GraphicsUnit.Pixel);
-                    }
                     ImageCodecInfo jpeg = ImageCodecInfo.GetImageEncoders().First(c => c.FormatID == ImageFormat.Jpeg.Guid);
                     using (EncoderParameters parameters = new EncoderParameters(1))
                     using (MemoryStream target = new MemoryStream())
                     {
                         parameters.Param[0] = new EncoderParameter(System.Drawing.Imaging.Encoder.Quality, (long)Math.Max(1, Math.Min(100, quality)));
-                        rgb.Save(target, jpeg, parameters);
+                        bitmap.Save(target, jpeg, parameters);
                         double dpiX = bitmap.HorizontalResolution > 1 ? bitmap.HorizontalResolution : 96;
                         double dpiY = bitmap.VerticalResolution > 1 ? bitmap.VerticalResolution : 96;
                         pageWidth = bitmap.Width * 72.0 / dpiX;
@@ -125,18 +119,7 @@ namespace SoltaRix.Helpers
                 {
                     if (string.IsNullOrEmpty(path) || !File.Exists(path))
                         continue;
-                    using (MemoryStream source = new MemoryStream(File.ReadAllBytes(path)))
-                    using (Bitmap bitmap = new Bitmap(source))
-                    {
-                        Bitmap page = new Bitmap(bitmap.Width, bitmap.Height, PixelFormat.Format24bppRgb);
-                        if (bitmap.HorizontalResolution > 0 && bitmap.VerticalResolution > 0)
-                            page.SetResolution(bitmap.HorizontalResolution, bitmap.VerticalResolution);
-                        using (Graphics graphics = Graphics.FromImage(page))
-                        {
-                            graphics.DrawImage(bitmap, new Rectangle(0, 0, bitmap.Width, bitmap.Height), 0, 0, bitmap.Width, bitmap.Height, GraphicsUnit.Pixel);
-                        }
-                        pages.Add(page);
-                    }
+                    pages.Add(ImageProcessHelper.LoadBitmap(path));
                 }
                 if (pages.Count == 0)
                     return false;

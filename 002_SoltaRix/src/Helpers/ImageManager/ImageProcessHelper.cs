@@ -716,7 +716,11 @@ namespace SoltaRix.Helpers.ImageManager
                 }
         }
 
-        private static Bitmap LoadBitmap(string path)
+        /// <summary>
+        /// A picture file as a new 24-bit bitmap with the file's resolution, transparent parts
+        /// white. The file is not kept open.
+        /// </summary>
+        internal static Bitmap LoadBitmap(string path)
         {
             using (MemoryStream stream = new MemoryStream(File.ReadAllBytes(path)))
             using (Bitmap bitmap = new Bitmap(stream))
