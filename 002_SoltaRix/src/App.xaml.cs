@@ -203,6 +203,7 @@ namespace SoltaRix
             IocContainer.Register<ITimingCapture, TimingCaptureService>();
             IocContainer.Register<IRecoverTempFile, RecoverTempFileService>();
             IocContainer.Register<IOptionContent, OptionContentService>();
+            IocContainer.Register<IOptionIsEnabled, OptionIsEnabledService>();
             IocContainer.Register<IRotateAngle, RotateAngleService>();
             IocContainer.Register<ISubCameraCapture, SubCameraCapture>();
             IocContainer.Register<ISubCamaraEnable, SubCamaraEnableService>();

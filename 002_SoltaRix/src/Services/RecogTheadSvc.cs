@@ -53,7 +53,7 @@ namespace SoltaRix.Services
         /// <summary>
         /// Folder the OCR writes its text results to.
         /// </summary>
-        public string OCRTempDirectory
+        private string OCRTempDirectory
         {
             get { return Path.Combine(Path.GetTempPath(), "OCRTempFile", Assembly.GetExecutingAssembly().GetName().Name); }
         }

@@ -60,8 +60,6 @@ namespace SoltaRix.Services
         /// </summary>
         public void WakeUp(SwitchDeviceListModel model)
         {
-            if (model == null)
-                return;
             lock (requestLock)
             {
                 request = model;

@@ -511,7 +511,7 @@ namespace SoltaRix.Helpers.ImageManager
         /// The turned rectangle that fits four corners (top left, top right, bottom right,
         /// bottom left): their centre, the mean lengths of opposite sides, the slope of the top.
         /// </summary>
-        private static MRectR RectFromCorners(PointF[] corners)
+        internal static MRectR RectFromCorners(PointF[] corners)
         {
             Func<PointF, PointF, double> distance = (a, b) => Math.Sqrt((a.X - b.X) * (a.X - b.X) + (a.Y - b.Y) * (a.Y - b.Y));
             return new MRectR
@@ -524,14 +524,14 @@ namespace SoltaRix.Helpers.ImageManager
             };
         }
 
-        private static bool HasCorners(ServiceCroppingModel cropping)
+        internal static bool HasCorners(ServiceCroppingModel cropping)
         {
             return GetCorners(cropping).Any(p => p.X != 0 || p.Y != 0)
                    && cropping.CroppingRightBottomPointX != cropping.CroppingLeftTopPointX
                    && cropping.CroppingRightBottomPointY != cropping.CroppingLeftTopPointY;
         }
 
-        private static PointF[] GetCorners(ServiceCroppingModel cropping)
+        internal static PointF[] GetCorners(ServiceCroppingModel cropping)
         {
             return new[]
             {

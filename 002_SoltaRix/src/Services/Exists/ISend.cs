@@ -1,13 +1,10 @@
-using System.Collections.Generic;
-using SoltaRix.ViewModels.NavigationBar;
-
 namespace SoltaRix.Services.Exists
 {
     /// <summary>
-    /// A navigation that sends a list of captured files.
+    /// A navigation that sends a list of captured files. Nothing calls it through this
+    /// interface, so it names no members.
     /// </summary>
     public interface ISend
     {
-        void SendAction(List<string> srcPathList, BaseNavigationViewModel baseVm);
     }
 }

@@ -15,7 +15,9 @@ namespace SoltaRix.Services.Navigation
             return File.Exists(path);
         }
 
-        //创建文本
+        /// <summary>
+        /// Creates the list file empty.
+        /// </summary>
         public bool CreateText(string path)
         {
             bool isSuccess = false;
@@ -32,7 +34,9 @@ namespace SoltaRix.Services.Navigation
             return isSuccess;
         }
 
-        //写入文本
+        /// <summary>
+        /// Appends one line to the list file.
+        /// </summary>
         public bool AppendText(string path, string content)
         {
             bool isSuccess = false;

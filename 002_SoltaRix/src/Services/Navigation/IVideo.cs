@@ -1,14 +1,10 @@
-using SoltaRix.Enums;
-using SoltaRix.Models.Navigation;
-
 namespace SoltaRix.Services.Navigation
 {
     /// <summary>
-    /// A navigation that records video from its start and stop buttons.
+    /// A navigation that records video from its start and stop buttons. Nothing calls it through
+    /// this interface, so it names no members.
     /// </summary>
     public interface IVideo
     {
-        void Start(NavigationEnum navigaionEunm, NavigationParameterModel navigationParameter);
-        void Stop();
     }
 }

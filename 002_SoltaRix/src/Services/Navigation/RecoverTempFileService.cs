@@ -32,7 +32,7 @@ namespace SoltaRix.Services.Navigation
         public bool IsHaveTempFiles(NavigationEnum navigation)
         {
             string dir = PathHelper.GetProcessDirByNavigationEnum(navigation);
-            return GetImages(dir).Count > 0 || GetImages(Path.Combine(dir ?? string.Empty, MergeFolderName)).Count > 0;
+            return GetImages(dir).Count > 0 || GetImages(Path.Combine(dir, MergeFolderName)).Count > 0;
         }
 
         public List<MultiPageModel> ReadMultiPageListFormDir(string dirIndex)
@@ -53,8 +53,6 @@ namespace SoltaRix.Services.Navigation
         public List<MergePageModel> ReadMergePageListFormDir(string dirIndex)
         {
             List<MergePageModel> pages = new List<MergePageModel>();
-            if (string.IsNullOrEmpty(dirIndex))
-                return pages;
             List<string> images = GetImages(Path.Combine(dirIndex, MergeFolderName));
             foreach (string path in images)
             {
@@ -108,13 +106,9 @@ namespace SoltaRix.Services.Navigation
         {
             try
             {
-                string leftPath = pageModel?.LeftPage?.FileInfo?.Path;
-                string rightPath = pageModel?.RightPage?.FileInfo?.Path;
-                if (string.IsNullOrEmpty(leftPath) || string.IsNullOrEmpty(rightPath))
-                    return;
+                string leftPath = pageModel.LeftPage.FileInfo.Path;
+                string rightPath = pageModel.RightPage.FileInfo.Path;
                 string dir = PathHelper.GetProcessDirByNavigationEnum(NavigationEnum.Book);
-                if (string.IsNullOrEmpty(dir))
-                    return;
                 lock (recordLock)
                 {
                     Directory.CreateDirectory(dir);
@@ -144,7 +138,7 @@ namespace SoltaRix.Services.Navigation
         /// </summary>
         private static List<string> GetImages(string dir)
         {
-            if (string.IsNullOrEmpty(dir) || !Directory.Exists(dir))
+            if (!Directory.Exists(dir))
                 return new List<string>();
             return new DirectoryInfo(dir).GetFiles()
                 .Where(f => ImageExtensions.Contains(f.Extension.ToLowerInvariant()))
@@ -155,8 +149,6 @@ namespace SoltaRix.Services.Navigation
 
         private static List<string[]> ReadRecord(string dir)
         {
-            if (string.IsNullOrEmpty(dir))
-                return new List<string[]>();
             string recordPath = Path.Combine(dir, BookRecordName);
             lock (recordLock)
             {

@@ -1,9 +1,9 @@
-using System;
 using System.Collections.Generic;
 using System.Linq;
 using SoltaRix.Enums;
 using SoltaRix.Enums.SubWindows;
 using SoltaRix.Helpers;
+using SoltaRix.Helpers.ImageManager;
 using SoltaRix.Models;
 using SoltaRix.Models.JsonModel;
 using SoltaRix.Models.Navigation;
@@ -109,8 +109,6 @@ namespace SoltaRix.Services.Navigation
         /// </summary>
         public void SetCroppingRect(ServiceModel serviceModel)
         {
-            if (serviceModel == null)
-                return;
             MainDeviceScene mainScene = ViewModelLocator.GetInstance().VideoManagerViewModel.MainDeviceScene;
             ServiceCroppingModel croppingModel = serviceModel.CroppingModel;
             CopyFramesOfPage(croppingModel);
@@ -123,8 +121,8 @@ namespace SoltaRix.Services.Navigation
                     break;
                 case CroppingEnum.SelfDefined:
                 case CroppingEnum.Custom:
-                    if (HasCroppingCorners(croppingModel))
-                        rects.Add(GetCornerRect(croppingModel));
+                    if (ImageProcessHelper.HasCorners(croppingModel))
+                        rects.Add(ImageProcessHelper.RectFromCorners(ImageProcessHelper.GetCorners(croppingModel)));
                     else
                         rects.Add(GetWholeRect(mainScene.CurrentPreviewResolution));
                     break;
@@ -184,33 +182,6 @@ namespace SoltaRix.Services.Navigation
             croppingModel.CroppingUrlAccessLeftTopPointY = videoParameter.CroppingUrlAccessLeftTopPointY;
             croppingModel.CroppingUrlAccessRightBottomPointX = videoParameter.CroppingUrlAccessRightBottomPointX;
             croppingModel.CroppingUrlAccessRightBottomPointY = videoParameter.CroppingUrlAccessRightBottomPointY;
-        }
-
-        private static bool HasCroppingCorners(ServiceCroppingModel c)
-        {
-            return c.CroppingRightTopPointX != c.CroppingLeftTopPointX || c.CroppingLeftBottomPointY != c.CroppingLeftTopPointY;
-        }
-
-        /// <summary>
-        /// Rotated rectangle through the four drawn corners: centre between them, width along
-        /// the top edge, height along the left edge, angle of the top edge in degrees.
-        /// </summary>
-        private static MRectR GetCornerRect(ServiceCroppingModel c)
-        {
-            double centerX = (c.CroppingLeftTopPointX + c.CroppingRightTopPointX + c.CroppingRightBottomPointX + c.CroppingLeftBottomPointX) / 4;
-            double centerY = (c.CroppingLeftTopPointY + c.CroppingRightTopPointY + c.CroppingRightBottomPointY + c.CroppingLeftBottomPointY) / 4;
-            double topX = c.CroppingRightTopPointX - c.CroppingLeftTopPointX;
-            double topY = c.CroppingRightTopPointY - c.CroppingLeftTopPointY;
-            double leftX = c.CroppingLeftBottomPointX - c.CroppingLeftTopPointX;
-            double leftY = c.CroppingLeftBottomPointY - c.CroppingLeftTopPointY;
-            return new MRectR
-            {
-                m_fCenterX = (float)centerX,
-                m_fCenterY = (float)centerY,
-                m_fWidth = (float)Math.Sqrt(topX * topX + topY * topY),
-                m_fHeight = (float)Math.Sqrt(leftX * leftX + leftY * leftY),
-                m_fAngle = (float)(Math.Atan2(topY, topX) * 180 / Math.PI)
-            };
         }
 
         /// <summary>

@@ -19,8 +19,6 @@ namespace SoltaRix.Services.Navigation
         /// </summary>
         public void TimingCapture(int curValue, int totalValue, BaseNavigationViewModel navigationVm)
         {
-            if (navigationVm == null)
-                return;
             bool isLastTick = curValue >= totalValue;
             double processValue = isLastTick || totalValue <= 0 ? 0 : (double)curValue / totalValue * 100;
             ApplicationHelper.Invoke(() =>

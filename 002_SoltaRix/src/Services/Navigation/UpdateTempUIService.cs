@@ -15,11 +15,9 @@ namespace SoltaRix.Services.Navigation
         /// </summary>
         public void UpdateTempUi(BasePageModel pageModel, ServiceModel serviceModel, string dstPath)
         {
-            if (pageModel == null)
-                return;
             ApplicationHelper.Invoke(() =>
             {
-                pageModel.SrcPath = serviceModel?.SrcPath;
+                pageModel.SrcPath = serviceModel.SrcPath;
                 pageModel.FileInfo.Path = dstPath;
                 pageModel.IsProcessing = false;
                 pageModel.IsProcessComplate = true;

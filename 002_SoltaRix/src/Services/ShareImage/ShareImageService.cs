@@ -32,7 +32,7 @@ namespace SoltaRix.Services.ShareImage
         public string ShareImages(List<string> imagePaths)
         {
             string url = LastSettingHelper.ReadValue<string>("Key_ShareImageUploadUrl");
-            if (string.IsNullOrEmpty(url) || imagePaths == null || imagePaths.Count == 0)
+            if (string.IsNullOrEmpty(url))
                 return string.Empty;
 
             List<string> links = new List<string>();

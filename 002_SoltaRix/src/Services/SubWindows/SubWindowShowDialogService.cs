@@ -11,8 +11,6 @@ namespace SoltaRix.Services.SubWindows
     {
         public bool? ShowDialog(Window window)
         {
-            if (window == null)
-                return null;
             RegionHelper.SetMaskWithWindow(ViewModelLocator.MainViewInstance, window);
             return window.ShowDialog();
         }

@@ -20,14 +20,14 @@ namespace SoltaRix.Services.SubWindows
     public class UpdateSoftwareService : IUpdateSoftware
     {
         /// <summary>
-        /// An automatic check runs only where the configuration opens updates (IsOpenUpdate 1); a
-        /// check the user asked for always runs.
+        /// Runs only where the configuration opens updates (IsOpenUpdate 1); its one caller, the
+        /// check at start, passes isAuto true.
         /// </summary>
         public void CheckAutoUpdate(IntPtr ownerHandle, bool isAuto)
         {
             try
             {
-                if (isAuto && App.SoftwareModel.IsOpenUpdate != 1)
+                if (App.SoftwareModel.IsOpenUpdate != 1)
                     return;
                 if (!HttpService.UpdateService.Instance.CheckInternetConnection())
                     return;

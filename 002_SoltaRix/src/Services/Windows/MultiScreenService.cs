@@ -16,8 +16,6 @@ namespace SoltaRix.Services.Windows
         /// </summary>
         public void SetWindowToFullScreen(Window win)
         {
-            if (win == null)
-                return;
             IntPtr handle = new WindowInteropHelper(win).Handle;
             Screen screen = handle != IntPtr.Zero ? Screen.FromHandle(handle) : Screen.PrimaryScreen;
             Point scale = GetDeviceScale(win);
@@ -35,8 +33,6 @@ namespace SoltaRix.Services.Windows
         /// </summary>
         public void MultiDragMoveWhenMaximized(Window win, Point position)
         {
-            if (win == null)
-                return;
             // Left and Top are still those of the maximised window, so this is the cursor on screen.
             double cursorX = win.Left + position.X;
             double cursorY = win.Top + position.Y;

@@ -21,8 +21,6 @@ namespace SoltaRix.ViewModels.Services
         /// </summary>
         public void MainWinLoad(Window win)
         {
-            if (win == null)
-                return;
             CtrSizeSvc.InitCtrSize(new WindowInteropHelper(win).Handle, DesignWidth, DesignHeight);
             VisualMainViewModel visualMainVm = ViewModelLocator.GetInstance().CommonMainViewModel.VisualMainViewModel;
             visualMainVm.NavigationViewModel.InitCtrSize();

@@ -9,6 +9,7 @@ using PreViewControl.SDL2_CS;
 using SDL2;
 using SoltaRix.Enums;
 using SoltaRix.Helpers;
+using SoltaRix.Helpers.ImageManager;
 using SoltaRix.Models.Visualizer;
 
 namespace SoltaRix.ViewModels.Services.Visualizer
@@ -88,7 +89,13 @@ namespace SoltaRix.ViewModels.Services.Visualizer
             }
             for (int i = 0; i + 8 <= numbers.Count; i += 8)
             {
-                cropRects.Add(GetQuadRect(numbers, i));
+                cropRects.Add(ImageProcessHelper.RectFromCorners(new[]
+                {
+                    new PointF((float)numbers[i], (float)numbers[i + 1]),
+                    new PointF((float)numbers[i + 2], (float)numbers[i + 3]),
+                    new PointF((float)numbers[i + 4], (float)numbers[i + 5]),
+                    new PointF((float)numbers[i + 6], (float)numbers[i + 7])
+                }));
             }
 
             // Closed outline for the overlay: the four corners and the first one again.
@@ -105,30 +112,6 @@ namespace SoltaRix.ViewModels.Services.Visualizer
         public void CloseDesktopDetect(int devKey)
         {
             SDLRenderSvc.SDL2_CloseDesktopDetect(devKey);
-        }
-        #endregion
-
-        #region Private
-        /// <summary>
-        /// Rotated rectangle of the corners at numbers[start..start+7]: centre between them,
-        /// width along the top edge, height along the left edge, angle of the top edge.
-        /// </summary>
-        private static MRectR GetQuadRect(List<double> n, int start)
-        {
-            double ltX = n[start], ltY = n[start + 1];
-            double rtX = n[start + 2], rtY = n[start + 3];
-            double rbX = n[start + 4], rbY = n[start + 5];
-            double lbX = n[start + 6], lbY = n[start + 7];
-            double topX = rtX - ltX, topY = rtY - ltY;
-            double leftX = lbX - ltX, leftY = lbY - ltY;
-            return new MRectR
-            {
-                m_fCenterX = (float)((ltX + rtX + rbX + lbX) / 4),
-                m_fCenterY = (float)((ltY + rtY + rbY + lbY) / 4),
-                m_fWidth = (float)Math.Sqrt(topX * topX + topY * topY),
-                m_fHeight = (float)Math.Sqrt(leftX * leftX + leftY * leftY),
-                m_fAngle = (float)(Math.Atan2(topY, topX) * 180 / Math.PI)
-            };
         }
         #endregion
     }
