@@ -36,25 +36,18 @@ namespace SoltaRix.Services.Navigation
             bool isUseIHQC, CompressionEnum compressionType, VideoManagerViewModel videoManagerViewModel, int type, string ttsName)
         {
             ExportApplictionHelper helper = ExportApplictionHelper.Instance;
-            try
+            // type 0 shows the multi-thread OCR window, any other type the single progress window.
+            if (type == 0)
             {
-                // type 0 shows the multi-thread OCR window, any other type the single progress window.
-                if (type == 0)
-                {
-                    callBack = new ProgressCallBack(helper.ProgressCallBackHandler);
-                    CmOCRProcessHelper.GetProcessProgress(callBack);
-                }
-                else
-                {
-                    oldCallBack = new OldProgressCallBack(helper.OldProgressCallBackHandler);
-                    CmOCRProcessHelper.GetOldProcessProgress(oldCallBack);
-                }
-                helper.SetPDFCompression(outputFormat, isUseIHQC, compressionType);
+                callBack = new ProgressCallBack(helper.ProgressCallBackHandler);
+                CmOCRProcessHelper.GetProcessProgress(callBack);
             }
-            catch (Exception ex)
+            else
             {
-                LogHelper.LogError(ex);
+                oldCallBack = new OldProgressCallBack(helper.OldProgressCallBackHandler);
+                CmOCRProcessHelper.GetOldProcessProgress(oldCallBack);
             }
+            helper.SetPDFCompression(outputFormat, isUseIHQC, compressionType);
 
             Window processWindow = helper.ShowProcessWindow(view, outputFormat, srcPathList, null, false, type);
             Task.Factory.StartNew(() =>

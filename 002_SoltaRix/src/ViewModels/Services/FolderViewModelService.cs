@@ -17,6 +17,7 @@ using SoltaRix.Services.ShareImage;
 using SoltaRix.Services.SubWindows;
 using SoltaRix.ViewModels.CompareWindows;
 using SoltaRix.ViewModels.NavigationBar;
+using SoltaRix.ViewModels.Services.CompareWindows;
 using SoltaRix.ViewModels.SubWindows;
 using SoltaRix.ViewModels.SubWindows.CustomMessage;
 using SoltaRix.ViewModels.Visualizer;

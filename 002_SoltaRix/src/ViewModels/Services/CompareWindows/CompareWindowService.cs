@@ -5,7 +5,7 @@ using System.IO;
 using SoltaRix.Models;
 using LanleVel.MVVM.Framework;
 
-namespace SoltaRix.Services
+namespace SoltaRix.ViewModels.Services.CompareWindows
 {
     /// <summary>
     /// Builds the pictures of the compare window and lays them out in a grid.
