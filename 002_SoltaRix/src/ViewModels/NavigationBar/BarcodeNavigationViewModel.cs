@@ -456,19 +456,6 @@ namespace SoltaRix.ViewModels.NavigationBar
             BarcodeParameter.Timing = TimingOptionModels.FirstOrDefault(s => s.TimingMode.ToString() == navigationValuesModel.Timing) ?? BarcodeParameter.Timing;
         }
 
-        /// <summary>
-        /// 更新导航栏参数
-        /// </summary>
-        public override void UpdateNavigationParameter(BaseNavigationViewModel srcVm)
-        {
-            base.UpdateNavigationParameter(srcVm);
-            BarcodeNavigationViewModel barcodeVm = srcVm as BarcodeNavigationViewModel;
-            this.GUID = srcVm.GUID;
-            BarcodeParameter.BarcodeScan = ScanOptionModels.FirstOrDefault(s => s.ScanMode == barcodeVm.BarcodeParameter.BarcodeScan.ScanMode) ?? BarcodeParameter.BarcodeScan;
-            BarcodeParameter.BarcodeFormat = BarCodeFormatOptionModels.FirstOrDefault(s => s.BarCodeFormat == barcodeVm.BarcodeParameter.BarcodeFormat.BarCodeFormat) ?? BarcodeParameter.BarcodeFormat;
-            BarcodeParameter.Timing = TimingOptionModels.FirstOrDefault(s => s.TimingMode == barcodeVm.BarcodeParameter.Timing.TimingMode) ?? BarcodeParameter.Timing;
-        }
-
         #endregion
     }
 }

@@ -617,8 +617,6 @@ namespace SoltaRix.ViewModels.NavigationBar
         /// </summary>
         public void WriteWatermarkAndSubCamera(string prefix)
         {
-            if (ToolBarParameter == null)
-                return;
             LastSettingHelper.WriteValue(prefix + "IsOpenSubCamera", ToolBarParameter.IsOpenSubCamera);
             if (ToolBarParameter.Watermark != null)
             {
@@ -757,7 +755,7 @@ namespace SoltaRix.ViewModels.NavigationBar
         public abstract bool CaptureM(ServiceModel serviceModel, List<BasePageModel> pageModels);
 
         /// <summary>
-        /// Hands the capture to the page's processing; service is null when CaptureM failed.
+        /// Hands the capture to the page's processing; serviceModel is null when CaptureM failed.
         /// Runs on a worker thread.
         /// </summary>
         public abstract void AfterCapture(ServiceModel serviceModel, List<BasePageModel> pageModels);
@@ -783,11 +781,10 @@ namespace SoltaRix.ViewModels.NavigationBar
                 }
 
                 bool isReady = false;
-                ServiceModel preparing = serviceModel;
                 // Preview items and dialogs of BeforeCapture belong to the UI thread.
                 ApplicationHelper.Invoke(() =>
                 {
-                    isReady = BeforeCapture(preparing, pageModels);
+                    isReady = BeforeCapture(serviceModel, pageModels);
                 });
                 if (!isReady)
                 {
@@ -802,14 +799,13 @@ namespace SoltaRix.ViewModels.NavigationBar
             }
 
             Capturing = true;
-            ServiceModel captureModel = serviceModel;
             Task.Factory.StartNew(() =>
             {
                 bool isCaptured = false;
                 try
                 {
-                    isCaptured = CaptureM(captureModel, pageModels);
-                    LogHelper.LogInfo(navigation + " capture " + (isCaptured ? "succeeded: " + captureModel.SrcPath : "failed"));
+                    isCaptured = CaptureM(serviceModel, pageModels);
+                    LogHelper.LogInfo(navigation + " capture " + (isCaptured ? "succeeded: " + serviceModel.SrcPath : "failed"));
                 }
                 catch (Exception ex)
                 {
@@ -818,7 +814,7 @@ namespace SoltaRix.ViewModels.NavigationBar
 
                 try
                 {
-                    AfterCapture(isCaptured ? captureModel : null, pageModels);
+                    AfterCapture(isCaptured ? serviceModel : null, pageModels);
                 }
                 catch (Exception ex)
                 {
@@ -922,9 +918,6 @@ namespace SoltaRix.ViewModels.NavigationBar
         /// </summary>
         public bool UpdateServiceModel(ref ServiceModel serviceModel)
         {
-            if (serviceModel == null)
-                return false;
-
             if (DiskSpaceWarningViewModel.IsDiskSpaceNotEnough)
             {
                 LogHelper.LogInfo("disk space is not enough, capture refused");
@@ -1040,13 +1033,8 @@ namespace SoltaRix.ViewModels.NavigationBar
         public List<string> GetExportList()
         {
             List<string> exportList = new List<string>();
-            if (TempFileParameter == null)
-                return exportList;
-
             if (IsBook)
             {
-                if (TempFileParameter.BookPageCollection == null)
-                    return exportList;
                 foreach (BookPageModel page in TempFileParameter.BookPageCollection.Where(p => p.IsExportChecked))
                 {
                     AddReadyPage(exportList, page.LeftPage);
@@ -1055,16 +1043,12 @@ namespace SoltaRix.ViewModels.NavigationBar
             }
             else if (NavigationParameter.Scan != null && NavigationParameter.Scan.ScanMode == ScanEnum.Multiple)
             {
-                if (TempFileParameter.MultiFileCollection == null)
-                    return exportList;
                 exportList.AddRange(TempFileParameter.MultiFileCollection
                     .Where(p => p.IsExportChecked && !p.IsProcessing && !string.IsNullOrEmpty(p.FileInfo.Path))
                     .Select(p => p.FileInfo.Path));
             }
             else
             {
-                if (TempFileParameter.MergeFileCollection == null)
-                    return exportList;
                 // The empty merge slots hold placeholder paths, which are no pages.
                 exportList.AddRange(TempFileParameter.MergeFileCollection
                     .Where(p => !p.IsProcessing && !string.IsNullOrEmpty(p.FileInfo.Path)

@@ -380,12 +380,7 @@ namespace SoltaRix.ViewModels.NavigationBar
             this.StartTimingText = LanguageHelper.CurrentPackage["VIDEOFUNCTIONSTARTKEY"];
             this.StopTimingText = LanguageHelper.CurrentPackage["VIDEOFUNCTIONSTOPKEY"];
             this.ExportText = LanguageHelper.CurrentPackage["Key_ExportSetting_Export"];
-            if (this.TempFileParameter != null)
-            {
-                this.TempFileParameter.ClearButtonText = LanguageHelper.CurrentPackage["BOOKCLEANUPKEY"];
-                this.TempFileParameter.InsertButtonText = LanguageHelper.CurrentPackage["BOOKREPLACEKEY"];
-                this.TempFileParameter.ExportButtonText = LanguageHelper.CurrentPackage["Key_ExportSetting_Export"];
-            }
+            this.TempFileParameter.ClearButtonText = LanguageHelper.CurrentPackage["BOOKCLEANUPKEY"];
         }
 
         /// <summary>
@@ -476,19 +471,6 @@ namespace SoltaRix.ViewModels.NavigationBar
             base.UpdateNavigationParameter(navigationValuesModel);
             this.NavigationParameter.Scan = this.ScanOptionModels.FirstOrDefault(s => s.ScanMode.ToString() == navigationValuesModel.Scan) ?? this.NavigationParameter.Scan;
             this.NavigationParameter.Timing = this.TimingOptionModels.FirstOrDefault(s => s.TimingMode.ToString() == navigationValuesModel.Timing) ?? this.NavigationParameter.Timing;
-        }
-
-        /// <summary>
-        /// 更新导航栏参数
-        /// </summary>
-        public override void UpdateNavigationParameter(BaseNavigationViewModel srcVm)
-        {
-            base.UpdateNavigationParameter(srcVm);
-            this.GUID = srcVm.GUID;
-            if (srcVm.NavigationParameter.Scan != null)
-                this.NavigationParameter.Scan = this.ScanOptionModels.FirstOrDefault(s => s.ScanMode == srcVm.NavigationParameter.Scan.ScanMode) ?? this.NavigationParameter.Scan;
-            if (srcVm.NavigationParameter.Timing != null)
-                this.NavigationParameter.Timing = this.TimingOptionModels.FirstOrDefault(s => s.TimingMode == srcVm.NavigationParameter.Timing.TimingMode) ?? this.NavigationParameter.Timing;
         }
 
         #endregion

@@ -267,7 +267,7 @@ namespace SoltaRix.ViewModels.NavigationBar
         {
             DocumentNavigationViewModel docVm = arg as DocumentNavigationViewModel;
             // A timed run is not stopped in the middle of a shot.
-            return docVm != null && !docVm.Capturing && docVm.StopTimingButtonIsEnable;
+            return docVm != null && !docVm.Capturing;
         }
 
         public static void Export(object obj)
@@ -293,7 +293,7 @@ namespace SoltaRix.ViewModels.NavigationBar
         {
             try
             {
-                if (srcPathList == null || srcPathList.Count == 0)
+                if (srcPathList.Count == 0)
                     return;
                 ServiceModel serviceModel = IocContainer.Resolve<IServiceModelFactory>().CreateServiceModel(docVm.Navigation, navigationParameter, docVm.ToolBarParameter, string.Empty);
                 if (!docVm.UpdateServiceModel(ref serviceModel))
@@ -363,7 +363,6 @@ namespace SoltaRix.ViewModels.NavigationBar
                 if (docVm == null || !docVm.IsTiming)
                     return;
                 docVm.IsTiming = false;
-                docVm.StopTimingButtonIsEnable = false;
                 DeviceOpManager.StopAutoCaptureTiming(ViewModelLocator.GetInstance().VideoManagerViewModel.MainDeviceScene.CurrentDevice);
 
                 docVm.StartTimingIsVisble = true;
@@ -380,11 +379,6 @@ namespace SoltaRix.ViewModels.NavigationBar
             catch (Exception ex)
             {
                 LogHelper.LogError(ex);
-            }
-            finally
-            {
-                if (docVm != null)
-                    docVm.StopTimingButtonIsEnable = true;
             }
         }
 
@@ -414,10 +408,7 @@ namespace SoltaRix.ViewModels.NavigationBar
                         break;
                     case ScanEnum.Multiple:
                     case ScanEnum.TTS:
-                        for (int i = 0; i < service.CroppingModel.ListRect.Count; i++)
-                        {
-                            CreateStripPage(docVm, service, pageModels);
-                        }
+                        CreateStripPages(docVm, service, pageModels);
                         break;
                     default:
                         CreateMergePage(docVm, service, pageModels);
@@ -460,13 +451,19 @@ namespace SoltaRix.ViewModels.NavigationBar
             }
         }
 
-        private static void CreateStripPage(DocumentNavigationViewModel docVm, ServiceModel service, List<BasePageModel> pageModels)
+        /// <summary>
+        /// One new strip page per crop of the shot (the e-mail page's shots too).
+        /// </summary>
+        internal static void CreateStripPages(BaseNavigationViewModel vm, ServiceModel service, List<BasePageModel> pageModels)
         {
-            MultiPageModel page = MultiPageFactory.CreateMultiPageWithExportAndProcessing();
-            pageModels.Add(page);
-            service.DstPathList.Add(PathHelper.CreateDstTempleImageFilePath(service.Navigation, service.ChildPath));
-            service.DisplayPathList.Add(PathHelper.CreateDisplayTempleImageFilePath(service.Navigation, service.ChildPath));
-            EventAggregator<TempFileCollectionChangedEventArgs>.Instance.Publish(docVm, new TempFileCollectionChangedEventArgs { FileModel = page });
+            for (int i = 0; i < service.CroppingModel.ListRect.Count; i++)
+            {
+                MultiPageModel page = MultiPageFactory.CreateMultiPageWithExportAndProcessing();
+                pageModels.Add(page);
+                service.DstPathList.Add(PathHelper.CreateDstTempleImageFilePath(service.Navigation, service.ChildPath));
+                service.DisplayPathList.Add(PathHelper.CreateDisplayTempleImageFilePath(service.Navigation, service.ChildPath));
+                EventAggregator<TempFileCollectionChangedEventArgs>.Instance.Publish(vm, new TempFileCollectionChangedEventArgs { FileModel = page });
+            }
         }
 
         /// <summary>
@@ -715,8 +712,8 @@ namespace SoltaRix.ViewModels.NavigationBar
         }
 
         /// <summary>
-        /// Strip scans: crops and processes each shot into its strip pages (a merge pair page
-        /// moves the pair on to its other page).
+        /// Strip scans: crops and processes each shot into its strip pages; a filled page of a
+        /// merge pair moves the pair on to its other page.
         /// </summary>
         private static void PageImageProcessThread_DoWork(object sender, DoWorkEventArgs e)
         {
@@ -728,71 +725,79 @@ namespace SoltaRix.ViewModels.NavigationBar
                 lock (docVm.WaitProcessList)
                 {
                     pageModels = docVm.WaitProcessPages[serviceModel];
+                    docVm.WaitProcessPages.Remove(serviceModel);
                 }
-                try
+                ProcessStripShot(serviceModel, pageModels, docVm.VideoManager);
+                ApplicationHelper.Invoke(() =>
                 {
-                    serviceModel.Src = CmImageHelper.mcvLoadImage(serviceModel.SrcPath, 0, 0);
-                    if (serviceModel.Src != IntPtr.Zero)
+                    foreach (MergePageModel mergePage in pageModels.OfType<MergePageModel>())
                     {
-                        List<ImageInfoModel> imageResult = IocContainer.Resolve<INavigationBeforeProcess>().BeforeProcess(serviceModel,
-                            docVm.VideoManager.MainDeviceScene.CurrentPreviewResolution.Width,
-                            docVm.VideoManager.MainDeviceScene.CurrentPreviewResolution.Height, false);
-
-                        int count = Math.Min(serviceModel.DstList.Count, pageModels.Count);
-                        for (int s = 0; s < count; s++)
-                        {
-                            BasePageModel page = pageModels[s];
-                            try
-                            {
-                                if (imageResult != null && imageResult.Count > s)
-                                    PointHelper.CopyPointFromImageInfoModel(page, imageResult[s]);
-                                IocContainer.Resolve<INavigationImageProcess>().NavigationImageProcess(serviceModel, s, 0);
-                                ImageProcessHelper.SaveImage(serviceModel.DstPathList[s], serviceModel.DstList[s], serviceModel.xDPI, serviceModel.yDPI);
-                                IocContainer.Resolve<IUpdateTempUIWhenProcessComplete>().UpdateTempUi(page, serviceModel, serviceModel.DstPathList[s]);
-                            }
-                            catch (Exception processException)
-                            {
-                                LogHelper.LogError(processException);
-                            }
-                        }
+                        MoveToNextMergePage(docVm, mergePage);
                     }
-                }
-                catch (Exception ex)
-                {
-                    LogHelper.LogError(ex);
-                }
-                finally
-                {
-                    List<BasePageModel> donePages = pageModels;
-                    ApplicationHelper.Invoke(() =>
-                    {
-                        foreach (BasePageModel page in donePages)
-                        {
-                            page.IsProcessing = false;
-                            page.IsProcessComplate = true;
-                            MergePageModel mergePage = page as MergePageModel;
-                            if (mergePage != null)
-                                MoveToNextMergePage(docVm, mergePage);
-                        }
-                        CommandManager.InvalidateRequerySuggested();
-                    });
-                    lock (docVm.WaitProcessList)
-                    {
-                        docVm.WaitProcessPages.Remove(serviceModel);
-                    }
-                    ServiceModel done = serviceModel;
-                    Task.Factory.StartNew(() =>
-                    {
-                        SaveImageHelper.AddSaveImage(done.SrcPath);
-                        done.Dispose();
-                        User32Helper.ClearMemory();
-                    });
-                }
+                });
             }
             ApplicationHelper.Invoke(() =>
             {
                 docVm.IsImageProcess = false;
             });
+        }
+
+        /// <summary>
+        /// Crops and processes one shot into its strip pages, ends the pages and frees the shot
+        /// (the e-mail page's worker too).
+        /// </summary>
+        internal static void ProcessStripShot(ServiceModel serviceModel, List<BasePageModel> pageModels, VideoManagerViewModel videoManager)
+        {
+            try
+            {
+                serviceModel.Src = CmImageHelper.mcvLoadImage(serviceModel.SrcPath, 0, 0);
+                if (serviceModel.Src != IntPtr.Zero)
+                {
+                    List<ImageInfoModel> imageResult = IocContainer.Resolve<INavigationBeforeProcess>().BeforeProcess(serviceModel,
+                        videoManager.MainDeviceScene.CurrentPreviewResolution.Width,
+                        videoManager.MainDeviceScene.CurrentPreviewResolution.Height, false);
+
+                    int count = Math.Min(serviceModel.DstList.Count, pageModels.Count);
+                    for (int s = 0; s < count; s++)
+                    {
+                        BasePageModel page = pageModels[s];
+                        try
+                        {
+                            if (imageResult != null && imageResult.Count > s)
+                                PointHelper.CopyPointFromImageInfoModel(page, imageResult[s]);
+                            IocContainer.Resolve<INavigationImageProcess>().NavigationImageProcess(serviceModel, s, 0);
+                            ImageProcessHelper.SaveImage(serviceModel.DstPathList[s], serviceModel.DstList[s], serviceModel.xDPI, serviceModel.yDPI);
+                            IocContainer.Resolve<IUpdateTempUIWhenProcessComplete>().UpdateTempUi(page, serviceModel, serviceModel.DstPathList[s]);
+                        }
+                        catch (Exception processException)
+                        {
+                            LogHelper.LogError(processException);
+                        }
+                    }
+                }
+            }
+            catch (Exception ex)
+            {
+                LogHelper.LogError(ex);
+            }
+            finally
+            {
+                ApplicationHelper.Invoke(() =>
+                {
+                    foreach (BasePageModel page in pageModels)
+                    {
+                        page.IsProcessing = false;
+                        page.IsProcessComplate = true;
+                    }
+                    CommandManager.InvalidateRequerySuggested();
+                });
+                Task.Factory.StartNew(() =>
+                {
+                    SaveImageHelper.AddSaveImage(serviceModel.SrcPath);
+                    serviceModel.Dispose();
+                    User32Helper.ClearMemory();
+                });
+            }
         }
 
         /// <summary>

@@ -1,9 +1,6 @@
 using SoltaRix.Enums;
 using SoltaRix.EventHandlers.Navigation;
-using SoltaRix.EventHandlers.TempFile;
 using SoltaRix.Helpers;
-using SoltaRix.Helpers.CmImage;
-using SoltaRix.Helpers.ImageManager;
 using SoltaRix.Models;
 using SoltaRix.Models.Navigation;
 using SoltaRix.Models.Services;
@@ -17,7 +14,6 @@ using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using System.ComponentModel;
 using System.Linq;
-using System.Threading.Tasks;
 using System.Windows.Input;
 
 namespace SoltaRix.ViewModels.NavigationBar
@@ -198,14 +194,7 @@ namespace SoltaRix.ViewModels.NavigationBar
                     return false;
                 IocContainer.Resolve<IServiceModelFactory>().SetCroppingRect(service);
                 lastPages = new List<BasePageModel>();
-                for (int i = 0; i < service.CroppingModel.ListRect.Count; i++)
-                {
-                    MultiPageModel page = MultiPageFactory.CreateMultiPageWithExportAndProcessing();
-                    lastPages.Add(page);
-                    service.DstPathList.Add(PathHelper.CreateDstTempleImageFilePath(service.Navigation, service.ChildPath));
-                    service.DisplayPathList.Add(PathHelper.CreateDisplayTempleImageFilePath(service.Navigation, service.ChildPath));
-                    EventAggregator<TempFileCollectionChangedEventArgs>.Instance.Publish(emailVm, new TempFileCollectionChangedEventArgs { FileModel = page });
-                }
+                DocumentNavigationViewModelService.CreateStripPages(emailVm, service, lastPages);
             }
             catch (Exception ex)
             {
@@ -278,7 +267,7 @@ namespace SoltaRix.ViewModels.NavigationBar
         }
 
         /// <summary>
-        /// Crops and processes each queued shot into its strip pages.
+        /// Crops and processes each queued shot into its strip pages, as the document page does.
         /// </summary>
         private static void ImageProcessThread_DoWork(object sender, DoWorkEventArgs e)
         {
@@ -294,60 +283,9 @@ namespace SoltaRix.ViewModels.NavigationBar
                     serviceModel = waitProcessList[0];
                     waitProcessList.RemoveAt(0);
                     pageModels = waitProcessPages[serviceModel];
+                    waitProcessPages.Remove(serviceModel);
                 }
-                try
-                {
-                    serviceModel.Src = CmImageHelper.mcvLoadImage(serviceModel.SrcPath, 0, 0);
-                    if (serviceModel.Src != IntPtr.Zero)
-                    {
-                        List<ImageInfoModel> imageResult = IocContainer.Resolve<INavigationBeforeProcess>().BeforeProcess(serviceModel,
-                            emailVm.VideoManager.MainDeviceScene.CurrentPreviewResolution.Width,
-                            emailVm.VideoManager.MainDeviceScene.CurrentPreviewResolution.Height, false);
-                        int count = Math.Min(serviceModel.DstList.Count, pageModels.Count);
-                        for (int s = 0; s < count; s++)
-                        {
-                            try
-                            {
-                                if (imageResult != null && imageResult.Count > s)
-                                    PointHelper.CopyPointFromImageInfoModel(pageModels[s], imageResult[s]);
-                                IocContainer.Resolve<INavigationImageProcess>().NavigationImageProcess(serviceModel, s, 0);
-                                ImageProcessHelper.SaveImage(serviceModel.DstPathList[s], serviceModel.DstList[s], serviceModel.xDPI, serviceModel.yDPI);
-                                IocContainer.Resolve<IUpdateTempUIWhenProcessComplete>().UpdateTempUi(pageModels[s], serviceModel, serviceModel.DstPathList[s]);
-                            }
-                            catch (Exception processException)
-                            {
-                                LogHelper.LogError(processException);
-                            }
-                        }
-                    }
-                }
-                catch (Exception ex)
-                {
-                    LogHelper.LogError(ex);
-                }
-                finally
-                {
-                    ApplicationHelper.Invoke(() =>
-                    {
-                        foreach (BasePageModel page in pageModels)
-                        {
-                            page.IsProcessing = false;
-                            page.IsProcessComplate = true;
-                        }
-                        CommandManager.InvalidateRequerySuggested();
-                    });
-                    lock (waitProcessList)
-                    {
-                        waitProcessPages.Remove(serviceModel);
-                    }
-                    ServiceModel done = serviceModel;
-                    Task.Factory.StartNew(() =>
-                    {
-                        SaveImageHelper.AddSaveImage(done.SrcPath);
-                        done.Dispose();
-                        User32Helper.ClearMemory();
-                    });
-                }
+                DocumentNavigationViewModelService.ProcessStripShot(serviceModel, pageModels, emailVm.VideoManager);
             }
             ApplicationHelper.Invoke(() =>
             {
