@@ -732,9 +732,9 @@ namespace SoltaRix.ViewModels.NavigationBar
 
         /// <summary>
         /// Hands the page's cropping to the video view when the page is shown or the camera
-        /// changes. The pages with a cropping choice of their own (photo, document, e-mail, ID
-        /// card) override it; the others (barcode, book, visitor, visualizer) set the camera's
-        /// cropping themselves, so here nothing is done.
+        /// changes. The pages with a cropping choice (photo, document, e-mail, ID card, barcode,
+        /// book) override it; the others set the camera's cropping themselves, so here nothing is
+        /// done.
         /// </summary>
         public virtual void SelectedCroppingChanged()
         {
@@ -877,8 +877,6 @@ namespace SoltaRix.ViewModels.NavigationBar
         /// </summary>
         public bool CaptureButtonCanIsEnable()
         {
-            if (VideoManager == null || VideoManager.MainDeviceScene == null)
-                return false;
             return MainViewModelService.IsCanCapture
                 && VideoManager.MainDeviceScene.IsVideoShow
                 && VideoManager.IsLicense
@@ -965,11 +963,7 @@ namespace SoltaRix.ViewModels.NavigationBar
         private string GetOutputFolderPath()
         {
             if (IsHotKey && !(this is HotKeyNavigationViewModel))
-            {
-                HotKeyNavigationViewModel hotKeyVm = ViewModelLocator.GetInstance().HotKeyNavigationViewModel;
-                if (hotKeyVm != null && hotKeyVm != this)
-                    return hotKeyVm.FolderParameter.CurrentFolderPath;
-            }
+                return ViewModelLocator.GetInstance().HotKeyNavigationViewModel.FolderParameter.CurrentFolderPath;
             return FolderParameter.CurrentFolderPath;
         }
 

@@ -203,13 +203,8 @@ namespace SoltaRix.ViewModels.NavigationBar
         /// </summary>
         private static void ApplyScan(DocumentNavigationViewModel docVm)
         {
-            if (docVm.NavigationParameter.Scan == null)
-                return;
-            bool collectsPages = docVm.NavigationParameter.Scan.ScanMode != ScanEnum.Single;
-            docVm.ExportVisibility = collectsPages ? Visibility.Visible : Visibility.Collapsed;
+            docVm.ExportVisibility = docVm.NavigationParameter.Scan.ScanMode != ScanEnum.Single ? Visibility.Visible : Visibility.Collapsed;
             docVm.NavigationParameter.IsOpenTTS = docVm.NavigationParameter.Scan.ScanMode == ScanEnum.TTS;
-            if (docVm.TempFileParameter != null)
-                docVm.TempFileParameter.IsShowExportButton = collectsPages;
         }
 
         /// <summary>

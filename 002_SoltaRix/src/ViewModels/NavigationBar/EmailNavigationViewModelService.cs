@@ -62,7 +62,6 @@ namespace SoltaRix.ViewModels.NavigationBar
             emailVm.TempFileParameter.NavigationParameter = emailVm.EmailParameter;
             // Every shot becomes pages of the strip.
             emailVm.EmailParameter.Scan = new ScanOptionModel() { ScanMode = ScanEnum.Multiple };
-            emailVm.TempFileParameter.IsShowExportButton = false;
 
             emailVm.ImageProcessThread = new BackgroundWorker();
             emailVm.ImageProcessThread.DoWork += ImageProcessThread_DoWork;
