@@ -581,6 +581,23 @@ namespace SoltaRix.ViewModels.NavigationBar
         }
 
         /// <summary>
+        /// Texts of the options held here: cropping, image setting, prefix, naming and output
+        /// format. A page sets its own texts and calls this for these.
+        /// </summary>
+        protected override void RegisterLanguageHandle()
+        {
+            UpdateOptionDisplayName(CroppingOptionModels);
+            ImageSettingName = LanguageHelper.CurrentPackage["Key_ImageSettings"];
+            UpdateOptionDisplayName(ImageSettingOptionModels);
+            PrefixName = LanguageHelper.CurrentPackage["Key_Prefix"];
+            PrefixToolTip = LanguageHelper.CurrentPackage["Key_Prefix_ToolTip"];
+            NameFormatName = LanguageSetHelper.GetLanguage(App.SoftwareModel.NamedByText);
+            UpdateOptionDisplayName(NameFormatOptionModels);
+            OutputFormatName = LanguageHelper.CurrentPackage["Key_OutputFormat"];
+            UpdateOptionDisplayName(OutputFormatOptionModels);
+        }
+
+        /// <summary>
         /// Ties the page's shared objects to the page once Navigation is set: the camera manager,
         /// the saved folder ("X_Path"), the toolbar and the temp-file parameters.
         /// </summary>

@@ -484,18 +484,10 @@ namespace SoltaRix.ViewModels.NavigationBar
         /// </summary>
         protected override void RegisterLanguageHandle()
         {
+            base.RegisterLanguageHandle();
             this.CroppingName = LanguageHelper.CurrentPackage["Key_Cropping"];
-            this.UpdateOptionDisplayName(this.CroppingOptionModels);
             this.TimingName = LanguageHelper.CurrentPackage["Key_Timing"];
             this.UpdateOptionDisplayName(this.TimingOptionModels);
-            this.ImageSettingName = LanguageHelper.CurrentPackage["Key_ImageSettings"];
-            this.UpdateOptionDisplayName(this.ImageSettingOptionModels);
-            this.OutputFormatName = LanguageHelper.CurrentPackage["Key_OutputFormat"];
-            this.UpdateOptionDisplayName(this.OutputFormatOptionModels);
-            this.PrefixName = LanguageHelper.CurrentPackage["Key_Prefix"];
-            this.PrefixToolTip = LanguageHelper.CurrentPackage["Key_Prefix_ToolTip"];
-            this.NameFormatName = LanguageSetHelper.GetLanguage(App.SoftwareModel.NamedByText);
-            this.UpdateOptionDisplayName(this.NameFormatOptionModels);
             // The languages are named by the OCR engine and are not translated.
             this.LanguageName = LanguageHelper.CurrentPackage["Key_Language"];
             this.RemoveFingerText = LanguageHelper.CurrentPackage["FINGERCOVERKEY"];

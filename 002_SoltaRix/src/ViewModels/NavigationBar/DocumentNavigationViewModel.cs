@@ -360,20 +360,12 @@ namespace SoltaRix.ViewModels.NavigationBar
         /// </summary>
         protected override void RegisterLanguageHandle()
         {
+            base.RegisterLanguageHandle();
             this.CroppingName = LanguageHelper.CurrentPackage["Key_Cropping"];
-            this.UpdateOptionDisplayName(this.CroppingOptionModels);
             this.ScanName = LanguageHelper.CurrentPackage["Key_ScanMode"];
             this.UpdateOptionDisplayName(this.ScanOptionModels);
             this.TimingName = LanguageHelper.CurrentPackage["Key_Timing"];
             this.UpdateOptionDisplayName(this.TimingOptionModels);
-            this.ImageSettingName = LanguageHelper.CurrentPackage["Key_ImageSettings"];
-            this.UpdateOptionDisplayName(this.ImageSettingOptionModels);
-            this.PrefixName = LanguageHelper.CurrentPackage["Key_Prefix"];
-            this.PrefixToolTip = LanguageHelper.CurrentPackage["Key_Prefix_ToolTip"];
-            this.NameFormatName = LanguageSetHelper.GetLanguage(App.SoftwareModel.NamedByText);
-            this.UpdateOptionDisplayName(this.NameFormatOptionModels);
-            this.OutputFormatName = LanguageHelper.CurrentPackage["Key_OutputFormat"];
-            this.UpdateOptionDisplayName(this.OutputFormatOptionModels);
             this.AutoRotateText = LanguageHelper.CurrentPackage["Key_Check_TextOrientation"];
             this.EdgeRestoreText = LanguageHelper.CurrentPackage["Key_Check_EdgeFixing"];
             this.PhotoButtonText = LanguageHelper.CurrentPackage["SCANFUNCTIONKEY"];
