@@ -842,9 +842,7 @@ namespace SoltaRix.ViewModels.NavigationBar
         internal static void WriteLastSetting(NavigationEnum navigation)
         {
             DocumentNavigationViewModel docVm = ViewModelLocator.GetInstance().CommonMainViewModel.MainViewModel.NavigationViewModels
-                .FirstOrDefault(s => s.Navigation == navigation) as DocumentNavigationViewModel;
-            if (docVm == null)
-                return;
+                .First(s => s.Navigation == navigation) as DocumentNavigationViewModel;
             string prefix = KeyPrefix(docVm);
             LastSettingHelper.WriteValue(prefix + "Crop", docVm.NavigationParameter.Cropping.CroppingMode);
             LastSettingHelper.WriteValue(prefix + "Effect", docVm.NavigationParameter.ImageSetting.ImageSettingMode);

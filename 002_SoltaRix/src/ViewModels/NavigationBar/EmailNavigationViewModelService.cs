@@ -317,8 +317,6 @@ namespace SoltaRix.ViewModels.NavigationBar
         public static void WriteLastSetting()
         {
             EmailNavigationViewModel emailVm = ViewModelLocator.GetInstance().EmailNavigationViewModel;
-            if (emailVm == null)
-                return;
             LastSettingHelper.WriteValue("Email_Crop", emailVm.EmailParameter.Cropping.CroppingMode);
             LastSettingHelper.WriteValue("Email_Effect", emailVm.EmailParameter.ImageSetting.ImageSettingMode);
             LastSettingHelper.WriteValue("Email_Output", emailVm.EmailParameter.OutputFormat.OutputFormatMode);

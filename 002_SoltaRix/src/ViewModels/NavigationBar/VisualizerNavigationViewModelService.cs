@@ -426,8 +426,6 @@ namespace SoltaRix.ViewModels.NavigationBar
         /// </summary>
         public static void WriteLastSetting(VisualizerNavigationViewModel visualizerVm)
         {
-            if (visualizerVm == null)
-                return;
             VisualizerParameterModel parameter = visualizerVm.VisualizerParameter;
             if (parameter.OutputFormat != null)
                 LastSettingHelper.WriteValue("Visualizer_OutPut", parameter.OutputFormat.OutputFormatMode);
