@@ -376,21 +376,13 @@ namespace SoltaRix.ViewModels.NavigationBar
         /// </summary>
         protected override void RegisterLanguageHandle()
         {
+            base.RegisterLanguageHandle();
             this.CroppingName = LanguageHelper.CurrentPackage["Key_Cropping"];
-            this.UpdateOptionDisplayName(this.CroppingOptionModels);
             this.ScanName = LanguageHelper.CurrentPackage["Key_ScanMode"];
             this.UpdateOptionDisplayName(this.ScanOptionModels);
             this.UpdateOptionDisplayName(this.BarCodeFormatOptionModels);
             this.TimingName = LanguageHelper.CurrentPackage["Key_Timing"];
             this.UpdateOptionDisplayName(this.TimingOptionModels);
-            this.ImageSettingName = LanguageHelper.CurrentPackage["Key_ImageSettings"];
-            this.UpdateOptionDisplayName(this.ImageSettingOptionModels);
-            this.PrefixName = LanguageHelper.CurrentPackage["Key_Prefix"];
-            this.PrefixToolTip = LanguageHelper.CurrentPackage["Key_Prefix_ToolTip"];
-            this.NameFormatName = LanguageSetHelper.GetLanguage(App.SoftwareModel.NamedByText);
-            this.UpdateOptionDisplayName(this.NameFormatOptionModels);
-            this.OutputFormatName = LanguageHelper.CurrentPackage["Key_OutputFormat"];
-            this.UpdateOptionDisplayName(this.OutputFormatOptionModels);
             this.PhotoButtonText = LanguageHelper.CurrentPackage["SCANFUNCTIONKEY"];
             this.StartTimingText = LanguageHelper.CurrentPackage["VIDEOFUNCTIONSTARTKEY"];
             this.StopTimingText = LanguageHelper.CurrentPackage["VIDEOFUNCTIONSTOPKEY"];
@@ -454,19 +446,6 @@ namespace SoltaRix.ViewModels.NavigationBar
             BarcodeParameter.BarcodeScan = ScanOptionModels.FirstOrDefault(s => s.ScanMode.ToString() == navigationValuesModel.Scan) ?? BarcodeParameter.BarcodeScan;
             BarcodeParameter.BarcodeFormat = BarCodeFormatOptionModels.FirstOrDefault(s => s.BarCodeFormat.ToString() == navigationValuesModel.BarcodeFormat) ?? BarcodeParameter.BarcodeFormat;
             BarcodeParameter.Timing = TimingOptionModels.FirstOrDefault(s => s.TimingMode.ToString() == navigationValuesModel.Timing) ?? BarcodeParameter.Timing;
-        }
-
-        /// <summary>
-        /// 更新导航栏参数
-        /// </summary>
-        public override void UpdateNavigationParameter(BaseNavigationViewModel srcVm)
-        {
-            base.UpdateNavigationParameter(srcVm);
-            BarcodeNavigationViewModel barcodeVm = srcVm as BarcodeNavigationViewModel;
-            this.GUID = srcVm.GUID;
-            BarcodeParameter.BarcodeScan = ScanOptionModels.FirstOrDefault(s => s.ScanMode == barcodeVm.BarcodeParameter.BarcodeScan.ScanMode) ?? BarcodeParameter.BarcodeScan;
-            BarcodeParameter.BarcodeFormat = BarCodeFormatOptionModels.FirstOrDefault(s => s.BarCodeFormat == barcodeVm.BarcodeParameter.BarcodeFormat.BarCodeFormat) ?? BarcodeParameter.BarcodeFormat;
-            BarcodeParameter.Timing = TimingOptionModels.FirstOrDefault(s => s.TimingMode == barcodeVm.BarcodeParameter.Timing.TimingMode) ?? BarcodeParameter.Timing;
         }
 
         #endregion

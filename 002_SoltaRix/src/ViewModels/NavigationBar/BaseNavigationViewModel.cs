@@ -581,6 +581,23 @@ namespace SoltaRix.ViewModels.NavigationBar
         }
 
         /// <summary>
+        /// Texts of the options held here: cropping, image setting, prefix, naming and output
+        /// format. A page sets its own texts and calls this for these.
+        /// </summary>
+        protected override void RegisterLanguageHandle()
+        {
+            UpdateOptionDisplayName(CroppingOptionModels);
+            ImageSettingName = LanguageHelper.CurrentPackage["Key_ImageSettings"];
+            UpdateOptionDisplayName(ImageSettingOptionModels);
+            PrefixName = LanguageHelper.CurrentPackage["Key_Prefix"];
+            PrefixToolTip = LanguageHelper.CurrentPackage["Key_Prefix_ToolTip"];
+            NameFormatName = LanguageSetHelper.GetLanguage(App.SoftwareModel.NamedByText);
+            UpdateOptionDisplayName(NameFormatOptionModels);
+            OutputFormatName = LanguageHelper.CurrentPackage["Key_OutputFormat"];
+            UpdateOptionDisplayName(OutputFormatOptionModels);
+        }
+
+        /// <summary>
         /// Ties the page's shared objects to the page once Navigation is set: the camera manager,
         /// the saved folder ("X_Path"), the toolbar and the temp-file parameters.
         /// </summary>
@@ -617,8 +634,6 @@ namespace SoltaRix.ViewModels.NavigationBar
         /// </summary>
         public void WriteWatermarkAndSubCamera(string prefix)
         {
-            if (ToolBarParameter == null)
-                return;
             LastSettingHelper.WriteValue(prefix + "IsOpenSubCamera", ToolBarParameter.IsOpenSubCamera);
             if (ToolBarParameter.Watermark != null)
             {
@@ -734,9 +749,9 @@ namespace SoltaRix.ViewModels.NavigationBar
 
         /// <summary>
         /// Hands the page's cropping to the video view when the page is shown or the camera
-        /// changes. The pages with a cropping choice of their own (photo, document, e-mail, ID
-        /// card) override it; the others (barcode, book, visitor, visualizer) set the camera's
-        /// cropping themselves, so here nothing is done.
+        /// changes. The pages with a cropping choice (photo, document, e-mail, ID card, barcode,
+        /// book) override it; the others set the camera's cropping themselves, so here nothing is
+        /// done.
         /// </summary>
         public virtual void SelectedCroppingChanged()
         {
@@ -757,7 +772,7 @@ namespace SoltaRix.ViewModels.NavigationBar
         public abstract bool CaptureM(ServiceModel serviceModel, List<BasePageModel> pageModels);
 
         /// <summary>
-        /// Hands the capture to the page's processing; service is null when CaptureM failed.
+        /// Hands the capture to the page's processing; serviceModel is null when CaptureM failed.
         /// Runs on a worker thread.
         /// </summary>
         public abstract void AfterCapture(ServiceModel serviceModel, List<BasePageModel> pageModels);
@@ -783,11 +798,10 @@ namespace SoltaRix.ViewModels.NavigationBar
                 }
 
                 bool isReady = false;
-                ServiceModel preparing = serviceModel;
                 // Preview items and dialogs of BeforeCapture belong to the UI thread.
                 ApplicationHelper.Invoke(() =>
                 {
-                    isReady = BeforeCapture(preparing, pageModels);
+                    isReady = BeforeCapture(serviceModel, pageModels);
                 });
                 if (!isReady)
                 {
@@ -802,14 +816,13 @@ namespace SoltaRix.ViewModels.NavigationBar
             }
 
             Capturing = true;
-            ServiceModel captureModel = serviceModel;
             Task.Factory.StartNew(() =>
             {
                 bool isCaptured = false;
                 try
                 {
-                    isCaptured = CaptureM(captureModel, pageModels);
-                    LogHelper.LogInfo(navigation + " capture " + (isCaptured ? "succeeded: " + captureModel.SrcPath : "failed"));
+                    isCaptured = CaptureM(serviceModel, pageModels);
+                    LogHelper.LogInfo(navigation + " capture " + (isCaptured ? "succeeded: " + serviceModel.SrcPath : "failed"));
                 }
                 catch (Exception ex)
                 {
@@ -818,7 +831,7 @@ namespace SoltaRix.ViewModels.NavigationBar
 
                 try
                 {
-                    AfterCapture(isCaptured ? captureModel : null, pageModels);
+                    AfterCapture(isCaptured ? serviceModel : null, pageModels);
                 }
                 catch (Exception ex)
                 {
@@ -881,8 +894,6 @@ namespace SoltaRix.ViewModels.NavigationBar
         /// </summary>
         public bool CaptureButtonCanIsEnable()
         {
-            if (VideoManager == null || VideoManager.MainDeviceScene == null)
-                return false;
             return MainViewModelService.IsCanCapture
                 && VideoManager.MainDeviceScene.IsVideoShow
                 && VideoManager.IsLicense
@@ -922,9 +933,6 @@ namespace SoltaRix.ViewModels.NavigationBar
         /// </summary>
         public bool UpdateServiceModel(ref ServiceModel serviceModel)
         {
-            if (serviceModel == null)
-                return false;
-
             if (DiskSpaceWarningViewModel.IsDiskSpaceNotEnough)
             {
                 LogHelper.LogInfo("disk space is not enough, capture refused");
@@ -972,11 +980,7 @@ namespace SoltaRix.ViewModels.NavigationBar
         private string GetOutputFolderPath()
         {
             if (IsHotKey && !(this is HotKeyNavigationViewModel))
-            {
-                HotKeyNavigationViewModel hotKeyVm = ViewModelLocator.GetInstance().HotKeyNavigationViewModel;
-                if (hotKeyVm != null && hotKeyVm != this)
-                    return hotKeyVm.FolderParameter.CurrentFolderPath;
-            }
+                return ViewModelLocator.GetInstance().HotKeyNavigationViewModel.FolderParameter.CurrentFolderPath;
             return FolderParameter.CurrentFolderPath;
         }
 
@@ -1040,13 +1044,8 @@ namespace SoltaRix.ViewModels.NavigationBar
         public List<string> GetExportList()
         {
             List<string> exportList = new List<string>();
-            if (TempFileParameter == null)
-                return exportList;
-
             if (IsBook)
             {
-                if (TempFileParameter.BookPageCollection == null)
-                    return exportList;
                 foreach (BookPageModel page in TempFileParameter.BookPageCollection.Where(p => p.IsExportChecked))
                 {
                     AddReadyPage(exportList, page.LeftPage);
@@ -1055,16 +1054,12 @@ namespace SoltaRix.ViewModels.NavigationBar
             }
             else if (NavigationParameter.Scan != null && NavigationParameter.Scan.ScanMode == ScanEnum.Multiple)
             {
-                if (TempFileParameter.MultiFileCollection == null)
-                    return exportList;
                 exportList.AddRange(TempFileParameter.MultiFileCollection
                     .Where(p => p.IsExportChecked && !p.IsProcessing && !string.IsNullOrEmpty(p.FileInfo.Path))
                     .Select(p => p.FileInfo.Path));
             }
             else
             {
-                if (TempFileParameter.MergeFileCollection == null)
-                    return exportList;
                 // The empty merge slots hold placeholder paths, which are no pages.
                 exportList.AddRange(TempFileParameter.MergeFileCollection
                     .Where(p => !p.IsProcessing && !string.IsNullOrEmpty(p.FileInfo.Path)

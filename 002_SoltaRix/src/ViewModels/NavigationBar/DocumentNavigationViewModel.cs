@@ -360,32 +360,19 @@ namespace SoltaRix.ViewModels.NavigationBar
         /// </summary>
         protected override void RegisterLanguageHandle()
         {
+            base.RegisterLanguageHandle();
             this.CroppingName = LanguageHelper.CurrentPackage["Key_Cropping"];
-            this.UpdateOptionDisplayName(this.CroppingOptionModels);
             this.ScanName = LanguageHelper.CurrentPackage["Key_ScanMode"];
             this.UpdateOptionDisplayName(this.ScanOptionModels);
             this.TimingName = LanguageHelper.CurrentPackage["Key_Timing"];
             this.UpdateOptionDisplayName(this.TimingOptionModels);
-            this.ImageSettingName = LanguageHelper.CurrentPackage["Key_ImageSettings"];
-            this.UpdateOptionDisplayName(this.ImageSettingOptionModels);
-            this.PrefixName = LanguageHelper.CurrentPackage["Key_Prefix"];
-            this.PrefixToolTip = LanguageHelper.CurrentPackage["Key_Prefix_ToolTip"];
-            this.NameFormatName = LanguageSetHelper.GetLanguage(App.SoftwareModel.NamedByText);
-            this.UpdateOptionDisplayName(this.NameFormatOptionModels);
-            this.OutputFormatName = LanguageHelper.CurrentPackage["Key_OutputFormat"];
-            this.UpdateOptionDisplayName(this.OutputFormatOptionModels);
             this.AutoRotateText = LanguageHelper.CurrentPackage["Key_Check_TextOrientation"];
             this.EdgeRestoreText = LanguageHelper.CurrentPackage["Key_Check_EdgeFixing"];
             this.PhotoButtonText = LanguageHelper.CurrentPackage["SCANFUNCTIONKEY"];
             this.StartTimingText = LanguageHelper.CurrentPackage["VIDEOFUNCTIONSTARTKEY"];
             this.StopTimingText = LanguageHelper.CurrentPackage["VIDEOFUNCTIONSTOPKEY"];
             this.ExportText = LanguageHelper.CurrentPackage["Key_ExportSetting_Export"];
-            if (this.TempFileParameter != null)
-            {
-                this.TempFileParameter.ClearButtonText = LanguageHelper.CurrentPackage["BOOKCLEANUPKEY"];
-                this.TempFileParameter.InsertButtonText = LanguageHelper.CurrentPackage["BOOKREPLACEKEY"];
-                this.TempFileParameter.ExportButtonText = LanguageHelper.CurrentPackage["Key_ExportSetting_Export"];
-            }
+            this.TempFileParameter.ClearButtonText = LanguageHelper.CurrentPackage["BOOKCLEANUPKEY"];
         }
 
         /// <summary>
@@ -476,19 +463,6 @@ namespace SoltaRix.ViewModels.NavigationBar
             base.UpdateNavigationParameter(navigationValuesModel);
             this.NavigationParameter.Scan = this.ScanOptionModels.FirstOrDefault(s => s.ScanMode.ToString() == navigationValuesModel.Scan) ?? this.NavigationParameter.Scan;
             this.NavigationParameter.Timing = this.TimingOptionModels.FirstOrDefault(s => s.TimingMode.ToString() == navigationValuesModel.Timing) ?? this.NavigationParameter.Timing;
-        }
-
-        /// <summary>
-        /// 更新导航栏参数
-        /// </summary>
-        public override void UpdateNavigationParameter(BaseNavigationViewModel srcVm)
-        {
-            base.UpdateNavigationParameter(srcVm);
-            this.GUID = srcVm.GUID;
-            if (srcVm.NavigationParameter.Scan != null)
-                this.NavigationParameter.Scan = this.ScanOptionModels.FirstOrDefault(s => s.ScanMode == srcVm.NavigationParameter.Scan.ScanMode) ?? this.NavigationParameter.Scan;
-            if (srcVm.NavigationParameter.Timing != null)
-                this.NavigationParameter.Timing = this.TimingOptionModels.FirstOrDefault(s => s.TimingMode == srcVm.NavigationParameter.Timing.TimingMode) ?? this.NavigationParameter.Timing;
         }
 
         #endregion
