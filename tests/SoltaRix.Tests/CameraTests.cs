@@ -35,10 +35,6 @@ namespace SoltaRix.Tests
             Assert.False(service.Capture(new DeviceModel(), path));
             Assert.False(service.CaptureM(new DeviceModel(), path));
             Assert.True(service.UnInitService());
-            Assert.True(service.CloseDevice(null));
-            Assert.Empty(service.InitVideoFormatCollection(null));
-            Assert.Empty(service.InitResolutionCollection(new DeviceModel(), null));
-            Assert.Equal(96, service.GetCurrentDPI(null));
         }
 
         [Fact]

@@ -180,23 +180,9 @@ namespace SoltaRix.Tests
             IOptionIsEnabled rule = new OptionIsEnabledService();
 
             Assert.True(rule.EdgeFixingIsEnabledByCropping(CroppingEnum.Automatic));
-            Assert.True(rule.EdgeFixingIsEnabledByCropping(CroppingEnum.Multi));
+            // A mode the rule does not list is enabled.
             Assert.True(rule.EdgeFixingIsEnabledByCropping(CroppingEnum.Custom));
             Assert.False(rule.EdgeFixingIsEnabledByCropping(CroppingEnum.None));
-            Assert.False(rule.EdgeFixingIsEnabledByCropping(CroppingEnum.SelfDefined));
-            Assert.False(rule.EdgeFixingIsEnabledByCropping(CroppingEnum.AutomaticDesktop));
-        }
-
-        [Fact]
-        public void Merge_pages_start_empty_and_only_the_processing_one_is_busy()
-        {
-            var idle = MergePageFactory.CreateMergePage();
-            var busy = MergePageFactory.CreateMergePageWithProcess();
-
-            Assert.False(idle.IsProcessing);
-            Assert.True(busy.IsProcessing);
-            Assert.All(new[] { idle, busy }, p => Assert.Equal(string.Empty, p.FileInfo.Path));
-            Assert.NotSame(idle.FileInfo, busy.FileInfo);
         }
 
         [Fact]

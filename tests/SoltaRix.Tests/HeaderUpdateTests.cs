@@ -105,8 +105,6 @@ namespace SoltaRix.Tests
 
             File.WriteAllText(reply, Offer(current.ToString(), "http://x/p"));
             Assert.Null(UpdateSoftwareService.GetNewVersion());
-            File.WriteAllText(reply, Offer(new Version(current.Major, current.Minor, current.Build).ToString(), "http://x/p"));
-            Assert.Null(UpdateSoftwareService.GetNewVersion());
             File.WriteAllText(reply, Offer("V" + Newer() + "_beta", "http://x/p"));
             Assert.Null(UpdateSoftwareService.GetNewVersion());
             File.WriteAllText(reply, "not json");

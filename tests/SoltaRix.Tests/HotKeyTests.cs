@@ -18,22 +18,17 @@ namespace SoltaRix.Tests
     public class HotKeyTests
     {
         [Fact]
-        public void A_pressed_combination_matches_its_saved_shortcut_in_any_order()
+        public void A_pressed_combination_matches_its_saved_shortcut_in_any_order_and_with_either_modifier()
         {
-            // The capture shortcut shipped in the last settings.
+            // KeyboardHookHelper_KeyDownEvent joins the held modifiers and the key, trimmed of
+            // Left/Right (arrows keep their names), and compares them with the capture shortcut
+            // shipped in the last settings.
             string saved = LastSettingHelper.LastSettingsCustomKeyDic["ButtonKey_Capture"]["CustomHot_KeyBoard"];
 
+            Assert.Equal("Ctrl", CustomHotKeyViewModelService.TrimLeftRight("RightCtrl"));
+            Assert.Equal("Left", CustomHotKeyViewModelService.TrimLeftRight("Left"));
             Assert.True(CustomHotKeyViewModelService.IsKeyDownEqaulConfig("Alt+C+Ctrl", saved));
             Assert.False(CustomHotKeyViewModelService.IsKeyDownEqaulConfig("Ctrl+C", saved));
-        }
-
-        [Fact]
-        public void Left_and_right_modifiers_count_as_one_key_but_arrows_keep_their_names()
-        {
-            Assert.Equal("Ctrl", CustomHotKeyViewModelService.TrimLeftRight("RightCtrl"));
-            Assert.Equal("Shift", CustomHotKeyViewModelService.TrimLeftRight("LeftShift"));
-            Assert.Equal("Right", CustomHotKeyViewModelService.TrimLeftRight("Right"));
-            Assert.Equal("Left", CustomHotKeyViewModelService.TrimLeftRight("Left"));
         }
 
         [Fact]

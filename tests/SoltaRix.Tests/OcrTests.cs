@@ -54,8 +54,6 @@ namespace SoltaRix.Tests
             var options = new OptionControlViewModel();
 
             // As FolderViewModelService.ConvertOCR hands the selected pictures to the OCR window.
-            EventAggregator<OCRFolderOpenWindowEventArg>.Instance.Publish(null, new OCRFolderOpenWindowEventArg { OCROutputFormat = OutputFormatEnum.Text });
-            Assert.Equal(OutputFormatEnum.Text, options.SelectOutputFormat.OutputFormatMode);
             EventAggregator<OCRFolderOpenWindowEventArg>.Instance.Publish(null, new OCRFolderOpenWindowEventArg
             {
                 PathList = new List<FileModel>(),

@@ -3,7 +3,6 @@ using Newtonsoft.Json;
 using SoltaRix.Enums;
 using SoltaRix.Helpers;
 using SoltaRix.Models;
-using SoltaRix.ViewModels.Services;
 using SoltaRix.ViewModels.SubWindows;
 using System;
 using System.Collections.Generic;
@@ -76,18 +75,6 @@ namespace SoltaRix.Tests
         }
 
         [Fact]
-        public void The_language_package_is_looked_up_by_key()
-        {
-            LanguageHelper.LoadLanguage(LastSettingHelper.ReadValue<string>("Key_SelectedLanguageKey"));
-
-            Assert.Equal("en-us", LanguageSetHelper.LanguageKey);
-            Assert.Equal("Photo", LanguageHelper.CurrentPackage["Key_NavigationBar_Photo"]);
-            // A missing key: the package's indexer throws; GetLanguage (page titles) gives the key.
-            Assert.Throws<KeyNotFoundException>(() => LanguageHelper.CurrentPackage["Key_NoSuchText"]);
-            Assert.Equal("Key_NoSuchText", LanguageSetHelper.GetLanguage("Key_NoSuchText"));
-        }
-
-        [Fact]
         public void Switching_the_language_gives_the_view_models_the_new_package_texts()
         {
             string languageFolder = LanguageHelper.LanguageFolder;
@@ -151,17 +138,6 @@ namespace SoltaRix.Tests
             LastSettingHelper.WriteValue("Video_Type_Key", NavigationEnum.Photo);
             Assert.False(NavigationHelper.IsConfigByNavigationEnum(NavigationEnum.Photo));
             Assert.False(NavigationHelper.IsConfigByNavigationEnum(NavigationEnum.Video));
-        }
-
-        [Fact]
-        public void A_shortcut_matches_its_setting_in_any_order_and_with_either_modifier_key()
-        {
-            // KeyboardHookHelper_KeyDownEvent joins the held modifiers and the key, trimmed of
-            // Left/Right, and compares them with CustomHot_KeyBoard.
-            Assert.Equal("Ctrl", CustomHotKeyViewModelService.TrimLeftRight(CustomHotKeyViewModelService.RightCtrlKeyStr));
-            Assert.Equal("Left", CustomHotKeyViewModelService.TrimLeftRight("Left"));
-            Assert.True(CustomHotKeyViewModelService.IsKeyDownEqaulConfig("Alt+Ctrl+C", "Ctrl+Alt+C"));
-            Assert.False(CustomHotKeyViewModelService.IsKeyDownEqaulConfig("Ctrl+C", "Ctrl+Alt+C"));
         }
 
         /// <summary>

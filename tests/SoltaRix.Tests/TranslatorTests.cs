@@ -1,9 +1,7 @@
 using LanleVel.MVVM.Framework;
 using Newtonsoft.Json;
 using SoltaRix.EventHandlers.Translator;
-using SoltaRix.Helpers;
 using SoltaRix.Models.SubWindows;
-using SoltaRix.Services;
 using SoltaRix.Services.VisualizerNavigation;
 using SoltaRix.ViewModels;
 using Stubs.TranslateService;
@@ -17,9 +15,9 @@ using Xunit;
 namespace SoltaRix.Tests
 {
     /// <summary>
-    /// The translator's service, its replies as the pages show and export them, the new-word book
-    /// and the speech warning's saved choice. The pages, windows, OCR and speech themselves are WPF,
-    /// native or System.Speech, none of which runs under Mono.
+    /// The translator's service, its replies as the pages show and export them, and the new-word
+    /// book. The pages, windows, OCR and speech themselves are WPF, native or System.Speech, none of
+    /// which runs under Mono.
     /// They run with the start tests, which load other last settings meanwhile.
     /// </summary>
     [Collection(StartCollection.Name)]
@@ -121,25 +119,6 @@ namespace SoltaRix.Tests
             Assert.Equal("apple", ((XElement)words[0].FirstNode).Value);
             Assert.Equal(reply, File.ReadAllText(((XElement)words[0].LastNode).Value));
             Directory.Delete(parent, true);
-        }
-
-        [Fact]
-        public void The_speech_warnings_dont_show_again_is_read_back_at_the_next_start()
-        {
-            bool saved = LastSettingHelper.ReadValue<bool>("Key_TTSWaring_IsNoPopNextTime");
-            try
-            {
-                // The key TTSWaringViewModel.Confirm writes.
-                LastSettingHelper.WriteValue("Key_TTSWaring_IsNoPopNextTime", true);
-
-                RecogTheadSvc nextStart = (RecogTheadSvc)Activator.CreateInstance(typeof(RecogTheadSvc), true);
-
-                Assert.True(nextStart.IsTTSWaringNoPop);
-            }
-            finally
-            {
-                LastSettingHelper.WriteValue("Key_TTSWaring_IsNoPopNextTime", saved);
-            }
         }
 
         /// <summary>

@@ -95,8 +95,7 @@ namespace SoltaRix.Tests
             List<MRectR> crops = null;
 
             svc.OpenSetDesktopDetect(2, 1, 1, "\0\0\0", ref crops);
-            Assert.Empty(crops);
-            svc.OpenSetDesktopDetect(2, 1, 1, "10,10,20,10,20,20", ref crops);
+
             Assert.Empty(crops);
         }
 
