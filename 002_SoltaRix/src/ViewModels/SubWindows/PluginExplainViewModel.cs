@@ -275,6 +275,8 @@ namespace SoltaRix.ViewModels.SubWindows
             });
             NoMontageCommand = new DelegateCommand<EventCommandParameter>(NoMontage);
             ConfirmCommand = new DelegateCommand<EventCommandParameter>(Confrim);
+            DeviceSelectionChanged = new DelegateCommand<EventCommandParameter>(DeviceSelectionChange);
+            ResolutionSelected = new DelegateCommand<EventCommandParameter>(ResolutionSelectedChanged);
         }
 
         /// <summary>
