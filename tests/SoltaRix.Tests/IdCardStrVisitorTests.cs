@@ -1,28 +1,19 @@
-using HttpService;
 using LanleVel.MVVM.Framework;
-using Newtonsoft.Json;
-using Newtonsoft.Json.Linq;
 using NPOI.HSSF.UserModel;
 using NPOI.SS.UserModel;
 using SoltaRix.Enums;
-using SoltaRix.Models;
 using SoltaRix.Services.Windows.Navigation;
 using System;
 using System.Collections.Generic;
 using System.IO;
-using System.Net;
-using System.Net.Sockets;
 using System.Text;
-using System.Threading.Tasks;
 using Xunit;
 
 namespace SoltaRix.Tests
 {
     /// <summary>
-    /// The lists the ID card and visitor pages append to, and the STR recognition upload. The
-    /// pages, the ID card recogniser and the STR SDK need WPF or the camera's native SDK; the STR
-    /// export reads its URL from App.SoftwareModel, and App (a WPF Application) does not load
-    /// under Mono, so the upload is made here as STRExportSvc.GetResBySvc makes it.
+    /// The lists the ID card and visitor pages append to. The pages, the ID card recogniser and
+    /// the STR SDK need WPF or the camera's native SDK.
     /// </summary>
     public class IdCardStrVisitorTests : IDisposable
     {
@@ -111,54 +102,6 @@ namespace SoltaRix.Tests
             Assert.Equal(new[] { "2024/1/5", "09:30:15", "张三", "张三  |  110101199001011234", merged },
                 new[] { record.GetCell(0).StringCellValue, record.GetCell(1).StringCellValue, record.GetCell(2).StringCellValue, record.GetCell(3).StringCellValue, record.GetCell(4).StringCellValue });
             Assert.Equal(merged, record.GetCell(4).Hyperlink.Address);
-        }
-
-        [Fact]
-        public void Str_upload_posts_the_ticket_to_the_configured_url_and_the_reply_parses()
-        {
-            int port;
-            var probe = new TcpListener(IPAddress.Loopback, 0);
-            probe.Start();
-            port = ((IPEndPoint)probe.LocalEndpoint).Port;
-            probe.Stop();
-            SoftwareModel config = JsonConvert.DeserializeObject<SoftwareModel>(File.ReadAllText(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Config", "SoftwareConfig.json")));
-            config.STRUploadUrl = "http://127.0.0.1:" + port + "/str/";
-
-            string reply = JsonConvert.SerializeObject(new StrProcessImageResp
-            {
-                type = "3",
-                str = "success",
-                result = new JArray(JObject.FromObject(new Dictionary<string, string> { { "车次号", "G1" }, { "票价", "553.0" } }))
-            });
-            string request = null;
-            using (var listener = new HttpListener())
-            {
-                listener.Prefixes.Add(config.STRUploadUrl);
-                listener.Start();
-                Task server = Task.Run(() =>
-                {
-                    HttpListenerContext context = listener.GetContext();
-                    using (var reader = new StreamReader(context.Request.InputStream, Encoding.UTF8))
-                        request = reader.ReadToEnd();
-                    byte[] body = Encoding.UTF8.GetBytes(reply);
-                    context.Response.OutputStream.Write(body, 0, body.Length);
-                    context.Response.Close();
-                });
-
-                string answer = UpdateService.Instance.STRUploadImage(config.STRUploadUrl, Encoding.ASCII.GetBytes("JPEGDATA"), "STR", 3, null);
-                server.Wait(5000);
-
-                // The form carries the fields of StrProcessImageReq.
-                foreach (string field in new[] { "name=\"" + nameof(StrProcessImageReq.model) + "\"\r\n\r\nSTR", "name=\"" + nameof(StrProcessImageReq.type) + "\"\r\n\r\n3", "name=\"" + nameof(StrProcessImageReq.file) + "\"", "JPEGDATA" })
-                    Assert.Contains(field, request);
-
-                // Read as GetResBySvc reads it: the type as a number, each result a field list.
-                StrProcessImageResp resp = JsonConvert.DeserializeObject<StrProcessImageResp>(answer);
-                Assert.Equal("success", resp.str);
-                Assert.Equal(3, int.Parse(resp.type));
-                JArray results = (JArray)JsonConvert.DeserializeObject(resp.result.ToString());
-                Assert.Equal("553.0", JsonConvert.DeserializeObject<Dictionary<string, string>>(results[0].ToString())["票价"]);
-            }
         }
     }
 }

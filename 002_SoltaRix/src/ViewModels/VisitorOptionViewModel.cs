@@ -578,6 +578,10 @@ namespace SoltaRix.ViewModels
         /// <param name="parameter"></param>
         private void ScrollChanged(EventCommandParameter parameter)
         {
+            // Only the user's dragging turns the page (the wheel pages in DataMouseWhell); the
+            // list's own reloads and the cells' text boxes scroll too.
+            if (!IsScrollMosueDown)
+                return;
             ScrollChangedEventArgs args = parameter.EventArgs as ScrollChangedEventArgs;
             ScrollViewer scrollViewer = args.OriginalSource as ScrollViewer;
 

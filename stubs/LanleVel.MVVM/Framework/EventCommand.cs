@@ -3,6 +3,7 @@
 //   <fw:EventCommands.Commands>
 //     <fw:EventCommand Event="Loaded" Command="{Binding LoadedCommand}" CommandParameter="{Binding ElementName=Win}" />
 //   </fw:EventCommands.Commands>
+// An attached routed event is named with its owner: Event="ScrollViewer.ScrollChanged".
 using System;
 using System.Collections.Specialized;
 using System.Reflection;
@@ -38,10 +39,20 @@ namespace LanleVel.MVVM.Framework
 
         internal void Attach(DependencyObject target)
         {
+            MethodInfo handler = typeof(EventCommand).GetMethod(nameof(OnEvent), BindingFlags.NonPublic | BindingFlags.Instance);
+            // An attached routed event of a WPF control is named with its owner, such as
+            // ScrollViewer.ScrollChanged, and read from the owner's static <Name>Event field.
+            int dot = Event.IndexOf('.');
+            if (dot > 0)
+            {
+                Type owner = Array.Find(typeof(FrameworkElement).Assembly.GetTypes(), t => t.Name == Event.Substring(0, dot));
+                var routed = (RoutedEvent)owner.GetField(Event.Substring(dot + 1) + "Event", BindingFlags.Public | BindingFlags.Static).GetValue(null);
+                ((UIElement)target).AddHandler(routed, Delegate.CreateDelegate(routed.HandlerType, this, handler));
+                return;
+            }
             EventInfo info = target.GetType().GetEvent(Event);
             if (info == null)
                 throw new ArgumentException(target.GetType().Name + " has no event " + Event);
-            MethodInfo handler = typeof(EventCommand).GetMethod(nameof(OnEvent), BindingFlags.NonPublic | BindingFlags.Instance);
             info.AddEventHandler(target, Delegate.CreateDelegate(info.EventHandlerType, this, handler));
         }
 

@@ -963,7 +963,7 @@ namespace SoltaRix.Helpers.Export
         {
             bool isReturned = false;
             // Templates 1000 and 1001 use the identity-card recogniser; every other template goes
-            // to the recognition server or the local SDK.
+            // through the local SDK.
             if (templateId != 1000 && templateId != 1001)
             {
                 isNormal = false;
@@ -971,12 +971,7 @@ namespace SoltaRix.Helpers.Export
                 STRUploadImgError errorCode = STRUploadImgError.None;
 
                 //通过本地获取
-                // With a recognition server configured the image goes there; otherwise the local
-                // SDK reads it.
-                if (string.IsNullOrEmpty(App.SoftwareModel.STRUploadUrl))
-                    collectionList = Instance.GetResByLocal(imagePath, templateId, ref errorCode, ref returnType);
-                else
-                    collectionList = Instance.GetResBySvc(imagePath, templateId, ref errorCode, ref returnType);
+                collectionList = Instance.GetResByLocal(imagePath, templateId, ref errorCode, ref returnType);
                 // Each error code shows its own auto-closing warning; only None counts as success,
                 // so the caller skips or stops on every other code.
                 switch (errorCode)

@@ -476,6 +476,8 @@ namespace SoltaRix.ViewModels.NavigationBar
 
             // Cover mode and the export dialog's choice come as events.
             EventAggregator<BookCaptureModeChangedEventArg>.Instance.Event += BookNavigtionViewModelService.BookCaptureMode;
+            EventAggregator<ExitBookCoverModelEventArg>.Instance.Event += (sender, e) =>
+                BookNavigtionViewModelService.BookCaptureMode(sender, new BookCaptureModeChangedEventArg { BookCaptureMode = BookCaptureModeEnum.Normal });
             EventAggregator<BookExportTypeEventArg>.Instance.Event += BookNavigtionViewModelService.BookExport;
         }
 

@@ -2,6 +2,7 @@ using LanleVel.Log;
 using LanleVel.MVVM.Framework;
 using SoltaRix.Enums;
 using SoltaRix.Enums.FolderView;
+using SoltaRix.EventHandlers;
 using SoltaRix.EventHandlers.NavigationBar;
 using SoltaRix.EventHandlers.TempFile;
 using SoltaRix.Helpers;
@@ -93,6 +94,8 @@ namespace SoltaRix.ViewModels.TempFileView
 
         public ICommand DeletePageCommand { get; set; }
 
+        public ICommand CoverCaptureCommand { get; set; }
+
         #endregion Properties
 
         #region Methods
@@ -109,6 +112,9 @@ namespace SoltaRix.ViewModels.TempFileView
             CaptureCommand = new DelegateCommand<EventCommandParameter>(p =>
                 EventAggregator<TempFileScanCaptureEventArg>.Instance.Publish(this, new TempFileScanCaptureEventArg()));
             DeletePageCommand = new DelegateCommand<EventCommandParameter>(DeletePage);
+            // The book page captures the clicked cover next.
+            CoverCaptureCommand = new DelegateCommand<EventCommandParameter>(p =>
+                EventAggregator<BookCaptureModeChangedEventArg>.Instance.Publish(this, new BookCaptureModeChangedEventArg { BookCaptureMode = BookCaptureModeEnum.Cover, PageType = (BookPageType)p.Parameter }));
 
             EventAggregator<NavigationSelectionChangedEventArgs>.Instance.Event += NavigationSelectionChanged;
             EventAggregator<TempFileCollectionChangedEventArgs>.Instance.Event += TempFileCollectionChanged;

@@ -1,5 +1,6 @@
 using LanleVel.MVVM.Framework;
 using SoltaRix.Enums.VideoManager;
+using SoltaRix.EventHandlers;
 using SoltaRix.EventHandlers.Navigation;
 using SoltaRix.EventHandlers.NavigationBar;
 using SoltaRix.EventHandlers.StatusBar;
@@ -231,8 +232,9 @@ namespace SoltaRix.ViewModels.VideoManager
             };
             EventAggregator<TempFileProcessValueChangedEventArg>.Instance.Event += (s, e) => ProcessValue = e.ProcessValue;
             EventAggregator<StatusBarScaleChangedEventArgs>.Instance.Event += (s, e) => Scale = e.Scale;
-            // A page's cropping choice goes to the picture and the camera.
+            // A page's (or the book page's) cropping choice goes to the picture and the camera.
             EventAggregator<ManualCropingChangedEventArgs>.Instance.Event += (s, e) => VideoViewModelService.CroppingChanged(e.Cropping, this);
+            EventAggregator<BookManualCropingChangedEventArgs>.Instance.Event += (s, e) => VideoViewModelService.CroppingChanged(e.Cropping, this);
         }
 
         protected override void RegisterLanguageHandle()
