@@ -446,7 +446,14 @@ namespace SoltaRix.ViewModels.SubWindows
             }
             SmallVideoSetWin window = parameter.Parameter as SmallVideoSetWin;
 
-           
+            // The lists and their selections are the sub camera's; no switch while they load.
+            SubDevice subDevice = ViewModelLocator.GetInstance().VideoManagerViewModel.SubDevice;
+            isLoading = true;
+            SmallVideoModels = subDevice.DeviceCollection;
+            CurModel = subDevice.CurrentDevice;
+            Resolutions = subDevice.ResolutionCollection;
+            CurResolution = subDevice.CurrentResolution;
+            isLoading = false;
             if (window != null)
             {
                 // The two radio-style buttons are set straight on the window, since IsMontage
