@@ -50,6 +50,8 @@ namespace SoltaRix.Tests
                 bool.Parse(preset.Value["Current_AutoRotate"]);
                 bool.Parse(preset.Value["Current_EdgeRestore"]);
                 bool.Parse(preset.Value["Current_RemoveFinger"]);
+                // Its shortcut: ExacuteByKeyDown runs ExcuteActionForHotKey with the preset's KeyName.
+                Assert.Contains(LastSettingHelper.LastSettingsCustomKeyDic.Values, k => k["CustomHot_Key"] == "Key_HotKey" + preset.Value["Type_Key"]);
             }
             // The bar's saved order names presets by file name, and InitializedModel matches them
             // with Contains.
