@@ -26,6 +26,14 @@ namespace SoltaRix.ViewModels
         private CompressionOptionModel selectPDFSearchCompression;
         private CompressionOptionModel selectJPGCompression;
         private CustomHotKeyViewModel customHotKeyViewModel;
+        private string allMenuText;
+        private string hotKeyMenuText;
+        private string navigationMenuText;
+        private string tooltipsText;
+        private string pdfImageCompressionText;
+        private string pdfSearchCompressionText;
+        private string jpgCompressionText;
+        private string shortcutsText;
 
         #endregion Fields
 
@@ -151,6 +159,110 @@ namespace SoltaRix.ViewModels
             }
         }
 
+        /// <summary>
+        /// Caption of the all-pages radio button.
+        /// </summary>
+        public string AllMenuText
+        {
+            get { return allMenuText; }
+            set
+            {
+                allMenuText = value;
+                RaisePropertyChanged("AllMenuText");
+            }
+        }
+
+        /// <summary>
+        /// Caption of the hot-key-only radio button.
+        /// </summary>
+        public string HotKeyMenuText
+        {
+            get { return hotKeyMenuText; }
+            set
+            {
+                hotKeyMenuText = value;
+                RaisePropertyChanged("HotKeyMenuText");
+            }
+        }
+
+        /// <summary>
+        /// Caption of the all-but-hot-key radio button.
+        /// </summary>
+        public string NavigationMenuText
+        {
+            get { return navigationMenuText; }
+            set
+            {
+                navigationMenuText = value;
+                RaisePropertyChanged("NavigationMenuText");
+            }
+        }
+
+        /// <summary>
+        /// Caption of the tool tips check box.
+        /// </summary>
+        public string TooltipsText
+        {
+            get { return tooltipsText; }
+            set
+            {
+                tooltipsText = value;
+                RaisePropertyChanged("TooltipsText");
+            }
+        }
+
+        /// <summary>
+        /// Caption of the image PDF compression list.
+        /// </summary>
+        public string PDFImageCompressionText
+        {
+            get { return pdfImageCompressionText; }
+            set
+            {
+                pdfImageCompressionText = value;
+                RaisePropertyChanged("PDFImageCompressionText");
+            }
+        }
+
+        /// <summary>
+        /// Caption of the searchable PDF compression list.
+        /// </summary>
+        public string PDFSearchCompressionText
+        {
+            get { return pdfSearchCompressionText; }
+            set
+            {
+                pdfSearchCompressionText = value;
+                RaisePropertyChanged("PDFSearchCompressionText");
+            }
+        }
+
+        /// <summary>
+        /// Caption of the JPG compression list.
+        /// </summary>
+        public string JPGCompressionText
+        {
+            get { return jpgCompressionText; }
+            set
+            {
+                jpgCompressionText = value;
+                RaisePropertyChanged("JPGCompressionText");
+            }
+        }
+
+        /// <summary>
+        /// Caption of the keyboard shortcuts list.
+        /// </summary>
+        public string ShortcutsText
+        {
+            get { return shortcutsText; }
+            set
+            {
+                shortcutsText = value;
+                RaisePropertyChanged("ShortcutsText");
+            }
+        }
+
         public ICommand MenuChangedCommand { get; set; }
 
         public ICommand CompressionChangedCommand { get; set; }
@@ -184,6 +296,15 @@ namespace SoltaRix.ViewModels
 
         protected override void RegisterLanguageHandle()
         {
+            Title = LanguageSetHelper.GetLanguage("Key_HeaderBar_Setting");
+            AllMenuText = LanguageSetHelper.GetLanguage("Key_Setting_AllMenu");
+            HotKeyMenuText = LanguageSetHelper.GetLanguage("Key_Setting_HotKeyMenu");
+            NavigationMenuText = LanguageSetHelper.GetLanguage("Key_Setting_NavigationMenu");
+            TooltipsText = LanguageSetHelper.GetLanguage("Key_Setting_NavigationTooltips");
+            PDFImageCompressionText = LanguageSetHelper.GetLanguage("Key_OutputFormat_PDFImage");
+            PDFSearchCompressionText = LanguageSetHelper.GetLanguage("Key_OutputFormat_PDFSearchable");
+            JPGCompressionText = LanguageSetHelper.GetLanguage("Key_OutputFormat_JPG");
+            ShortcutsText = LanguageSetHelper.GetLanguage("Key_Setting_Shortcuts");
             foreach (CompressionOptionModel option in CompressionOptionModels)
                 option.DisplayName = LanguageSetHelper.GetLanguage(option.DisplayKey);
         }
