@@ -132,8 +132,11 @@ namespace SoltaRix.Tests
             Assert.Contains(selected, menu0);
             Assert.NotEqual(NavigationEnum.OCR, selected);
 
+            // The help page CreateViewModel adds with IsHelpAsVM 1 passes the rule too.
+            Assert.True(NavigationHelper.IsConfigByNavigationEnum(NavigationEnum.Healper));
+            Assert.True(LanguageHelper.CurrentPackage.ContainsKey(LastSettingHelper.ReadValue<string>("Healper_Name_Key")));
+
             // A page hidden in the settings, or saved under another type, is left out.
-            Assert.False(NavigationHelper.IsConfigByNavigationEnum(NavigationEnum.Healper));
             LastSettingHelper.WriteValue("Photo_IsVisible_Key", 0);
             LastSettingHelper.WriteValue("Video_Type_Key", NavigationEnum.Photo);
             Assert.False(NavigationHelper.IsConfigByNavigationEnum(NavigationEnum.Photo));

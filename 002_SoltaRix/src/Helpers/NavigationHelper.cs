@@ -94,6 +94,8 @@ namespace SoltaRix.Helpers
                     return new TranslatorViewModel();
                 case NavigationEnum.ADVERT:
                     return new AdvertViewModel();
+                case NavigationEnum.Healper:
+                    return new HealperViewModel();
                 default:
                     return null;
             }

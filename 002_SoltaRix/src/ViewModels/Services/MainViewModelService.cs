@@ -403,7 +403,7 @@ namespace SoltaRix.ViewModels.Services
             FigTranslateSvc.Instance.Init();
             SpeechText.Instance.Init();
         }
-        private static void CheckAutoUpate()
+        internal static void CheckAutoUpate()
         {
 
             try
