@@ -20,15 +20,13 @@ namespace SoltaRix.Services.SubWindows
     public class UpdateSoftwareService : IUpdateSoftware
     {
         /// <summary>
-        /// Runs only where the configuration opens updates (IsOpenUpdate 1); its one caller, the
-        /// check at start, passes isAuto true.
+        /// Called for every build, through MainViewModelService.CheckAutoUpate (at start and from
+        /// the help page), which passes isAuto true.
         /// </summary>
         public void CheckAutoUpdate(IntPtr ownerHandle, bool isAuto)
         {
             try
             {
-                if (App.SoftwareModel.IsOpenUpdate != 1)
-                    return;
                 if (!HttpService.UpdateService.Instance.CheckInternetConnection())
                     return;
                 UpdateVersionModel offer = GetNewVersion();

@@ -60,7 +60,7 @@ namespace SoltaRix.ViewModels.Services
         internal static void Close(EventCommandParameter obj)
         {
             // Skipped while already closing, so the close prompt is not shown a second time.
-            if (!SoftClosing && HeaderViewModelService.AskClose())
+            if (!SoftClosing)
             {
                 var window = obj.Parameter as Window;
 

@@ -484,18 +484,9 @@ namespace SoltaRix.ViewModels.Services
         public static void Close(EventCommandParameter parameter)
         {
             Window win = parameter.Parameter as Window;
-            if (win == null || !AskClose())
+            if (win == null)
                 return;
             CloseWindow(win);
-        }
-
-        /// <summary>
-        /// Asks whether the program is to close (Key_MainWindow_ClosedTips); true on Confirm.
-        /// </summary>
-        internal static bool AskClose()
-        {
-            ShowDialogHelper.ShowWarningDialog(ViewModelLocator.GetInstance().HeaderViewModel.CloseWindowText);
-            return BaseWaringViewModel.ConfirmClick;
         }
 
         public static void EventClose(object sender, SoltaRix.EventHandlers.SubWindows.CloseWindowEventArg arg)
