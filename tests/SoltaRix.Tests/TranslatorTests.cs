@@ -1,11 +1,15 @@
 using LanleVel.MVVM.Framework;
 using Newtonsoft.Json;
+using SoltaRix.Enums;
 using SoltaRix.EventHandlers.Translator;
+using SoltaRix.Helpers;
 using SoltaRix.Models.SubWindows;
 using SoltaRix.Services.VisualizerNavigation;
 using SoltaRix.ViewModels;
 using Stubs.TranslateService;
 using System;
+using System.Collections.Generic;
+using System.Drawing;
 using System.IO;
 using System.Linq;
 using System.Threading;
@@ -119,6 +123,38 @@ namespace SoltaRix.Tests
             Assert.Equal("apple", ((XElement)words[0].FirstNode).Value);
             Assert.Equal(reply, File.ReadAllText(((XElement)words[0].LastNode).Value));
             Directory.Delete(parent, true);
+        }
+
+        [Fact]
+        public void A_frame_dragged_over_the_fitted_picture_is_cut_out_and_joins_the_marks()
+        {
+            // A 200x100 picture, black left half and white right half, fitted into a 400x400 view:
+            // twice as large, with 100 empty points above and below it.
+            string picture = Path.Combine(Path.GetTempPath(), "SoltaRixTests-" + Guid.NewGuid().ToString("N") + ".png");
+            using (Bitmap bitmap = new Bitmap(200, 100))
+            using (Graphics graphics = Graphics.FromImage(bitmap))
+            {
+                graphics.FillRectangle(Brushes.Black, 0, 0, 100, 100);
+                graphics.FillRectangle(Brushes.White, 100, 0, 100, 100);
+                bitmap.Save(picture, System.Drawing.Imaging.ImageFormat.Png);
+            }
+            List<MRectR> marks = new List<MRectR>();
+
+            // Dragged up and to the left, from (300,250) to (100,150) of the view.
+            string part = VideoViewModelService.TakeFigTransPart(picture, SelectWordEnum.Area,
+                new System.Windows.Point(300, 250), new System.Windows.Point(100, 150), new System.Windows.Size(400, 400), marks);
+
+            // The picture from (50,25) to (150,75): half black, half white.
+            using (Bitmap cut = new Bitmap(part))
+            {
+                Assert.Equal(new Size(100, 50), cut.Size);
+                Assert.True(cut.GetPixel(25, 25).GetBrightness() < 0.2);
+                Assert.True(cut.GetPixel(75, 25).GetBrightness() > 0.8);
+            }
+            MRectR mark = Assert.Single(marks);
+            Assert.Equal(new[] { 100f, 50f, 100f, 50f }, new[] { mark.m_fCenterX, mark.m_fCenterY, mark.m_fWidth, mark.m_fHeight });
+            File.Delete(part);
+            File.Delete(picture);
         }
 
         /// <summary>

@@ -1,15 +1,25 @@
 using LanleVel.Log;
+using LanleVel.MVVM.Framework;
 using SoltaRix.Enums;
 using SoltaRix.Helpers;
+using SoltaRix.Helpers.CmImage;
+using SoltaRix.Helpers.ImageManager;
+using SoltaRix.Models;
+using SoltaRix.Models.Services;
+using SoltaRix.Models.SubWindows;
+using SoltaRix.Services.VisualizerNavigation;
 using SoltaRix.ViewModels.VideoManager;
+using System;
+using System.Collections.Generic;
 using System.IO;
+using System.Runtime.InteropServices;
 using System.Windows;
 
 namespace SoltaRix.ViewModels
 {
     /// <summary>
-    /// Handlers of the video area: the cropping shown over the picture and a picture imported
-    /// in its place.
+    /// Handlers of the video area: the cropping shown over the picture, a picture imported in its
+    /// place and the translator's words picked over it.
     /// </summary>
     public static class VideoViewModelService
     {
@@ -50,8 +60,87 @@ namespace SoltaRix.ViewModels
             videoVm.Scale = 0;
             videoVm.Rotate = 0;
             videoVm.VideoParameter.ImagePath = path;
+            // The marks of picked words belong to the picture they were picked on.
+            FigTranslateSvc.Instance.mRectRs.Clear();
             videoVm.VideoParameter.IsAddImageTipVisible = false;
             videoVm.VideoParameter.IsMainHiTestVisible = true;
+        }
+
+        /// <summary>
+        /// A word picked over the picture on the translator page, from start to end in a view of
+        /// viewSize: its part of the current picture (the imported one in picture mode, else a
+        /// camera shot) goes to the page, which translates it in a window.
+        /// </summary>
+        public static void FigTrans(VideoViewModel videoVm, Point start, Point end, Size viewSize)
+        {
+            // As with pointed words, a new pick waits until the running translation ends.
+            if (FigTranslateSvc.Instance.IsRecoging)
+                return;
+            VideoParameterModel parameter = videoVm.VideoParameter;
+            string picturePath = parameter.ImagePath;
+            if (!parameter.IsImageModel)
+            {
+                picturePath = PathHelper.CreateSrcTempleImageFilePath(NavigationEnum.Translator, "FigTrans");
+                videoVm.VideoManagerViewModel.GetCapturePicture(picturePath, null);
+            }
+            // Frames drawn on an imported picture join the marks Save draws on it.
+            string partPath = TakeFigTransPart(picturePath, parameter.SelectWordType, start, end, viewSize, parameter.IsImageModel ? FigTranslateSvc.Instance.mRectRs : null);
+            if (partPath == null)
+            {
+                ShowDialogHelper.ShowAutoCloseWindow("", LanguageHelper.CurrentPackage["Key_Translator_RecogFailedTip"], LanguageHelper.CurrentPackage["IDCARDFAILURETIPKEY"]);
+                return;
+            }
+            ViewModelLocator.GetInstance().TranslatorViewModel.FigTranslate(partPath, parameter.IsPlayAudio);
+        }
+
+        /// <summary>
+        /// Writes the part of the picture at picturePath picked from start to end in a view of
+        /// viewSize to a new file; null when there is none. The picture is fitted into the view and
+        /// centred, as the camera pane and the imported picture show it. Point takes the word the
+        /// image SDK finds at end, as for pointed words; Area takes the dragged frame, which joins
+        /// marks unless that is null.
+        /// </summary>
+        public static string TakeFigTransPart(string picturePath, SelectWordEnum selectWordType, Point start, Point end, Size viewSize, List<MRectR> marks)
+        {
+            IntPtr src = CmImageHelper.mcvLoadImage(picturePath);
+            if (src == IntPtr.Zero)
+                return null;
+            MImage size = CmImageHelper.GetInfo(src);
+            double scale = Math.Min(viewSize.Width / size.Width, viewSize.Height / size.Height);
+            double left = (viewSize.Width - size.Width * scale) / 2;
+            double top = (viewSize.Height - size.Height * scale) / 2;
+            Point from = new Point((start.X - left) / scale, (start.Y - top) / scale);
+            Point to = new Point((end.X - left) / scale, (end.Y - top) / scale);
+            Rect frame = new Rect(from, to);
+            IntPtr part = IntPtr.Zero;
+            if (selectWordType == SelectWordEnum.Point)
+            {
+                MBookInfo info = new MBookInfo { Top = new MPoint[5000], TopCount = 2 };
+                info.Top[0] = info.Top[1] = new MPoint { X = (int)to.X, Y = (int)to.Y };
+                IntPtr bookInfo = Marshal.AllocHGlobal(Marshal.SizeOf(info));
+                Marshal.StructureToPtr(info, bookInfo, false);
+                part = CmImageHelper.mcvText_seg(src, bookInfo);
+                // As for pointed words, the word is there only when the SDK gives its points back.
+                if (((MBookInfo)Marshal.PtrToStructure(bookInfo, typeof(MBookInfo))).TopCount == 0)
+                {
+                    CmImageHelper.mcvReleaseImage(part);
+                    part = IntPtr.Zero;
+                }
+                Marshal.FreeHGlobal(bookInfo);
+            }
+            else if (frame.Width >= 1 && frame.Height >= 1)
+            {
+                MRectR rect = new MRectR { m_fCenterX = (float)(frame.X + frame.Width / 2), m_fCenterY = (float)(frame.Y + frame.Height / 2), m_fWidth = (float)frame.Width, m_fHeight = (float)frame.Height };
+                part = ImageProcessHelper.Cropping(new ServiceCroppingModel { ListRect = { rect } }, src, false, false, null, CroppingEnum.Automatic)[0].Image;
+                marks?.Add(rect);
+            }
+            CmImageHelper.mcvReleaseImage(src);
+            if (part == IntPtr.Zero)
+                return null;
+            string partPath = PathHelper.CreateSrcTempleImageFilePath(NavigationEnum.Translator, "FigTransImage");
+            CmImageHelper.mcvSaveImage(partPath, part, -1, -1, 75, false);
+            CmImageHelper.mcvReleaseImage(part);
+            return partPath;
         }
     }
 }

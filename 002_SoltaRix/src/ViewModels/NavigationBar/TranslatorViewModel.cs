@@ -709,6 +709,8 @@ namespace SoltaRix.ViewModels.NavigationBar
             this.TranslatorParameterModel.FileNameFormatNo = LastSettingHelper.ReadValue<string>("Translator_NameNo");
             this.TranslatorParameterModel.IsPlayAudio = LastSettingHelper.ReadValue<bool>("Translator_IsPlayAudio");
             this.TranslatorParameterModel.IsSaveMasks = LastSettingHelper.ReadValue<bool>("Translator_IsSaveMasks");
+            // Words are picked on this page's video view, except in full screen.
+            this.VideoParameter.IsFigTrans = true;
 
             // Only DoWork is attached, with no completion handler. AfterCapture restarts the
             // worker whenever it is idle.
@@ -738,6 +740,31 @@ namespace SoltaRix.ViewModels.NavigationBar
             this.PlayAnimateCommand = new DelegateCommand<EventCommandParameter>(this.PlayAnimate);
             // The words the camera reports as pointed at are shown in a translation window.
             FigTranslateSvc.Instance.AutoFigTransResultHanle += this.AutoFigTransResult;
+            // Save draws the marks of the words picked on the imported picture into a new file.
+            EventAggregator<SaveFigTransRectsEventArg>.Instance.Event += (s, e) => FigTranslateSvc.Instance.SaveRects(this.VideoParameter.ImagePath,
+                PathHelper.CreateFileFullPath(this.FolderParameter.CurrentFolderPath, this.TranslatorParameterModel.Prefix, this.TranslatorParameterModel.NameFormat.NameFormatMode, OutputFormatEnum.JPG, null, true));
+        }
+
+        /// <summary>
+        /// Translates the part of the picture picked on the video view in a translation window: it
+        /// opens with the recognised text and shows the translation; when nothing is recognised the
+        /// service says so and the window is closed.
+        /// </summary>
+        public void FigTranslate(string imagePath, bool isPlayAudio)
+        {
+            FigTransViewModel vm = new FigTransViewModel();
+            FigTransWin transWin = new FigTransWin();
+            transWin.DataContext = vm;
+            transWin.Owner = Application.Current.MainWindow;
+            FigTranslateSvc.Instance.FigTranslate(imagePath, this.Navigation, isPlayAudio, content =>
+            {
+                vm.ShowOCRResult(content);
+                transWin.Show();
+            }, (content, res, jsonContent, resModel, isHasAudio) =>
+            {
+                vm.JsonContent = jsonContent;
+                vm.ShowResult(content, res, resModel, isHasAudio);
+            }, vm.CloseEndTimer);
         }
 
         /// <summary>

@@ -1,5 +1,6 @@
 using LanleVel.MVVM.Framework;
 using SoltaRix.Enums.VideoManager;
+using SoltaRix.EventHandlers;
 using SoltaRix.EventHandlers.Navigation;
 using SoltaRix.EventHandlers.NavigationBar;
 using SoltaRix.EventHandlers.StatusBar;
@@ -10,6 +11,7 @@ using SoltaRix.Models;
 using SoltaRix.Models.Navigation;
 using System;
 using System.Windows;
+using System.Windows.Input;
 using System.Windows.Threading;
 
 namespace SoltaRix.ViewModels.VideoManager
@@ -36,6 +38,7 @@ namespace SoltaRix.ViewModels.VideoManager
         private string imageSettingTipText;
         private bool imageSettingTipIsOpen;
         private DispatcherTimer imageSettingTipTimer;
+        private Point figTransStart;
 
         #endregion Fields
 
@@ -205,6 +208,13 @@ namespace SoltaRix.ViewModels.VideoManager
             }
         }
 
+        /// <summary>
+        /// The left button going down and up over the picture: the translator page's word picking.
+        /// </summary>
+        public ICommand FigTransMouseDownCommand { get; set; }
+
+        public ICommand FigTransMouseUpCommand { get; set; }
+
         #endregion Properties
 
         #region Methods
@@ -233,6 +243,11 @@ namespace SoltaRix.ViewModels.VideoManager
             EventAggregator<StatusBarScaleChangedEventArgs>.Instance.Event += (s, e) => Scale = e.Scale;
             // A page's cropping choice goes to the picture and the camera.
             EventAggregator<ManualCropingChangedEventArgs>.Instance.Event += (s, e) => VideoViewModelService.CroppingChanged(e.Cropping, this);
+            // The translator page's word picking: a click (Point) or a frame dragged (Area).
+            EventAggregator<SelectWordTypeChangedEventArg>.Instance.Event += (s, e) => VideoParameter.SelectWordType = e.SelectWordType;
+            FigTransMouseDownCommand = new DelegateCommand<EventCommandParameter>(p => figTransStart = ((MouseEventArgs)p.EventArgs).GetPosition((IInputElement)p.Parameter));
+            FigTransMouseUpCommand = new DelegateCommand<EventCommandParameter>(p => VideoViewModelService.FigTrans(this, figTransStart,
+                ((MouseEventArgs)p.EventArgs).GetPosition((IInputElement)p.Parameter), ((FrameworkElement)p.Parameter).RenderSize));
         }
 
         protected override void RegisterLanguageHandle()
