@@ -877,6 +877,14 @@ namespace SoltaRix.ViewModels.NavigationBar
 
         private void FullScreen(object obj)
         {
+            // Clicked again in full screen, the page goes back to the normal display.
+            if (ViewModelLocator.GetInstance().CommonMainViewModel.MainViewModel.DisplayType == SoltarixDisplayType.FullScreen)
+            {
+                ViewModelLocator.GetInstance().VideoViewModel.VideoParameter.IsFigTrans = true;
+                EventAggregator<TranslatorFullEventArg>.Instance.Publish(this, new TranslatorFullEventArg() { DisplayType = SoltarixDisplayType.Normal });
+                return;
+            }
+
             // Figure translation is turned off on the video view before switching to full screen.
             ViewModelLocator.GetInstance().VideoViewModel.VideoParameter.IsFigTrans = false;
             EventAggregator<TranslatorFullEventArg>.Instance.Publish(this, new TranslatorFullEventArg()
