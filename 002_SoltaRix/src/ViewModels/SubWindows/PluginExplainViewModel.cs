@@ -650,7 +650,7 @@ namespace SoltaRix.ViewModels.SubWindows
             Window win = parameter.Parameter as Window;
             if (win == null) return;
             if (!win.IsActive) return;
-            BookAnimatedTutorialViewModel vm = win.DataContext as BookAnimatedTutorialViewModel;
+            TranslatorAnimatedViewModel vm = win.DataContext as TranslatorAnimatedViewModel;
             if (vm != null)
             {
                 WriteLastSetting(vm.NotAutoOpenVideoIsEnabled);
