@@ -98,7 +98,7 @@ namespace SoltaRix.ViewModels
         protected override void RegisterLanguageHandle()
         {
             ClosingConfirmText = LanguageHelper.CurrentPackage["Key_Common_Confirm"];
-            ClosingConfirmContent = LanguageHelper.CurrentPackage["Key_Folderview_Warn"];
+            ClosingConfirmContent = LanguageHelper.CurrentPackage["Key_OCRWindow_ClosedTips"];
         }
 
         #endregion
