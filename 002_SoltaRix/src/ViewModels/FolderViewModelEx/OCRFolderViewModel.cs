@@ -154,6 +154,11 @@ namespace SoltaRix.ViewModels.FolderViewModelEx
             set { unSelectAllCheckVisible = value; RaisePropertyChanged("UnSelectAllCheckVisible"); }
         }
 
+        /// <summary>
+        /// The folder view has just handed images over, for the window it is opening.
+        /// </summary>
+        private bool isHandedOver;
+
         private string processDeleteText;
         /// <summary>
         /// Text of the progress window while files are deleted.
@@ -201,12 +206,15 @@ namespace SoltaRix.ViewModels.FolderViewModelEx
         }
 
         /// <summary>
-        /// Lists the folder when the window opens, unless images were handed over.
+        /// Lists the folder each time the window opens, unless images were just handed over.
         /// </summary>
         private void Loaded()
         {
-            if (FileCollection.Count > 0)
+            if (isHandedOver)
+            {
+                isHandedOver = false;
                 return;
+            }
             try
             {
                 OCRFolderViewModelService.LoadImages(this);
@@ -224,6 +232,7 @@ namespace SoltaRix.ViewModels.FolderViewModelEx
         {
             if (e.PathList == null || e.PathList.Count == 0)
                 return;
+            isHandedOver = true;
             FileCollection.Clear();
             foreach (var file in e.PathList)
             {

@@ -132,7 +132,8 @@ namespace SoltaRix.OCR.ViewModels.Services
                 oCRFolderViewModel.FileCollection.Add(new OCRFolderPreviewModel { Path = file.FullName, Name = file.Name });
             }
 
-            // On an empty folder, CurrentFile and CurrentFiles keep whatever they held before.
+            // On an empty folder nothing stays chosen, so no picture of the previous list is shown
+            // or exported.
             if (oCRFolderViewModel.FileCollection.Count > 0)
             {
                 // The last item in sorted order becomes the current and only selected file.
@@ -141,6 +142,11 @@ namespace SoltaRix.OCR.ViewModels.Services
 
                 oCRFolderViewModel.CurrentFiles.Clear();
                 oCRFolderViewModel.CurrentFiles.Add(oCRFolderViewModel.FileCollection.LastOrDefault());
+            }
+            else
+            {
+                oCRFolderViewModel.CurrentFiles.Clear();
+                oCRFolderViewModel.CurrentFile = null;
             }
         }
         static FileInfo[] ExtractDirectoryInfoamtion(string directory)
