@@ -4,7 +4,9 @@ using SoltaRix.Enums.SubWindows;
 using SoltaRix.EventHandlers.Folder;
 using SoltaRix.Helpers;
 using SoltaRix.Models.Navigation;
+using SoltaRix.Models.Services;
 using SoltaRix.OCR;
+using SoltaRix.OCR.ViewModels.SubViewModels;
 using SoltaRix.Services;
 using SoltaRix.ViewModels.FolderViewModelEx;
 using SoltaRix.ViewModels.NavigationBar;
@@ -117,7 +119,7 @@ namespace SoltaRix.ViewModels
         /// <summary>
         /// Recognises the list's selected pictures (all of them when none is selected) into one
         /// file of the chosen format in the listed folder, through the program's export, which
-        /// shows its progress and warns when recognition fails.
+        /// stamps the tool bar's watermark, shows its progress and warns when recognition fails.
         /// </summary>
         private void Export(object parameter)
         {
@@ -132,8 +134,13 @@ namespace SoltaRix.ViewModels
                 Path.GetFileNameWithoutExtension(srcList.Last()) + "." + IocContainer.Resolve<IFileExtension>().GetExtensionNameFromType(format)));
             BaseNavigationViewModel navigation = ViewModelLocator.GetInstance().CommonMainViewModel.MainViewModel.SelectedNavigation;
             string language = navigation?.NavigationParameter.SelectLanguageOption?.DisplayName;
+            // The tool bar's watermark goes to the export, which stamps the pictures while it is on.
+            ServiceModel serviceModel = new ServiceModel { Navigation = NavigationEnum.OCR };
+            OCRWatermarkParameterModel watermark = ViewModelLocator.GetInstance().OCRToolBarViewModel.ToolBarParameter.Watermark;
+            if (watermark != null)
+                serviceModel.WatermarkParameter = watermark;
             IocContainer.Resolve<IExportNoneImage>().Export(Guid.NewGuid().ToString(), NavigationEnum.OCR, NavigationEnum.OCR, srcList, format, destPath,
-                language, ViewModelLocator.OCRMainViewInstance, null, false, LastSettingHelper.ReadValue<CompressionEnum>("Key_PDFSearchCompression"),
+                language, ViewModelLocator.OCRMainViewInstance, serviceModel, false, LastSettingHelper.ReadValue<CompressionEnum>("Key_PDFSearchCompression"),
                 ViewModelLocator.GetInstance().VideoManagerViewModel, 1, string.Empty);
         }
 

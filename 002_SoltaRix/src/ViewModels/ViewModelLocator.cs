@@ -71,6 +71,7 @@ namespace SoltaRix.ViewModels
         private static SettingsViewModel settingsViewModel;
         private static ImagePreviewViewModel imagePreviewViewModel;
         private static OptionControlViewModel optionControlViewModel;
+        private static OCRToolBarViewModel oCRToolBarViewModel;
         private static PDFCreatingToolViewModel pDFCreatingToolViewModel;
         private static SmallVideoSetViewModel smallVideoSetViewModel;
         private static TranslatorAnimatedViewModel translatorAnimatedTutorial;
@@ -325,6 +326,14 @@ namespace SoltaRix.ViewModels
         public OptionControlViewModel OptionControlViewModel
         {
             get { return optionControlViewModel ?? (optionControlViewModel = new OptionControlViewModel()); }
+        }
+
+        /// <summary>
+        /// The OCR window's tool bar (its watermark is read by the export).
+        /// </summary>
+        public OCRToolBarViewModel OCRToolBarViewModel
+        {
+            get { return oCRToolBarViewModel ?? (oCRToolBarViewModel = new OCRToolBarViewModel()); }
         }
 
         #endregion View models

@@ -105,6 +105,49 @@ namespace SoltaRix.Helpers.ImageManager
         }
 
         /// <summary>
+        /// srcPathList itself while the watermark is off, else copies of its pictures in the temp
+        /// folder with the watermark stamped on them, keeping their resolution (a picture that
+        /// cannot be read is kept as it is).
+        /// </summary>
+        public static List<string> ToolBar_WaterMark(List<string> srcPathList, OCRWatermarkParameterModel watermark)
+        {
+            if (watermark == null || !watermark.IsEnable)
+                return srcPathList;
+            List<string> stamped = new List<string>();
+            foreach (string path in srcPathList)
+            {
+                IntPtr image = IntPtr.Zero;
+                IntPtr marked = IntPtr.Zero;
+                try
+                {
+                    string copy = PathHelper.GenerateTempFileName(Path.GetExtension(path));
+                    using (Bitmap bitmap = LoadBitmap(path))
+                    {
+                        image = CmImageHelper.CreateImage(bitmap);
+                        marked = WaterMark(image, watermark);
+                        using (Bitmap result = CmImageHelper.ToBitmap(marked))
+                        {
+                            CopyResolution(bitmap, result);
+                            CmImageHelper.SaveBitmap(result, copy, 95);
+                        }
+                    }
+                    stamped.Add(copy);
+                }
+                catch (Exception ex)
+                {
+                    LogHelper.LogError("ToolBar_WaterMark " + path + ": " + ex.Message);
+                    stamped.Add(path);
+                }
+                finally
+                {
+                    CmImageHelper.mcvReleaseImage(image);
+                    CmImageHelper.mcvReleaseImage(marked);
+                }
+            }
+            return stamped;
+        }
+
+        /// <summary>
         /// Writes a copy of the picture that fits in width x height beside it ("a.jpg" gives
         /// "a_320x240.jpg") and returns its path; an empty string when it cannot be made.
         /// </summary>

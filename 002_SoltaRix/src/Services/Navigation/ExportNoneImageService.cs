@@ -7,6 +7,7 @@ using SoltaRix.Enums;
 using SoltaRix.Enums.SubWindows;
 using SoltaRix.Helpers.CmOCR;
 using SoltaRix.Helpers.Export;
+using SoltaRix.Helpers.ImageManager;
 using SoltaRix.Models;
 using SoltaRix.Models.Services;
 using SoltaRix.ViewModels.VideoManager;
@@ -54,7 +55,10 @@ namespace SoltaRix.Services.Navigation
             {
                 try
                 {
-                    helper.ExcuteExport(outputFormat, srcPathList, destPath, compressionType, language);
+                    // The OCR window's pictures are stamped here; captures were stamped when taken.
+                    List<string> pages = serviceModel != null && serviceModel.Navigation == NavigationEnum.OCR
+                        ? ImageProcessHelper.ToolBar_WaterMark(srcPathList, serviceModel.WatermarkParameter) : srcPathList;
+                    helper.ExcuteExport(outputFormat, pages, destPath, compressionType, language);
                     if (!string.IsNullOrEmpty(ttsName))
                     {
                         SaveSpeech(helper, srcPathList, language, ttsName);
