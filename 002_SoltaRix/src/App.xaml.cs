@@ -135,6 +135,7 @@ namespace SoltaRix
                 locator.TempFileViewModel,
                 locator.StatusBarViewModel,
                 locator.OCRFolderViewModel,
+                locator.ImagePreviewViewModel,
                 locator.OptionControlViewModel
             };
             LogHelper.LogInfo(listeners.Length + " view models created");

@@ -14,14 +14,18 @@ using SoltaRix.OCR.Enums;
 using SoltaRix.OCR.ViewModels.Services;
 using SoltaRix.OCR.ViewModels.SubViewModels;
 using SoltaRix.ViewModels;
+using SoltaRix.ViewModels.SubWindows.CustomMessage;
 using Xunit;
+using WpfPoint = System.Windows.Point;
+using WpfSize = System.Windows.Size;
 
 namespace SoltaRix.Tests
 {
     /// <summary>
-    /// The OCR window's list, options and export. Its list view model (OCRFolderViewModel) holds
-    /// a WPF Visibility, so its adding and removing of items (LoadingFolder, DeleteFile) do not
-    /// run here; the listing rule they stand on does.
+    /// The OCR window's list, picture pane, options and export. Its list view model
+    /// (OCRFolderViewModel) holds a WPF Visibility, so its adding and removing of items
+    /// (LoadingFolder, DeleteFile, the pane's manual cropping) do not run here; the listing rule
+    /// they stand on does. The pane's mouse frame is drawn through its own frame methods.
     /// </summary>
     public class OcrTests : IDisposable
     {
@@ -34,6 +38,8 @@ namespace SoltaRix.Tests
 
         public void Dispose()
         {
+            // The pane of each test lets go of its picture, so later tool bar events find none.
+            EventAggregator<OCRSelectFolderPreviewChangedEventArg>.Instance.Publish(null, new OCRSelectFolderPreviewChangedEventArg());
             Directory.Delete(dir, true);
         }
 
@@ -83,6 +89,58 @@ namespace SoltaRix.Tests
         }
 
         [Fact]
+        public void The_pane_shows_the_lists_picture_and_follows_the_tool_bar()
+        {
+            string page = Picture("page.png", 200, 100);
+            var pane = new ImagePreviewViewModel();
+            var file = new OCRFolderPreviewModel { Path = page, Name = "page.png" };
+
+            // As OCRFolderViewModel.CurrentFile announces the list's current picture.
+            EventAggregator<OCRFolderSelectedChangedEventArg>.Instance.Publish(null, new OCRFolderSelectedChangedEventArg { CurrentFile = file });
+            Assert.Equal(page, pane.ImagePath);
+
+            // Turned into the tool bar's temp picture, which the list's item takes; its file stays.
+            OCRToolBarViewModelService.RightRotate(null);
+            Assert.NotEqual(page, pane.ImagePath);
+            Assert.Equal(pane.ImagePath, file.Path);
+            Assert.Equal(new Size(100, 200), SizeOf(pane.ImagePath));
+            Assert.Equal(new Size(200, 100), SizeOf(page));
+
+            OCRToolBarViewModelService.ZoomOut(null);
+            Assert.Equal(1.25, pane.Scale, 3);
+            EventAggregator<OCROriginalEventArg>.Instance.Publish(null, new OCROriginalEventArg { ViewMode = ViewMode.Original });
+            Assert.Equal(ViewMode.Original, pane.ViewMode);
+            Assert.Equal(1, pane.Scale);
+
+            // Another folder chosen: nothing is shown until its list chooses a picture.
+            EventAggregator<OCRSelectFolderPreviewChangedEventArg>.Instance.Publish(null, new OCRSelectFolderPreviewChangedEventArg());
+            Assert.Null(pane.ImagePath);
+        }
+
+        [Fact]
+        public void Area_recognition_gives_the_export_the_frame_drawn_on_the_picture_cut_to_the_picture()
+        {
+            var pane = new ImagePreviewViewModel();
+            EventAggregator<OCRFolderSelectedChangedEventArg>.Instance.Publish(null, new OCRFolderSelectedChangedEventArg
+            {
+                CurrentFile = new OCRFolderPreviewModel { Path = Picture("page.png", 200, 100), Name = "page.png" }
+            });
+            EventAggregator<OCRRectRecogCheckedEventArg>.Instance.Publish(null, new OCRRectRecogCheckedEventArg { IsChecked = true });
+            Assert.Null(pane.CutArea());
+
+            // The picture is shown at half its size; the frame is dragged past its lower right corner.
+            Invoke(pane, "BeginFrame", new WpfPoint(10, 5));
+            Invoke(pane, "DragFrame", new WpfPoint(120, 60));
+            Invoke(pane, "EndFrame", new WpfPoint(120, 60), new WpfSize(100, 50));
+            Assert.Equal(new System.Windows.Rect(10, 5, 110, 55), pane.Frame);
+            Assert.Equal(new Size(180, 90), SizeOf(pane.CutArea()));
+
+            EventAggregator<OCRRectRecogCheckedEventArg>.Instance.Publish(null, new OCRRectRecogCheckedEventArg { IsChecked = false });
+            Assert.Null(pane.CutArea());
+            Assert.Equal(0, pane.Frame.Width);
+        }
+
+        [Fact]
         public void The_OCR_export_stamps_copies_of_its_pictures_while_the_watermark_is_on()
         {
             string page = Picture("page.png", 400, 200);
@@ -119,6 +177,17 @@ namespace SoltaRix.Tests
                 bitmap.Save(path, ImageFormat.Png);
             }
             return path;
+        }
+
+        private static Size SizeOf(string path)
+        {
+            using (var bitmap = new Bitmap(new MemoryStream(File.ReadAllBytes(path))))
+                return bitmap.Size;
+        }
+
+        private static object Invoke(object target, string method, params object[] arguments)
+        {
+            return target.GetType().GetMethod(method, BindingFlags.NonPublic | BindingFlags.Instance).Invoke(target, arguments);
         }
     }
 }

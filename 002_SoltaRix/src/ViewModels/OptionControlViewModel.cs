@@ -117,9 +117,10 @@ namespace SoltaRix.ViewModels
         }
 
         /// <summary>
-        /// Recognises the list's selected pictures (all of them when none is selected) into one
-        /// file of the chosen format in the listed folder, through the program's export, which
-        /// stamps the tool bar's watermark, shows its progress and warns when recognition fails.
+        /// Recognises the list's selected pictures (all of them when none is selected; the frame of
+        /// area recognition alone when one is drawn) into one file of the chosen format in the
+        /// listed folder, through the program's export, which stamps the tool bar's watermark,
+        /// shows its progress and warns when recognition fails.
         /// </summary>
         private void Export(object parameter)
         {
@@ -134,6 +135,10 @@ namespace SoltaRix.ViewModels
                 Path.GetFileNameWithoutExtension(srcList.Last()) + "." + IocContainer.Resolve<IFileExtension>().GetExtensionNameFromType(format)));
             BaseNavigationViewModel navigation = ViewModelLocator.GetInstance().CommonMainViewModel.MainViewModel.SelectedNavigation;
             string language = navigation?.NavigationParameter.SelectLanguageOption?.DisplayName;
+            // With area recognition on, the frame drawn on the shown picture is recognised alone.
+            string area = ViewModelLocator.GetInstance().ImagePreviewViewModel.CutArea();
+            if (area != null)
+                srcList = new List<string> { area };
             // The tool bar's watermark goes to the export, which stamps the pictures while it is on.
             ServiceModel serviceModel = new ServiceModel { Navigation = NavigationEnum.OCR };
             OCRWatermarkParameterModel watermark = ViewModelLocator.GetInstance().OCRToolBarViewModel.ToolBarParameter.Watermark;

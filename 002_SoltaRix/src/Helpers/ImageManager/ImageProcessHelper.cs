@@ -105,6 +105,36 @@ namespace SoltaRix.Helpers.ImageManager
         }
 
         /// <summary>
+        /// Writes the part of the picture at srcPath that area gives (in parts of its width and
+        /// height) to dstPath; false when that part is empty or the picture cannot be read.
+        /// </summary>
+        public static bool ToolBar_Cut(string srcPath, string dstPath, System.Windows.Rect area)
+        {
+            try
+            {
+                using (Bitmap bitmap = LoadBitmap(srcPath))
+                {
+                    Rectangle part = Rectangle.Intersect(new Rectangle(0, 0, bitmap.Width, bitmap.Height),
+                        Rectangle.Round(new RectangleF((float)(area.X * bitmap.Width), (float)(area.Y * bitmap.Height), (float)(area.Width * bitmap.Width), (float)(area.Height * bitmap.Height))));
+                    if (part.Width < 1 || part.Height < 1)
+                        return false;
+                    using (Bitmap cut = bitmap.Clone(part, bitmap.PixelFormat))
+                    {
+                        CopyResolution(bitmap, cut);
+                        CreateFolder(dstPath);
+                        CmImageHelper.SaveBitmap(cut, dstPath, 95);
+                    }
+                }
+                return true;
+            }
+            catch (Exception ex)
+            {
+                LogHelper.LogError("ToolBar_Cut " + srcPath + ": " + ex.Message);
+                return false;
+            }
+        }
+
+        /// <summary>
         /// srcPathList itself while the watermark is off, else copies of its pictures in the temp
         /// folder with the watermark stamped on them, keeping their resolution (a picture that
         /// cannot be read is kept as it is).

@@ -10,8 +10,7 @@ namespace SoltaRix.OCR.Views
     {
         public OCRMainView()
         {
-            // Builds an empty grid from XAML, so the window shows nothing until content is added
-            // elsewhere.
+            // Builds the window from XAML: tool bar, list, picture pane, options and status bar.
             this.InitializeComponent();
         }
     }
