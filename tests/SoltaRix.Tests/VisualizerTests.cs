@@ -1,12 +1,18 @@
 using System;
 using System.Collections.Generic;
+using System.Drawing;
+using System.IO;
 using LanleVel.MVVM.Framework;
 using PreViewControl.EventHandlers;
 using PreViewControl.SDL2_CS;
 using SoltaRix.Enums;
+using SoltaRix.Enums.SubWindows;
 using SoltaRix.Enums.VP;
 using SoltaRix.EventHandlers.VisualizerPanel;
 using SoltaRix.Helpers;
+using SoltaRix.Services;
+using SoltaRix.Services.Navigation;
+using SoltaRix.ViewModels.NavigationBar;
 using SoltaRix.ViewModels.Services.Visualizer;
 using SoltaRix.ViewModels.ToolBar;
 using Xunit;
@@ -15,7 +21,8 @@ namespace SoltaRix.Tests
 {
     /// <summary>
     /// The visualizer's jobs as far as they run without WPF: the SDL2 panes of the live view and
-    /// of split screen, the desktop detection result and the title bar's pages.
+    /// of split screen, the desktop detection result, the title bar's pages and the stop-motion
+    /// export.
     /// </summary>
     public class VisualizerTests
     {
@@ -124,6 +131,33 @@ namespace SoltaRix.Tests
             Assert.Equal(VPNavigationEnum.Whiteboard, received[1].NavigationEnum);
             Assert.Equal(VPNavigationEnum.SplitScreen, received[1].PreNavigationEum);
             Assert.Equal(2, titleBar.NVIndex);
+        }
+
+        [Fact]
+        public void Stop_motion_export_is_named_from_its_settings_and_reports_no_file_when_the_recorder_refuses()
+        {
+            // As App.RegisterServices maps it.
+            IocContainer.Register<IFileExtension, FileExtensionService>();
+            string folder = Path.Combine(Path.GetTempPath(), "SoltaRixStopMotion", Guid.NewGuid().ToString("N"));
+            Directory.CreateDirectory(folder);
+            string frame = Path.Combine(folder, "frame.png");
+            using (Bitmap bitmap = new Bitmap(8, 6))
+                bitmap.Save(frame, System.Drawing.Imaging.ImageFormat.Png);
+            string exported = null;
+            try
+            {
+                VisualizerNavigationViewModelService.ExportStopMotion(folder, "Clip", NameFormatEnum.Number, OutputFormatEnum.MP4, CompressionEnum.High,
+                    new List<string> { frame }, 10, path => exported = path);
+
+                // The recording library is not here: the recorder refuses at once, and the page
+                // hears of a path where no file is, so it warns instead of listing it.
+                Assert.Equal(Path.Combine(folder, "Clip0001.mp4"), exported);
+                Assert.False(File.Exists(exported));
+            }
+            finally
+            {
+                Directory.Delete(folder, true);
+            }
         }
     }
 }

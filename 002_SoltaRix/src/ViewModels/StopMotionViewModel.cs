@@ -1,9 +1,13 @@
 using LanleVel.Log;
 using LanleVel.MVVM.Framework;
+using SoltaRix.Enums;
+using SoltaRix.Enums.SubWindows;
+using SoltaRix.EventHandlers.Folder;
 using SoltaRix.EventHandlers.FolderPanel;
 using SoltaRix.Helpers;
-using SoltaRix.Helpers.Record;
 using SoltaRix.Models.FolderView;
+using SoltaRix.Models.VisualizerPanel;
+using SoltaRix.ViewModels.NavigationBar;
 using SoltaRix.ViewModels.Visualizer;
 using System;
 using System.IO;
@@ -221,19 +225,29 @@ namespace SoltaRix.ViewModels
         }
 
         /// <summary>
-        /// Makes a video of the frames, in list order, in the visualizer page's folder.
+        /// Makes a video of the frames, in list order, in the visualizer page's folder: the video
+        /// joins the folder list, or the user is warned when no file was written.
         /// </summary>
         private void Export(EventCommandParameter parameter)
         {
             var frames = FileListViewModel.FileCollection.Select(o => o.Path).Where(File.Exists).ToList();
             if (frames.Count == 0)
                 return;
-            string folder = ViewModelLocator.GetInstance().VisualizerNavigationViewModel.FolderParameter.CurrentFolderPath;
-            Directory.CreateDirectory(folder);
-            string exportPath = Path.Combine(folder, "StopMotion_" + DateTime.Now.ToString("yyyyMMddHHmmss") + ".mp4");
-            LogHelper.LogInfo("Stop motion export " + frames.Count + " frames to " + exportPath);
-            VRecordHelper.Instance.StartStopMotionExport(frames, FrameRate, 25, exportPath, () =>
-                LogHelper.LogInfo("Stop motion export finished:" + exportPath));
+            VisualizerNavigationViewModel navigation = ViewModelLocator.GetInstance().VisualizerNavigationViewModel;
+            VisualizerParameterModel settings = navigation.VisualizerParameter;
+            VisualizerNavigationViewModelService.ExportStopMotion(navigation.FolderParameter.CurrentFolderPath, settings.PrefixForSM, settings.NameFormatForSM.NameFormatMode,
+                settings.StopMotionOutputFormat == null ? OutputFormatEnum.MP4 : settings.StopMotionOutputFormat.OutputFormatMode,
+                settings.CurSMCompression == null ? CompressionEnum.Standard : settings.CurSMCompression.CompressionType, frames, FrameRate, path =>
+            {
+                if (!File.Exists(path))
+                {
+                    ShowDialogHelper.ShowWarnMessage();
+                    return;
+                }
+                FolderAddItemEventArg addItem = new FolderAddItemEventArg(null);
+                addItem.InitalizationWhenExistFile(path, false);
+                EventAggregator<FolderAddItemEventArg>.Instance.Publish(null, addItem);
+            });
         }
 
         #endregion Methods

@@ -8,6 +8,7 @@ using SoltaRix.Helpers;
 using SoltaRix.Helpers.CmImage;
 using SoltaRix.Helpers.Export;
 using SoltaRix.Helpers.ImageManager;
+using SoltaRix.Helpers.Record;
 using SoltaRix.Models.Navigation;
 using SoltaRix.Models.Services;
 using SoltaRix.Models.VideoManager;
@@ -406,6 +407,20 @@ namespace SoltaRix.ViewModels.NavigationBar
                     CommandManager.InvalidateRequerySuggested();
                 });
             });
+        }
+
+        /// <summary>
+        /// Makes a video of the stop-motion frames in folder, named and compressed as the
+        /// stop-motion settings say; done gets its path, where no file is when the recorder refused.
+        /// </summary>
+        public static void ExportStopMotion(string folder, string prefix, NameFormatEnum nameFormat, OutputFormatEnum outputFormat, CompressionEnum compression, List<string> frames, int fps, Action<string> done)
+        {
+            string extension = IocContainer.Resolve<IFileExtension>().GetExtensionNameFromType(outputFormat, false);
+            string path = PathHelper.CreateFileFullPath(folder, prefix, nameFormat, outputFormat, extension, false);
+            // The encoder's rate factor (2..51, lower is better): less compression, better picture.
+            int quality = compression == CompressionEnum.High ? 28 : compression == CompressionEnum.Low ? 18 : 23;
+            LogHelper.LogInfo("Stop motion export " + frames.Count + " frames to " + path);
+            VRecordHelper.Instance.StartStopMotionExport(frames, fps, quality, path, () => done(path));
         }
 
         /// <summary>
