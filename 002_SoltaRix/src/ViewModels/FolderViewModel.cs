@@ -2,6 +2,7 @@ using LanleVel.MVVM.Framework;
 using SoltaRix.EventHandlers.Folder;
 using SoltaRix.EventHandlers.NavigationBar;
 using SoltaRix.EventHandlers.VideoManager;
+using SoltaRix.EventHandlers.VisualizerPanel;
 using SoltaRix.Models.FolderView;
 using SoltaRix.Models.Navigation;
 using SoltaRix.ViewModels.Services;
@@ -262,6 +263,7 @@ namespace SoltaRix.ViewModels
             EventAggregator<FolderDeleteItemEventArg>.Instance.Event += FolderViewModelService.FolderDeleteItem;
             EventAggregator<VideoCuerrentDeviceChangedEventArg>.Instance.Event += FolderViewModelService.VideoCuerrentDeviceChanged;
             EventAggregator<VideoRecordStatusChangedEventArg>.Instance.Event += FolderViewModelService.VideoRecordStatusChanged;
+            EventAggregator<VSetFolderChangedEventArg>.Instance.Event += FolderViewModelService.VSetFolderChanged;
         }
 
         protected override void RegisterLanguageHandle()

@@ -5,6 +5,7 @@ using SoltaRix.EventHandlers.Folder;
 using SoltaRix.EventHandlers.NavigationBar;
 using SoltaRix.EventHandlers.ShareImage;
 using SoltaRix.EventHandlers.VideoManager;
+using SoltaRix.EventHandlers.VisualizerPanel;
 using SoltaRix.Helpers;
 using SoltaRix.Helpers.WindowsAPI;
 using SoltaRix.Models.FolderView;
@@ -351,6 +352,14 @@ namespace SoltaRix.ViewModels.Services
             {
                 folderVm.ImportVisible = Visibility.Collapsed;
             }
+        }
+
+        /// <summary>
+        /// The visualizer's settings gave its page another folder: the list shows that folder.
+        /// </summary>
+        public static void VSetFolderChanged(object sender, VSetFolderChangedEventArg eventArg)
+        {
+            LoadingFolder(ViewModelLocator.GetInstance().FolderViewModel);
         }
 
         private static bool IsFirstLoad { get; set; }
