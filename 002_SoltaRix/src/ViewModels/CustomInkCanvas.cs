@@ -4,6 +4,7 @@ using System.Collections.Generic;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Ink;
+using System.Windows.Input;
 using System.Windows.Media;
 using System.Windows.Media.Imaging;
 using System.Windows.Threading;
@@ -11,9 +12,10 @@ using System.Windows.Threading;
 namespace SoltaRix.ViewModels
 {
     /// <summary>
-    /// A page of the drawing board: the pens draw ink, the eraser erases it, select and move pick
-    /// strokes and dropped pictures. The tool and its colour and width come from the visualizer
-    /// through the bound properties.
+    /// A page of the drawing board: the pens draw ink, the shape tools draw their shape as the
+    /// user drags, the text tool puts a text box where the user clicks, the eraser erases, select
+    /// and move pick strokes and dropped pictures. The tool and its colour and width come from the
+    /// visualizer through the bound properties.
     /// </summary>
     public class CustomInkCanvas : InkCanvas
     {
@@ -123,6 +125,12 @@ namespace SoltaRix.ViewModels
 
         #region method
 
+        /// <summary>
+        /// Where the shape being dragged began, and its stroke once the drag has moved.
+        /// </summary>
+        private Point? shapeStart;
+        private Stroke shapeStroke;
+
         public CustomInkCanvas()
         {
             Background = Brushes.Transparent;
@@ -138,7 +146,8 @@ namespace SoltaRix.ViewModels
         /// <summary>
         /// Sets the page up for the tool: pens draw with the bound colour and width (the
         /// highlighter translucent), the eraser erases by point, select and move pick things;
-        /// any other tool leaves the page untouched.
+        /// any other tool leaves the ink alone (the shape and text tools draw through the mouse
+        /// handlers below).
         /// </summary>
         public void SetDrawTypeParameter(DrawTypeEnum drawType)
         {
@@ -171,6 +180,124 @@ namespace SoltaRix.ViewModels
                 default:
                     EditingMode = InkCanvasEditingMode.None;
                     break;
+            }
+        }
+
+        /// <summary>
+        /// The shape tools start a shape at the press; the text tool puts a text box there in the
+        /// bound font, size (DrawWidth) and colour.
+        /// </summary>
+        protected override void OnMouseLeftButtonDown(MouseButtonEventArgs e)
+        {
+            base.OnMouseLeftButtonDown(e);
+            Point point = e.GetPosition(this);
+            if (GetShapePoints(DrawType, point, point) != null)
+            {
+                shapeStart = point;
+                shapeStroke = null;
+                CaptureMouse();
+                e.Handled = true;
+            }
+            else if (DrawType == DrawTypeEnum.InputText)
+            {
+                SolidColorBrush brush = DrawColor;
+                TextBox box = new TextBox()
+                {
+                    MinWidth = 20,
+                    AcceptsReturn = true,
+                    Background = Brushes.Transparent,
+                    BorderThickness = new Thickness(0),
+                    Foreground = brush ?? Brushes.Red,
+                    FontSize = DrawWidth,
+                    FontWeight = IsFontBold ? FontWeights.Bold : FontWeights.Normal,
+                    FontStyle = IsFontItalics ? FontStyles.Italic : FontStyles.Normal,
+                    TextDecorations = IsFontUnderLine ? TextDecorations.Underline : null
+                };
+                if (CurFontFamily != null)
+                    box.FontFamily = CurFontFamily;
+                box.Loaded += (s, args) => box.Focus();
+                // A box left empty is taken away again.
+                box.LostFocus += (s, args) => { if (box.Text.Length == 0) Children.Remove(box); };
+                SetLeft(box, point.X);
+                SetTop(box, point.Y);
+                Children.Add(box);
+                e.Handled = true;
+            }
+        }
+
+        /// <summary>
+        /// While a shape is dragged, its stroke follows the pointer.
+        /// </summary>
+        protected override void OnMouseMove(MouseEventArgs e)
+        {
+            base.OnMouseMove(e);
+            if (shapeStart == null)
+                return;
+            StylusPointCollection points = new StylusPointCollection(GetShapePoints(DrawType, shapeStart.Value, e.GetPosition(this)));
+            if (shapeStroke == null)
+            {
+                SolidColorBrush brush = DrawColor;
+                shapeStroke = new Stroke(points, new DrawingAttributes()
+                {
+                    Color = brush == null ? Colors.Red : brush.Color,
+                    Width = DrawWidth,
+                    Height = DrawWidth,
+                    IgnorePressure = true
+                });
+                Strokes.Add(shapeStroke);
+            }
+            else
+            {
+                shapeStroke.StylusPoints = points;
+            }
+        }
+
+        /// <summary>
+        /// Releasing the pointer leaves the shape on the page.
+        /// </summary>
+        protected override void OnMouseLeftButtonUp(MouseButtonEventArgs e)
+        {
+            base.OnMouseLeftButtonUp(e);
+            if (shapeStart == null)
+                return;
+            shapeStart = null;
+            shapeStroke = null;
+            ReleaseMouseCapture();
+        }
+
+        /// <summary>
+        /// The outline of a shape tool's shape dragged from start to end, one point after another;
+        /// null for the other tools.
+        /// </summary>
+        private static List<Point> GetShapePoints(DrawTypeEnum drawType, Point start, Point end)
+        {
+            Rect rect = new Rect(start, end);
+            switch (drawType)
+            {
+                case DrawTypeEnum.StraightLine:
+                    return new List<Point>() { start, end };
+                case DrawTypeEnum.Arrow:
+                    // The head's two sides, 15 long and 30 degrees off the line.
+                    double angle = Math.Atan2(end.Y - start.Y, end.X - start.X);
+                    double head = 15;
+                    return new List<Point>() { start, end,
+                        new Point(end.X - head * Math.Cos(angle - Math.PI / 6), end.Y - head * Math.Sin(angle - Math.PI / 6)), end,
+                        new Point(end.X - head * Math.Cos(angle + Math.PI / 6), end.Y - head * Math.Sin(angle + Math.PI / 6)) };
+                case DrawTypeEnum.Rectangle:
+                    return new List<Point>() { rect.TopLeft, rect.TopRight, rect.BottomRight, rect.BottomLeft, rect.TopLeft };
+                case DrawTypeEnum.Triangle:
+                    Point top = new Point(rect.Left + rect.Width / 2, rect.Top);
+                    return new List<Point>() { top, rect.BottomRight, rect.BottomLeft, top };
+                case DrawTypeEnum.Ellipse:
+                    List<Point> ellipse = new List<Point>();
+                    for (int i = 0; i <= 72; i++)
+                    {
+                        double a = i * Math.PI / 36;
+                        ellipse.Add(new Point(rect.Left + rect.Width / 2 * (1 + Math.Cos(a)), rect.Top + rect.Height / 2 * (1 + Math.Sin(a))));
+                    }
+                    return ellipse;
+                default:
+                    return null;
             }
         }
 
