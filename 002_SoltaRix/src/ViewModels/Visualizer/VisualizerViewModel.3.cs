@@ -253,6 +253,7 @@ namespace SoltaRix.ViewModels.Visualizer
                     isDisableSoftMove = false;
                     SetManualCropping(false);
                     break;
+                case VP.CaptureType.AeraCapture:
                 case VP.CaptureType.Normal:
                     SwitchResolutons(false);
                     SwitchToNormalCapture();
@@ -342,6 +343,9 @@ namespace SoltaRix.ViewModels.Visualizer
                 default:
                     break;
             }
+            // The area frame shows in area capture only; while it shows, the board keeps its mode.
+            AreaCaptureVisible = type == VP.CaptureType.AeraCapture ? Visibility.Visible : Visibility.Collapsed;
+            ViewModelLocator.GetInstance().CommonMainViewModel.VisualMainViewModel.WhiteBorderPanelViewModel.DisableSetWBState = type == VP.CaptureType.AeraCapture;
         }
 
         /// <summary>
