@@ -241,7 +241,7 @@ namespace SoltaRix.ViewModels
             {
                 if (!File.Exists(path))
                 {
-                    ShowDialogHelper.ShowWarnMessage();
+                    ShowDialogHelper.ShowAutoCloseWindow(string.Empty, LanguageHelper.CurrentPackage["CLEARWARINGKEY"], LanguageHelper.CurrentPackage["Key_StopMotion_ExportFailedTip"]);
                     return;
                 }
                 FolderAddItemEventArg addItem = new FolderAddItemEventArg(null);
