@@ -1,7 +1,8 @@
 // Stand-in for the maker's logging library (LanleVel.Log): appends dated lines to a log file of
-// the day under Log/ beside the program.
+// the day where the program's log export reads it: %TEMP%\Log\<ProductName>\<yyyy-MM-dd>.txt.
 using System;
 using System.IO;
+using System.Reflection;
 
 namespace LanleVel.Log
 {
@@ -9,7 +10,8 @@ namespace LanleVel.Log
     {
         private static readonly object sync = new object();
 
-        public static string LogFolder { get; } = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Log");
+        public static string LogFolder { get; } = Path.Combine(Environment.GetEnvironmentVariable("TEMP") ?? Path.GetTempPath(), "Log",
+            Assembly.GetEntryAssembly()?.GetCustomAttribute<AssemblyProductAttribute>()?.Product ?? "");
 
         public static void LogInfo(string message)
         {
@@ -33,7 +35,7 @@ namespace LanleVel.Log
                 try
                 {
                     Directory.CreateDirectory(LogFolder);
-                    string file = Path.Combine(LogFolder, DateTime.Now.ToString("yyyy-MM-dd") + ".log");
+                    string file = Path.Combine(LogFolder, DateTime.Now.ToString("yyyy-MM-dd") + ".txt");
                     File.AppendAllText(file, string.Format("{0:HH:mm:ss.fff} {1} {2}{3}", DateTime.Now, level, message, Environment.NewLine));
                 }
                 catch (Exception)
