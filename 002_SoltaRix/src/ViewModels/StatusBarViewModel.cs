@@ -474,6 +474,7 @@ namespace SoltaRix.ViewModels
                StatusBarViewModelService.ScaleRateChangedEvent(this, Scale);
            };
             EventAggregator<ReSetDevicesEventArg>.Instance.Event += ReSetDevicesEvent;
+            EventAggregator<ResetUIByDevChangedEventArg>.Instance.Event += ReSetDevicesEvent;
         }
 
         /// <summary>

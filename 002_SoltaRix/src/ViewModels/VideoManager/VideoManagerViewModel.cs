@@ -246,6 +246,9 @@ namespace SoltaRix.ViewModels.VideoManager
             {
                 App.IsOnInitSDK = false;
                 LogHelper.LogError(ex);
+                // A camera SDK that can't load lists no camera: the video view shows it as for an empty list.
+                if (MainDeviceScene.DeviceCollection.Count == 0)
+                    ApplicationHelper.Invoke(() => EventAggregator<VideoBeforeOptionEventArgs>.Instance.Publish(this, new VideoBeforeOptionEventArgs { Status = VideoManagerStatus.NoDevice }));
             }
         }
 
@@ -326,6 +329,7 @@ namespace SoltaRix.ViewModels.VideoManager
             IsMainCameraEnable = MainDeviceScene.DeviceCollection.Count > 0;
             RaisePropertyChanged("IsHaveSubCamera");
             LogHelper.LogInfo("Devices: main " + MainDeviceScene.DeviceCollection.Count + ", sub " + SubDevice.DeviceCollection.Count);
+            EventAggregator<ResetUIByDevChangedEventArg>.Instance.Publish(this, new ResetUIByDevChangedEventArg { IsShowDevice = list != null && list.Count > 0 });
         }
 
         private static DeviceModel FindSameDevice(ObservableCollection<DeviceModel> collection, DeviceModel device)
