@@ -1,8 +1,12 @@
 using LanleVel.Log;
+using LanleVel.MVVM.Framework;
+using SoltaRix.EventHandlers.SubWindows;
 using SoltaRix.ViewModels;
 using SoltaRix.ViewModels.NavigationBar;
+using SoltaRix.Views.SubWindows.CustomMessage;
 using System;
 using System.IO;
+using System.Windows;
 
 namespace SoltaRix.Helpers
 {
@@ -17,14 +21,21 @@ namespace SoltaRix.Helpers
         private const long MinFreeSpace = 500L * 1024 * 1024;
 
         /// <summary>
-        /// Warns the user when the drive of the navigation's output folder, or of the temp folder,
-        /// is nearly full; captures are refused until a check finds room again.
+        /// Shows the disk-full window when the drive of the navigation's output folder, or of the
+        /// temp folder, is nearly full: Exit closes the program, Retry checks again. Captures are
+        /// refused until a check finds room again.
         /// </summary>
         public static void DiskSpaceProc(BaseNavigationViewModel navigation)
         {
-            string drive = CheckDiskSpace(MinFreeSpace, navigation?.FolderParameter?.CurrentFolderPath, PathHelper.GetTempFolderPath());
-            if (drive != null)
-                ShowDialogHelper.ShowAutoCloseWindow(string.Empty, LanguageSetHelper.GetLanguage("CLEARWARINGKEY"), LanguageSetHelper.GetLanguage("Key_DiskSpaceLowTip") + " " + drive);
+            string drive;
+            while ((drive = CheckDiskSpace(MinFreeSpace, navigation?.FolderParameter?.CurrentFolderPath, PathHelper.GetTempFolderPath())) != null)
+            {
+                ApplicationHelper.Invoke(() => new DiskSpaceWarningDialog { DataContext = new DiskSpaceWarningViewModel { WarningText = LanguageSetHelper.GetLanguage("Key_DiskSpaceLowTip") + " " + drive } }.ShowDialog());
+                if (DiskSpaceWarningViewModel.IsExit)
+                    EventAggregator<CloseWindowEventArg>.Instance.Publish(null, new CloseWindowEventArg { CloseWindow = Application.Current.MainWindow, IsNeedCleaUpTempData = true });
+                if (!DiskSpaceWarningViewModel.IsRetry)
+                    return;
+            }
         }
 
         /// <summary>
