@@ -1,5 +1,9 @@
 using LanleVel.Log;
+using LanleVel.MVVM.Framework;
+using PreViewControl;
+using SDL2;
 using SoltaRix.Enums;
+using SoltaRix.EventHandlers.VideoManager;
 using SoltaRix.Helpers;
 using SoltaRix.ViewModels.VideoManager;
 using System.IO;
@@ -8,8 +12,8 @@ using System.Windows;
 namespace SoltaRix.ViewModels
 {
     /// <summary>
-    /// Handlers of the video area: the cropping shown over the picture and a picture imported
-    /// in its place.
+    /// Handlers of the video area: the zoom and turn of the main camera's pane, the cropping
+    /// shown over the picture and a picture imported in its place.
     /// </summary>
     public static class VideoViewModelService
     {
@@ -33,6 +37,31 @@ namespace SoltaRix.ViewModels
                     break;
             }
             LogHelper.LogInfo("Video cropping changed:" + cropping);
+        }
+
+        /// <summary>
+        /// Zooms the main camera's pane to the view's scale (0 fits the picture to the pane) and
+        /// tells the status bar the scale the pane took. Nothing while the camera has no pane.
+        /// </summary>
+        public static void ScaleChanged(VideoViewModel videoVm)
+        {
+            int key = videoVm.VideoManagerViewModel.MainDeviceScene.CurrentDevice.Key;
+            double current = SDLRenderSvc.SDL2_GetCurrentScaleByKey(key);
+            if (double.IsNaN(current))
+                return;
+            if (videoVm.Scale > 0)
+                SDLRenderSvc.SDL2_Zoom(key, videoVm.Scale / current);
+            else
+                SDLRenderSvc.SDL2_ResetLocaltionByKey(key);
+            EventAggregator<VideoViewScaleChangedEventArgs>.Instance.Publish(videoVm, new VideoViewScaleChangedEventArgs { Scale = SDLRenderSvc.SDL2_GetCurrentScaleByKey(key) });
+        }
+
+        /// <summary>
+        /// Turns the main camera's pane clockwise by the view's turn.
+        /// </summary>
+        public static void RotateChanged(VideoViewModel videoVm)
+        {
+            SDLRenderSvc.SDL2_Rotate(videoVm.VideoManagerViewModel.MainDeviceScene.CurrentDevice.Key, (int)videoVm.Rotate, SDL.SDL_RendererFlip.SDL_FLIP_NONE);
         }
 
         /// <summary>

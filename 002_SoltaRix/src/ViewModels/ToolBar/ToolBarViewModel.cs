@@ -338,11 +338,13 @@ namespace SoltaRix.ViewModels.ToolBar
         }
 
         /// <summary>
-        /// Turns the page's picture by 90 degrees; the sub camera's frame follows.
+        /// Turns the page's picture by 90 degrees, on screen and in its captures; the sub camera's
+        /// frame follows.
         /// </summary>
         private void Rotate(int angle)
         {
             ToolBarParameter.Angle = ((ToolBarParameter.Angle + angle) % 360 + 360) % 360;
+            ViewModelLocator.GetInstance().VideoViewModel.Rotate = ToolBarParameter.Angle;
             var selected = ViewModelLocator.GetInstance().CommonMainViewModel.MainViewModel.SelectedNavigation;
             if (selected != null)
                 selected.VideoParameter.InitilizationSubCamera(ViewModelLocator.GetInstance().VideoManagerViewModel, ToolBarParameter.Angle);

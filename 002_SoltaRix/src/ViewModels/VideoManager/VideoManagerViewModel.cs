@@ -266,7 +266,12 @@ namespace SoltaRix.ViewModels.VideoManager
                 // is laid out in the video view once the main window has built its pages.
                 App.StartSing.WaitOne();
                 int key = MainDeviceScene.CurrentDevice.Key;
-                ApplicationHelper.Invoke(() => IocContainer.Resolve<IRenderVisulizerOptionSvc>().OpenPreview(key));
+                ApplicationHelper.Invoke(() =>
+                {
+                    IocContainer.Resolve<IRenderVisulizerOptionSvc>().OpenPreview(key);
+                    // The new pane is turned as the page turns its picture.
+                    VideoViewModelService.RotateChanged(ViewModelLocator.GetInstance().VideoViewModel);
+                });
             }
             return isOpened;
         }

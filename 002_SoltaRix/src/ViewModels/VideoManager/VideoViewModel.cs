@@ -111,6 +111,7 @@ namespace SoltaRix.ViewModels.VideoManager
             {
                 scale = value;
                 RaisePropertyChanged("Scale");
+                VideoViewModelService.ScaleChanged(this);
             }
         }
 
@@ -124,6 +125,7 @@ namespace SoltaRix.ViewModels.VideoManager
             {
                 rotate = value;
                 RaisePropertyChanged("Rotate");
+                VideoViewModelService.RotateChanged(this);
             }
         }
 
@@ -246,6 +248,8 @@ namespace SoltaRix.ViewModels.VideoManager
         {
             VideoParameter = e.VideoParameter;
             NavigationParameter = e.NavigationParameter;
+            // The picture is turned as the new page turns its captures.
+            Rotate = e.ToolBarParameter.Angle;
         }
 
         /// <summary>
