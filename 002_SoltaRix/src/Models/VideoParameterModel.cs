@@ -138,7 +138,7 @@ namespace SoltaRix.Models
             }
         }
 
-        private Visibility manualFreeVisibility;
+        private Visibility manualFreeVisibility = Visibility.Collapsed;
 
         /// <summary>
         /// Free (manual) crop frame.
@@ -267,7 +267,7 @@ namespace SoltaRix.Models
             }
         }
 
-        private Visibility barcodeCroppingVisibility;
+        private Visibility barcodeCroppingVisibility = Visibility.Collapsed;
 
         /// <summary>
         /// Frame of a single barcode.
@@ -378,7 +378,7 @@ namespace SoltaRix.Models
             }
         }
 
-        private Visibility uRLRectVisibility;
+        private Visibility uRLRectVisibility = Visibility.Collapsed;
 
         /// <summary>
         /// Area read for a URL.
@@ -441,7 +441,7 @@ namespace SoltaRix.Models
             }
         }
 
-        private Visibility bookVerticalVisibility;
+        private Visibility bookVerticalVisibility = Visibility.Collapsed;
 
         /// <summary>
         /// Centre line between the pages of a book.
@@ -471,7 +471,7 @@ namespace SoltaRix.Models
             }
         }
 
-        private Visibility a3A4ImageVisible;
+        private Visibility a3A4ImageVisible = Visibility.Collapsed;
 
         /// <summary>
         /// A3/A4 mark of double cameras.

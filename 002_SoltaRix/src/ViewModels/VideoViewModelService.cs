@@ -5,9 +5,11 @@ using SDL2;
 using SoltaRix.Enums;
 using SoltaRix.EventHandlers.VideoManager;
 using SoltaRix.Helpers;
+using SoltaRix.Models;
 using SoltaRix.ViewModels.VideoManager;
 using System.IO;
 using System.Windows;
+using System.Windows.Controls.Primitives;
 
 namespace SoltaRix.ViewModels
 {
@@ -30,6 +32,9 @@ namespace SoltaRix.ViewModels
                 case CroppingEnum.Custom:
                 case CroppingEnum.SelfDefined:
                     videoVm.VideoParameter.ManualFreeVisibility = Visibility.Visible;
+                    // A page without a frame yet gets one inside the picture to drag.
+                    if (videoVm.VideoParameter.CroppingRightBottomPointX == 0)
+                        videoVm.VideoParameter.InitilizationMagazineCroppingRectSize(videoVm.VideoManagerViewModel);
                     videoVm.VideoManagerViewModel.SetCroppingStyle(CroppingEnum.None);
                     break;
                 default:
@@ -37,6 +42,35 @@ namespace SoltaRix.ViewModels
                     break;
             }
             LogHelper.LogInfo("Video cropping changed:" + cropping);
+        }
+
+        /// <summary>
+        /// Moves the corner of the custom cropping frame the user drags (LeftTop, RightTop,
+        /// RightBottom or LeftBottom) with the mouse, in preview pixels.
+        /// </summary>
+        public static void CroppingCornerDragged(EventCommandParameter parameter, VideoViewModel videoVm)
+        {
+            DragDeltaEventArgs e = (DragDeltaEventArgs)parameter.EventArgs;
+            VideoParameterModel frame = videoVm.VideoParameter;
+            switch (parameter.Parameter as string)
+            {
+                case "LeftTop":
+                    frame.CroppingLeftTopPointX += e.HorizontalChange;
+                    frame.CroppingLeftTopPointY += e.VerticalChange;
+                    break;
+                case "RightTop":
+                    frame.CroppingRightTopPointX += e.HorizontalChange;
+                    frame.CroppingRightTopPointY += e.VerticalChange;
+                    break;
+                case "RightBottom":
+                    frame.CroppingRightBottomPointX += e.HorizontalChange;
+                    frame.CroppingRightBottomPointY += e.VerticalChange;
+                    break;
+                case "LeftBottom":
+                    frame.CroppingLeftBottomPointX += e.HorizontalChange;
+                    frame.CroppingLeftBottomPointY += e.VerticalChange;
+                    break;
+            }
         }
 
         /// <summary>

@@ -162,7 +162,8 @@ namespace SoltaRix.Services.Navigation
 
         #region Private
         /// <summary>
-        /// The barcode and URL frames drawn on the preview of the page that captures.
+        /// The custom cropping, barcode and URL frames drawn on the preview of the page that
+        /// captures.
         /// </summary>
         private static void CopyFramesOfPage(ServiceCroppingModel croppingModel)
         {
@@ -170,6 +171,14 @@ namespace SoltaRix.Services.Navigation
             VideoParameterModel videoParameter = page?.VideoParameter;
             if (videoParameter == null)
                 return;
+            croppingModel.CroppingLeftTopPointX = videoParameter.CroppingLeftTopPointX;
+            croppingModel.CroppingLeftTopPointY = videoParameter.CroppingLeftTopPointY;
+            croppingModel.CroppingRightTopPointX = videoParameter.CroppingRightTopPointX;
+            croppingModel.CroppingRightTopPointY = videoParameter.CroppingRightTopPointY;
+            croppingModel.CroppingRightBottomPointX = videoParameter.CroppingRightBottomPointX;
+            croppingModel.CroppingRightBottomPointY = videoParameter.CroppingRightBottomPointY;
+            croppingModel.CroppingLeftBottomPointX = videoParameter.CroppingLeftBottomPointX;
+            croppingModel.CroppingLeftBottomPointY = videoParameter.CroppingLeftBottomPointY;
             croppingModel.BarcodeLeftTopPointX = videoParameter.BarcodeLeftTopPointX;
             croppingModel.BarcodeLeftTopPointY = videoParameter.BarcodeLeftTopPointY;
             croppingModel.BarcodeRightTopPointX = videoParameter.BarcodeRightTopPointX;

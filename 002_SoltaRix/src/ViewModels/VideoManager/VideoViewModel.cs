@@ -10,6 +10,7 @@ using SoltaRix.Models;
 using SoltaRix.Models.Navigation;
 using System;
 using System.Windows;
+using System.Windows.Input;
 using System.Windows.Threading;
 
 namespace SoltaRix.ViewModels.VideoManager
@@ -207,6 +208,11 @@ namespace SoltaRix.ViewModels.VideoManager
             }
         }
 
+        /// <summary>
+        /// The user drags a corner of the custom cropping frame.
+        /// </summary>
+        public ICommand CroppingCornerDragCommand { get; set; }
+
         #endregion Properties
 
         #region Methods
@@ -224,6 +230,7 @@ namespace SoltaRix.ViewModels.VideoManager
 
         protected override void InitializedCommand()
         {
+            CroppingCornerDragCommand = new DelegateCommand<EventCommandParameter>(p => VideoViewModelService.CroppingCornerDragged(p, this));
             EventAggregator<NavigationSelectionChangedEventArgs>.Instance.Event += NavigationSelectionChanged;
             EventAggregator<VideoBeforeOptionEventArgs>.Instance.Event += (s, e) => DeviceStatus = e.Status;
             EventAggregator<VideoShowChangedArg>.Instance.Event += (s, e) =>
