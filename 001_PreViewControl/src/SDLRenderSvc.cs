@@ -70,6 +70,13 @@ namespace PreViewControl
             SDL2Svc.Instance.AddNewHandle(devKey, handle);
         }
         /// <summary>
+        /// Lets go a window handle added by SDL2_AddViewByHandle.
+        /// </summary>
+        public static void SDL2_RemoveViewByHandle(int devKey, IntPtr handle)
+        {
+            SDL2Svc.Instance.RemoveOneHandle(devKey, handle);
+        }
+        /// <summary>
         /// 更新视频帧
         /// </summary>
         /// <param name="devKey"></param>
