@@ -6,6 +6,7 @@ using SoltaRix.Enums.VideoManager;
 using SoltaRix.EventHandlers.NavigationBar;
 using SoltaRix.Models.Visualizer;
 using SoltaRix.ViewModels;
+using SoltaRix.ViewModels.Services.Visualizer;
 using SoltaRix.ViewModels.VideoManager;
 using LanleVel.Log;
 
@@ -110,7 +111,7 @@ namespace SoltaRix.Services
         /// <summary>
         /// ListModel: the main scene releases its device and the device list opens the same
         /// camera. Normal: the device list is released, the scenes get the devices again and
-        /// the first main device is opened.
+        /// the first main device is opened in one pane.
         /// </summary>
         private static void Switch(SwitchDeviceListModel model)
         {
@@ -126,7 +127,13 @@ namespace SoltaRix.Services
             else
             {
                 ops.UnInit(videoManager);
-                Application.Current.Dispatcher.Invoke(new Action(() => ops.ReSetPreDevices(videoManager)));
+                Application.Current.Dispatcher.Invoke(new Action(() =>
+                {
+                    ops.ReSetPreDevices(videoManager);
+                    // The visualizer's split reached the video view's panes too: one pane again.
+                    IocContainer.Resolve<IRenderVisulizerOptionSvc>().OpenPreview(videoManager.MainDeviceScene.CurrentDevice.Key);
+                    VideoViewModelService.RotateChanged(ViewModelLocator.GetInstance().VideoViewModel);
+                }));
             }
             // The visualizer builds its panes once the list model has its devices.
             EventAggregator<YNModelChangedEventArg>.Instance.Publish(null, new YNModelChangedEventArg { ModelEnum = model.ModelEnum });
