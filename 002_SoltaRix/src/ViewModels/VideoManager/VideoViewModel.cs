@@ -114,6 +114,7 @@ namespace SoltaRix.ViewModels.VideoManager
             {
                 scale = value;
                 RaisePropertyChanged("Scale");
+                VideoViewModelService.ScaleChanged(this);
             }
         }
 
@@ -127,6 +128,7 @@ namespace SoltaRix.ViewModels.VideoManager
             {
                 rotate = value;
                 RaisePropertyChanged("Rotate");
+                VideoViewModelService.RotateChanged(this);
             }
         }
 
@@ -215,6 +217,11 @@ namespace SoltaRix.ViewModels.VideoManager
 
         public ICommand FigTransMouseUpCommand { get; set; }
 
+        /// <summary>
+        /// The user drags a corner of the custom cropping frame.
+        /// </summary>
+        public ICommand CroppingCornerDragCommand { get; set; }
+
         #endregion Properties
 
         #region Methods
@@ -232,6 +239,7 @@ namespace SoltaRix.ViewModels.VideoManager
 
         protected override void InitializedCommand()
         {
+            CroppingCornerDragCommand = new DelegateCommand<EventCommandParameter>(p => VideoViewModelService.CroppingCornerDragged(p, this));
             EventAggregator<NavigationSelectionChangedEventArgs>.Instance.Event += NavigationSelectionChanged;
             EventAggregator<VideoBeforeOptionEventArgs>.Instance.Event += (s, e) => DeviceStatus = e.Status;
             EventAggregator<VideoShowChangedArg>.Instance.Event += (s, e) =>
@@ -262,6 +270,8 @@ namespace SoltaRix.ViewModels.VideoManager
         {
             VideoParameter = e.VideoParameter;
             NavigationParameter = e.NavigationParameter;
+            // The picture is turned as the new page turns its captures.
+            Rotate = e.ToolBarParameter.Angle;
         }
 
         /// <summary>
