@@ -19,7 +19,7 @@ namespace SoltaRix.Models.TempFile
             }
         }
 
-        private bool isExportChecked;
+        private bool isExportChecked = true;
 
         public bool IsExportChecked
         {
