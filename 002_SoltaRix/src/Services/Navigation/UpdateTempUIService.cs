@@ -11,12 +11,15 @@ namespace SoltaRix.Services.Navigation
     public class UpdateTempUIService : IUpdateTempUIWhenProcessComplete
     {
         /// <summary>
-        /// Runs on the UI thread: the page shows the saved image and can be used again.
+        /// Runs on the UI thread: the page shows the saved image and can be used again. A file the
+        /// page had (a re-shot side of a merge pair) is deleted.
         /// </summary>
         public void UpdateTempUi(BasePageModel pageModel, ServiceModel serviceModel, string dstPath)
         {
             ApplicationHelper.Invoke(() =>
             {
+                if (pageModel.FileInfo.Path != dstPath)
+                    FileHelper.DeleteFile(pageModel.FileInfo.Path);
                 pageModel.SrcPath = serviceModel.SrcPath;
                 pageModel.FileInfo.Path = dstPath;
                 pageModel.IsProcessing = false;

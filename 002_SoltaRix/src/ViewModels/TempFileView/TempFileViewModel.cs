@@ -150,7 +150,7 @@ namespace SoltaRix.ViewModels.TempFileView
         }
 
         /// <summary>
-        /// A page of a multiple scan was captured, or the strip is to be emptied.
+        /// A page of a multiple scan was captured, or the strip is to be emptied with its files.
         /// </summary>
         private void TempFileCollectionChanged(object sender, TempFileCollectionChangedEventArgs e)
         {
@@ -159,6 +159,8 @@ namespace SoltaRix.ViewModels.TempFileView
             {
                 if (e.Operation == OperationType.DeleteAll)
                 {
+                    foreach (MultiPageModel page in target.MultiFileCollection)
+                        FileHelper.DeleteFile(page.FileInfo.Path);
                     target.MultiFileCollection.Clear();
                     target.MultiCurrentFile = null;
                     return;
@@ -185,12 +187,14 @@ namespace SoltaRix.ViewModels.TempFileView
         }
 
         /// <summary>
-        /// A cover was captured.
+        /// A cover was captured; the file of the cover it replaces is deleted.
         /// </summary>
         private void BookCoverCapture(object sender, TemFileBookCoverCaptureEventArg e)
         {
             ApplicationHelper.Invoke(() =>
             {
+                BookSinglePageModel replaced = e.FileModel.PageType == BookPageType.Left ? LeftCover : RightCover;
+                FileHelper.DeleteFile(replaced.FileInfo.Path);
                 if (e.FileModel.PageType == BookPageType.Left)
                     LeftCover = e.FileModel;
                 else
@@ -211,7 +215,8 @@ namespace SoltaRix.ViewModels.TempFileView
         }
 
         /// <summary>
-        /// Removes every finished page from the strip and from the pages waiting to be processed.
+        /// Removes every finished page from the strip, with its file, and from the pages waiting to
+        /// be processed.
         /// </summary>
         private void Clear(EventCommandParameter parameter)
         {
@@ -232,14 +237,20 @@ namespace SoltaRix.ViewModels.TempFileView
             TempFileParameter.MultiCurrentFile = TempFileParameter.MultiFileCollection.LastOrDefault();
             TempFileParameter.CurrentBookPage = TempFileParameter.BookPageCollection.LastOrDefault();
             if (!LeftCover.IsProcessing)
+            {
+                FileHelper.DeleteFile(LeftCover.FileInfo.Path);
                 LeftCover = CreateCover(BookPageType.Left);
+            }
             if (!RightCover.IsProcessing)
+            {
+                FileHelper.DeleteFile(RightCover.FileInfo.Path);
                 RightCover = CreateCover(BookPageType.Right);
+            }
             PublishDelete(paths);
         }
 
         /// <summary>
-        /// Removes the page clicked from the strip.
+        /// Removes the page clicked from the strip, with its file.
         /// </summary>
         private void DeletePage(EventCommandParameter parameter)
         {
@@ -275,6 +286,7 @@ namespace SoltaRix.ViewModels.TempFileView
                 return;
             LogHelper.LogInfo("Temp pages removed:" + paths.Count);
             EventAggregator<TempFileDeleteImageEventArg>.Instance.Publish(this, new TempFileDeleteImageEventArg { DeletePath = paths });
+            paths.ForEach(FileHelper.DeleteFile);
         }
 
         #endregion Methods
