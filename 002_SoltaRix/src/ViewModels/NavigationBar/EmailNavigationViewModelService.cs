@@ -31,7 +31,7 @@ namespace SoltaRix.ViewModels.NavigationBar
         /// </summary>
         private const string CroppingCollection = "None,Automatic,Multi,Custom";
         private const string ImageSettingCollection = "FullColor,BlackAndWhiteDocument";
-        private const string OutputFormatCollection = "JPG,PNG,BMP,TIF,PDF";
+        private const string OutputFormatCollection = "JPG,PNG,BMP,PDF";
 
         #endregion
 
