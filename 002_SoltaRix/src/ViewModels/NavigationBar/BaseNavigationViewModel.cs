@@ -6,6 +6,7 @@ using SoltaRix.Models.Navigation;
 using SoltaRix.Models.NavigationBar;
 using SoltaRix.Models.Services;
 using SoltaRix.Models.TempFile;
+using SoltaRix.OCR.ViewModels.SubViewModels;
 using SoltaRix.Services;
 using SoltaRix.Services.Navigation;
 using SoltaRix.ViewModels.Services;
@@ -609,8 +610,9 @@ namespace SoltaRix.ViewModels.NavigationBar
             ToolBarParameter.Navigation = Navigation;
             ToolBarParameter.NavigationParameterModel = NavigationParameter;
             ToolBarParameter.SubCameraVisibility = ViewModelLocator.GetInstance().ISubCamaraEnable.GetSubCamaraVisibility(Navigation);
-            // Written back by WriteWatermarkAndSubCamera under the same key.
+            // Written back by WriteWatermarkAndSubCamera under the same keys.
             ToolBarParameter.IsOpenSubCamera = LastSettingHelper.ReadValue<bool>(Navigation.ToString() + "_IsOpenSubCamera");
+            ToolBarParameter.Watermark = new OCRWatermarkParameterModel { IsEnable = LastSettingHelper.ReadValue<bool>(Navigation.ToString() + "_IsOpenWatermark") };
 
             TempFileParameter.NavigationParameter = NavigationParameter;
         }
