@@ -4,7 +4,7 @@ using System.Collections.Generic;
 namespace SoltaRix.EventHandlers.Folder
 {
     /// <summary>
-    /// A hot-key export for photocopy finished.
+    /// An export for photocopy finished.
     /// </summary>
     public class PhotocopyExportEventArgs : EventArgs
     {
@@ -14,6 +14,11 @@ namespace SoltaRix.EventHandlers.Folder
         /// The exported file.
         /// </summary>
         public string DestPath { get; set; }
+
+        /// <summary>
+        /// The exported files of an image export, one a page; null when DestPath is the file.
+        /// </summary>
+        public List<string> DestPathList { get; set; }
 
         /// <summary>
         /// The source files.

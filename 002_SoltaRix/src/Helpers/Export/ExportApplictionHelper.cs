@@ -790,6 +790,7 @@ namespace SoltaRix.Helpers.Export
         }
         protected override void OutputImage(List<string> srcPathList, ServiceModel serviceModel, IProcessWindowFactory processWindowFactory)
         {
+            List<string> names = new List<string>();
             for (int i = 0; i < srcPathList.Count(); i++)
             {
                 try
@@ -806,6 +807,7 @@ namespace SoltaRix.Helpers.Export
                     // ImageOutputFormatByPath. A failed image is skipped and gets no progress
                     // update.
                     AddFolder(name, true);
+                    names.Add(name);
                 }
                 catch (Exception ex)
                 {
@@ -822,6 +824,18 @@ namespace SoltaRix.Helpers.Export
                                         processWindowFactory.UpdaetProcessValue((double)(i) / (srcPathList.Count() - 1) * 100);
                                     }
                                 ));
+            }
+            // The photocopy page prints the pages it exported, as EndExport has it print a file of
+            // another format.
+            if (serviceModel.Navigation == Enums.NavigationEnum.Photocopy && names.Count > 0)
+            {
+                Application.Current.Dispatcher.BeginInvoke(new Action(() =>
+                    EventAggregator<PhotocopyExportEventArgs>.Instance.Publish(serviceModel.GUID, new PhotocopyExportEventArgs()
+                    {
+                        IsExportSuccess = true,
+                        DestPathList = names,
+                        SrcPathList = srcPathList
+                    })));
             }
         }
     }

@@ -39,7 +39,8 @@ namespace SoltaRix.ViewModels.NavigationBar
         }
 
         /// <summary>
-        /// Prints the exported file; the export names the page that asked for it by its GUID.
+        /// Prints the exported file (or pages); the export names the page that asked for it by its
+        /// GUID.
         /// </summary>
         private void PhotocopyExport(object sender, PhotocopyExportEventArgs arg)
         {
@@ -47,7 +48,7 @@ namespace SoltaRix.ViewModels.NavigationBar
                 return;
             try
             {
-                IocContainer.Resolve<IPrint>().Print(new List<string>() { arg.DestPath });
+                IocContainer.Resolve<IPrint>().Print(arg.DestPathList ?? new List<string>() { arg.DestPath });
             }
             catch (Exception ex)
             {
