@@ -1,10 +1,12 @@
 using System;
+using System.Collections.Generic;
 using System.Drawing;
 using System.IO;
 using System.Linq;
 using LanleVel.MVVM.Framework;
 using Newtonsoft.Json;
 using SoltaRix.Enums;
+using SoltaRix.EventHandlers.VideoManager;
 using SoltaRix.Helpers;
 using SoltaRix.Helpers.CmImage;
 using SoltaRix.Helpers.ImageManager;
@@ -204,6 +206,41 @@ namespace SoltaRix.Tests
             // The photo worker writes one picture a crop: every format offered is a picture.
             Assert.All(output, o => Assert.NotEqual(string.Empty, new FileExtensionService().GetExtensionNameFromType(o.OutputFormatMode, true)));
             Assert.All(output, o => Assert.True(FileHelper.CheckIsImage(new ServiceModel { OutputInfo = { OutputFormat = o.OutputFormatMode } }), o.OutputFormatMode + " is no picture"));
+        }
+
+        [Fact]
+        public void Capture_pauses_when_the_shots_in_processing_reach_their_most_and_resumes_when_all_are_saved()
+        {
+            // ExcuteAction counts each shot taken; every page's worker ends a shot with AddSaveImage.
+            var published = new List<IsEnableMaxProcEvetArgs>();
+            EventHandler<IsEnableMaxProcEvetArgs> handler = (sender, e) => published.Add(e);
+            EventAggregator<IsEnableMaxProcEvetArgs>.Instance.Event += handler;
+            try
+            {
+                string[] shots = Enumerable.Range(0, SaveImageHelper.MaxProcessNum).Select(i => Path.Combine(folder, "shot" + i + ".jpg")).ToArray();
+                foreach (string shot in shots)
+                {
+                    File.WriteAllText(shot, shot);
+                    Assert.Empty(published);
+                    SaveImageHelper.AddProcessImage();
+                }
+                Assert.False(Assert.Single(published).IsEnable);
+
+                foreach (string shot in shots.Skip(1))
+                    SaveImageHelper.AddSaveImage(shot);
+                Assert.Single(published);
+                SaveImageHelper.AddSaveImage(shots[0]);
+
+                Assert.Equal(2, published.Count);
+                Assert.True(published[1].IsEnable);
+                Assert.Equal(0, published[1].CurProcessNum);
+                Assert.Equal(SaveImageHelper.MaxProcessNum, published[1].AllProcessNum);
+                Assert.All(shots, shot => Assert.False(File.Exists(shot)));
+            }
+            finally
+            {
+                EventAggregator<IsEnableMaxProcEvetArgs>.Instance.Event -= handler;
+            }
         }
     }
 }

@@ -833,6 +833,8 @@ namespace SoltaRix.ViewModels.NavigationBar
 
                 try
                 {
+                    if (isCaptured)
+                        SaveImageHelper.AddProcessImage();
                     AfterCapture(isCaptured ? serviceModel : null, pageModels);
                 }
                 catch (Exception ex)
