@@ -506,6 +506,10 @@ namespace SoltaRix.ViewModels.Services
             {
                 DeleteFolderByPath(model.Path, folderVm);
             }
+            else
+            {
+                EventAggregator<FolderLoadFileSizeEventArg>.Instance.Publish(null, new FolderLoadFileSizeEventArg { ItemKey = e.ItemKey });
+            }
             if (e.IsUpdateAndNumber) PathHelper.UpdateNumber(model.Path);
         }
 
