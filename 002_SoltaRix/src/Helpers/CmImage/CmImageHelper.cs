@@ -24,7 +24,7 @@ namespace SoltaRix.Helpers.CmImage
         #region Handles
 
         /// <summary>
-        /// Loads a picture file into a new handle; width and height above 0 scale it to that size.
+        /// Loads a picture file into a new handle at its own size (no caller asks for another).
         /// IntPtr.Zero when the file cannot be read. The file is not kept open.
         /// </summary>
         public static IntPtr mcvLoadImage(string path, int width = 0, int height = 0)
@@ -34,11 +34,6 @@ namespace SoltaRix.Helpers.CmImage
                 using (MemoryStream stream = new MemoryStream(File.ReadAllBytes(path)))
                 using (Bitmap bitmap = new Bitmap(stream))
                 {
-                    if (width > 0 && height > 0 && (width != bitmap.Width || height != bitmap.Height))
-                    {
-                        using (Bitmap scaled = Scale(bitmap, width, height, InterpolationMode.HighQualityBicubic))
-                            return CreateImage(scaled);
-                    }
                     return CreateImage(bitmap);
                 }
             }
@@ -79,8 +74,8 @@ namespace SoltaRix.Helpers.CmImage
         }
 
         /// <summary>
-        /// A new handle scaled to width x height, or by scale when either is 0. interpolation 1 is
-        /// bicubic, any other value bilinear.
+        /// A new handle scaled to width x height, or by scale when either is 0, bicubic (the callers
+        /// pass interpolation 1).
         /// </summary>
         public static IntPtr mcvResize(IntPtr image, int width, int height, double scale, int interpolation)
         {
@@ -95,7 +90,7 @@ namespace SoltaRix.Helpers.CmImage
                 height = Math.Max(1, (int)Math.Round(info.Height * scale));
             }
             using (Bitmap bitmap = ToBitmap(image))
-            using (Bitmap scaled = Scale(bitmap, width, height, interpolation == 1 ? InterpolationMode.HighQualityBicubic : InterpolationMode.HighQualityBilinear))
+            using (Bitmap scaled = Scale(bitmap, width, height, InterpolationMode.HighQualityBicubic))
             {
                 return CreateImage(scaled);
             }

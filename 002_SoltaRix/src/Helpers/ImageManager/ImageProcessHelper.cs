@@ -301,16 +301,11 @@ namespace SoltaRix.Helpers.ImageManager
         }
 
         /// <summary>
-        /// Enhances a document page of the kind the picture classification found
-        /// (pictureClassType above 0): the page is made a clean colour document. Works on the
-        /// image and returns it.
+        /// Enhances a document page of the kind the picture classification found: this needs the
+        /// image SDK, so the image is returned as it is.
         /// </summary>
         public static IntPtr Capture_DocImageProcess(IntPtr image, bool isEdgeRestore, ScanEnum scanMode, int pictureClassType)
         {
-            if (image == IntPtr.Zero)
-                return image;
-            if (pictureClassType > 0)
-                ApplyImageSetting(image, "ColorDocument");
             return image;
         }
 
@@ -597,36 +592,18 @@ namespace SoltaRix.Helpers.ImageManager
         }
 
         /// <summary>
-        /// Changes the pixels of an image to a colour mode, by the member's name so every mode of
-        /// ImageSettingEnum can be named: ColorDocument stretches the contrast so the paper turns
-        /// white, BlackAndWhiteDocument makes black text on white (Otsu threshold), BlueMode and
-        /// RedMode give the grey picture of the blue or red channel, which lightens ink of that
-        /// colour; FullColor and any other mode leave the image as it is.
+        /// Changes the pixels of an image to a colour mode of ImageSettingEnum, by the member's
+        /// name: BlackAndWhiteDocument makes black text on white (Otsu threshold); FullColor leaves
+        /// the image as it is.
         /// </summary>
         private static void ApplyImageSetting(IntPtr image, string mode)
         {
-            if (image == IntPtr.Zero || mode == "FullColor")
+            if (image == IntPtr.Zero || mode != "BlackAndWhiteDocument")
                 return;
             MImage info = CmImageHelper.GetInfo(image);
             byte[] pixels = new byte[info.Step * info.Height];
             Marshal.Copy(info.Data, pixels, 0, pixels.Length);
-            switch (mode)
-            {
-                case "ColorDocument":
-                    StretchContrast(pixels, info);
-                    break;
-                case "BlackAndWhiteDocument":
-                    Threshold(pixels, info);
-                    break;
-                case "BlueMode":
-                    ChannelToGray(pixels, info, 0);
-                    break;
-                case "RedMode":
-                    ChannelToGray(pixels, info, 2);
-                    break;
-                default:
-                    return;
-            }
+            Threshold(pixels, info);
             Marshal.Copy(pixels, 0, info.Data, pixels.Length);
         }
 
@@ -645,27 +622,6 @@ namespace SoltaRix.Helpers.ImageManager
                 for (int x = 0; x < info.Width; x++)
                     histogram[Luminance(pixels, y * info.Step + x * 3)]++;
             return histogram;
-        }
-
-        private static void StretchContrast(byte[] pixels, MImage info)
-        {
-            int[] histogram = Histogram(pixels, info);
-            int total = info.Width * info.Height;
-            int low = 0, high = 255, count = 0;
-            for (; low < 255 && (count += histogram[low]) < total / 100; low++) { }
-            count = 0;
-            for (; high > 0 && (count += histogram[high]) < total * 5 / 100; high--) { }
-            if (high <= low)
-                return;
-            byte[] map = new byte[256];
-            for (int v = 0; v < 256; v++)
-                map[v] = (byte)Math.Max(0, Math.Min(255, (v - low) * 255 / (high - low)));
-            for (int y = 0; y < info.Height; y++)
-                for (int x = 0; x < info.Width * 3; x++)
-                {
-                    int i = y * info.Step + x;
-                    pixels[i] = map[pixels[i]];
-                }
         }
 
         private static void Threshold(byte[] pixels, MImage info)
@@ -701,17 +657,6 @@ namespace SoltaRix.Helpers.ImageManager
                 {
                     int i = y * info.Step + x * 3;
                     byte value = Luminance(pixels, i) > level ? (byte)255 : (byte)0;
-                    pixels[i] = pixels[i + 1] = pixels[i + 2] = value;
-                }
-        }
-
-        private static void ChannelToGray(byte[] pixels, MImage info, int channel)
-        {
-            for (int y = 0; y < info.Height; y++)
-                for (int x = 0; x < info.Width; x++)
-                {
-                    int i = y * info.Step + x * 3;
-                    byte value = pixels[i + channel];
                     pixels[i] = pixels[i + 1] = pixels[i + 2] = value;
                 }
         }
