@@ -819,6 +819,8 @@ namespace SoltaRix.ViewModels.NavigationBar
                     docVm.WaitProcessList.Remove(serviceModel);
                     docVm.WaitProcessPreviews.Remove(serviceModel);
                     docVm.WaitProcessPages.Remove(serviceModel);
+                    // A dropped shot leaves the shots in processing.
+                    SaveImageHelper.AddSaveImage(serviceModel.SrcPath);
                 }
             }
         }

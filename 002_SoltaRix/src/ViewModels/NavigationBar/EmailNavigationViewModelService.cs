@@ -303,6 +303,8 @@ namespace SoltaRix.ViewModels.NavigationBar
                 {
                     waitProcessList.Remove(serviceModel);
                     waitProcessPages.Remove(serviceModel);
+                    // A dropped shot leaves the shots in processing.
+                    SaveImageHelper.AddSaveImage(serviceModel.SrcPath);
                 }
             }
         }

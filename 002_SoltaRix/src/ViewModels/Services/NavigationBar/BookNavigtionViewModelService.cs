@@ -1571,6 +1571,8 @@ namespace SoltaRix.ViewModels.Services.NavigationBar
                     if (waitProcessPathModel != null)
                     {
                         waitProcessPath.Remove(waitProcessPathModel);
+                        // A dropped shot leaves the shots in processing.
+                        SaveImageHelper.AddSaveImage(path);
                     }
                     ServiceModel waitProcessPathServiceModel = waitProcessImage.Keys.FirstOrDefault(x => x.SrcPath == path);
                     if (waitProcessPathServiceModel != null)
