@@ -2,16 +2,20 @@ using NPOI.HSSF.UserModel;
 using NPOI.SS.UserModel;
 using SoltaRix.Enums;
 using SoltaRix.Helpers;
+using SoltaRix.Models.TempFile;
 using SoltaRix.Services.Navigation;
+using SoltaRix.ViewModels.Services.NavigationBar;
+using SoltaRix.ViewModels.TempFileView;
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Runtime.Serialization;
 using Xunit;
 
 namespace SoltaRix.Tests
 {
     /// <summary>
-    /// The barcode page's Excel list and the book page's export order. The pages themselves
+    /// The barcode page's Excel list and the book page's export list and order. The pages themselves
     /// (capture, recognition, the export dialog) need WPF and the camera SDK.
     /// </summary>
     public class BarcodeBookTests : IDisposable
@@ -100,6 +104,36 @@ namespace SoltaRix.Tests
 
             Assert.Equal(new[] { "a_Left.jpg", "a_Right.jpg", "b_Left.jpg" }, export.BookExport(ExportType.NotCombineFlipRight, pages, 75));
             Assert.Equal(new[] { "a_Right.jpg", "a_Left.jpg", string.Empty, "b_Left.jpg" }, export.BookExport(ExportType.NotCombine, pages, 75));
+        }
+
+        [Fact]
+        public void Book_export_list_takes_the_strips_ready_ticked_covers()
+        {
+            // The strip's own constructor makes page lists of WPF types, which Mono lacks.
+            var strip = (TempFileViewModel)FormatterServices.GetUninitializedObject(typeof(TempFileViewModel));
+            strip.CoverExportIsChecked = true;
+            strip.LeftCover = new BookSinglePageModel { PageType = BookPageType.Left, FileInfo = new FileModel { Path = "front.jpg" } };
+            strip.RightCover = new BookSinglePageModel { PageType = BookPageType.Right, FileInfo = new FileModel { Path = "back.jpg" } };
+            List<string> spread = new List<string> { "a_Left.jpg", "a_Right.jpg" };
+
+            // Not combined, each cover is a page of its own pair; combined, the two make one.
+            List<string> pages = new List<string>(spread);
+            BookNavigtionViewModelService.AddCoversToExportList(ExportType.NotCombineFlipRight, pages, strip);
+            Assert.Equal(new[] { "front.jpg", "back.jpg", "a_Left.jpg", "a_Right.jpg" }, new BookExportService().BookExport(ExportType.NotCombineFlipRight, pages, 75));
+            List<string> combined = new List<string>(spread);
+            BookNavigtionViewModelService.AddCoversToExportList(ExportType.Combine, combined, strip);
+            Assert.Equal(new[] { "front.jpg", "back.jpg", "a_Left.jpg", "a_Right.jpg" }, combined);
+
+            // A cover in processing, the empty slot's placeholder and unticked covers stay out.
+            strip.LeftCover.IsProcessing = true;
+            strip.RightCover.FileInfo.Path = ShopConsts.BookCover;
+            pages = new List<string>(spread);
+            BookNavigtionViewModelService.AddCoversToExportList(ExportType.OddOnly, pages, strip);
+            Assert.Equal(spread, pages);
+            strip.LeftCover.IsProcessing = false;
+            strip.CoverExportIsChecked = false;
+            BookNavigtionViewModelService.AddCoversToExportList(ExportType.Combine, pages, strip);
+            Assert.Equal(spread, pages);
         }
     }
 }

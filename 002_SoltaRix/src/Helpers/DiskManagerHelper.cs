@@ -32,7 +32,7 @@ namespace SoltaRix.Helpers
             {
                 ApplicationHelper.Invoke(() => new DiskSpaceWarningDialog { DataContext = new DiskSpaceWarningViewModel { WarningText = LanguageSetHelper.GetLanguage("Key_DiskSpaceLowTip") + " " + drive } }.ShowDialog());
                 if (DiskSpaceWarningViewModel.IsExit)
-                    EventAggregator<CloseWindowEventArg>.Instance.Publish(null, new CloseWindowEventArg { CloseWindow = Application.Current.MainWindow, IsNeedCleaUpTempData = true });
+                    ApplicationHelper.Invoke(() => EventAggregator<CloseWindowEventArg>.Instance.Publish(null, new CloseWindowEventArg { CloseWindow = Application.Current.MainWindow, IsNeedCleaUpTempData = true }));
                 if (!DiskSpaceWarningViewModel.IsRetry)
                     return;
             }

@@ -28,7 +28,7 @@ namespace SoltaRix.ViewModels
         private OCRFolderPreviewModel currentFile;
         private string imagePath;
         private double scale = 1;
-        private ViewMode viewMode = ViewMode.Fit;
+        private ViewMode viewMode = ViewMode.Original;
         private bool isRectRecog;
         private bool isManualCropping;
         private string outputPath;

@@ -1116,7 +1116,6 @@ namespace SoltaRix.ViewModels.NavigationBar
                 catch (Exception ex)
                 {
                     LogHelper.LogError("MultipleImageProcessThread_DoWork error:" + ex);
-                    EndAction(serviceModel, currentProcess);
                 }
                 finally
                 { 

@@ -27,6 +27,7 @@ namespace SoltaRix.ViewModels.TempFileView
         private BookSinglePageModel leftCover = CreateCover(BookPageType.Left);
         private BookSinglePageModel rightCover = CreateCover(BookPageType.Right);
         private bool coverExportIsChecked = true;
+        private bool isBook;
 
         #endregion Fields
 
@@ -81,6 +82,19 @@ namespace SoltaRix.ViewModels.TempFileView
             {
                 coverExportIsChecked = value;
                 RaisePropertyChanged("CoverExportIsChecked");
+            }
+        }
+
+        /// <summary>
+        /// Whether the strip is the book page's; only it shows the cover slots.
+        /// </summary>
+        public bool IsBook
+        {
+            get { return isBook; }
+            set
+            {
+                isBook = value;
+                RaisePropertyChanged("IsBook");
             }
         }
 
@@ -144,6 +158,7 @@ namespace SoltaRix.ViewModels.TempFileView
         private void NavigationSelectionChanged(object sender, NavigationSelectionChangedEventArgs e)
         {
             TempFileParameter = e.TempFileParameter;
+            IsBook = e.Navigation == NavigationEnum.Book;
         }
 
         /// <summary>

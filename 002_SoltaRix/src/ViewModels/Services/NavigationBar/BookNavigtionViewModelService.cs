@@ -1201,10 +1201,12 @@ namespace SoltaRix.ViewModels.Services.NavigationBar
             if (serviceModel == null)
                 return;
 
-            // With no pending cover model the capture is dropped, and its source file is never
-            // processed.
+            // With no pending cover model the capture is dropped unprocessed, and uncounted.
             if (BookSinglePages.Count <= 0)
+            {
+                SaveImageHelper.AddSaveImage(serviceModel.SrcPath);
                 return;
+            }
 
             Application.Current.Dispatcher.Invoke(new Action(() =>
             {
@@ -1251,7 +1253,10 @@ namespace SoltaRix.ViewModels.Services.NavigationBar
             }), null);
 
             if (BookPages.Count <= 0)
+            {
+                SaveImageHelper.AddSaveImage(serviceModel.SrcPath);
                 return;
+            }
 
             lock (waitProcessPath)
             {
@@ -1351,6 +1356,7 @@ namespace SoltaRix.ViewModels.Services.NavigationBar
                 BookNavigationViewModel bookVm = ViewModelLocator.GetInstance().BookNavigtionViewModel;
                 bookVm.ExportType = arg.ExportType;
                 List<string> srcList = bookVm.GetExportList();
+                AddCoversToExportList(arg.ExportType, srcList, ViewModelLocator.GetInstance().TempFileViewModel);
                 ServiceModel serviceModel = IocContainer.Resolve<IServiceModelFactory>().CreateServiceModel(bookVm.Navigation, bookVm.NavigationParameter, bookVm.ToolBarParameter, "");
                 // A false result from UpdateServiceModel cancels the export without any message.
                 if (!bookVm.UpdateServiceModel(ref serviceModel)) return;
@@ -1370,13 +1376,24 @@ namespace SoltaRix.ViewModels.Services.NavigationBar
         }
 
         /// <summary>
+        /// The strip's covers join the book's export list: side by side for Combine, else each
+        /// in its own pair with a blank slot.
+        /// </summary>
+        public static void AddCoversToExportList(ExportType exportType, List<string> srcList, TempFileViewModel vm)
+        {
+            if (exportType == ExportType.Combine)
+                AddCoverToExportListWhenMerge(srcList, vm);
+            else
+                AddCoverToExportListWhenNotMerge(srcList, true, vm);
+        }
+
+        /// <summary>
         /// Add Cover To Export List When Not Merge
         /// </summary>
         /// <param name="srcList"></param>
         /// <param name="isInsertStringEmpty"></param>
-        private static void AddCoverToExportListWhenNotMerge(List<string> srcList, bool isInsertStringEmpty)
+        private static void AddCoverToExportListWhenNotMerge(List<string> srcList, bool isInsertStringEmpty, TempFileViewModel vm)
         {
-            TempFileViewModel vm = ViewModelLocator.GetInstance().TempFileViewModel;
             // A cover counts only when it has a real path, is not the placeholder cover, is not
             // still processing, and cover export is checked.
             if (!string.IsNullOrEmpty(vm.LeftCover.FileInfo.Path) && vm.LeftCover.FileInfo.Path != ShopConsts.BookCover && !vm.LeftCover.IsProcessing && vm.CoverExportIsChecked)
@@ -1416,14 +1433,13 @@ namespace SoltaRix.ViewModels.Services.NavigationBar
         /// Add Cover To Export List When Merge
         /// </summary>
         /// <param name="srcList"></param>
-        private static void AddCoverToExportListWhenMerge(List<string> srcList)
+        private static void AddCoverToExportListWhenMerge(List<string> srcList, TempFileViewModel vm)
         {
-            TempFileViewModel vm = ViewModelLocator.GetInstance().TempFileViewModel;
-            if (CheckCoverIsCanExport(vm.LeftCover))
+            if (CheckCoverIsCanExport(vm.LeftCover, vm))
             {
                 srcList.Insert(0, vm.LeftCover.FileInfo.Path);
             }
-            if (CheckCoverIsCanExport(vm.RightCover))
+            if (CheckCoverIsCanExport(vm.RightCover, vm))
             {
                 // Index 1 needs at least one item already in the list. Otherwise Insert throws.
                 srcList.Insert(1, vm.RightCover.FileInfo.Path);
@@ -1435,9 +1451,8 @@ namespace SoltaRix.ViewModels.Services.NavigationBar
         /// </summary>
         /// <param name="coverPage"></param>
         /// <returns></returns>
-        private static bool CheckCoverIsCanExport(BookSinglePageModel coverPage)
+        private static bool CheckCoverIsCanExport(BookSinglePageModel coverPage, TempFileViewModel vm)
         {
-            TempFileViewModel vm = ViewModelLocator.GetInstance().TempFileViewModel;
             if (!string.IsNullOrEmpty(coverPage.FileInfo.Path) && coverPage.FileInfo.Path != ShopConsts.BookCover && !coverPage.IsProcessing && vm.CoverExportIsChecked)
             {
                 return true;
