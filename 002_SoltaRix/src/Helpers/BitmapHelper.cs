@@ -43,5 +43,35 @@ namespace SoltaRix.Helpers
                 return false;
             }
         }
+
+        /// <summary>
+        /// Draws the picture at overPath, with its transparent parts, over the picture at
+        /// underPath stretched to its size, and writes the result to overPath as PNG.
+        /// </summary>
+        public static bool DrawOver(string underPath, string overPath)
+        {
+            try
+            {
+                using (MemoryStream underStream = new MemoryStream(File.ReadAllBytes(underPath)))
+                using (MemoryStream overStream = new MemoryStream(File.ReadAllBytes(overPath)))
+                using (Bitmap under = new Bitmap(underStream))
+                using (Bitmap over = new Bitmap(overStream))
+                using (Bitmap result = new Bitmap(over.Width, over.Height, PixelFormat.Format24bppRgb))
+                {
+                    using (Graphics graphics = Graphics.FromImage(result))
+                    {
+                        graphics.DrawImage(under, 0, 0, over.Width, over.Height);
+                        graphics.DrawImage(over, 0, 0, over.Width, over.Height);
+                    }
+                    result.Save(overPath, ImageFormat.Png);
+                }
+                return true;
+            }
+            catch (Exception ex)
+            {
+                LogHelper.LogError("DrawOver " + underPath + ": " + ex.Message);
+                return false;
+            }
+        }
     }
 }

@@ -1,6 +1,7 @@
 using LanleVel.Log;
 using LanleVel.MVVM.Framework;
 using SoltaRix.Enums;
+using SoltaRix.EventHandlers.VideoManager;
 using SoltaRix.EventHandlers.VisualizerPanel;
 using SoltaRix.Models.Visualizer;
 using System;
@@ -92,6 +93,7 @@ namespace SoltaRix.ViewModels
         public ICommand RemovePageCommand { get; set; }
         public ICommand SelectPageCommand { get; set; }
         public ICommand SavePageCommand { get; set; }
+        public ICommand SaveAllCommand { get; set; }
 
         #endregion Properties
 
@@ -109,6 +111,7 @@ namespace SoltaRix.ViewModels
             RemovePageCommand = new DelegateCommand<EventCommandParameter>(RemovePage);
             SelectPageCommand = new DelegateCommand<EventCommandParameter>(SelectPage);
             SavePageCommand = new DelegateCommand<EventCommandParameter>(SavePage);
+            SaveAllCommand = new DelegateCommand<EventCommandParameter>(SaveAll);
         }
 
         protected override void RegisterLanguageHandle()
@@ -211,15 +214,35 @@ namespace SoltaRix.ViewModels
         {
             if (CurrentWhiteBorder == null)
                 return;
-            string folder = ViewModelLocator.GetInstance().VisualizerNavigationViewModel.FolderParameter.CurrentFolderPath;
-            Directory.CreateDirectory(folder);
-            string path = Path.Combine(folder, "WhiteBoard_" + DateTime.Now.ToString("yyyyMMddHHmmssfff") + ".png");
+            string path = CreateSavePath(".png");
             EventAggregator<SaveOneWhiteBorderEventArg>.Instance.Publish(this, new SaveOneWhiteBorderEventArg
             {
                 Index = CurrentWhiteBorder.Index,
                 SavePath = path
             });
             LogHelper.LogInfo("White board page saved:" + path);
+        }
+
+        /// <summary>
+        /// Saves every page into one PDF in the visualizer page's folder.
+        /// </summary>
+        private void SaveAll(EventCommandParameter parameter)
+        {
+            if (WhiteBorders.Count == 0)
+                return;
+            string path = CreateSavePath(".pdf");
+            EventAggregator<WBSaveEventArg>.Instance.Publish(this, new WBSaveEventArg { FileType = FileTypeEnum.PDF, SavePath = path });
+            LogHelper.LogInfo("White board saved:" + path);
+        }
+
+        /// <summary>
+        /// A new file of the board in the visualizer page's folder, named by the time.
+        /// </summary>
+        private static string CreateSavePath(string extension)
+        {
+            string folder = ViewModelLocator.GetInstance().VisualizerNavigationViewModel.FolderParameter.CurrentFolderPath;
+            Directory.CreateDirectory(folder);
+            return Path.Combine(folder, "WhiteBoard_" + DateTime.Now.ToString("yyyyMMddHHmmssfff") + extension);
         }
 
         #endregion Methods

@@ -1,4 +1,5 @@
 using PreViewControl;
+using SoltaRix.Helpers;
 using SoltaRix.ViewModels;
 using SoltaRix.ViewModels.VideoManager;
 using System;
@@ -24,21 +25,13 @@ namespace SoltaRix.Views
         public VideoView()
         {
             InitializeComponent();
-            // A popup stays where it opened: it is moved again when the window or the area moves.
-            Loaded += (s, e) => Window.GetWindow(this).LocationChanged += (o, a) => MoveOverlay();
-            PictureArea.SizeChanged += (s, e) => MoveOverlay();
+            PopupHelper.FollowTarget(OverlayPop, PictureArea);
             SubDevice subDevice = ViewModelLocator.GetInstance().VideoManagerViewModel.SubDevice;
             subDevice.PropertyChanged += (s, e) =>
             {
                 if (e.PropertyName == "IsVideoShow")
                     Dispatcher.BeginInvoke(new Action(() => ShowSubCamera(subDevice)));
             };
-        }
-
-        private void MoveOverlay()
-        {
-            OverlayPop.HorizontalOffset++;
-            OverlayPop.HorizontalOffset--;
         }
 
         /// <summary>

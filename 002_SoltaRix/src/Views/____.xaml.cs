@@ -18,6 +18,7 @@ namespace SoltaRix.Views
         public VisualizerView()
         {   
             InitializeComponent();
+            Helpers.PopupHelper.FollowTarget(OverlayPop, ItemsGrid);
             var vm = ViewModels.ViewModelLocator.GetInstance().CommonMainViewModel.VisualMainViewModel.VisualizerViewModel;
             this.DataContext = vm;
         }

@@ -178,6 +178,21 @@ namespace SoltaRix.Models.Navigation
             }
         }
 
+        private int gridLinesLayout;
+
+        /// <summary>
+        /// The grid lines' layout: its place in ToolBarViewModel.GridLineLayouts.
+        /// </summary>
+        public int GridLinesLayout
+        {
+            get { return gridLinesLayout; }
+            set
+            {
+                gridLinesLayout = value;
+                RaisePropertyChanged("GridLinesLayout");
+            }
+        }
+
         private bool isCurTain;
 
         public bool IsCurTain

@@ -67,7 +67,8 @@ namespace SoltaRix.ViewModels.NavigationBar
         #region Capture
 
         /// <summary>
-        /// Snapshots that come from the drawing board instead of the camera.
+        /// Snapshots made by the visualizer view: the drawings over the camera's picture, or the
+        /// board page shown.
         /// </summary>
         private static bool IsCanvasCapture(ServiceModel serviceModel)
         {
@@ -121,8 +122,8 @@ namespace SoltaRix.ViewModels.NavigationBar
         }
 
         /// <summary>
-        /// Takes the snapshot: the drawing board (or the chosen area of it) is rendered on the UI
-        /// thread; otherwise the selected camera captures.
+        /// Takes the snapshot: the view (or the chosen area of it) is rendered on the UI thread;
+        /// otherwise the selected camera captures.
         /// </summary>
         public static bool CaptureM(ServiceModel serviceModel, VisualizerNavigationViewModel visualizerVm)
         {

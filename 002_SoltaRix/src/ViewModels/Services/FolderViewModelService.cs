@@ -108,6 +108,9 @@ namespace SoltaRix.ViewModels.Services
             {
                 case Visibility.Collapsed:
                     vm.Visibility = Visibility.Visible;
+                    // On the visualizer page its Files toggle shows the panel as shown.
+                    if (ViewModelLocator.GetInstance().CommonMainViewModel.MainViewModel.IsVisualizer)
+                        EventAggregator<FolderStateEventArg>.Instance.Publish(null, new FolderStateEventArg { IsShow = true });
                     break;
                 case Visibility.Visible:
                     vm.Visibility = Visibility.Collapsed;
@@ -328,6 +331,9 @@ namespace SoltaRix.ViewModels.Services
             background.RunWorkerAsync();
             ISubWindowShowDialog subWindow = IocContainer.Resolve<ISubWindowShowDialog>();
             subWindow.ShowDialog(win);
+            // The compare window is closed: capture may start again.
+            MainViewModelService.IsCanCapture = true;
+            CommandManager.InvalidateRequerySuggested();
         }
 
         #region [导航响应]

@@ -10,6 +10,7 @@ using SoltaRix.Models.Navigation;
 using SoltaRix.ViewModels.VideoManager;
 using System;
 using System.Collections.ObjectModel;
+using System.ComponentModel;
 using System.Threading.Tasks;
 using System.Windows;
 using System.Windows.Input;
@@ -34,6 +35,12 @@ namespace SoltaRix.ViewModels.ToolBar
         private Visibility toolBarMainVisibility = Visibility.Visible;
         private Visibility toolBtnVisible = Visibility.Visible;
 
+        /// <summary>
+        /// The grid-line layouts of the tool bar's list, as SplitGridNumChangedEventArg's Index and
+        /// Num: top and bottom, left and right, 2 x 2 and 3 x 3.
+        /// </summary>
+        private static readonly int[][] GridLineLayouts = { new[] { 1, 2 }, new[] { 2, 2 }, new[] { 0, 4 }, new[] { 0, 9 } };
+
         #endregion Fields
 
         #region Properties
@@ -46,7 +53,9 @@ namespace SoltaRix.ViewModels.ToolBar
             get { return toolBarParameter; }
             set
             {
+                toolBarParameter.PropertyChanged -= ToolBarParameterChanged;
                 toolBarParameter = value;
+                toolBarParameter.PropertyChanged += ToolBarParameterChanged;
                 RaisePropertyChanged("ToolBarParameter");
             }
         }
@@ -173,6 +182,7 @@ namespace SoltaRix.ViewModels.ToolBar
                 EventAggregator<MagnifierEventArg>.Instance.Publish(this, new MagnifierEventArg { IsOpen = ToolBarParameter.IsOpenMagnifier }));
 
             EventAggregator<NavigationSelectionChangedEventArgs>.Instance.Event += NavigationSelectionChanged;
+            toolBarParameter.PropertyChanged += ToolBarParameterChanged;
         }
 
         protected override void RegisterLanguageHandle()
@@ -185,6 +195,18 @@ namespace SoltaRix.ViewModels.ToolBar
         private void NavigationSelectionChanged(object sender, NavigationSelectionChangedEventArgs e)
         {
             ToolBarParameter = e.ToolBarParameter;
+        }
+
+        /// <summary>
+        /// The grid lines follow their switch and layout, whoever changes them (the board turns
+        /// them off).
+        /// </summary>
+        private void ToolBarParameterChanged(object sender, PropertyChangedEventArgs e)
+        {
+            if (e.PropertyName != "IsOpenGridLines" && e.PropertyName != "GridLinesLayout")
+                return;
+            int[] layout = GridLineLayouts[ToolBarParameter.GridLinesLayout];
+            EventAggregator<SplitGridNumChangedEventArg>.Instance.Publish(this, new SplitGridNumChangedEventArg { IsOpen = ToolBarParameter.IsOpenGridLines, Index = layout[0], Num = layout[1] });
         }
 
         /// <summary>

@@ -5,6 +5,7 @@ namespace SoltaRix.ViewModels.Visualizer
     using SoltaRix.Enums;
     using SoltaRix.Enums.SubWindows;
     using SoltaRix.EventHandlers;
+    using SoltaRix.EventHandlers.Folder;
     using SoltaRix.EventHandlers.VisualizerPanel;
     using SoltaRix.Helpers;
     using SoltaRix.Helpers.Export;
@@ -619,8 +620,29 @@ namespace SoltaRix.ViewModels.Visualizer
 
             #endregion
 
+            // Outside the board pages the camera's picture is in its native pane, not in the
+            // canvas: the drawings go over the selected camera's pane.
+            if (canvas == view.CustomInkCanvas)
+                DrawOverCamera(curFullPath);
+
             //剪裁图片
             BitmapHelper.CutImage(curFullPath, imgPath, rect);
+        }
+
+        /// <summary>
+        /// Saves what the selected camera's SDL pane shows and draws the rendered canvas at
+        /// canvasPath over it, into canvasPath.
+        /// </summary>
+        private void DrawOverCamera(string canvasPath)
+        {
+            MainDevice device = GetSelectedDev();
+            if (device == null)
+                return;
+            string cameraPath = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString() + ".bmp");
+            PreViewControl.SDLRenderSvc.SDL2_SaveImage(device.CurrentDevice.Key, cameraPath);
+            if (File.Exists(cameraPath))
+                BitmapHelper.DrawOver(cameraPath, canvasPath);
+            FileHelper.DeleteFile(cameraPath);
         }
 
         /// <summary>
@@ -718,6 +740,12 @@ namespace SoltaRix.ViewModels.Visualizer
                                     File.Delete(item);
                                 }
                             }
+                        }
+                        if (File.Exists(e.SavePath))
+                        {
+                            FolderAddItemEventArg addItem = new FolderAddItemEventArg(null);
+                            addItem.InitalizationWhenExistFile(e.SavePath, false);
+                            EventAggregator<FolderAddItemEventArg>.Instance.Publish(null, addItem);
                         }
 
                         processWindow.Close();
