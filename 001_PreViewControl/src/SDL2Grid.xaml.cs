@@ -26,8 +26,15 @@ namespace PreViewControl
         public SDL2Grid()
         {
             InitializeComponent();
-            // These subscriptions are made once per instance and are never removed here, so each
-            // SDL2Grid created keeps receiving every published event.
+            // These subscriptions are made per instance, removed on Unloaded and restored on
+            // Loaded.
+            SubscribeEvents();
+            Loaded += (s, e) => { UnsubscribeEvents(); SubscribeEvents(); };
+            Unloaded += (s, e) => UnsubscribeEvents();
+        }
+
+        private void SubscribeEvents()
+        {
             EventAggregator<UpdateFrameEventArg>.Instance.Event += UpdateFrameEvent;
             EventAggregator<AddFrameEventArg>.Instance.Event += AddFrameEvent;
             EventAggregator<RemoveFrameEventArg>.Instance.Event += RemoveFrameEvent;
@@ -35,6 +42,17 @@ namespace PreViewControl
             EventAggregator<UpdateFrameToDevEventArg>.Instance.Event += UpdateFrameToDevEvent;
             EventAggregator<FreeZeenFrameEventArg>.Instance.Event += FreeZeenFrameEvent;
             EventAggregator<WindowResizeEventArg>.Instance.Event += WindowResizeEvent;
+        }
+
+        private void UnsubscribeEvents()
+        {
+            EventAggregator<UpdateFrameEventArg>.Instance.Event -= UpdateFrameEvent;
+            EventAggregator<AddFrameEventArg>.Instance.Event -= AddFrameEvent;
+            EventAggregator<RemoveFrameEventArg>.Instance.Event -= RemoveFrameEvent;
+            EventAggregator<SetEmptyViewToVideoEventArg>.Instance.Event -= SetEmptyViewToVideoEvent;
+            EventAggregator<UpdateFrameToDevEventArg>.Instance.Event -= UpdateFrameToDevEvent;
+            EventAggregator<FreeZeenFrameEventArg>.Instance.Event -= FreeZeenFrameEvent;
+            EventAggregator<WindowResizeEventArg>.Instance.Event -= WindowResizeEvent;
         }
 
         /// <summary>
