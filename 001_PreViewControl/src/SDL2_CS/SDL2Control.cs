@@ -338,6 +338,7 @@ namespace PreViewControl.SDL2_CS {
                 // only be drawn by the renderer that created it.
                 currentModel.m_nWidth = 0;
                 currentModel.m_nHeight = 0;
+                currentModel.pTexture = IntPtr.Zero;
 
                 currentModel.pRender = SDL.SDL_CreateRenderer(currentModel.pWindow, 0,
                  SDL.SDL_RendererFlags.SDL_RENDERER_ACCELERATED);
