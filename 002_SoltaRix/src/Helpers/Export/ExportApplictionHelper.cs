@@ -368,9 +368,9 @@ namespace SoltaRix.Helpers.Export
             }
             catch (Exception ex)
             {
-                // Exceptions are only logged. result keeps its last value, so a failure thrown
-                // after an earlier success still returns true.
+                // Exceptions are logged and the export is reported as failed.
                 LogHelper.LogError(ex);
+                result = false;
             }
             return result;
         }
