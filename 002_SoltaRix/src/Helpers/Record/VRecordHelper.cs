@@ -147,7 +147,7 @@ namespace SoltaRix.Helpers.Record
                             if (src.Width > 0 && src.Height > 0)
                             {
                                 Rectangle rect = new Rectangle(0, 0, src.Width, src.Height);
-                                BitmapData srcData = src.LockBits(rect, ImageLockMode.ReadWrite, src.PixelFormat);
+                                BitmapData srcData = src.LockBits(rect, ImageLockMode.ReadWrite, PixelFormat.Format24bppRgb);
 
                                 //为目标位图分配内存
                                 IntPtr srcPtr = srcData.Scan0;
@@ -305,7 +305,6 @@ namespace SoltaRix.Helpers.Record
 
         public void StopMultiRecord()
         {
-            RecviceMergeFrameEvent -= RecviceMergeFrame;
             if (DeviceListOps.Instance.DeviceList != null && DeviceListOps.Instance.DeviceList.Count > 0)
             {
                 foreach (var device in DeviceListOps.Instance.DeviceList)
@@ -319,6 +318,7 @@ namespace SoltaRix.Helpers.Record
 
             // A short pause so native callbacks can drain before IsInserting is cleared.
             System.Threading.Thread.Sleep(100);
+            RecviceMergeFrameEvent -= RecviceMergeFrame;
             IsInserting = false;
         }
 
