@@ -343,7 +343,7 @@ namespace SoltaRix.Models
         public void Stop()
         {        
             // Marks the cancel so the completed handler keeps ClipContent.
-            if (null != CurPromt && null != synth)
+            if (null != CurPromt && null != synth && !CurPromt.IsCompleted)
             {
                 isStopCurPromt = true;
                 synth.SpeakAsyncCancel(CurPromt);
