@@ -8,6 +8,7 @@ using LanleVel.MVVM.Framework;
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using System.Runtime.ExceptionServices;
 using System.Threading.Tasks;
 using System.Windows;
 
@@ -120,8 +121,11 @@ namespace SoltaRix.Services.Navigation
                 isCancel = true;
             }), true);
 
+            Exception mergeError = null;
             Task.Factory.StartNew(() =>
             {
+                try
+                {
                 //循环处理
                 for (int i = 0; i < srcPathList.Count; i += 2)
                 {
@@ -144,11 +148,22 @@ namespace SoltaRix.Services.Navigation
                     srcProPathList.Add(dstPath);
                 }
 
-                //关闭窗口
-                Application.Current.Dispatcher.BeginInvoke(new Action(messageDialog.Close));
+                }
+                catch (Exception ex)
+                {
+                    mergeError = ex;
+                }
+                finally
+                {
+                    //关闭窗口
+                    Application.Current.Dispatcher.BeginInvoke(new Action(messageDialog.Close));
+                }
             });
 
             messageDialog.ShowDialog();
+
+            if (mergeError != null)
+                ExceptionDispatchInfo.Capture(mergeError).Throw();
 
             return isCancel;
         }
