@@ -101,11 +101,13 @@ namespace SoltaRix.Services.SubWindows
         {
             Window mywin = new ProcessWindow(ownerWindow);
             ProcessWindowViewModel vm = ViewModelLocator.GetInstance().ProcessWindowViewModel;
+            vm.CancelVisibility = Visibility.Collapsed;
+            vm.Cancel = () => { };
             vm.ProgressVisibility = Visibility.Visible;
             vm.IsShowProPos = true;
             vm.ContentText = showText;
             vm.PageContent = processText;
-            // The cancel button stays enabled here even though this window has no cancel action.
+            // The cancel button is hidden here and its action does nothing.
             vm.CancelIsEnabled = true;
             _currentDialog = vm;
             RegionHelper.SetMaskWithWindow(ownerWindow, mywin);
