@@ -71,6 +71,27 @@ namespace SoltaRix.Tests
         }
 
         [Fact]
+        public void Id_card_list_takes_a_card_after_a_deleted_row_and_reports_a_failed_write()
+        {
+            string list = Path.Combine(dir, "IDCARD_Gap.xls");
+            IDCardRecogniseService.CreateExcel(list, new Dictionary<string, string>());
+            var service = new IDCardRecogniseService();
+            service.AppendData(list, Path.Combine(dir, "Zhang.jpg"), OutputFormatEnum.Excel_JPG, Recognised("张三"), true);
+            service.AppendData(list, Path.Combine(dir, "Li.jpg"), OutputFormatEnum.Excel_JPG, Recognised("李四"), true);
+            // A row deleted by hand leaves a gap in the sheet.
+            HSSFWorkbook book;
+            using (FileStream stream = File.OpenRead(list))
+                book = new HSSFWorkbook(stream);
+            book.GetSheet(IDCardRecogniseService.ExcelSheet).RemoveRow(book.GetSheet(IDCardRecogniseService.ExcelSheet).GetRow(1));
+            using (FileStream stream = File.Create(list))
+                book.Write(stream);
+
+            Assert.True(service.AppendData(list, Path.Combine(dir, "Wang.jpg"), OutputFormatEnum.Excel_JPG, Recognised("王五"), true));
+            Assert.Equal("王五", ReadSheet(list).GetRow(3).GetCell(0).StringCellValue);
+            Assert.False(service.AppendData(Path.Combine(dir, "missing", "IDCARD.xls"), Path.Combine(dir, "Zhao.jpg"), OutputFormatEnum.Excel_JPG, Recognised("赵六"), true));
+        }
+
+        [Fact]
         public void Id_card_text_list_writes_a_line_per_filled_field_and_the_picture()
         {
             string list = Path.Combine(dir, "IDCARD_3Model.txt");

@@ -138,11 +138,11 @@ namespace SoltaRix.Services.Windows.Navigation
                 if (filePath.EndsWith("txt"))
                 {
                     LogHelper.LogInfo("AppendText");
-                    AppendText(filePath, dstPath, OutputFormat, collection, isCreateTxtLine);
+                    if (!AppendText(filePath, dstPath, OutputFormat, collection, isCreateTxtLine)) return false;
                 }
                 else if (filePath.EndsWith("xls"))
                 {
-                    AppendExcel(filePath, dstPath, OutputFormat, collection);
+                    if (!AppendExcel(filePath, dstPath, OutputFormat, collection)) return false;
                 }
                 result = true;
             }
@@ -194,12 +194,12 @@ namespace SoltaRix.Services.Windows.Navigation
                     sheet = workbook.GetSheet(ExcelSheet);
                     sheetTitle = sheet.GetRow(0);
                 }
-                // Clears empty or missing rows left in the sheet before the new row is appended at
-                // LastRowNum + 1.
+                // Clears empty rows left in the sheet, skipping missing ones, before the new row is
+                // appended at LastRowNum + 1.
                 for (int row = 1; row <= sheet.LastRowNum; row++)
                 {
                     var sheetRow = sheet.GetRow(row);
-                    if (sheetRow == null || sheetRow.Cells.Count == 0)
+                    if (sheetRow != null && sheetRow.Cells.Count == 0)
                     {
                         sheet.RemoveRow(sheetRow);
                     }
