@@ -154,6 +154,9 @@ namespace SoltaRix.Tests
                 Assert.Equal(System.Drawing.Imaging.ImageFormat.Png.Guid, image.RawFormat.Guid);
             Assert.Equal(Path.Combine(output, "DOC0009.bmp"), next);
             Assert.True(File.Exists(next));
+            string tif = service.ImageOutputFormatByPath(source, output, "DOC", NameFormatEnum.Number, OutputFormatEnum.TIF, 96, 96);
+            using (Image image = Image.FromFile(tif))
+                Assert.Equal(System.Drawing.Imaging.ImageFormat.Tiff.Guid, image.RawFormat.Guid);
         }
 
         [Fact]

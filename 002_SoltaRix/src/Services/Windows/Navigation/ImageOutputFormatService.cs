@@ -37,10 +37,10 @@ namespace SoltaRix.Services.Windows.Navigation
                 return string.Empty;
             }
             string newPath = GetNewPath(navigationPath, prefix, nameFormat, output);
-            // 75 applies to PNG and BMP; the JPG variants use the configured compression value
-            // instead.
+            // 75 applies to PNG, BMP and the JPG a TIF is made from; the JPG variants use the
+            // configured compression value instead.
             var saveCompressionValue = 75;
-            // TIF and any other unlisted format are not converted, yet the new path is still
+            // Any other unlisted format is not converted, yet the new path is still
             // returned.
             switch (output)
             {
@@ -53,6 +53,14 @@ namespace SoltaRix.Services.Windows.Navigation
                 case OutputFormatEnum.Excel_JPG:
                     saveCompressionValue = IocContainer.Resolve<IJPGCompression>().GetJPGCompressionValue();
                     ImageProcessHelper.ConvertImage(oldPath, newPath, saveCompressionValue);
+                    break;
+                case OutputFormatEnum.TIF:
+                    string tempImagePath = Path.GetDirectoryName(newPath) + "\\" + Path.GetFileNameWithoutExtension(newPath) + "_tmp.jpg";
+                    ImageProcessHelper.ConvertImage(oldPath, tempImagePath, saveCompressionValue);
+                    var imageList = new List<string>();
+                    imageList.Add(tempImagePath);
+                    PdfTifCreateHelper.TIFCreate(imageList, newPath);
+                    File.Delete(tempImagePath);
                     break;
             }
             return newPath;
