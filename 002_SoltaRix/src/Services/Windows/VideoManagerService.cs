@@ -283,9 +283,9 @@ namespace SoltaRix.Services.Windows
                 width = curResolution.Width;
                 height = curResolution.Height;
             }
-            // Called after the null check above, but curDevice is dereferenced here regardless. A
-            // device with an IP must pass authentication before it is opened.
-            if (!string.IsNullOrWhiteSpace(curDevice.IP))
+            // A null device skips this check; a device with an IP must pass authentication before
+            // it is opened.
+            if (curDevice != null && !string.IsNullOrWhiteSpace(curDevice.IP))
             {
                 //网络摄像头认证
                 bool auth = CheckNetDevAuthentication(curDevice.Key, curDevice.UserName, curDevice.Password);
@@ -309,7 +309,7 @@ namespace SoltaRix.Services.Windows
             if (result == (int)CmCaptureErrorCodeEnum.ERR_NONE)
             {
                 CmCaptureErrorCodeEnum errorCode = (CmCaptureErrorCodeEnum)CamSDKHelper.camIsAutoFocus(deviceIndex);
-                if (errorCode == CmCaptureErrorCodeEnum.ERR_NONE)
+                if (errorCode == CmCaptureErrorCodeEnum.ERR_NONE && curDevice != null)
                 {
                     curDevice.IsFocusAvailability = true;
                 }
@@ -317,11 +317,11 @@ namespace SoltaRix.Services.Windows
                 int state = CamSDKHelper.camGetSnapState(deviceIndex);
                 // Snap states 0 and 1 mean the touch button can be read; any other value, such as
                 // an error code, marks it unavailable.
-                if (state == 0 || state == 1)
+                if (curDevice != null && (state == 0 || state == 1))
                 {
                     curDevice.IsTouchButtonAvailable = true;
                 }
-                else
+                else if (curDevice != null)
                 {
                     curDevice.IsTouchButtonAvailable = false;
                 }
@@ -808,15 +808,18 @@ namespace SoltaRix.Services.Windows
             // 3000 or 4000 from the DPI.
             CamSDKHelper.camSetRecordRate(rate, 3000, 64);
             int result = CamSDKHelper.StartRecordScreen(path, audioDevice.Key, left, top, right, bottom);
-            // The & evaluates both operands. The call returns true only when recording started and
-            // audio is enabled, so a started recording without audio reports false.
-            if (result == 0 & isOpenAudio)
+            // The call returns true when recording started; volume polling runs only when audio
+            // is enabled.
+            if (result == 0)
             {
-                Task audioTask = new Task(() =>
+                if (isOpenAudio)
                 {
-                    GetMicrophoneVolume(audioDevice.Key,fun);
-                });
-                audioTask.Start();
+                    Task audioTask = new Task(() =>
+                    {
+                        GetMicrophoneVolume(audioDevice.Key,fun);
+                    });
+                    audioTask.Start();
+                }
                 return true;
             }
             else

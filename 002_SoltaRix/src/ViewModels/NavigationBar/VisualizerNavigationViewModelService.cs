@@ -335,8 +335,8 @@ namespace SoltaRix.ViewModels.NavigationBar
                 int left = (int)topLeft.X;
                 int top = (int)topLeft.Y;
 
-                // The recorder reports success only when the microphone is used too, so the file
-                // it starts is what counts.
+                // The recorder's result is not read: the file it starts is what counts.
+
                 AudioDeviceModel audioDevice = visualizerVm.VideoManager.CurrentAudioDevice ?? new AudioDeviceModel(-1, string.Empty);
                 ViewModelLocator.GetInstance().IVideoManagerService.StartVideoDesk(path, audioDevice, RecordRate,
                     left, top, left + width, top + height, width, height, visualizerVm.IsOpenMicroForVideoDesk, null);
