@@ -868,9 +868,13 @@ namespace SoltaRix.ViewModels
         /// </summary>
         private void ClearValue()
         {
-            // The word-form properties (Wording, WordPast and the others) and MeansVisible are not
-            // reset here.
+            // MeansVisible is not reset here.
             ResContent = "";
+            Wording = "";
+            Worddone = "";
+            WordPast = "";
+            Wordpl = "";
+            WordThird = "";
             SimilarWord = "";
             Trs = "";
             Examples = "";
