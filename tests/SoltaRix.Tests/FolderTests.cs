@@ -125,6 +125,12 @@ namespace SoltaRix.Tests
             EmailNavigationViewModel page = Page("page-guid", "Thunderbird");
             EmailNavigationViewModel other = Page("other-guid", "Outlook");
 
+            // A failed export sends nothing.
+            EventAggregator<HotKeyEmailExportEventArgs>.Instance.Publish("page-guid", new HotKeyEmailExportEventArgs
+            {
+                IsExportSuccess = false,
+                DestPath = pdf
+            });
             EventAggregator<HotKeyEmailExportEventArgs>.Instance.Publish("page-guid", new HotKeyEmailExportEventArgs
             {
                 IsExportSuccess = true,

@@ -727,7 +727,7 @@ namespace SoltaRix.Helpers.Export
                             GUID,
                             new HotKeyEmailExportEventArgs()
                             {
-                                IsExportSuccess = true,
+                                IsExportSuccess = isProcessSuccessed,
                                 DestPath = destPath,
                                 SrcPathList = srcList
                             });
@@ -739,7 +739,7 @@ namespace SoltaRix.Helpers.Export
                             GUID,
                             new PhotocopyExportEventArgs()
                             {
-                                IsExportSuccess = true,
+                                IsExportSuccess = isProcessSuccessed,
                                 DestPath = destPath,
                                 SrcPathList = srcList
                             });

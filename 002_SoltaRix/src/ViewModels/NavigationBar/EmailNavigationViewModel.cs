@@ -67,7 +67,7 @@ namespace SoltaRix.ViewModels.NavigationBar
                     return;
 
                 captureButtonIsEnable = value;
-                RaisePropertyChanged("CaptureButtonCanIsEnable");
+                RaisePropertyChanged("CaptureButtonIsEnable");
             }
         }
 
@@ -470,12 +470,12 @@ namespace SoltaRix.ViewModels.NavigationBar
                 return;
             }
             List<string> SendList = new List<string>();
-            // When the export failed, SendList stays empty, but Send is still called with it and
-            // the captured pages are still cleared.
-            if (arg2.IsExportSuccess == true)
+            // When the export failed, nothing is sent and the captured pages are kept.
+            if (arg2.IsExportSuccess != true)
             {
-                SendList.Add(arg2.DestPath);
+                return;
             }
+            SendList.Add(arg2.DestPath);
             // The send runs on a pool thread so the UI is not blocked, and its result is
             // discarded. The clear below is published without waiting for the send.
             Task.Factory.StartNew(() =>
