@@ -268,7 +268,7 @@ namespace SoltaRix.ViewModels.NavigationBar
             set
             {
                 captureButtonIsEnable = value;
-                this.RaisePropertyChanged("CaptureButtonCanIsEnable");
+                this.RaisePropertyChanged("CaptureButtonIsEnable");
             }
         }
 
@@ -452,6 +452,8 @@ namespace SoltaRix.ViewModels.NavigationBar
 
         private System.IntPtr previousCaptureImage = IntPtr.Zero;
 
+        private readonly object previousCaptureImageLock = new object();
+
         /// <summary>
         /// Reverses AICapture. The guard makes repeated calls harmless, and it is also the only
         /// place the stored duplicate baseline is freed outside the frame loop.
@@ -485,9 +487,12 @@ namespace SoltaRix.ViewModels.NavigationBar
 
                 // Frees the native clone kept by DetectDuplicate. Resetting to Zero makes the next
                 // session start with no baseline.
-                CmImageHelper.mcvReleaseImage(previousCaptureImage);
+                lock (previousCaptureImageLock)
+                {
+                    CmImageHelper.mcvReleaseImage(previousCaptureImage);
 
-                previousCaptureImage = IntPtr.Zero;
+                    previousCaptureImage = IntPtr.Zero;
+                }
 
             }
             catch (Exception ex)
@@ -613,29 +618,32 @@ namespace SoltaRix.ViewModels.NavigationBar
             if (this.IsTurnOnDuplicateDetect == false)
                 return false;
 
-            bool isSamePicture = false;
-            if (this.previousCaptureImage == IntPtr.Zero)
+            lock (previousCaptureImageLock)
             {
-                this.previousCaptureImage = CmImageHelper.mcvClone(srcImagePtr);
-                return false;
+                bool isSamePicture = false;
+                if (this.previousCaptureImage == IntPtr.Zero)
+                {
+                    this.previousCaptureImage = CmImageHelper.mcvClone(srcImagePtr);
+                    return false;
+                }
+
+
+
+                CmImageHelper.mcvCompare1(srcImagePtr, previousCaptureImage, ref isSamePicture);
+                if (isSamePicture == false)
+                {
+                    LogHelper.LogInfo("is new image , exec iamge process");
+                    CmImageHelper.mcvReleaseImage(previousCaptureImage);
+                    this.previousCaptureImage = CmImageHelper.mcvClone(srcImagePtr);
+                    return false;
+                }
             }
+            // The tip waits for the UI thread, where CancelAICapture takes the same lock, so it is
+            // shown outside the lock.
+            LogHelper.LogInfo("image same not exec....");
+            ViewModelLocator.GetInstance().VideoViewModel.ShowImageSettingTipText(-1);
 
-
-
-            CmImageHelper.mcvCompare1(srcImagePtr, previousCaptureImage, ref isSamePicture);
-            if (isSamePicture == true)
-            {
-                LogHelper.LogInfo("image same not exec....");
-                ViewModelLocator.GetInstance().VideoViewModel.ShowImageSettingTipText(-1);
-
-                return true;
-            }
-
-            LogHelper.LogInfo("is new image , exec iamge process");
-            CmImageHelper.mcvReleaseImage(previousCaptureImage);
-            this.previousCaptureImage = CmImageHelper.mcvClone(srcImagePtr);
-            return false;
-
+            return true;
         }
 
         /// <summary>
@@ -772,6 +780,7 @@ namespace SoltaRix.ViewModels.NavigationBar
             var isDuplicat = DetectDuplicate(srcImagePtr);
             if (isDuplicat)
             {
+                CmImageHelper.mcvReleaseImage(srcImagePtr);
                 return;
             }
             var result = PictureClassification(srcImagePtr);
@@ -786,8 +795,11 @@ namespace SoltaRix.ViewModels.NavigationBar
             // next frame is then never reported as a duplicate of a frame that was rejected.
             if (IsOpenBoundryDetect && result.IsBoundary == true)
             {
-                CmImageHelper.mcvReleaseImage(this.previousCaptureImage);
-                this.previousCaptureImage = IntPtr.Zero;
+                lock (previousCaptureImageLock)
+                {
+                    CmImageHelper.mcvReleaseImage(this.previousCaptureImage);
+                    this.previousCaptureImage = IntPtr.Zero;
+                }
                 VideoViewModel vm = ViewModelLocator.GetInstance().VideoViewModel;
                 vm.ShowImageSettingTipText(9, result.IsTextEnhancement);
                 return;
