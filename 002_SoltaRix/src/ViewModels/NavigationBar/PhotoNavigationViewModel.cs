@@ -510,9 +510,10 @@ namespace SoltaRix.ViewModels.NavigationBar
         {
             base.UpdateNavigationParameter(srcVm);
             this.GUID = srcVm.GUID;
-            // This assumes srcVm is a PhotoNavigationViewModel with a non-null Timing; any other
-            // type throws a null dereference.
-            this.NavigationParameter.Timing = this.TimingOptionModels.FirstOrDefault(s => s.TimingMode == (srcVm as PhotoNavigationViewModel).NavigationParameter.Timing.TimingMode);
+            // If srcVm is not a PhotoNavigationViewModel or has no Timing, Timing becomes null.
+            PhotoNavigationViewModel srcPhotoVm = srcVm as PhotoNavigationViewModel;
+            var srcTiming = srcPhotoVm == null ? null : srcPhotoVm.NavigationParameter.Timing;
+            this.NavigationParameter.Timing = srcTiming == null ? null : this.TimingOptionModels.FirstOrDefault(s => s.TimingMode == srcTiming.TimingMode);
             this.NavigationParameter.IsHaveSubCamera = SubCameraMode.HaveSubCameraPhoto;
         }
         #endregion
