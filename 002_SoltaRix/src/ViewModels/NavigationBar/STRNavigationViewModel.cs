@@ -81,7 +81,7 @@ namespace SoltaRix.ViewModels.NavigationBar
             }
         }
 
-        private bool captureButtonIsEnable;
+        private bool captureButtonIsEnable = true;
         public bool CaptureButtonIsEnable
         {
             get
@@ -90,9 +90,10 @@ namespace SoltaRix.ViewModels.NavigationBar
             }
             set
             {
-                // When the value differs, only a change notification is raised here. The backing
-                // field is returned as it stands.
+                // When the value differs, the backing field is updated and a change notification
+                // is raised.
                 if (captureButtonIsEnable == value) return;
+                captureButtonIsEnable = value;
                 
                 RaisePropertyChanged("CaptureButtonIsEnable");
             }
@@ -1141,7 +1142,7 @@ namespace SoltaRix.ViewModels.NavigationBar
                 currentProcess.IsProcessing = false;
                 currentProcess.IsProcessComplate = true;
             }
-            lock (multipleProcessObjectList)
+            lock (multipleProcessPathList)
             {
                 if (multipleProcessObjectList.Any(o => o.Key.SrcPath == serviceModel.SrcPath))
                     multipleProcessObjectList.Remove(serviceModel);
@@ -1222,7 +1223,7 @@ namespace SoltaRix.ViewModels.NavigationBar
                             // aggregate file.
                             if (STRExportSvc.Instance.IsExcelOrText(serviceModel.OutputInfo.OutputFormat))
                             {
-                                CreateRecogFile(i, serviceModel, folderModel[i]);
+                                CreateRecogFile(i, serviceModel, folderModel[Math.Min(i, folderModel.Count - 1)]);
                             }
                             else
                             {
@@ -1417,7 +1418,7 @@ namespace SoltaRix.ViewModels.NavigationBar
 
         private void RemoveWaitProcessList(ServiceModel serviceModel)
         {
-            lock (folderWaitProcessImage)
+            lock (folderWaitProcessPath)
             {
                 folderWaitProcessImage.Remove(serviceModel);
             }
@@ -1454,7 +1455,7 @@ namespace SoltaRix.ViewModels.NavigationBar
                 {
                     LogHelper.LogError(ex.StackTrace);
                 }
-                if (resp == null) return;
+                if (resp == null || resp.result == null) return;
                 foreach (var item in resp.result)
                 {
                     // The server's numeric type is used both as TemplateId and cast to
