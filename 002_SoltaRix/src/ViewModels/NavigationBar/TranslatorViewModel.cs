@@ -1283,7 +1283,7 @@ namespace SoltaRix.ViewModels.NavigationBar
                 {
                     // Removal runs in finally, so the entry leaves the pending map even when
                     // processing throws.
-                    lock (folderWaitProcessImage) folderWaitProcessImage.Remove(service);
+                    lock (folderWaitProcessPath) folderWaitProcessImage.Remove(service);
 
                     // Registering the saved image, disposing the service and releasing memory run
                     // on a separate task, so the loop can start the next queued capture without
