@@ -1160,9 +1160,9 @@ namespace SoltaRix.ViewModels.NavigationBar
 
                             //创建一个实际的新路径名称
                             mergePath = PathHelper.CreateNewNameIsExistSameFileName(mergePath);
-                            // Without a face capture path there is no merge, and the row is
+                            // Without a face capture file there is no merge, and the row is
                             // appended with a merged-image path that was never written.
-                            if (!string.IsNullOrEmpty(serviceModel.SubCameraSrcPath))
+                            if (!string.IsNullOrEmpty(serviceModel.SubCameraSrcPath) && File.Exists(serviceModel.SubCameraSrcPath))
                             {
                                 string sPath = serviceModel.SubCameraSrcPath;
                                 //进行切割人脸部份
@@ -1242,7 +1242,7 @@ namespace SoltaRix.ViewModels.NavigationBar
                 {
                     // The finished entry is removed from the dictionary here even when processing
                     // threw, so a failed entry is never retried.
-                    lock (folderWaitProcessImage)
+                    lock (folderWaitProcessPath)
                     {
                         folderWaitProcessImage.Remove(serviceModel);
                     }
