@@ -782,10 +782,10 @@ namespace SoltaRix.ViewModels.NavigationBar
         //采集的公有方法，桌面检测用到
         public void Capture(CaptureType captureType, Int32Rect rect)
         {
-            // The video prefix is validated here for every capture type, including still
+            // The photo prefix is validated here for every capture type, including still
             // snapshots, and 30 is passed as the limit. When it fails, a warning is shown and
             // nothing is captured.
-            if (!PathHelper.Valid(VisualizerParameter.PrefixForVideo, 30))
+            if (!PathHelper.Valid(VisualizerParameter.Prefix, 30))
             {
                 ShowDialogHelper.ShowValidWarn();
                 return;
@@ -794,7 +794,7 @@ namespace SoltaRix.ViewModels.NavigationBar
             ViewModelLocator.GetInstance().CommonMainViewModel.VisualMainViewModel.VisualizerViewModel.PreCapture();
             // PreCapture runs between these two identical prefix checks. The second check applies
             // to whatever prefix is in place after PreCapture has returned.
-            if (!PathHelper.Valid(VisualizerParameter.PrefixForVideo, 30))
+            if (!PathHelper.Valid(VisualizerParameter.Prefix, 30))
             {
                 ShowDialogHelper.ShowValidWarn();
                 return;
