@@ -58,13 +58,14 @@ namespace SoltaRix.ViewModels
         private const string xmlTransPathNodeName = "TransPath";
         /// <summary>
         /// 10485760 = 10 * 1024 * 1024 bytes. AddToNewWord compares the file length against this
-        /// and moves on to a numbered file once it is reached.
+        /// and moves the full file to a numbered name once it is reached.
         /// </summary>
         private const long maxXmlLength = 10485760;  //max size 10M
 
         /// <summary>
         /// Tells whether xmlDoc already holds the current word file. AddToNewWord clears it after
-        /// every add, so the next lookup reloads the file instead of reading a stale cached copy.
+        /// every add and LoadXml on every file switch, so the next lookup reloads the file instead
+        /// of reading a stale cached copy.
         /// </summary>
         private bool isLoaded;
         /// <summary>
@@ -264,6 +265,7 @@ namespace SoltaRix.ViewModels
                 catch (Exception ex)
                 {
                     LogHelper.LogError("select new word error:" + ex.StackTrace);
+                    isSelecting = false;
                     return;
                 }
             }
@@ -344,6 +346,7 @@ namespace SoltaRix.ViewModels
                     }
                     LoadXml(myWordFilePath, null);
                     NewWordTxtName = Path.GetFileNameWithoutExtension(myWordFilePath);
+                    MyWordDirectory = Path.GetDirectoryName(myWordFilePath);
                 }
             }
         }
@@ -592,6 +595,7 @@ namespace SoltaRix.ViewModels
         public void LoadXml(string myWordFilePath, Action action)
         {
             List<string> words = new List<string>();
+            isLoaded = false;
             if (File.Exists(myWordFilePath))
             {
                 Task.Factory.StartNew(() =>
@@ -685,19 +689,20 @@ namespace SoltaRix.ViewModels
                 {
                     xmlDoc.Load(myWordFilePath);
                     FileInfo info = new FileInfo(myWordFilePath);
-                    // The size check runs after the full file has been loaded. The new word then
-                    // goes into the numbered file, which the user is told about.
+                    // The size check runs after the full file has been loaded. The full file is
+                    // then moved to the numbered name, which the user is told about.
                     if (info.Length >= maxXmlLength)
                     {
-                        myWordFilePath = ReNameXml();
-                        if (!string.IsNullOrEmpty(myWordFilePath))
+                        string renamedPath = ReNameXml();
+                        if (!string.IsNullOrEmpty(renamedPath))
                         {
-                            // The numbered file is created empty here. The word is written into it
-                            // by the Save below, together with the content already loaded from the
-                            // full file.
-                            File.Create(myWordFilePath).Dispose();
+                            // The word starts a new, empty document that the Save below writes
+                            // under the current name.
+                            File.Move(myWordFilePath, renamedPath);
+                            xmlDoc = new XmlDocument();
+                            xmlDoc.XmlResolver = null;
                         }
-                        ShowDialogHelper.ShowAutoCloseWindow("", LanguageHelper.CurrentPackage["CLEARWARINGKEY"], "When the previous word file size has reached the limit, it has been renamed to" + myWordFilePath);
+                        ShowDialogHelper.ShowAutoCloseWindow("", LanguageHelper.CurrentPackage["CLEARWARINGKEY"], "When the previous word file size has reached the limit, it has been renamed to" + renamedPath);
                     }
                 }
 
@@ -725,7 +730,17 @@ namespace SoltaRix.ViewModels
 
             }).ContinueWith(r =>
             {
-
+                if (r.IsFaulted)
+                {
+                    LogHelper.LogError("add new word error:" + r.Exception.GetBaseException().StackTrace);
+                    Application.Current.Dispatcher.BeginInvoke(new Action(() =>
+                    {
+                        var addedWord = NewWordList.FirstOrDefault(o => o.Word == sContent);
+                        if (addedWord != null)
+                            NewWordList.Remove(addedWord);
+                    }));
+                    ShowDialogHelper.ShowAutoCloseWindow("", LanguageHelper.CurrentPackage["CLEARWARINGKEY"], "add new word failed!");
+                }
             });
         }
 
