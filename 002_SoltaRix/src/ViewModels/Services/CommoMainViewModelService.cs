@@ -181,7 +181,7 @@ namespace SoltaRix.ViewModels.Services
             {
 
                 string downKeyStr = GetCurrentKeyStr(downKey.ToString());
-                configKeyStr = TrimLeftRight(configKeyStr);
+                configKeyStr = string.Join(ShopConsts.ContactPlus, configKeyStr.Split(ShopConsts.ContactCharPlus).Select(TrimLeftRight));
                 bool checkResult = IsKeyDownEqaulConfig(downKeyStr, configKeyStr);
                 return checkResult;
             }
@@ -198,11 +198,11 @@ namespace SoltaRix.ViewModels.Services
             {
                 List<string> modifierKeyList = GetModifierKeyList();
                 // The pressed key goes last, after the modifiers held at this moment.
-                modifierKeyList.Add(downKey);
+                modifierKeyList.Add(TrimLeftRight(downKey));
 
                 //注意左右ctrl左右alt 左右shift 到配置文件件中变成了一种快捷键，
                 //lan 下和lshift在含义上相同的！
-                var configKeyStr = TrimLeftRight(string.Join(ShopConsts.ContactPlus, modifierKeyList));
+                var configKeyStr = string.Join(ShopConsts.ContactPlus, modifierKeyList);
                 return configKeyStr;
             }
             catch (Exception ex)
