@@ -96,9 +96,11 @@ namespace SoltaRix.ViewModels.Services
                         return;
                     }
 
-                    // This is a scratch folder. It is zipped and then deleted, so anything already
-                    // in targetDir\Log is lost.
+                    // This is a scratch folder. It is zipped and then deleted. An existing
+                    // targetDir\Log is left alone and a unique folder name is used instead.
                     string logDir = targetDir + "\\Log";
+                    if (Directory.Exists(logDir))
+                        logDir = targetDir + "\\Log_" + Guid.NewGuid().ToString("N");
                     if (!Directory.Exists(logDir))
                     {
                         Directory.CreateDirectory(logDir);
