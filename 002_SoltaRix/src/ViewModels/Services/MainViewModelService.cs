@@ -108,6 +108,7 @@ namespace SoltaRix.ViewModels.Services
                     // check, so the OCR window is not opened on this path.
                     if (e == null) { return; }
                     e.Handled = true;
+                    return;
                 }
 
                 // OCR opens in its own modal window instead of replacing the main view. IsOCRModel
@@ -1189,7 +1190,7 @@ namespace SoltaRix.ViewModels.Services
 
                 if (mainVm.SelectedNavigation != null)
                     if (string.IsNullOrEmpty(PathHelper.GetProcessDirByNavigationEnum(navigationEum)))
-                        PathHelper.CreateTemplePath(NavigationEnum.Book);
+                        PathHelper.CreateTemplePath(navigationEum);
             }
         }
 
