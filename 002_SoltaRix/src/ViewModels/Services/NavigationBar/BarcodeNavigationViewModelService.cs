@@ -71,6 +71,12 @@ namespace SoltaRix.ViewModels.Services.NavigationBar
             barcodeVm.FolderImageProcessThread = new BackgroundWorker();
             barcodeVm.FolderImageProcessThread.DoWork += new DoWorkEventHandler(FolderImageProcessThread_DoWork);
             barcodeVm.FolderImageProcessThread.WorkerSupportsCancellation = true;
+            // Runs again when a capture was queued while the worker was finishing.
+            barcodeVm.FolderImageProcessThread.RunWorkerCompleted += (s, args) =>
+            {
+                if (folderWaitProcessPath.Count > 0 && !barcodeVm.FolderImageProcessThread.IsBusy)
+                    barcodeVm.FolderImageProcessThread.RunWorkerAsync(barcodeVm);
+            };
         }
 
         private static void FolderImageProcessThread_DoWork(object sender, DoWorkEventArgs e)
@@ -99,6 +105,7 @@ namespace SoltaRix.ViewModels.Services.NavigationBar
                     serviceModel.Src = CmImageHelper.mcvLoadImage(serviceModel.SrcPath, 0, 0);
                     IocContainer.Resolve<INavigationBeforeProcess>().BeforeProcess(serviceModel, barcodeVm.VideoManager.MainDeviceScene.CurrentPreviewResolution.Width, barcodeVm.VideoManager.MainDeviceScene.CurrentPreviewResolution.Height, false);
                     List<string> bars = new List<string>();
+                    List<string> pdfBars = new List<string>();
                     // There is one destination per cropping rectangle, so several rectangles on
                     // one capture give several pages or images.
                     for (int i = 0; i < serviceModel.DstPathList.Count; i++)
@@ -111,9 +118,10 @@ namespace SoltaRix.ViewModels.Services.NavigationBar
                             if (i < folderModel.Count)
                                 EventAggregator<FolderBeginItemProcessEventArg>.Instance.Publish(null, new FolderBeginItemProcessEventArg(folderModel[i]));
                         });
-                        // bars is overwritten on every page. After the loop it holds only the last
-                        // page's codes, and those are what the PDF step uses.
+                        // bars holds the current page's codes. The codes of every page are also
+                        // collected in page order, and those are what the PDF step uses.
                         bars = BarcodeRecognize(serviceModel, barcodeVm.BarcodeParameter.BarcodeScan.ScanMode, serviceModel.DstList[i]);
+                        pdfBars.AddRange(bars);
                         IocContainer.Resolve<INavigationImageProcess>().NavigationImageProcess(serviceModel, i, 0);
                         SoltaRix.Helpers.ImageManager.ImageProcessHelper.SaveImage(serviceModel.DstPathList[i], serviceModel.DstList[i], serviceModel.xDPI, serviceModel.yDPI);
                         int itemIndex = i;
@@ -142,7 +150,7 @@ namespace SoltaRix.ViewModels.Services.NavigationBar
                                 EventAggregator<FolderEndItemProcessEventArg>.Instance.Publish(null, new FolderEndItemProcessEventArg(folderModel[i], false));
                         });
                     }
-                    BarcodeExcuteWhenPDFOutPut(serviceModel, bars, barcodeVm);
+                    BarcodeExcuteWhenPDFOutPut(serviceModel, pdfBars, barcodeVm);
                 }
                 catch (Exception ex)
                 {
@@ -336,6 +344,7 @@ namespace SoltaRix.ViewModels.Services.NavigationBar
         internal static List<string> BarcodeRecognize(ServiceModel serviceModel, BarcodeScanEnum barScan, IntPtr pathPtr)
         {
             List<string> barcodeHeads = new List<string>();
+            List<string> urlHeads = null;
             int dimensionLine = 0;
             // The recognizer takes integer flags: 1 for 2D codes (otherwise 0), and 1 for a
             // single-code scan (otherwise 0).
@@ -348,7 +357,7 @@ namespace SoltaRix.ViewModels.Services.NavigationBar
             {
                 isSingleBarcode = 1;
             }
-            // Recognition is needed only when the codes are written to a list or used for the file
+            // The returned codes are needed only when they are written to a list or used for the file
             // name. Otherwise one empty placeholder is returned, so the count is 1 and the page is
             // saved rather than treated as having no code.
             if (!(serviceModel.OutputInfo.OutputFormat == OutputFormatEnum.JPG
@@ -363,6 +372,8 @@ namespace SoltaRix.ViewModels.Services.NavigationBar
             else
             {
                 barcodeHeads.Add(string.Empty);
+                if (barScan == BarcodeScanEnum.URLAccess)
+                    urlHeads = ViewModelLocator.GetInstance().IBarCodeRecognize.CodeRecognize(pathPtr, dimensionLine, isSingleBarcode);
             }
             // Repeated reads of the same code are collapsed. For example, {"A","A","B"} becomes
             // {"A","B"}.
@@ -371,7 +382,7 @@ namespace SoltaRix.ViewModels.Services.NavigationBar
             {
                 // In URL access mode, every distinct code that passes the URL check is opened, not
                 // just the first.
-                foreach (string url in barcodeHeads)
+                foreach (string url in (urlHeads ?? barcodeHeads).Distinct())
                 {
                     if (ApplicationHelper.CheckURL(url))
                     {
@@ -542,7 +553,7 @@ namespace SoltaRix.ViewModels.Services.NavigationBar
 
         private static void RemoveWaitProcessList(ServiceModel serviceModel)
         {
-            lock (folderWaitProcessImage)
+            lock (folderWaitProcessPath)
             {
                 folderWaitProcessImage.Remove(serviceModel);
             }
