@@ -713,7 +713,7 @@ namespace SoltaRix.ViewModels.Services.NavigationBar
                 // Cleanup always removes the map entry and marks both pages as complete, even
                 // after a load failure or an exception.
                 CommandManager.InvalidateRequerySuggested();
-                lock (waitProcessImage)
+                lock (waitProcessPath)
                 {
                     waitProcessImage.Remove(serviceModel);
                 }
@@ -811,7 +811,7 @@ namespace SoltaRix.ViewModels.Services.NavigationBar
                 });
                 // The entry is removed after the UI update has been queued, so the page is marked
                 // done before the map shrinks.
-                lock (waitProcessCover)
+                lock (waitProcessPath)
                 {
                     waitProcessCover.Remove(serviceModel);
                 }
