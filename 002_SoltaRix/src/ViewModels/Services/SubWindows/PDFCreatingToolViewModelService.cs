@@ -270,26 +270,28 @@ namespace SoltaRix.ViewModels.Services.SubWindows
 
         /// <summary>
         /// Moves the current file up one place. When the first item or no item is selected, the
-        /// target index is out of range and Move throws.
+        /// command does nothing.
         /// </summary>
         public static void MoveUpCommand(EventCommandParameter parameter)
         {
             PDFCreatingToolDialog win = parameter.Parameter as PDFCreatingToolDialog;
             var viewModel = win.DataContext as PDFCreatingToolViewModel;
             var index = viewModel.FileCollection.IndexOf(viewModel.CurrentFile);
+            if (index <= 0) return;
             viewModel.FileCollection.Move(index, index - 1);
             Resort(viewModel);
         }
 
         /// <summary>
-        /// Moves the current file down one place. The same range rule applies when the last item is
-        /// selected.
+        /// Moves the current file down one place. When the last item or no item is selected, the
+        /// command does nothing.
         /// </summary>
         public static void MoveDownCommand(EventCommandParameter parameter)
         {
             PDFCreatingToolDialog win = parameter.Parameter as PDFCreatingToolDialog;
             var viewModel = win.DataContext as PDFCreatingToolViewModel;
             var index = viewModel.FileCollection.IndexOf(viewModel.CurrentFile);
+            if (index < 0 || index >= viewModel.FileCollection.Count - 1) return;
             viewModel.FileCollection.Move(index, index + 1);
             Resort(viewModel);
         }
@@ -300,6 +302,7 @@ namespace SoltaRix.ViewModels.Services.SubWindows
             PDFCreatingToolDialog win = parameter.Parameter as PDFCreatingToolDialog;
             var viewModel = win.DataContext as PDFCreatingToolViewModel;
             var index = viewModel.FileCollection.IndexOf(viewModel.CurrentFile);
+            if (index < 0) return;
             viewModel.FileCollection.Move(index, 0);
             Resort(viewModel);
         }
@@ -310,6 +313,7 @@ namespace SoltaRix.ViewModels.Services.SubWindows
             PDFCreatingToolDialog win = parameter.Parameter as PDFCreatingToolDialog;
             var viewModel = win.DataContext as PDFCreatingToolViewModel;
             var index = viewModel.FileCollection.IndexOf(viewModel.CurrentFile);
+            if (index < 0) return;
             viewModel.FileCollection.Move(index, viewModel.FileCollection.Count - 1);
             Resort(viewModel);
         }
