@@ -45,7 +45,7 @@ namespace SoltaRix.ViewModels.Services.SubWindows
         private const string updateExeFileName = "AutoUpdate.ZipUpdate.exe";
 
         //主程序exe存储路径
-        private const string appExePath = @"C:\Program Files (x86)\SoltaRix\";
+        private static readonly string appExePath = AppDomain.CurrentDomain.BaseDirectory;
 
         //主程序exe
         private const string appExeFile = "SoltaRix.exe";
