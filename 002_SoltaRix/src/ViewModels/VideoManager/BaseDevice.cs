@@ -320,8 +320,8 @@ namespace SoltaRix.ViewModels.VideoManager
             if (curFormat == null)
                 return true;
 
-            // isSetting blocks frame drawing for the whole format switch. It is cleared only on
-            // success, so a failed switch leaves drawing suspended.
+            // isSetting blocks frame drawing for the whole format switch. It is cleared when the
+            // switch ends, whether or not it succeeded.
             isSetting = true;
 
             var isChanged = false;
@@ -340,6 +340,7 @@ namespace SoltaRix.ViewModels.VideoManager
                 isSetting = false;
                 isChanged = true;
             }
+            isSetting = false;
             return isChanged;
         }
 
@@ -547,12 +548,12 @@ namespace SoltaRix.ViewModels.VideoManager
             PauseDevice(false);
             if (_iVideoManagerService.SetCurrentResolution(curResolution))
             {
-                // isSetting stays true when the service rejects the resolution. DrawFrame returns
-                // false while it is set, so frames stop being drawn until something else clears
-                // it.
+                // isSetting is cleared after the attempt whether or not the service accepts the
+                // resolution. DrawFrame returns false while it is set.
                 isSetting = false;
                 isChanged = true;
             }
+            isSetting = false;
             PauseDevice(true);
             User32Helper.ClearMemory();
             return isChanged;
