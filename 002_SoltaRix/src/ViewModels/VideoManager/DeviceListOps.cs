@@ -518,12 +518,15 @@ namespace SoltaRix.ViewModels.VideoManager
                 // Set before teardown so a second state change arriving meanwhile returns early at
                 // the top; cleared only on the UI thread after the new list is built.
                 IsResetDevice = true;
-                foreach (MainDevice dev in DeviceList)
+                if (DeviceList != null)
                 {
-                    //关闭当前设备
-                    if (dev._lastDevice != null)
+                    foreach (MainDevice dev in DeviceList)
                     {
-                        dev.CloseCamera();
+                        //关闭当前设备
+                        if (dev._lastDevice != null)
+                        {
+                            dev.CloseCamera();
+                        }
                     }
                 }
                 videoManager.UnInitVideoManager();
@@ -539,8 +542,8 @@ namespace SoltaRix.ViewModels.VideoManager
                         dev.Dispose();
                         dev = null;
                     }
+                    DeviceList.Clear();
                 }
-                DeviceList.Clear();
 
                 DeviceList = null;
                 //重载SDK;
