@@ -316,6 +316,11 @@ namespace SoltaRix.ViewModels
         private String ExcelPath { get; set; }
 
         /// <summary>
+        /// excel删除任务队列
+        /// </summary>
+        private Task excelDeleteTask = Task.Factory.StartNew(() => { });
+
+        /// <summary>
         /// 记录鼠标是否按下
         /// </summary>
         private bool IsScrollMosueDown { get; set; }
@@ -726,6 +731,10 @@ namespace SoltaRix.ViewModels
                     workBook.Close();
                 }).ContinueWith(r =>
                 {
+                    if (r.IsFaulted)
+                    {
+                        LogHelper.LogError(r.Exception.GetBaseException().Message);
+                    }
                     // This runs whether or not the save succeeded, so a failed write still ends
                     // the editing state.
                     MainViewModelService.IsTabelEditing = false;
@@ -843,7 +852,7 @@ namespace SoltaRix.ViewModels
             for (int i = 1; i <= sheet.LastRowNum; i++)
             {
                 var cRow = sheet.GetRow(i);
-                if (cRow == null || cRow.Cells.Count == 0)
+                if (cRow != null && cRow.Cells.Count == 0)
                 {
                     sheet.RemoveRow(cRow);
                 }
@@ -866,27 +875,27 @@ namespace SoltaRix.ViewModels
 
                     if (cRow.PhysicalNumberOfCells >= 1)
                     {
-                        // Every cell is read as a string, so a numeric or date cell throws here.
+                        // Every cell is read as its text, so numeric or date cells are also read.
                         // PhysicalNumberOfCells counts cells that exist, not their position, so a
                         // gap in a row shifts which columns are read.
-                        model.Date = cRow.GetCell(0).StringCellValue;
+                        model.Date = cRow.GetCell(0).ToString();
                     }
 
                     if (cRow.PhysicalNumberOfCells >= 2)
                     {
-                        model.Time = cRow.GetCell(1).StringCellValue;
+                        model.Time = cRow.GetCell(1).ToString();
                     }
                     if (cRow.PhysicalNumberOfCells >= 3)
                     {
-                        model.Name = cRow.GetCell(2).StringCellValue;
+                        model.Name = cRow.GetCell(2).ToString();
                     }
                     if (cRow.PhysicalNumberOfCells >= 4)
                     {
-                        model.Notes = cRow.GetCell(3).StringCellValue;
+                        model.Notes = cRow.GetCell(3).ToString();
                     }
                     if (cRow.PhysicalNumberOfCells >= 5)
                     {
-                        model.ImageFile = new FileModel() { Path = cRow.GetCell(4).StringCellValue };
+                        model.ImageFile = new FileModel() { Path = cRow.GetCell(4).ToString() };
                     }
                     // Rows are added on the UI thread because AllRecogModels is bound to the view.
                     // Each row is queued separately, so rows keep their sheet order.
@@ -897,6 +906,10 @@ namespace SoltaRix.ViewModels
                 }
             }).ContinueWith(r =>
             {
+                if (r.IsFaulted)
+                {
+                    LogHelper.LogError(r.Exception.GetBaseException().Message);
+                }
                 // The workbook is closed only after every row has been read.
                 workBook.Close();
             });
@@ -927,13 +940,13 @@ namespace SoltaRix.ViewModels
                 TotalPage = Convert.ToInt32(Math.Ceiling((double)lastAllCount / 18.0));
 
                 // While the current page still has rows, it stays open and the old row index is
-                // selected again. If that index now points past the end, the selection is out of
-                // range.
+                // selected again. If that index now points past the end, the last row is
+                // selected.
                 if (RecogModels.Count > 0)
                 {
                     CurruntPage = page;
                     ShowByIndex(CurruntPage);
-                    CurSelectedIndex = currIndex;
+                    CurSelectedIndex = Math.Min(currIndex, RecogModels.Count - 1);
                     SelectCtrl.Config(18, AllRecogModels.Count, CurruntPage);
                 }
                 else if (lastAllCount > 0)
@@ -944,7 +957,7 @@ namespace SoltaRix.ViewModels
                     SelectCtrl.Config(18, AllRecogModels.Count, CurruntPage);
                 }
 
-                Task.Factory.StartNew(() =>
+                excelDeleteTask = excelDeleteTask.ContinueWith(t =>
                 {
                     // +1 turns the list index into a sheet row, skipping the header row. The
                     // in-memory lists were already updated, so the sheet is changed after the
@@ -1004,13 +1017,13 @@ namespace SoltaRix.ViewModels
         {
             int outIndex = -1;
 
-            if (AllRecogModels != null && RecogModels != null)
+            if (AllRecogModels != null && RecogModels != null && CurSelectedIndex >= 0 && CurSelectedIndex < RecogModels.Count)
             {
                 for (int i = 0; i < AllRecogModels.Count; i++)
                 {
                     // The photo path is the key linking a visible row to its slot in
                     // AllRecogModels. No break follows a match, so when paths repeat the last
-                    // match wins. CurSelectedIndex must be a valid row in RecogModels.
+                    // match wins. When CurSelectedIndex is not a valid row, -1 is returned.
                     if (AllRecogModels[i].ImageFile.Path == RecogModels[CurSelectedIndex].ImageFile.Path)
                         outIndex = i;
                 }
