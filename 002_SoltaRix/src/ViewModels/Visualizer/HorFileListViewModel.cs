@@ -211,11 +211,9 @@ namespace SoltaRix.ViewModels.Visualizer
                 int currentIndex = GetCurrentIndex(new GetPositionDelegate(eventargs.GetPosition));
                 if (currentIndex > -1)
                 {
-                    FolderPreviewModel viewItem = (data[0] as FolderPreviewModel);
-                    int insertIndex = FileCollection.IndexOf(viewItem);
                     for (int i = 0; i < data.Count; i++)
                     {
-                        FileCollection.Move(insertIndex, currentIndex);
+                        FileCollection.Move(FileCollection.IndexOf(data[i] as FolderPreviewModel), currentIndex);
                     }
                     this.listView.FileListView.SelectedItems.Clear();
                 }
@@ -516,6 +514,10 @@ namespace SoltaRix.ViewModels.Visualizer
             if (file != null)
             {
                 var copyFile = Path.Combine(Path.GetDirectoryName(file.Path), Path.GetFileNameWithoutExtension(file.Path) + "_Copy" + Path.GetExtension(file.Path));
+                while (File.Exists(copyFile))
+                {
+                    copyFile = Path.Combine(Path.GetDirectoryName(copyFile), Path.GetFileNameWithoutExtension(copyFile) + "_Copy" + Path.GetExtension(copyFile));
+                }
                 File.Copy(file.Path, copyFile);
                 var index = file.FileNumber + 1;
                 int insertIndex = 0;
@@ -527,7 +529,7 @@ namespace SoltaRix.ViewModels.Visualizer
                     }
                     if (FileCollection[i].FileNumber == file.FileNumber)
                     {
-                        insertIndex = i;
+                        insertIndex = i + 1;
                     }
                 }
                 var copyFileViewModel = new FolderPreviewModel
