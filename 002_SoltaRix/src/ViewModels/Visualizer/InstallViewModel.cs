@@ -147,7 +147,7 @@ namespace SoltaRix.ViewModels.Visualizer
                 {
                     proc.Kill();
                 }
-            });
+            }, TaskContinuationOptions.OnlyOnRanToCompletion);
         }
 
         private void Close(object e)
