@@ -1554,7 +1554,7 @@ namespace SoltaRix.ViewModels.Visualizer
             #region SetSource
             // The key name is used as given. The same key string is written by OpenAutoWiFiAction,
             // CloseAutoWiFiAction and Default, so all four places must stay identical.
-            this.IsOpenAutoWiFi = LastSettingHelper.ReadValue<bool>("lastsetting", "Key_IsCloseAutoWiFiConnection:True");
+            this.IsOpenAutoWiFi = !LastSettingHelper.ReadValue<bool>("lastsetting", "Key_IsCloseAutoWiFiConnection:True");
             ShowHandWritingVisibility = Visibility.Visible;
             this.ShowCaptureModeVisibility = Visibility.Collapsed;
 
@@ -1895,7 +1895,7 @@ namespace SoltaRix.ViewModels.Visualizer
             // before DateTime.
             this.NameFormat = this.NameFormatOptionModels.FirstOrDefault();
             this.IsOpenAutoWiFi = false;
-            LastSettingHelper.WriteValue("Key_IsCloseAutoWiFiConnection:True", false);
+            LastSettingHelper.WriteValue("Key_IsCloseAutoWiFiConnection:True", true);
             this.NameFormatForSM = this.NameFormatOptionModels.FirstOrDefault();
             this.NameFormatForVideo = this.NameFormatOptionModels.FirstOrDefault();
             // The stop-motion format is taken from the video format list, the same list
