@@ -146,11 +146,11 @@ namespace SoltaRix.ViewModels.Visualizer
         {
             if (VisualizerModels == null || !(VisualizerModels.Count > 0)) return;
 
-            // Only the first sub item of the first VisualizerModel becomes CurVisualModel. It is
-            // dereferenced without a null check, so that item must have at least one sub item.
-            CurVisualModel = VisualizerModels[0].SubItems.FirstOrDefault();
+            // Only the first sub item of the first VisualizerModel becomes CurVisualModel. When that
+            // item has no sub items, CurVisualModel is null and nothing more is done.
+            CurVisualModel = VisualizerModels[0].SubItems == null ? null : VisualizerModels[0].SubItems.FirstOrDefault();
 
-            if (CurVisualModel.Key < 0) return;
+            if (CurVisualModel == null || CurVisualModel.Key < 0) return;
 
             MainDevice main = DeviceListOps.Instance.DeviceList.FirstOrDefault(o => o.CurrentDevice.Key == CurVisualModel.Key);
             if (main == null) return;
@@ -230,6 +230,8 @@ namespace SoltaRix.ViewModels.Visualizer
 
         private void SetCaptureType(VP.CaptureType type)
         {
+            // A first pane without a sub item leaves no CurVisualModel for the modes below.
+            if (VisualizerModels != null && VisualizerModels.Count > 0 && VisualizerModels[0].SubItems?.FirstOrDefault() == null) return;
             // Every mode except DesktopDetect clears cropping first, so automatic desktop cropping
             // from an earlier mode does not carry over.
             if (type != VP.CaptureType.DesktopDetect)
