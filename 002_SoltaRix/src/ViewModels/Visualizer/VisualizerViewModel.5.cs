@@ -381,6 +381,7 @@ namespace SoltaRix.ViewModels.Visualizer
                         view.WhiteBorder.Visibility = Visibility.Visible;
                         view.RightFolderGrid.Visibility = Visibility.Visible;
 
+                        CanvasGridBackground = Brushes.Transparent;
                         foreach (var item in view.WhiteCanvasGrid.Children)
                         {
                             var border = item as Border;
@@ -388,13 +389,13 @@ namespace SoltaRix.ViewModels.Visualizer
                                 continue;
 
                             border.Background.Opacity = 1;
-                            // The last child in the loop decides CanvasGridBackground. It is white
-                            // only if that child is visible and uses a VisualBrush.
+                            // The visible child decides CanvasGridBackground. It is white only if
+                            // that child uses a VisualBrush.
                             if (border.Visibility == Visibility.Visible && border.Background is VisualBrush)
                             {
                                 CanvasGridBackground = Brushes.White;
                             }
-                            else
+                            else if (border.Visibility == Visibility.Visible)
                             {
                                 CanvasGridBackground = Brushes.Transparent;
                             }
