@@ -56,7 +56,7 @@ namespace SoltaRix.ViewModels.Visualizer
             {
                 PreviewType = VisualPreviewEnum.LeftRightSplit;
             }
-            else if (VisualizerModels.Count == 2 && Row == 2 && Col == 1)
+            else if (VisualizerModels.Count == 2 && Row == 2 && Col == 1 && !(VisualizerModels[1].SubItems != null && VisualizerModels[1].SubItems.Count == 3))
             {
                 PreviewType = VisualPreviewEnum.TopBottomSplit;
             }
@@ -72,7 +72,7 @@ namespace SoltaRix.ViewModels.Visualizer
             {
                 PreviewType = VisualPreviewEnum.SameFourSplit;
             }
-            else if (VisualizerModels.Count == 4 && Row == 2 && Col == 1)
+            else if (VisualizerModels.Count == 2 && Row == 2 && Col == 1 && VisualizerModels[1].SubItems != null && VisualizerModels[1].SubItems.Count == 3)
             {
                 PreviewType = VisualPreviewEnum.UnSameFourSplit;
             }
