@@ -167,7 +167,7 @@ namespace SoltaRix.ViewModels.Visualizer
             // Border. Only the first queued path is read, and the queue is not dequeued.
             if (IsWhiteBorder)
             {
-                if (view != null)
+                if (view != null && imagePaths.Count > 0)
                 {
                     for (int i = 0; i < view.WhiteCanvasGrid.Children.Count; i++)
                     {
