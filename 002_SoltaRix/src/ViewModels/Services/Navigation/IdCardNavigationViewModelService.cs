@@ -93,6 +93,12 @@ namespace SoltaRix.ViewModels.Services.Navigation
             idCardVm.FolderImageProcessThread = new BackgroundWorker();
             idCardVm.FolderImageProcessThread.DoWork += FolderImageProcessThread_DoWork;
             idCardVm.FolderImageProcessThread.WorkerSupportsCancellation = true;
+            // Runs again when a capture was queued while the worker was finishing.
+            idCardVm.FolderImageProcessThread.RunWorkerCompleted += (s, args) =>
+            {
+                if (folderWaitProcessPath.Count > 0 && !CommoMainViewModelService.SoftClosing && !idCardVm.FolderImageProcessThread.IsBusy)
+                    idCardVm.FolderImageProcessThread.RunWorkerAsync(idCardVm);
+            };
             ViewModelLocator.GetInstance().IIDCardRecogniseService.InitRecognise();
         }
 
@@ -901,7 +907,7 @@ namespace SoltaRix.ViewModels.Services.Navigation
         }
         internal static void RemoveWaitProcessList(ServiceModel serviceModel)
         {
-            lock (folderWaitProcessImage)
+            lock (folderWaitProcessPath)
             {
                 folderWaitProcessImage.Remove(serviceModel);
             }
