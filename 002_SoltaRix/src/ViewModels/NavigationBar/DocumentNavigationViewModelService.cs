@@ -70,6 +70,9 @@ namespace SoltaRix.ViewModels.NavigationBar
             docVm.PageImageProcessThread = new BackgroundWorker();
             docVm.PageImageProcessThread.DoWork += PageImageProcessThread_DoWork;
             docVm.PageImageProcessThread.WorkerSupportsCancellation = true;
+            // Each runs again when a shot was queued for it while it was finishing.
+            docVm.SingleImageProcessThread.RunWorkerCompleted += (s, args) => RunAgainWhenQueued(docVm, docVm.SingleImageProcessThread, docVm.WaitProcessPreviews);
+            docVm.PageImageProcessThread.RunWorkerCompleted += (s, args) => RunAgainWhenQueued(docVm, docVm.PageImageProcessThread, docVm.WaitProcessPages);
         }
 
         public static void InitializedCropping(DocumentNavigationViewModel docVm)
@@ -578,6 +581,20 @@ namespace SoltaRix.ViewModels.NavigationBar
                     CommandManager.InvalidateRequerySuggested();
                 });
             }
+        }
+
+        /// <summary>
+        /// Runs a worker again when a shot for it was queued while it was finishing.
+        /// </summary>
+        private static void RunAgainWhenQueued<T>(DocumentNavigationViewModel docVm, BackgroundWorker worker, Dictionary<ServiceModel, T> dictionary)
+        {
+            lock (docVm.WaitProcessList)
+            {
+                if (!docVm.WaitProcessList.Any(s => dictionary.ContainsKey(s)) || CommoMainViewModelService.SoftClosing || worker.IsBusy)
+                    return;
+            }
+            docVm.IsImageProcess = true;
+            worker.RunWorkerAsync(docVm);
         }
 
         /// <summary>

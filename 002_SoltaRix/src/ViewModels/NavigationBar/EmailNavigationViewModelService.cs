@@ -66,6 +66,15 @@ namespace SoltaRix.ViewModels.NavigationBar
             emailVm.ImageProcessThread = new BackgroundWorker();
             emailVm.ImageProcessThread.DoWork += ImageProcessThread_DoWork;
             emailVm.ImageProcessThread.WorkerSupportsCancellation = true;
+            // Runs again when a shot was queued while the worker was finishing.
+            emailVm.ImageProcessThread.RunWorkerCompleted += (s, args) =>
+            {
+                if (waitProcessList.Count > 0 && !CommoMainViewModelService.SoftClosing && !emailVm.ImageProcessThread.IsBusy)
+                {
+                    emailVm.IsImageProcess = true;
+                    emailVm.ImageProcessThread.RunWorkerAsync(emailVm);
+                }
+            };
         }
 
         public static void InitializedCropping(EmailNavigationViewModel emailVm)

@@ -1125,7 +1125,7 @@ namespace SoltaRix.ViewModels.NavigationBar
                 }
             }
             // This is reached only when the queue is empty. A capture queued after this check
-            // starts the worker again from MultiCapture.
+            // starts the worker again from its RunWorkerCompleted.
             vm.IsImageProcess = false;
             vm.MultipleImageProcessThread.CancelAsync();
         }
@@ -1840,10 +1840,28 @@ namespace SoltaRix.ViewModels.NavigationBar
             FolderImageProcessThread = new System.ComponentModel.BackgroundWorker();
             FolderImageProcessThread.DoWork += new System.ComponentModel.DoWorkEventHandler(FolderImageProcessThread_DoWork);
             FolderImageProcessThread.WorkerSupportsCancellation = true;
+            // Each runs again when a capture was queued while it was finishing.
+            FolderImageProcessThread.RunWorkerCompleted += (s, args) =>
+            {
+                if (folderWaitProcessPath.Count > 0 && !CommoMainViewModelService.SoftClosing && !FolderImageProcessThread.IsBusy)
+                {
+                    CaptureButtonIsEnable = false;
+                    IsImageProcess = true;
+                    FolderImageProcessThread.RunWorkerAsync(this);
+                }
+            };
 
             MultipleImageProcessThread = new System.ComponentModel.BackgroundWorker();
             MultipleImageProcessThread.DoWork += new System.ComponentModel.DoWorkEventHandler(MultipleImageProcessThread_DoWork);
             MultipleImageProcessThread.WorkerSupportsCancellation = true;
+            MultipleImageProcessThread.RunWorkerCompleted += (s, args) =>
+            {
+                if (multipleProcessPathList.Count > 0 && !MultipleImageProcessThread.IsBusy)
+                {
+                    IsImageProcess = true;
+                    MultipleImageProcessThread.RunWorkerAsync(this);
+                }
+            };
 
             // At start-up, stored PDF output hides the naming option whatever the scan mode.
             if (STRParameterModel.OutputFormat.OutputFormatMode == OutputFormatEnum.PDF || STRParameterModel.OutputFormat.OutputFormatMode == OutputFormatEnum.PDF_Searchable)

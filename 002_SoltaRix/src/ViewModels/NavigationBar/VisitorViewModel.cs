@@ -390,6 +390,12 @@ namespace SoltaRix.ViewModels.NavigationBar
             FolderImageProcessThread = new BackgroundWorker();
             FolderImageProcessThread.DoWork += FolderImageProcessThread_DoWork;
             FolderImageProcessThread.WorkerSupportsCancellation = true;
+            // Runs again when a capture was queued while the worker was finishing.
+            FolderImageProcessThread.RunWorkerCompleted += (s, args) =>
+            {
+                if (folderWaitProcessPath.Count > 0 && !CommoMainViewModelService.SoftClosing && !FolderImageProcessThread.IsBusy)
+                    FolderImageProcessThread.RunWorkerAsync(this);
+            };
 
             VideoManager = ViewModelLocator.GetInstance().VideoManagerViewModel;
 

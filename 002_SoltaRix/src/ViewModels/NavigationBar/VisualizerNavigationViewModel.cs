@@ -980,6 +980,7 @@ namespace SoltaRix.ViewModels.NavigationBar
             ImageProcessThread = new BackgroundWorker();
             ImageProcessThread.DoWork += VisualizerNavigationViewModelService.ImageProcessThread_DoWork;
             ImageProcessThread.WorkerSupportsCancellation = true;
+            ImageProcessThread.RunWorkerCompleted += (s, args) => VisualizerNavigationViewModelService.ImageProcessThread_Completed(this);
                 
 
             InitailizedOutputFormat();

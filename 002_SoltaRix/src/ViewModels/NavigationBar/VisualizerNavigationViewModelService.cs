@@ -305,6 +305,18 @@ namespace SoltaRix.ViewModels.NavigationBar
             });
         }
 
+        /// <summary>
+        /// Runs the worker again when a snapshot was queued while it was finishing.
+        /// </summary>
+        public static void ImageProcessThread_Completed(VisualizerNavigationViewModel visualizerVm)
+        {
+            if (waitProcessList.Count > 0 && !CommoMainViewModelService.SoftClosing && !visualizerVm.WorkerCalcel && !visualizerVm.ImageProcessThread.IsBusy)
+            {
+                visualizerVm.IsImageProcess = true;
+                visualizerVm.ImageProcessThread.RunWorkerAsync(visualizerVm);
+            }
+        }
+
         #endregion
 
         #region Record
