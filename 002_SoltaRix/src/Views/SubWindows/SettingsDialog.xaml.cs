@@ -15,6 +15,8 @@ namespace SoltaRix.Views.SubWindows
         public SettingsDialog()
         {
             InitializeComponent();
+            // A new dialog is made for each opening, so a closed one stops following the setting.
+            Closed += (s, e) => EventAggregator<ToolTipsChangeEventArg>.Instance.Event -= ToolTipsChanged;
         }
 
         /// <summary>
