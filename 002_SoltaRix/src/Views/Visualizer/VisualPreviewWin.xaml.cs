@@ -11,29 +11,6 @@ using System.Windows.Input;
 namespace SoltaRix.Views.Visualizer
 {
     /// <summary>
-    /// FucWindow.xaml 的交互逻辑
-    /// </summary>
-    public partial class FucWindow : Window
-    {
-        public FucWindow()
-        {
-            InitializeComponent();
-        }
-    }
-
-    /// <summary>
-    /// VisualizerSetting.xaml 的交互逻辑
-    /// </summary>
-    public partial class VisualizerSetting : Window
-    {
-        public VisualizerSetting()
-        {
-            InitializeComponent();
-        }
-    }
-
-
-    /// <summary>
     /// VisualPreviewWin.xaml 的交互逻辑
     /// </summary>
     public partial class VisualPreviewWin : Window
@@ -96,45 +73,6 @@ namespace SoltaRix.Views.Visualizer
             // window that is already laid out.
             var p = IocContainer.Resolve<ITitleBarSvc>();
             p.MainWinLoad(this);
-        }
-    }
-
-    /// <summary>
-    /// SetDeviceSSIDView.xaml 的交互逻辑
-    /// </summary>
-    public partial class SetDeviceSSIDView : Window
-    {
-        public SetDeviceSSIDView()
-        {
-            InitializeComponent();
-        }
-    }
-
-    /// <summary>
-    /// InstallView.xaml 的交互逻辑
-    /// </summary>
-    public partial class InstallView : Window
-    {
-        public InstallView()
-        {
-            InitializeComponent();
-        }
-    }
-
-    
-}
-
-
-namespace SoltaRix.Views.Visualizer
-{
-    /// <summary>
-    /// FucView.xaml 的交互逻辑
-    /// </summary>
-    public partial class FucView : UserControl
-    {
-        public FucView()
-        {
-            InitializeComponent();
         }
     }
 }
