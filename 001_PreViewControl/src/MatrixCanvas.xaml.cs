@@ -5,12 +5,12 @@ namespace PreViewControl
     /// <summary>
     /// MatrixCanvas.xaml 的交互逻辑
     /// </summary>
-    public partial class UserControl1 : UserControl
+    public partial class MatrixCanvas : UserControl
     {
         /// <summary>
         /// Empty user control with no logic of its own.
         /// </summary>
-        public UserControl1()
+        public MatrixCanvas()
         {
             InitializeComponent();
         }
