@@ -1653,16 +1653,16 @@ namespace SoltaRix.ViewModels.Visualizer
                 return;
             }
 
-            VisualizerNavigationViewModel tesNavigationViewModel = mainViewModel.VisualMainViewModel.NavigationViewModel;
+            VisualizerNavigationViewModel visualizerNavigationViewModel = mainViewModel.VisualMainViewModel.NavigationViewModel;
             // Each option list has its display names re-resolved for the new language.
             // ImageSettingOptionModels also gets its DisplayName set once at creation in
             // InitImageSetting.
-            tesNavigationViewModel.UpdateOptionDisplayName(this.OutputFormatOptionModelsForVideo);
-            tesNavigationViewModel.UpdateOptionDisplayName(this.RecordRateModels);
-            tesNavigationViewModel.UpdateOptionDisplayName(this.NameFormatOptionModels);
-            tesNavigationViewModel.UpdateOptionDisplayName(this.OutputFormatOptionModels);
-            tesNavigationViewModel.UpdateOptionDisplayName(this.CompressionOptionModels);
-            tesNavigationViewModel.UpdateOptionDisplayName(this.ImageSettingOptionModels);
+            visualizerNavigationViewModel.UpdateOptionDisplayName(this.OutputFormatOptionModelsForVideo);
+            visualizerNavigationViewModel.UpdateOptionDisplayName(this.RecordRateModels);
+            visualizerNavigationViewModel.UpdateOptionDisplayName(this.NameFormatOptionModels);
+            visualizerNavigationViewModel.UpdateOptionDisplayName(this.OutputFormatOptionModels);
+            visualizerNavigationViewModel.UpdateOptionDisplayName(this.CompressionOptionModels);
+            visualizerNavigationViewModel.UpdateOptionDisplayName(this.ImageSettingOptionModels);
             this.AboutText = LanguageHelper.CurrentPackage["Key_HeaderBar_About"];
             this.RecordingText = LanguageHelper.CurrentPackage["VIDEOFUNCTIONRECORDTKEY"];
             this.GeneralText = LanguageHelper.CurrentPackage["Key_GeneralText"];
@@ -1734,8 +1734,8 @@ namespace SoltaRix.ViewModels.Visualizer
                 return;
             }
 
-            VisualizerNavigationViewModel tesNavigationViewModel = mainViewModel.VisualMainViewModel.NavigationViewModel;
-            tesNavigationViewModel.VisualizerParameter.PrefixForSM = this.PrefixForSM;
+            VisualizerNavigationViewModel visualizerNavigationViewModel = mainViewModel.VisualMainViewModel.NavigationViewModel;
+            visualizerNavigationViewModel.VisualizerParameter.PrefixForSM = this.PrefixForSM;
         }
 
         private void SMCompressionChanged(EventCommandParameter parameter)
@@ -1746,8 +1746,8 @@ namespace SoltaRix.ViewModels.Visualizer
                 return;
             }
 
-            VisualizerNavigationViewModel tesNavigationViewModel = mainViewModel.VisualMainViewModel.NavigationViewModel;
-            tesNavigationViewModel.VisualizerParameter.CurSMCompression = this.CurSMCompression;
+            VisualizerNavigationViewModel visualizerNavigationViewModel = mainViewModel.VisualMainViewModel.NavigationViewModel;
+            visualizerNavigationViewModel.VisualizerParameter.CurSMCompression = this.CurSMCompression;
         }
 
         /// <summary>
@@ -1792,8 +1792,8 @@ namespace SoltaRix.ViewModels.Visualizer
                 return;
             }
 
-            VisualizerNavigationViewModel tesNavigationViewModel = mainViewModel.VisualMainViewModel.NavigationViewModel;
-            tesNavigationViewModel.VisualizerParameter.StopMotionOutputFormat = this.CurSMOutPutFormat;
+            VisualizerNavigationViewModel visualizerNavigationViewModel = mainViewModel.VisualMainViewModel.NavigationViewModel;
+            visualizerNavigationViewModel.VisualizerParameter.StopMotionOutputFormat = this.CurSMOutPutFormat;
         }
 
         /// <summary>
@@ -1917,8 +1917,8 @@ namespace SoltaRix.ViewModels.Visualizer
                 return;
             }
 
-            VisualizerNavigationViewModel tesNavigationViewModel = mainViewModel.VisualMainViewModel.NavigationViewModel;
-            tesNavigationViewModel.VisualizerParameter.NameFormat = this.NameFormat;
+            VisualizerNavigationViewModel visualizerNavigationViewModel = mainViewModel.VisualMainViewModel.NavigationViewModel;
+            visualizerNavigationViewModel.VisualizerParameter.NameFormat = this.NameFormat;
         }
 
         private void PhtoPrefixTextChanged(EventCommandParameter parameter)
@@ -1929,8 +1929,8 @@ namespace SoltaRix.ViewModels.Visualizer
                 return;
             }
 
-            VisualizerNavigationViewModel tesNavigationViewModel = mainViewModel.VisualMainViewModel.NavigationViewModel;
-            tesNavigationViewModel.VisualizerParameter.Prefix = this.Prefix;
+            VisualizerNavigationViewModel visualizerNavigationViewModel = mainViewModel.VisualMainViewModel.NavigationViewModel;
+            visualizerNavigationViewModel.VisualizerParameter.Prefix = this.Prefix;
         }
 
         private void OutPutFormatChanged(EventCommandParameter parameter)
@@ -1941,8 +1941,8 @@ namespace SoltaRix.ViewModels.Visualizer
                 return;
             }
 
-            VisualizerNavigationViewModel tesNavigationViewModel = mainViewModel.VisualMainViewModel.NavigationViewModel;
-            tesNavigationViewModel.VisualizerParameter.OutputFormat = this.OutputFormat;
+            VisualizerNavigationViewModel visualizerNavigationViewModel = mainViewModel.VisualMainViewModel.NavigationViewModel;
+            visualizerNavigationViewModel.VisualizerParameter.OutputFormat = this.OutputFormat;
         }
 
         private void VdieoNameFormatChanged(EventCommandParameter parameter)
@@ -1953,8 +1953,8 @@ namespace SoltaRix.ViewModels.Visualizer
                 return;
             }
 
-            VisualizerNavigationViewModel tesNavigationViewModel = mainViewModel.VisualMainViewModel.NavigationViewModel;
-            tesNavigationViewModel.VisualizerParameter.RecordNameFormat = this.NameFormatForVideo;
+            VisualizerNavigationViewModel visualizerNavigationViewModel = mainViewModel.VisualMainViewModel.NavigationViewModel;
+            visualizerNavigationViewModel.VisualizerParameter.RecordNameFormat = this.NameFormatForVideo;
         }
 
         private void SMNameFormatChanged(EventCommandParameter parameter)
@@ -1965,8 +1965,8 @@ namespace SoltaRix.ViewModels.Visualizer
                 return;
             }
 
-            VisualizerNavigationViewModel tesNavigationViewModel = mainViewModel.VisualMainViewModel.NavigationViewModel;
-            tesNavigationViewModel.VisualizerParameter.NameFormatForSM = this.NameFormatForSM;
+            VisualizerNavigationViewModel visualizerNavigationViewModel = mainViewModel.VisualMainViewModel.NavigationViewModel;
+            visualizerNavigationViewModel.VisualizerParameter.NameFormatForSM = this.NameFormatForSM;
         }
 
         private void PrefixTextChanged(EventCommandParameter parameter)
@@ -1977,8 +1977,8 @@ namespace SoltaRix.ViewModels.Visualizer
                 return;
             }
 
-            VisualizerNavigationViewModel tesNavigationViewModel = mainViewModel.VisualMainViewModel.NavigationViewModel;
-            tesNavigationViewModel.VisualizerParameter.PrefixForVideo = this.PrefixForVideo;
+            VisualizerNavigationViewModel visualizerNavigationViewModel = mainViewModel.VisualMainViewModel.NavigationViewModel;
+            visualizerNavigationViewModel.VisualizerParameter.PrefixForVideo = this.PrefixForVideo;
         }
 
         /// <summary>
@@ -1992,10 +1992,10 @@ namespace SoltaRix.ViewModels.Visualizer
                 return;
             }
 
-            VisualizerNavigationViewModel tesNavigationViewModel = mainViewModel.VisualMainViewModel.NavigationViewModel;
+            VisualizerNavigationViewModel visualizerNavigationViewModel = mainViewModel.VisualMainViewModel.NavigationViewModel;
             // The prefix is read from the shared navigation parameters, so this panel shows the
             // value the capture path already uses.
-            this.Prefix = tesNavigationViewModel.VisualizerParameter.Prefix;
+            this.Prefix = visualizerNavigationViewModel.VisualizerParameter.Prefix;
 
             // The order of this list matters: Default and the FirstOrDefault fallbacks treat the
             // first entry, Number, as the default format.
@@ -2071,10 +2071,10 @@ namespace SoltaRix.ViewModels.Visualizer
                 return;
             }
 
-            VisualizerNavigationViewModel tesNavigationViewModel = mainViewModel.VisualMainViewModel.NavigationViewModel;
+            VisualizerNavigationViewModel visualizerNavigationViewModel = mainViewModel.VisualMainViewModel.NavigationViewModel;
             // Both the checked and unchecked handlers copy the bound value rather than a constant,
             // so the binding must have updated IsOpenMicroForRecord before the command runs.
-            tesNavigationViewModel.IsOpenMicroForVideoDesk = this.IsOpenMicroForRecord;
+            visualizerNavigationViewModel.IsOpenMicroForVideoDesk = this.IsOpenMicroForRecord;
 
             // An empty device list means audio enumeration may still be running in InitAudios, so
             // the user is told to wait instead of being given an error.
@@ -2091,8 +2091,8 @@ namespace SoltaRix.ViewModels.Visualizer
                 return;
             }
 
-            VisualizerNavigationViewModel tesNavigationViewModel = mainViewModel.VisualMainViewModel.NavigationViewModel;
-            tesNavigationViewModel.IsOpenMicroForVideoDesk = this.IsOpenMicroForRecord;
+            VisualizerNavigationViewModel visualizerNavigationViewModel = mainViewModel.VisualMainViewModel.NavigationViewModel;
+            visualizerNavigationViewModel.IsOpenMicroForVideoDesk = this.IsOpenMicroForRecord;
         }
 
         private void OpenAutoWiFiAction(EventCommandParameter parameter)
@@ -2145,8 +2145,8 @@ namespace SoltaRix.ViewModels.Visualizer
                 return;
             }
 
-            VisualizerNavigationViewModel tesNavigationViewModel = mainViewModel.VisualMainViewModel.NavigationViewModel;
-            tesNavigationViewModel.VisualizerParameter.CurRecordCompresstionModel = this.CurRecordCompresstionModel;
+            VisualizerNavigationViewModel visualizerNavigationViewModel = mainViewModel.VisualMainViewModel.NavigationViewModel;
+            visualizerNavigationViewModel.VisualizerParameter.CurRecordCompresstionModel = this.CurRecordCompresstionModel;
         }
 
         /// <summary>
@@ -2161,8 +2161,8 @@ namespace SoltaRix.ViewModels.Visualizer
                 return;
             }
 
-            VisualizerNavigationViewModel tesNavigationViewModel = mainViewModel.VisualMainViewModel.NavigationViewModel;
-            tesNavigationViewModel.VisualizerParameter.OutputFormatForVideo = this.CurVideoOutPutFormat;
+            VisualizerNavigationViewModel visualizerNavigationViewModel = mainViewModel.VisualMainViewModel.NavigationViewModel;
+            visualizerNavigationViewModel.VisualizerParameter.OutputFormatForVideo = this.CurVideoOutPutFormat;
         }
 
         /// <summary>
