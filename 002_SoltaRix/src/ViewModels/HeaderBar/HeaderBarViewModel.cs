@@ -539,10 +539,6 @@ namespace SoltaRix.ViewModels.HeaderBar
 
         private void UpdateClick(EventCommandParameter parameter)
         {
-            // Path.Combine with a single argument returns it unchanged, so this is just the
-            // application base directory.
-            var oldgurationPath = System.IO.Path.Combine(AppDomain.CurrentDomain.BaseDirectory);
-
             //杀掉所有的存在的升级进程
             var processes = Process.GetProcessesByName("Update");
             if (processes.Count() > 0)
@@ -569,7 +565,7 @@ namespace SoltaRix.ViewModels.HeaderBar
             // This overwrites any earlier description file on every click.
             System.IO.File.WriteAllText(tempPath + "updatecontent.txt", updateDesc);
 
-            var urpdatebinPath = System.IO.Path.Combine(oldgurationPath, "Update.exe");
+            var urpdatebinPath = System.IO.Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Update.exe");
             // Update.exe is expected beside the application. The whole string is passed as one raw
             // command line, so the updater must parse it by the same separators.
             var ps = Process.Start(urpdatebinPath, str);
