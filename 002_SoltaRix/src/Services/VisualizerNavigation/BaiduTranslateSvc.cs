@@ -48,7 +48,7 @@ namespace SoltaRix.Services.VisualizerNavigation
                 // The sign is the lowercase hex MD5 of app id, query, salt and key concatenated in
                 // that order; it must use the raw query, not the URL-encoded one, or the server
                 // rejects the signature.
-                string sign = EncryptString(companyAppId + query + salt + companyAppsecrectKey);
+                string sign = GetMd5Hex(companyAppId + query + salt + companyAppsecrectKey);
                 String url = baseUrl;
                 // Only the query is URL-encoded; from and to are appended as given, so they must
                 // already be URL-safe language codes.
@@ -89,9 +89,9 @@ namespace SoltaRix.Services.VisualizerNavigation
         }
 
         /// <summary>
-        /// Despite the name this is a one-way MD5 digest, returned as 32 lowercase hex characters.
+        /// The MD5 digest of str, as 32 lowercase hex characters.
         /// </summary>
-        static string EncryptString(string str)
+        static string GetMd5Hex(string str)
         {
             MD5 md5 = MD5.Create();
             // 将字符串转换成字节数组

@@ -502,16 +502,16 @@ namespace SoltaRix.ViewModels.Services.NavigationBar
             // selection object.
             bookNavigtionViewModel.LanguageOptionModels = new ObservableCollection<LanguageOptionModel>();            
             #region in book mode  Recongition With OCR API --> LanguageModel.txt datasourse difference
-            List<IRISRecoginizeLanguageModel> lancogimeList = new List<IRISRecoginizeLanguageModel>();
+            List<IRISRecoginizeLanguageModel> recognizeLanguages = new List<IRISRecoginizeLanguageModel>();
             // Book mode takes its language list from the OCR helper rather than from the general
             // language file.
-            CmOCRProcessHelper.GetLanguage(out lancogimeList);
+            CmOCRProcessHelper.GetLanguage(out recognizeLanguages);
             #endregion
             // When adding a language fails, the languages added so far are kept and a selection is
             // still made.
             try
             {
-                foreach (IRISRecoginizeLanguageModel item in lancogimeList)
+                foreach (IRISRecoginizeLanguageModel item in recognizeLanguages)
                 {
 
                     bookNavigtionViewModel.LanguageOptionModels.Add(new LanguageOptionModel()
