@@ -151,8 +151,8 @@ namespace SoltaRix.ViewModels
         /// </summary>
         public void SetDrawTypeParameter(DrawTypeEnum drawType)
         {
-            SolidColorBrush brush = (SolidColorBrush)GetValue(DrawColorProperty);
-            double width = (double)GetValue(DrawWidthProperty);
+            SolidColorBrush brush = DrawColor;
+            double width = DrawWidth;
             switch (drawType)
             {
                 case DrawTypeEnum.Pencil:
@@ -169,7 +169,7 @@ namespace SoltaRix.ViewModels
                     EditingMode = InkCanvasEditingMode.Ink;
                     break;
                 case DrawTypeEnum.Eraser:
-                    double eraserWidth = (double)GetValue(EraserWidthProperty);
+                    double eraserWidth = EraserWidth;
                     EraserShape = new RectangleStylusShape(eraserWidth, eraserWidth);
                     EditingMode = InkCanvasEditingMode.EraseByPoint;
                     break;
@@ -349,7 +349,7 @@ namespace SoltaRix.ViewModels
             if (DrawType != DrawTypeEnum.DisppearPen)
                 return;
             Stroke stroke = e.Stroke;
-            DispatcherTimer timer = new DispatcherTimer() { Interval = TimeSpan.FromSeconds((int)GetValue(DisappearTimeProperty)) };
+            DispatcherTimer timer = new DispatcherTimer() { Interval = TimeSpan.FromSeconds(DisappearTime) };
             timer.Tick += (s, args) =>
             {
                 timer.Stop();

@@ -242,7 +242,7 @@ namespace SoltaRix.ViewModels.Visualizer
         {
             // The parameter must be non-null; its string form is the id used to find the sub-item.
             var type = obj.ToString();
-            var model = GetItemById(type as string);
+            var model = GetItemById(type);
             if (model == null)
             {
                 // When the id matches no item, the first sub-item of the first group is used; this
@@ -273,7 +273,7 @@ namespace SoltaRix.ViewModels.Visualizer
         void BacklightChanged(EventCommandParameter parameter)
         {
             var type = parameter.Parameter.ToString();
-            var model = GetItemById(type as string);
+            var model = GetItemById(type);
             if (model == null)
             {
                 model = VisualizerModels.FirstOrDefault().SubItems.FirstOrDefault();
@@ -314,7 +314,7 @@ namespace SoltaRix.ViewModels.Visualizer
         void OpenBacklightSet(EventCommandParameter parameter)
         {
             var type = parameter.Parameter.ToString();
-            var model = GetItemById(type as string);
+            var model = GetItemById(type);
 
             if (model == null)
             {
@@ -355,7 +355,7 @@ namespace SoltaRix.ViewModels.Visualizer
         /// <param name="parameter"></param>
         void HZChanged(EventCommandParameter parameter){
             var type = parameter.Parameter.ToString();
-            var model = GetItemById(type as string);
+            var model = GetItemById(type);
             if (model == null)
             {
                 model = VisualizerModels.FirstOrDefault().SubItems.FirstOrDefault();

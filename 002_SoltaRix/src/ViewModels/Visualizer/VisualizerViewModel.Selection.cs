@@ -311,7 +311,7 @@ namespace SoltaRix.ViewModels.Visualizer
             // No more than four panes are allowed. For example, 3 existing items plus 2 leftover
             // paths gives 5, which is refused. Slots already filled above keep their images, and
             // the toolbar layout is set back to the current PreviewType.
-            if (newCount > 4)
+            if (newCount > MaxScreenCount)
             {
                 ShowDialogHelper.ShowAutoCloseWindow("", LanguageHelper.CurrentPackage["CLEARWARINGKEY"],
                     LanguageHelper.CurrentPackage["Key_OnlyFourSplitScreen"]);
