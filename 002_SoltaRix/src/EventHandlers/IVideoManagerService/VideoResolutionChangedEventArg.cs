@@ -12,12 +12,12 @@ namespace SoltaRix.EventHandlers.IVideoManagerService
         public int Height { get; set; }
 
         /// <summary>
-        /// Previous width.
+        /// Preview width: the new width the pages are laid out at.
         /// </summary>
         public int PreWidth { get; set; }
 
         /// <summary>
-        /// Previous height.
+        /// Preview height: the new height the pages are laid out at.
         /// </summary>
         public int PreHeight { get; set; }
     }

@@ -750,8 +750,7 @@ namespace SoltaRix.ViewModels.VideoManager
             {
                 isChanged = true;
                 // The field is written directly, so no CurrentDevice change notification is raised
-                // here. isSetting is left true after opening; drawing stays off until something
-                // else clears it.
+                // here. isSetting is set here and cleared by OpenDeviceSucessed.
                 this.currentDevice = curDevice;
                 this.isSetting = true;
                 OpenDeviceSucessed(cWidth, cHeight, videoFormatIndex);

@@ -504,7 +504,7 @@ namespace SoltaRix.ViewModels.VideoManager
             // Ignores changes while a reset is in progress or the video manager is being updated,
             // so the model is never torn down twice at once.
             if (IsResetDevice) return;
-            if (DeviceOpManager.isUpdateVideoManager) return; //处理1222 bug,因操作videomanger model,导致UI卡死问题。
+            if (DeviceOpManager.isUpdateVideoManager) return; //因操作videomanger model,导致UI卡死问题。
             DeviceOpManager.IsDrawing = false;
             EventAggregator<DeviceStateChangedEventArg>.Instance.Publish(null, new DeviceStateChangedEventArg()
             {

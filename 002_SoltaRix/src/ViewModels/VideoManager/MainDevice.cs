@@ -257,8 +257,8 @@ namespace SoltaRix.ViewModels.VideoManager
                     }
                     CurrentPreviewResolution.Width = width;
                     CurrentPreviewResolution.Height = height;
-                    // Pre and current sizes hold the same values, because the event is built after
-                    // they are assigned.
+                    // PreWidth and PreHeight carry the new preview size, which
+                    // MainViewModelService.VideoResolutionChanged lays the pages out at.
                     EventAggregator<VideoResolutionChangedEventArg>.Instance.Publish(null,new VideoResolutionChangedEventArg() { 
                         Height=height,
                         Width=width,

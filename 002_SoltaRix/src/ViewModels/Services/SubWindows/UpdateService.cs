@@ -295,7 +295,7 @@ namespace SoltaRix.ViewModels.Services.SubWindows
         {
             UpdateViewModel dataContext  = view.DataContext as UpdateViewModel;
             // The offer is asked for again and its package downloaded off the UI thread; the
-            // dialog then shows the version and is ready to install (step 5), or says it failed.
+            // dialog then shows the version and is ready to install (StepModel 5), or says it failed.
             System.Threading.Tasks.Task.Factory.StartNew(() =>
             {
                 UpdateVersionModel offer = SoltaRix.Services.SubWindows.UpdateSoftwareService.GetNewVersion();
