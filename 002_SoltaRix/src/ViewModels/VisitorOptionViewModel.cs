@@ -316,7 +316,7 @@ namespace SoltaRix.ViewModels
         private String ExcelPath { get; set; }
 
         /// <summary>
-        /// excel删除任务队列
+        /// The sheet deletes, run one after another so two never write the file at once.
         /// </summary>
         private Task excelDeleteTask = Task.Factory.StartNew(() => { });
 
