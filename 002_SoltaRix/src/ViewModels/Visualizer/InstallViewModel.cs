@@ -128,7 +128,10 @@ namespace SoltaRix.ViewModels.Visualizer
             xmlDoc.Save(updateInfoPath);
             xmlDoc.Save(localNeedUpdateFile);
 
-            if (!System.IO.File.Exists(installPath))
+            // The installer is started with elevated rights, so it must lie in the update folder
+            // beside UpdateInfo.xml.
+            string updateFolder = System.IO.Path.GetDirectoryName(System.IO.Path.GetFullPath(updateInfoPath)) + System.IO.Path.DirectorySeparatorChar;
+            if (!System.IO.File.Exists(installPath) || !System.IO.Path.GetFullPath(installPath).StartsWith(updateFolder, StringComparison.OrdinalIgnoreCase))
                 return;
             //启动绿色Update
             Task.Factory.StartNew(() =>
