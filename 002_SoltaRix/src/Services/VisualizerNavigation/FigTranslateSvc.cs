@@ -263,7 +263,7 @@ namespace SoltaRix.Services.VisualizerNavigation
             MPoint[] mmPoints = new MPoint[state];
             for (Int32 i = 0; i < state; i++)
             {
-                IntPtr ip = (IntPtr)((Int32)mPoints + i * Marshal.SizeOf(typeof(MPoint)));
+                IntPtr ip = IntPtr.Add(mPoints, i * Marshal.SizeOf(typeof(MPoint)));
                 mmPoints[i] = (MPoint)Marshal.PtrToStructure(ip, typeof(MPoint));
             }
             var info = new MBookInfo();
@@ -297,8 +297,9 @@ namespace SoltaRix.Services.VisualizerNavigation
             resIntptr = CmImageHelper.mcvText_seg(src, pmPoints);
             CmImageHelper.mcvReleaseImage(src);
             // The struct is read back from the same buffer, so ppp holds what mcvText_seg wrote
-            // into it.
+            // into it; the buffer is then freed.
             var ppp = (MBookInfo)Marshal.PtrToStructure(pmPoints, typeof(MBookInfo));
+            Marshal.FreeHGlobal(pmPoints);
 
             if (ppp.Top != null && ppp.Top.Length > 0 && ppp.TopCount > 0)
             {
