@@ -578,13 +578,13 @@ namespace SoltaRix.ViewModels.NavigationBar
                     // Add throws if this same service instance is already pending; the catch below
                     // logs that and the capture is skipped.
                     folderWaitProcessImage.Add(service, folderItem.Value);
-                }
 
-                // If the worker is already running, this capture is only queued. The running loop
-                // picks it up because it checks the queue count again on every pass.
-                if (!this.FolderImageProcessThread.IsBusy)
-                {
-                    FolderImageProcessThread.RunWorkerAsync(this);
+                    // If the worker is already running, this capture is only queued. The running
+                    // loop or its restart picks it up.
+                    if (!this.FolderImageProcessThread.IsBusy)
+                    {
+                        FolderImageProcessThread.RunWorkerAsync(this);
+                    }
                 }
 
                 // The entry is removed only after it is queued, so each source path is handed to
@@ -712,11 +712,19 @@ namespace SoltaRix.ViewModels.NavigationBar
             // Words are picked on this page's video view, except in full screen.
             this.VideoParameter.IsFigTrans = true;
 
-            // Only DoWork is attached, with no completion handler. AfterCapture restarts the
-            // worker whenever it is idle.
+            // AfterCapture starts the worker whenever it is idle; it runs again when a capture was
+            // queued while it was finishing. Both starts are checked under the queue's lock.
             this.FolderImageProcessThread = new BackgroundWorker();
             this.FolderImageProcessThread.DoWork += FolderImageProcessThread_DoWork;
             this.FolderImageProcessThread.WorkerSupportsCancellation = true;
+            this.FolderImageProcessThread.RunWorkerCompleted += (s, args) =>
+            {
+                lock (folderWaitProcessPath)
+                {
+                    if (folderWaitProcessPath.Count > 0 && !CommoMainViewModelService.SoftClosing && !FolderImageProcessThread.IsBusy)
+                        FolderImageProcessThread.RunWorkerAsync(this);
+                }
+            };
             this.GroupTypes.Add(NavigationGroupType.EducationModel);
         }
 

@@ -219,6 +219,19 @@ namespace SoltaRix.ViewModels.Services.NavigationBar
             bookVm.ImageProcessThread = new BackgroundWorker();
             bookVm.ImageProcessThread.DoWork += ImageProcessThread_DoWork;
             bookVm.ImageProcessThread.WorkerSupportsCancellation = true;
+            // Runs again when a capture was queued while the worker was finishing. The start is
+            // checked under the list's lock, as in the capture handlers, so it starts only once.
+            bookVm.ImageProcessThread.RunWorkerCompleted += (s, args) =>
+            {
+                lock (waitProcessPath)
+                {
+                    if (waitProcessPath.Count > 0 && !bookVm.ImageProcessThread.IsBusy)
+                    {
+                        bookVm.IsImageProcess = true;
+                        bookVm.ImageProcessThread.RunWorkerAsync();
+                    }
+                }
+            };
 
             // The export type is restored from the last settings.
             bookVm.ExportType = LastSettingHelper.ReadValue<ExportType>("Book_Export");
@@ -1225,14 +1238,14 @@ namespace SoltaRix.ViewModels.Services.NavigationBar
                     BookCaptureMode = BookCaptureModeEnum.Cover
                 });
                 waitProcessCover.Add(serviceModel, BookSinglePages.Dequeue());
-            }
 
-            // When the worker is already busy, its loop picks up the new entry. Otherwise a new
-            // run starts.
-            if (!bookVm.ImageProcessThread.IsBusy)
-            {
-                bookVm.IsImageProcess = true;
-                bookVm.ImageProcessThread.RunWorkerAsync();
+                // When the worker is already busy, its loop or its restart picks up the new
+                // entry. Otherwise a new run starts.
+                if (!bookVm.ImageProcessThread.IsBusy)
+                {
+                    bookVm.IsImageProcess = true;
+                    bookVm.ImageProcessThread.RunWorkerAsync();
+                }
             }
         }
 
@@ -1271,11 +1284,11 @@ namespace SoltaRix.ViewModels.Services.NavigationBar
                 pageModel.LeftPage.SrcPath = serviceModel.SrcPath;
                 pageModel.RightPage.SrcPath = serviceModel.SrcPath;
                 waitProcessImage.Add(serviceModel, pageModel);
-            }
-            if (!bookVm.ImageProcessThread.IsBusy)
-            {
-                bookVm.IsImageProcess = true;
-                bookVm.ImageProcessThread.RunWorkerAsync();
+                if (!bookVm.ImageProcessThread.IsBusy)
+                {
+                    bookVm.IsImageProcess = true;
+                    bookVm.ImageProcessThread.RunWorkerAsync();
+                }
             }
         }
 

@@ -43,6 +43,19 @@ namespace SoltaRix.ViewModels.Services.NavigationBar
             // WorkerSupportsCancellation must be true, otherwise the CancelAsync call at the end
             // of DoWork would throw InvalidOperationException.
             photoVm.SingleImageProcessThread.WorkerSupportsCancellation = true;
+            // Runs again when a capture was queued while the worker was finishing. The start is
+            // checked under the queue's lock, as in SingleCapture, so the worker starts only once.
+            photoVm.SingleImageProcessThread.RunWorkerCompleted += (s, args) =>
+            {
+                lock (singleProcessPathList)
+                {
+                    if (singleProcessPathList.Count > 0 && !photoVm.SingleImageProcessThread.IsBusy)
+                    {
+                        photoVm.IsImageProcess = true;
+                        photoVm.SingleImageProcessThread.RunWorkerAsync(photoVm);
+                    }
+                }
+            };
         }
         #endregion
 
@@ -523,15 +536,15 @@ namespace SoltaRix.ViewModels.Services.NavigationBar
             {
                 singleProcessPathList.Add(serviceModel.SrcPath);
                 singleProcessObjectList.Add(serviceModel, fpList);
-            }
 
-            // Only one worker run is started at a time; if it is already busy, the entry just
-            // queued will be consumed by the running loop.
-            if (!photoVm.SingleImageProcessThread.IsBusy)
-            {
-                photoVm.IsImageProcess = true;
+                // Only one worker run is started at a time; if it is already busy, the entry just
+                // queued will be consumed by the running loop, or by the restart when it ends.
+                if (!photoVm.SingleImageProcessThread.IsBusy)
+                {
+                    photoVm.IsImageProcess = true;
 
-                photoVm.SingleImageProcessThread.RunWorkerAsync(photoVm);
+                    photoVm.SingleImageProcessThread.RunWorkerAsync(photoVm);
+                }
             }
         }
 
