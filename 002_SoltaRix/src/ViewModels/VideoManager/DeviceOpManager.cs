@@ -64,8 +64,8 @@ namespace SoltaRix.ViewModels.VideoManager
 
         /// <summary>
         /// Copies the latest frame of the device into FrameModel, runs the handwriting pass on it,
-        /// then decodes the bytes as an encoded image and writes it to path. Returns false only for
-        /// an empty path.
+        /// then writes its rows of 3-byte pixels (BGR, as the preview draws them) to path as an
+        /// image. Returns false only for an empty path.
         /// </summary>
         public static bool BufferCapture(MainDevice device, string path)
         {
@@ -84,13 +84,15 @@ namespace SoltaRix.ViewModels.VideoManager
                 bitmaps = new byte[FrameModel.DataSize];
             }
             System.Runtime.InteropServices.Marshal.Copy(FrameModel.Data, bitmaps, 0, bitmaps.Length);
-            System.IO.MemoryStream ms = new System.IO.MemoryStream(bitmaps);
-            // Image.FromStream needs the bytes to be a complete encoded image; raw pixel data
-            // would make it throw.
-            System.Drawing.Image img = System.Drawing.Image.FromStream(ms);
+            // The frame holds raw pixels with no header, so they are copied row by row into a
+            // bitmap, whose rows are padded to 4 bytes.
+            System.Drawing.Bitmap img = new System.Drawing.Bitmap(FrameModel.Width, FrameModel.Height, System.Drawing.Imaging.PixelFormat.Format24bppRgb);
+            System.Drawing.Imaging.BitmapData rows = img.LockBits(new System.Drawing.Rectangle(0, 0, img.Width, img.Height), System.Drawing.Imaging.ImageLockMode.WriteOnly, img.PixelFormat);
+            for (int y = 0; y < img.Height; y++)
+                System.Runtime.InteropServices.Marshal.Copy(bitmaps, y * img.Width * 3, rows.Scan0 + y * rows.Stride, img.Width * 3);
+            img.UnlockBits(rows);
             img.Save(path);
             img.Dispose();
-            ms.Close();
             return true;
         }
 
