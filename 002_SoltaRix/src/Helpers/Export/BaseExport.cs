@@ -12,6 +12,7 @@ using System.Windows.Threading;
 using SoltaRix.ViewModels.Services;
 using SoltaRix.ViewModels.VideoManager;
 using System.Windows.Input;
+using LanleVel.Log;
 
 namespace SoltaRix.Helpers.Export
 {
@@ -90,12 +91,14 @@ namespace SoltaRix.Helpers.Export
             string status = string.Empty;
             string errorMsg = string.Empty;
             // The export runs on a pool thread, and this method returns before it finishes.
-            // ContinueWith runs whether OutputImage completes or throws.
+            // ContinueWith runs whether OutputImage completes or throws; an exception is logged.
             Task.Factory.StartNew(() =>
             {
                 OutputImage(srcPathList, serviceModel, processWindowFactory);
             }).ContinueWith((o) =>
              {
+                 if (o.IsFaulted)
+                     LogHelper.LogError(o.Exception);
                  // The progress window belongs to the UI thread, so closing it and pausing the
                  // device are marshalled there.
                  Application.Current.Dispatcher.Invoke(new System.Action(() =>
