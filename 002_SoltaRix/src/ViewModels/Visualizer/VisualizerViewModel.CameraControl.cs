@@ -28,15 +28,15 @@ namespace SoltaRix.ViewModels.Visualizer
             if (isOpen)
             {
                 // In the 100% start view the overview is Hidden and keeps its layout space. It
-                // becomes Visible only in STA mode when it is not disabled. Otherwise an open
-                // request leaves the visibility as it was.
+                // becomes Visible only in USB mode, where its frames are drawn (DeviceListOps),
+                // when it is not disabled. Otherwise an open request leaves the visibility as it was.
                 if (isOpmationSize)
                 {
                     AerialModel.AerialVisible = Visibility.Hidden;
                 }
                 else
                 {
-                    if (App.DevieStateEnum == DevieStateEnum.STA && !AerialModel.IsDisableAerial)
+                    if (App.DevieStateEnum == DevieStateEnum.USB && !AerialModel.IsDisableAerial)
                     {
                         AerialModel.AerialVisible = Visibility.Visible;
                     }
