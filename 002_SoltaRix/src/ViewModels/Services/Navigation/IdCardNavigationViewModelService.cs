@@ -360,21 +360,27 @@ namespace SoltaRix.ViewModels.Services.Navigation
             if (idCardVm.IDCardParameter.OutputFormat.OutputFormatMode == OutputFormatEnum.Excel || idCardVm.IDCardParameter.OutputFormat.OutputFormatMode == OutputFormatEnum.Excel_JPG)
             {
                 IExcelService service = ViewModelLocator.GetInstance().IExcelService;
-                string excelFindEntireLink =Path.Combine(idCardVm.FolderParameter.CurrentFolderPath, fName);
-                var isExist = service.ExcelIsExist(excelFindEntireLink);
-                if (isExist)
+                // The rows go to the workbook named with the field count ("IDCARD_6Model.xls"),
+                // which is known only after recognition, so each such workbook of the type is probed.
+                string folder = idCardVm.FolderParameter.CurrentFolderPath;
+                string[] workbooks = Directory.Exists(folder) ? Directory.GetFiles(folder, Path.GetFileNameWithoutExtension(fName) + "_*Model" + Path.GetExtension(fName)) : new string[0];
+                foreach (string excelFindEntireLink in workbooks)
                 {
-                    try
+                    var isExist = service.ExcelIsExist(excelFindEntireLink);
+                    if (isExist && !isOpen)
                     {
-                        // This open is only a probe; the stream is closed at once, and any failure
-                        // counts as the file being in use.
-                        FileStream s = File.OpenRead(excelFindEntireLink);
-                        s.Close();
-                    }
-                    catch
-                    {
-                        isOpen = true;
-                        ShowDialogHelper.ShowExcelOpenWarn(GetIdentifyName(idCardVm.IDCardParameter.OutputFormat.OutputFormatMode, idCardVm.IDCardParameter.SelectedIDCardType.IDCardTypeMode));
+                        try
+                        {
+                            // This open is only a probe; the stream is closed at once, and any
+                            // failure counts as the file being in use.
+                            FileStream s = File.OpenRead(excelFindEntireLink);
+                            s.Close();
+                        }
+                        catch
+                        {
+                            isOpen = true;
+                            ShowDialogHelper.ShowExcelOpenWarn(Path.GetFileName(excelFindEntireLink));
+                        }
                     }
                 }
             }
