@@ -139,8 +139,8 @@ namespace SoltaRix.Models.Visualizer
         }
 
         /// <summary>
-        /// Mirror is stored as Y scale -1 with rotation 0; GetCurrentAngleByKey relies on exactly
-        /// this pair to report Mirror.
+        /// Mirror is stored as Y scale -1 with rotation 0 (upside down), the pair that
+        /// GetCurrentAngleByKey reports as Flip; SetDeviceRate calls it for the Flip option (type 4).
         /// </summary>
         public override void Mirror(int devKey)
         {
@@ -150,8 +150,8 @@ namespace SoltaRix.Models.Visualizer
         }
 
         /// <summary>
-        /// Flip is stored as X scale -1 with rotation 0, the pair that GetCurrentAngleByKey treats
-        /// as Flip.
+        /// Flip is stored as X scale -1 with rotation 0 (left to right), the pair that
+        /// GetCurrentAngleByKey reports as Mirror; SetDeviceRate calls it for the Mirror option.
         /// </summary>
         public override void Flip(int devKey)
         {

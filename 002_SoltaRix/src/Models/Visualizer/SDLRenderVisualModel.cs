@@ -95,8 +95,9 @@ namespace SoltaRix.Models.Visualizer
 
         public override void Mirror(int devKey)
         {
-            // SDL's vertical flip is used for Mirror and the horizontal flip for Flip;
-            // GetCurrentAngleByKey reads them back with the same pairing.
+            // SDL's vertical flip is used for Mirror and the horizontal flip for Flip.
+            // GetCurrentAngleByKey reads vertical back as Flip and horizontal as Mirror, as
+            // SetDeviceRate calls Mirror for the Flip option (type 4) and Flip for Mirror.
             PreViewControl.SDLRenderSvc.SDL2_Rotate(devKey, 0,SDL.SDL_RendererFlip.SDL_FLIP_VERTICAL);
         }
 
