@@ -359,15 +359,14 @@ namespace SoltaRix.ViewModels.Services.Navigation
             bool isOpen = false;
             if (idCardVm.IDCardParameter.OutputFormat.OutputFormatMode == OutputFormatEnum.Excel || idCardVm.IDCardParameter.OutputFormat.OutputFormatMode == OutputFormatEnum.Excel_JPG)
             {
-                IExcelService service = ViewModelLocator.GetInstance().IExcelService;
                 // The rows go to the workbook named with the field count ("IDCARD_6Model.xls"),
-                // which is known only after recognition, so each such workbook of the type is probed.
+                // which is known only after recognition, so each existing workbook of the type is
+                // probed until one is found open.
                 string folder = idCardVm.FolderParameter.CurrentFolderPath;
                 string[] workbooks = Directory.Exists(folder) ? Directory.GetFiles(folder, Path.GetFileNameWithoutExtension(fName) + "_*Model" + Path.GetExtension(fName)) : new string[0];
                 foreach (string excelFindEntireLink in workbooks)
                 {
-                    var isExist = service.ExcelIsExist(excelFindEntireLink);
-                    if (isExist && !isOpen)
+                    if (!isOpen)
                     {
                         try
                         {
